@@ -1,0 +1,50 @@
+using System.Xml.Serialization;
+
+namespace BELDATEC.WCF.wsNFSe
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.1432")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.abrasf.org.br/nfse")]
+    public class tcInfPedidoCancelamento {
+        
+        private tcIdentificacaoNfse identificacaoNfseField;
+        
+        private string codigoCancelamentoField;
+        
+        private string idField;
+        
+        /// <remarks/>
+        public tcIdentificacaoNfse IdentificacaoNfse {
+            get {
+                return this.identificacaoNfseField;
+            }
+            set {
+                this.identificacaoNfseField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string CodigoCancelamento {
+            get {
+                return this.codigoCancelamentoField;
+            }
+            set {
+                this.codigoCancelamentoField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Id {
+            get {
+                return this.idField;
+            }
+            set {
+                this.idField = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Dalnovio.API;
+using Dalnovio.Framework.OData;
+using System;
+
+namespace Dalnovio.Feature.Contrato
+{
+    [APIAttribute("financas", "api_emailcontratoexcluir")]
+    class EmailContratoExcluirAPI : APIModel
+    {
+        /// <summary>
+        /// The delete request carries the full contact record.
+        /// </summary>
+        public Guid emailcontrato { get; set; }
+        public string email { get; set; }
+        public string nome { get; set; }
+        public Guid contrato { get; set; }
+        public bool? responsavel { get; set; }
+        public int? tipo_contato { get; set; }
+        public string cpf { get; set; }
+    }
+}

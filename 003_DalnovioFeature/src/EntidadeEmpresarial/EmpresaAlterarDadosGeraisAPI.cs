@@ -1,0 +1,20 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+
+namespace Dalnovio.Feature.EntidadeEmpresarial
+{
+    [Dalnovio.API.API("ns", "api_empresaalterardadosgerais")]
+    public class EmpresaAlterarDadosGeraisAPI : Dalnovio.API.APIModel
+    {
+        public string empresa { get; set; }
+        public string grupoempresarial { get; set; }
+        public string codigo { get; set; }
+        public string identificacao { get; set; }
+        public string razaosocial { get; set; }
+        public string descricao { get; set; }
+        public string codigocnae { get; set; }
+        public DateTime? inicioexecicio { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+using Dalnovio.Framework.Yoda;
+
+namespace Dalnovio.Feature.Financeiro
+{
+    /// <summary>
+    /// Card operator read model, sorted by code.
+    /// </summary>
+    [Table("operadorascartoes", Schema = "financas")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    public class OperadoraCartaoEntity : YodaEntity
+    {
+        [Key]
+        public Guid operadoracartao { get; set; }
+        public String codigo { get; set; }
+
+    }
+
+}

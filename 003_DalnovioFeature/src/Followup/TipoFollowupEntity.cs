@@ -1,0 +1,27 @@
+using Dalnovio.API;
+using Dalnovio.Framework.Yoda;
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Dalnovio.Feature.Followup
+{
+    /// <summary>
+    /// Lookup table of follow-up types, searchable by code and by description.
+    /// </summary>
+    [Table("tiposfollowups",Schema="ns")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending, YodaDataType.String)]
+    public class TipoFollowupEntity : YodaEntity
+    {
+        [Key]
+        public Guid tipofollowup { get; set; }
+        [YodaViewDisplay("Código")]
+        [YodaViewFiltered("")]
+        public string codigo { get; set; }
+        [YodaViewDisplay("Descrição")]
+        [YodaViewFiltered("")]
+        public string descricao { get; set; }
+    }
+
+}

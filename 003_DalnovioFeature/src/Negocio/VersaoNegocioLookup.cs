@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraEditors;
+using Dalnovio.Framework.Yoda;
+
+namespace Dalnovio.Feature.Negocio
+{
+    public class VersaoNegocioLookup : YodaViewLookup<NegocioVersaoEntity>
+    {
+            /// <summary>
+            /// Lookup for deal versions, built on "numero" and "descricao" with no further options.
+            /// </summary>
+            public VersaoNegocioLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
+            : base(a_context, a_lookup, a_textEdit, new string[] { "numero", "descricao" }, null)
+        {
+
+        }
+    }
+}

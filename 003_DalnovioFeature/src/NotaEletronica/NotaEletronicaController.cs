@@ -1,0 +1,14 @@
+using Dalnovio.API;
+using Dalnovio.Framework.Yoda;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Dalnovio.Feature.NotaEletronica
+{
+    /// <summary>
+    /// Adds nothing of its own; behaviour comes entirely from YodaController for the document
+    /// entity.
+    /// </summary>
+    public class NotaEletronicaController : YodaController<NotaEletronicaEntity>
+    {
+    }
+}

@@ -1,0 +1,64 @@
+namespace Dalnovio.Feature.OrdemServico
+{
+    using Dalnovio.API;
+    using Dalnovio.Feature.InformacaoAdicional;
+    using Dalnovio.Feature.Negocio;
+    using System;
+
+    /// <summary>
+    /// Record bound to "servicos" and "api_ordemservicoalterar". Unlike the Novo record, it has no
+    /// origem, contrato_id or ordemservicovinculada.
+    /// </summary>
+    [Dalnovio.API.API("servicos", "api_ordemservicoalterar")]
+    public class OrdemServicoAlterarAPI : Dalnovio.API.APIModel
+    {
+        
+        public string ordemservico { get; set; }
+        
+        /// <summary>
+        /// An unset DateTime is sent as DateTime.MinValue.
+        /// </summary>
+        public System.DateTime data { get; set; }
+        
+        public int situacao { get; set; }
+
+        public string id_tipo { get; set; }
+        
+        public string id_estabelecimento { get; set; }
+        
+        public string id_cliente { get; set; }
+        
+        public string observacao { get; set; }
+        
+        public string id_negocio { get; set; }
+        
+        public string id_operacao { get; set; }
+
+        public EnderecoAPI endereco { get; set; }
+
+        public bool os_retirada { get; set; }
+
+        public string os_categoria { get; set; }
+
+        public Periodo periodo { get; set; }
+
+        public decimal frete { get; set; }
+
+        /// <summary>
+        /// An unset DateTime is sent as DateTime.MinValue.
+        /// </summary>
+        public System.DateTime inicio_fim_cobranca { get; set; }
+
+        public bool endereco_confirmado { get; set; }
+
+        public bool os_virtual { get; set; }
+
+        public bool troca_manutencao { get; set; }
+        public bool gera_avaria { get; set; }
+
+        /// <summary>
+        /// Not nullable, so an unset value is sent as Guid.Empty.
+        /// </summary>
+        public System.Guid estabelecimentosolicitante { get; set; }
+    }
+}

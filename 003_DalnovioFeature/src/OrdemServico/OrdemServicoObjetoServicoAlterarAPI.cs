@@ -1,0 +1,35 @@
+using Dalnovio.API;
+
+namespace Dalnovio.Feature.OrdemServico
+{
+    /// <summary>
+    /// Record bound to "api_ordemservicoobjetoservicoalterar". Unlike the Novo record, it has no
+    /// id_item_faturamento.
+    /// </summary>
+    [Dalnovio.API.API("servicos", "api_ordemservicoobjetoservicoalterar")]
+    public class OrdemServicoObjetoServicoAlterarAPI : Dalnovio.API.APIModel
+    {
+        /// <summary>
+        /// Código único do registro.
+        /// </summary>
+        public string ordemservicoobjetoservico { get; set; }
+
+        public string ordemservico_id { get; set; }
+
+        public string produto_id { get; set; }
+
+        public string objetoservicobase_id { get; set; }
+
+        public SituacaoViagemAtivoBase situacao_entregaretirada { get; set; }
+
+        public string observacao { get; set; }
+
+        public string objetoservicobaseARetirar_id { get; set; }
+
+        public string ordemservicoobjetoservico_origem { get; set; }
+
+        public decimal valor_frete { get; set; }
+
+        public bool cobrar_reenvio { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Dalnovio.Feature.Produto
+{
+    public partial class CategoriaProdutoAnaliticoEntity
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Dalnovio.Framework.CoreApplication;
+using Dalnovio.Framework.Yoda;
+using Dalnovio.Framework.Yoda.UI;
+using Dalnovio.Framework.Yoda.UI.Extensions;
+using Dalnovio.Operation;
+
+namespace Dalnovio.Feature.Produto
+{
+    [Table("vw_estoqueativobase", Schema = "servicos")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    public partial class EstoqueAtivoBaseEntity : YodaEntity
+    {
+        // Keyed by product category, so the view is expected to return one row per category.
+        [Key]
+        public Guid categoriadeproduto { get; set; }
+        [YodaViewDisplay("Código", DataType = YodaDataType.StringMemo)]
+        [YodaViewFiltered("")]
+        public string codigo { get; set; }
+        [YodaViewDisplay("Descrição")]
+        [YodaViewFiltered("")]
+        public string descricao { get; set; }
+        // Stock quantity summed by the view; read-only here.
+        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Int)]
+        public int quantidade { get; set; }
+        // Parent link for the tree view; null marks a root.
+        [YodaViewTreeParent("categoriadeproduto")]
+        public Guid? categoriasuperior { get; set; }
+
+        public Guid? produto { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Dalnovio.Framework.CoreApplication;
+using Dalnovio.Framework.Yoda;
+using Dalnovio.Framework.Yoda.UI;
+using Dalnovio.Framework.Yoda.UI.Extensions;
+using Dalnovio.Operation;
+
+namespace Dalnovio.Feature.Produto
+{
+    [Table("figurastributarias", Schema="estoque")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending)]
+    public partial class FiguraTributariaEntity: YodaEntity
+    {
+        // Read-only lookup with no conversion methods for the services.
+        [Key]
+        public Guid figuratributaria { get; set; }
+
+        // Listed by code by default, or by description.
+        [YodaViewDisplay("Código", DataType=YodaDataType.StringMemo)]
+        [YodaViewFiltered("")]
+        public string codigo { get; set; }
+
+        [YodaViewDisplay("Descrição")]
+        [YodaViewFiltered("")]
+        public string descricao { get; set; }
+    }
+}

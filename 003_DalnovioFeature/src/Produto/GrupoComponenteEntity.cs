@@ -1,0 +1,32 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Dalnovio.Framework.CoreApplication;
+using Dalnovio.Framework.Yoda;
+using Dalnovio.Framework.Yoda.UI;
+using Dalnovio.Framework.Yoda.UI.Extensions;
+using Dalnovio.Operation;
+using Dalnovio.Feature.CatalogoOferta;
+
+namespace Dalnovio.Feature.Produto
+{
+    [Table("gruposdecomponentes", Schema = "servicos")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    public partial class GrupoComponenteEntity : YodaEntity
+    {
+        // Referenced by ComponenteEntity.grupodecomponente.
+        [Key]
+        public Guid grupodecomponente { get; set; }
+
+        [YodaViewDisplay("Código", DataType = YodaDataType.StringMemo)]
+        [YodaViewFiltered("")]
+        public string codigo { get; set; }
+
+        [YodaViewDisplay("Descrição")]
+        [YodaViewFiltered("")]
+        public string descricao { get; set; }
+
+        // Overwritten from the session when the group is saved.
+        public Guid id_grupoempresarial { get; set; }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Dalnovio.Framework.Yoda;
+
+namespace Dalnovio.Feature.Produto
+{
+    /// <summary>
+    /// Read-only view of stock locations used when picking locations for a group. It has no parser
+    /// methods.
+    /// </summary>
+    [Table("vw_locaisdeestoques", Schema = "locacoes")]
+    [YodaViewOrderBy("Por Nome", new[] { "nome_estoque" }, YodaViewOrderByDirection.ascending, Default = true)]
+    public class GrupoDeEstoqueLocalEstoqueEntity : YodaEntity
+    {
+        #region DADOS
+
+        [Key]
+        public Guid localdeestoque { get; set; }
+
+        [YodaViewFiltered("")]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
+        public string codigo_estoque { get; set; }
+        
+        [YodaViewFiltered("")]
+        [YodaViewDisplay("Descrição")]
+        public string nome_estoque { get; set; }
+
+        // Not nullable here, unlike the group-location view, so a null establishment in the view
+        // would fail to materialize.
+        public Guid estabelecimento { get; set; }
+        
+        [YodaViewFiltered("")]
+        [YodaViewDisplay("Estabelecimento", DataType = YodaDataType.Text)]
+        public string codigo_estabelecimento { get; set; }
+        
+        [YodaViewFiltered("")]
+        [YodaViewDisplay("Nome Estabelecimento")]
+        public string nome_estabelecimento { get; set; }
+    
+
+        #endregion
+    }
+
+}

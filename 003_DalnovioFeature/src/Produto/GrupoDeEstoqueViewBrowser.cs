@@ -1,0 +1,101 @@
+using Dalnovio.Common.Utils;
+using Dalnovio.Common.Utils.GUI;
+using Dalnovio.Framework.CoreApplication;
+using Dalnovio.Framework.CoreApplication.Data.Providers;
+using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
+using Dalnovio.Framework.Yoda;
+using Dalnovio.Framework.Yoda.Core;
+using System.Windows.Forms;
+using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
+using Dalnovio.Common.Database;
+using System.ComponentModel.DataAnnotations;
+using Dalnovio.Framework.CoreApplication.Utils;
+using DevExpress.XtraEditors;
+using System.Data.Common;
+using Dalnovio.Framework.TableLayoutControl;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Registrator;
+using DevExpress.XtraGrid.Views.Layout.ViewInfo;
+using DevExpress.XtraGrid.Views.Layout.Drawing;
+using DevExpress.XtraGrid.Views.Layout;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid.Repository;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Tile;
+using DevExpress.XtraGrid.Views.Tile.Drawing;
+using DevExpress.XtraGrid.Views.Tile.ViewInfo;
+using DevExpress.Skins;
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors.ViewInfo;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraBars.Helpers;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraBars.Docking2010;
+using DevExpress.XtraBars.Docking2010.Views.WindowsUI;
+using Dalnovio.Common.Resource;
+
+namespace Dalnovio.Feature.Produto
+{
+    /// <summary>
+    /// Stock group browser shown as a grid panel without a separate edit view.
+    /// </summary>
+    public class GrupoDeEstoqueViewBrowser : YodaViewBrowserEdit<GrupoDeEstoqueEntity>
+    {
+        public override string GetCaption()
+        {
+            return "Grupos de Estoques";
+        }
+
+        public override IYodaViewEdit GetViewEdit(YodaEntity a_entity)
+        {
+            return new GrupoDeEstoqueViewEdit();
+        }
+
+        /// <summary>
+        /// False keeps editing inside the grid panel instead of opening GrupoDeEstoqueViewEdit.
+        /// </summary>
+        public override bool NeedViewEdit()
+        {
+            return false;
+        }
+
+        public override void Prepare()
+        {
+          // The layout mode is set before base.Prepare so the base builds the grid panel layout.
+          this.SetLayoutMode(YodaViewLayoutMode.GridPanelMode);
+          base.Prepare();
+            // Buttons are made visible here, but Init later enables them only for users with
+            // movement permission.
+            LayoutView.sb_new_record.Visible = true;
+            LayoutView.sb_alter_record.Visible = true;
+            LayoutView.sb_remove_record.Visible = true;
+        }
+
+        public override void Init()
+        {
+            // Runs after Prepare, so these Enabled flags decide what the visible buttons allow.
+            base.Init();
+            using (AcessoPerfilUsuarioController t_acessoPerfilUsuarioController = new AcessoPerfilUsuarioController())
+            {
+                // One movement permission in the ISM module governs create, alter and remove
+                // alike.
+                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.ISM, OperacaoAcessoPerfilUsuario.Mov, false);
+                LayoutView.sb_new_record.Enabled = t_permite_insert;
+                LayoutView.sb_alter_record.Enabled = t_permite_insert;
+                LayoutView.sb_remove_record.Enabled = t_permite_insert;
+            }
+        }
+
+        public override void RegisterRequestsActions()
+        {
+            base.RegisterRequestsActions();            
+
+            // Delete goes through the controller so its rules apply when a group is removed.
+            base.RegisterRequestEvent((a_sender) =>
+            {
+                GrupoDeEstoqueController t_controller = new GrupoDeEstoqueController();
+                return t_controller.Delete(a_sender as GrupoDeEstoqueEntity);
+            }, YodaViewAutoSaveRule.cbvalDelete);  
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace Dalnovio.Feature.Produto
+{
+    using Dalnovio.Framework.Yoda;
+    using System;
+    using System.ComponentModel.DataAnnotations;
+    using System.ComponentModel.DataAnnotations.Schema;
+    /// <summary>
+    /// Tax classification codes, sorted by code by default.
+    /// </summary>
+    [YodaViewOrderByAttribute("Por Código", new string[] {
+                "ncm"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+    [YodaViewOrderByAttribute("Por Descrição", new string[] {
+                "descricao"}, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+    [Table("tipi", Schema="ns")]
+    public class NcmEntity : YodaEntity
+    {
+        // Key is the code string itself. Products reference it through their tipi column.
+        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.LabelStrong)]
+        [YodaViewFilteredAttribute("")]
+        [Key()]
+        public string ncm { get; set; }
+
+        [YodaViewDisplayAttribute("Descrição")]
+        [YodaViewFilteredAttribute("")]
+        public string descricao { get; set; }
+    }
+}

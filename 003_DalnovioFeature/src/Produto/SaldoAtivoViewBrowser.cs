@@ -1,0 +1,79 @@
+using System;
+using Dalnovio.Framework.Yoda;
+using Dalnovio.Framework.Yoda.Core;
+using Dalnovio.Common.Utils;
+using Dalnovio.Framework.CoreApplication;
+using Dalnovio.Framework.CoreApplication.Data.Providers;
+using Dalnovio.Framework.CoreApplication.Utils;
+using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
+using DevExpress.XtraEditors;
+using System.Data.Common;
+using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
+using Dalnovio.Common.Database;
+using DevExpress.XtraBars;
+using System.Reflection.Emit;
+using Dalnovio.Framework.CoreApplication.Data.Providers.Feature;
+using System.ComponentModel.DataAnnotations;
+using System.Resources;
+using DevExpress.XtraTreeList;
+using Dalnovio.Common.Utils.GUI;
+using System.Windows.Forms;
+using Dalnovio.Common.Log;
+using Dalnovio.Common.Setting;
+using DevExpress.XtraGrid.Columns;
+using Npgsql;
+
+namespace Dalnovio.Feature.Produto
+{
+    /// <summary>
+    /// Read-only overall stock balance with ISM module permissions applied to its layout.
+    /// </summary>
+    public class SaldoAtivoViewBrowser : YodaViewBrowserReadOnly<SaldoAtivoEntity>
+    {
+        public override string GetCaption()
+        {
+            return "Saldo de Ativos";
+        }
+
+        public override YodaPagingMode GetPagingMode()
+        {
+            return YodaPagingMode.BigStructure;
+        }
+
+        public override YodaViewGridMode GetViewGridMode()
+        {
+            return YodaViewGridMode.NONE;
+        }
+
+        public override void RegisterConstraints(SaldoAtivoEntity a_entity)
+        {
+            base.RegisterConstraints(a_entity);                 
+        }
+
+        void DoubleClickSelect(object sender, EventArgs e)
+        {
+            if (sender is TreeList)
+            {
+                TreeList t_tree_list = sender as TreeList;
+                if (t_tree_list.FocusedNode.HasChildren)
+                    return;
+                t_tree_list.FocusedNode.ExpandAll();
+                t_tree_list.Refresh();
+            }
+        }
+
+        public override void RegisterRequestsActions()
+        {
+            base.RegisterRequestsActions();            
+            // Permissions are applied after the base actions so they can adjust those buttons.
+            GerenciaPermissoes();
+            
+        }
+
+        private void GerenciaPermissoes()
+        {
+            AcessoPerfilUsuarioController t_controller = new AcessoPerfilUsuarioController();
+            t_controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.ISM, this.LayoutView);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Dalnovio.API;
+using System;
+
+namespace Dalnovio.Feature.TabelaDePreco
+{
+    /// <summary>
+    /// Update payload for a price table item, with valor held as a decimal rather than a double.
+    /// </summary>
+    [APIAttribute("crm", "api_tabeladeprecoitemalterar")]
+    public class TabelaDePrecoItemAlterarAPI : APIModel
+    {
+        public Guid id { get; set; }
+        
+        public Guid id_tabela_de_preco { get; set; }
+
+        public Guid id_catalogo_de_oferta { get; set; }
+
+        public Guid id_oferta { get; set; }
+
+        public Guid id_oferta_item_faturamento { get; set; }
+
+        public Guid id_item_de_faturamento { get; set; }
+
+        public decimal valor { get; set; }
+    }
+}

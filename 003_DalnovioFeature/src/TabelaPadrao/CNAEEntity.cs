@@ -1,0 +1,35 @@
+using Dalnovio.Framework.Yoda;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.ComponentModel.DataAnnotations;
+
+namespace Dalnovio.Feature.TabelaPadrao
+{
+    /// <summary>
+    /// The cnae code itself is the key. Lists default to code order, and description order can be
+    /// chosen instead.
+    /// </summary>
+    [Table("cnaes", Schema = "ns")]
+    [YodaViewOrderBy("Por CNAE", new string[] { "cnae" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default)]
+    public class CNAEEntity : YodaEntity
+    {
+        [Key]
+        [YodaViewDisplay("CNAE", DataType = YodaDataType.String)]
+        [YodaViewFiltered("")]
+        public string cnae { get; set; }
+
+        [YodaViewDisplay("Descrição")]
+        [YodaViewFiltered("")]
+        public string descricao { get; set; }
+
+        // Holds the parent CNAE code as a string.
+        [YodaViewDisplay("Pai")]
+        [YodaViewFiltered("")]
+        public string cnaepai { get; set; }
+
+        public CNAEEntity()
+        {
+
+        }
+    }
+}

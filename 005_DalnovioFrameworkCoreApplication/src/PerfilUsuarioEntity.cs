@@ -1,0 +1,27 @@
+using Dalnovio.Framework.Yoda;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Dalnovio.Framework.CoreApplication
+{
+	[Table("perfisusuario", Schema = "ns")]
+    [YodaViewOrderBy("Por Nome", new String[] { "nome" }, YodaViewOrderByDirection.asc, YodaDataType.String, Default = true)]
+    public class PerfilUsuarioEntity : YodaEntity
+    {
+        [Key]
+        public Guid perfilusuario { get; set; }
+
+        [YodaViewFiltered("")]
+        [YodaViewDisplay("Nome", DataType = YodaDataType.String)]
+        public string nome { get; set; }
+
+        [YodaViewDisplay("Descrição")]
+        public string descricao { get; set; }
+
+        [NotMapped]
+        public List<OperacaoAcessoPerfilUsuario> Operacoes { get; set; }
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dalnovio.Framework.Yoda
+{
+    /// <summary>
+    /// Action that runs on the UI thread.
+    /// </summary>
+    public delegate void UpdateUIAction();
+}

@@ -1,0 +1,11 @@
+namespace Dalnovio.Framework.Yoda
+{
+    /// <summary>
+    /// Cursor lock state.
+    /// </summary>
+    public enum YodaCursorState
+    {
+        Locked,
+        Released
+    }
+}

@@ -1,0 +1,12 @@
+namespace Dalnovio.Framework.Yoda
+{
+    /// <summary>
+    /// Where the data source is currently loading from.
+    /// </summary>
+    public enum YodaDataSourceState
+    {
+        Initializing,
+        InCache,
+        InDataBase
+    }
+}

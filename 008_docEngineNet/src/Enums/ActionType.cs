@@ -1,0 +1,13 @@
+namespace docEngineNet.Enums
+{
+    /// <summary>
+    /// Kinds of action the tool can run.
+    /// </summary>
+    public enum ActionType
+    {
+        PageMaster,
+        PreviewTemplate,
+        ViewPDF,
+        GeneratePDF
+    }
+}
