@@ -237,7 +237,7 @@ namespace Dalnovio.Common.Utils
     /// <summary>
     /// Helpers for reading enum descriptions and listing enum values.
     /// </summary>
-    public class Enumerations
+    public static class Enumerations
     {
 
         #region Métodos públicos
@@ -245,7 +245,7 @@ namespace Dalnovio.Common.Utils
         /// <summary>
         /// Retorna a descrição amigável de um valor do enum.
         /// </summary>
-        public static string GetEnumDescription(Enum value)
+        public static string GetEnumDescription(this Enum value)
         {
             // Verifica se o valor não é indefinido
             if (value == null)

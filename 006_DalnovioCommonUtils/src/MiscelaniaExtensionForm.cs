@@ -60,8 +60,15 @@ namespace Dalnovio.Common.Utils
 		/// <param name="a_maximizeBox_state">Se o WindowState da Form será maximizado</param>
 		/// <param name="a_maximizeBox">Se a Form possui/mosta o botão maximizar</param>
 		/// <param name="a_isModal">Se a Form será chamada de forma modal.</param>
-		public static void CallForm<T>(T form, bool a_maximizeBox_state = false, bool a_maximizeBox = false, bool a_isModal = true) where T : Form
+		/// <param name="allowMoreInstances">Se falso, uma Form do tipo T já aberta é trazida à frente.</param>
+		public static void CallForm<T>(this T form, bool a_maximizeBox_state = false, bool a_maximizeBox = false, bool a_isModal = true, bool allowMoreInstances = false) where T : Form
 		{
+			var _open = allowMoreInstances ? null : Application.OpenForms.OfType<T>().FirstOrDefault(f => f != form);
+			if (_open != null)
+			{
+				_open.Activate();
+				return;
+			}
 			form.StartPosition = FormStartPosition.CenterScreen;
 			form.MaximizeBox = a_maximizeBox;
 			form.MinimizeBox = false;
