@@ -3,7 +3,6 @@ using System.Xml;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
-using System.Deployment.Internal.CodeSigning;
 using System.Security;
 
 namespace ixnoDor.classes
@@ -16,9 +15,8 @@ namespace ixnoDor.classes
             String signatureMethod = "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256";
             String digestMethod = "http://www.w3.org/2001/04/xmlenc#sha256";
 
-            // Registers the RSA-SHA256 description under its URI so SignedXml can resolve the
-            // signature method; without it ComputeSignature fails on .NET Framework 4.6.
-            System.Security.Cryptography.CryptoConfig.AddAlgorithm(typeof(RSAPKCS1SHA256SignatureDescription), signatureMethod);
+            // .NET Framework 4.8 and Mono map the RSA-SHA256 URI to their own description, so
+            // SignedXml resolves the signature method without registering one here.
 
             SignedXml signedXml = new SignedXml(doc.DocumentElement);
             
