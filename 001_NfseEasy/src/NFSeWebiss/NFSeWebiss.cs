@@ -104,7 +104,7 @@ namespace NFSeWebiss
           "D | IdRps | DataEmissao | NaturezaOperacao | RegimeEspecialTributacao | OptanteSimplesNacional | IncentivadorCultural | Status |\n" +
           "E | NumRps | SerieRps | TipoRps |\n" +
           "F | NumRpsSubst | SerieRpsSubst | TipoRpsSubst |\n" +
-          "G | ItemListaServico | CodigoCnae | CodigoTributacaoMunicipio | Discriminacao | CodigoMunicipio |\n" +
+          "G | ItemListaServico | CodCnae | CodServicoMunicipio | Discriminacao | CodigoMunicipio |\n" +
           "G01 | ValorServicos | ValorDeducoes | ValorPis | ValorCofins | ValorInss | ValorIr | ValorCsll | IssRetido | ValorIss | ValorIssRetido | OutrasRetencoes | BaseCalculo | Aliquota | ValorLiquidoNfse | DescontoIncondicionado | DescontoCondicionado |\n" +
           "H | CnpjPrestador | InscricaoPrestador |\n" +
           "I |\n" +
@@ -207,7 +207,7 @@ namespace NFSeWebiss
 
           inf.IdentificacaoRps = new tcIdentificacaoRps();
           // The keys below are the upper-cased layout names. Keys that the layout never defines
-          // (CODCNAE, CODSERVICOMUNICIPIO, CNPJCPFT, INSCRICAOT, CNPJCPFI) always read as null
+          // (CNPJCPFT, INSCRICAOT, CNPJCPFI) always read as null
           // from this parser, so those branches only fall through.
           inf.IdentificacaoRps.Numero = (string)ht["NUMRPS"];
           inf.IdentificacaoRps.Serie = (string)ht["SERIERPS"];

@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+
+namespace BELDATEC.WCF.wsNFSe
+{
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.abrasf.org.br/nfse")]
+    public class tcIdentificacaoIntermediarioServico {
+        
+        public string RazaoSocial { get; set; }
+        
+        public tcCpfCnpj CpfCnpj { get; set; }
+        
+        public string InscricaoMunicipal { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace BELDATEC.WCF.wsNFSe
+{
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.abrasf.org.br/nfse")]
+    public class tcPedidoCancelamento {
+        
+        public tcInfPedidoCancelamento InfPedidoCancelamento { get; set; }
+    }
+}
