@@ -9,9 +9,9 @@ namespace welbeRo.Classes
         {
             if (Utils.EhAmbienteQA())
             {
-                return "https://notas-qa.example";
+                return GerenteParametro.url_notas_qa;
             }
-            return "https://notas.example";
+            return GerenteParametro.url_notas;
         }
     }
 }
