@@ -129,6 +129,9 @@ namespace PritaVia.ServiceSolicitaDownloadEvento {
         }
     }
     
+    // This older copy of the contract stays out of the build: ServicoSolicitarDownloadEventos is
+    // built from Reference.solicitaDownloadEvento.cs, which carries the service contract attributes.
+#if false
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public interface ServicoSolicitarDownloadEventos {
         
@@ -148,6 +151,7 @@ namespace PritaVia.ServiceSolicitaDownloadEvento {
             "eciboResponse")]
         System.Threading.Tasks.Task<SolicitarDownloadEventosPorNrReciboResponse> SolicitarDownloadEventosPorNrReciboAsync(SolicitarDownloadEventosPorNrReciboRequest request);
     }
+#endif
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public interface ServicoSolicitarDownloadEventosChannel : ServicoSolicitarDownloadEventos, System.ServiceModel.IClientChannel {
