@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
+using valteNo;
 
 namespace talsaNex
 {
