@@ -3,6 +3,7 @@ namespace DevExpress.DashboardWeb.Mvc {
 	using System.ComponentModel;
 	using System.Web.Mvc;
 	using System.Web.UI;
+	using DevExpress.Web;
 	using DevExpress.Web.Mvc;
 	using DevExpress.Web.Mvc.UI;
 	/// <summary>

@@ -25,16 +25,16 @@ namespace DevExpress.DashboardWeb.Mvc {
             // collection, including the application's own. The final order is therefore the
             // reverse of this listing: "dashboards" is matched first and "data/..." last.
             routes.Insert(0, new Route(routePrefix + "data/{action}/{dashboardId}/{itemId}", new RouteValueDictionary {
-                { "controller", controllerName },{ "action", nameof(DashboardController.DashboardItemPostAction) },{ "dashboardId", UrlParameter.Optional},{ "itemId", UrlParameter.Optional }
+                { "controller", controllerName },{ "action", "DashboardItemPostAction" },{ "dashboardId", UrlParameter.Optional},{ "itemId", UrlParameter.Optional }
             }, routeValueConstraints, routeValueNamespaces, new MvcRouteHandler()));
             routes.Insert(0, new Route(routePrefix + "dataSources", new RouteValueDictionary {
-                { "controller", controllerName },{ "action", nameof(DashboardController.GetDataSourcesAction) },{ "dashboardId", UrlParameter.Optional}
+                { "controller", controllerName },{ "action", "GetDataSourcesAction" },{ "dashboardId", UrlParameter.Optional}
             }, routeValueConstraints, routeValueNamespaces, new MvcRouteHandler()));
             routes.Insert(0, new Route(routePrefix + "dashboards/{dashboardId}", new RouteValueDictionary {
-                { "controller", controllerName },{ "action", nameof(DashboardController.DashboardAction)},{ "dashboardId", UrlParameter.Optional}
+                { "controller", controllerName },{ "action", "DashboardAction"},{ "dashboardId", UrlParameter.Optional}
             }, routeValueConstraints, routeValueNamespaces, new MvcRouteHandler()));
             routes.Insert(0, new Route(routePrefix + "dashboards", new RouteValueDictionary {
-                { "controller", controllerName },{ "action", nameof(DashboardController.GetDashboardsAction) }
+                { "controller", controllerName },{ "action", "GetDashboardsAction" }
             }, routeValueConstraints, routeValueNamespaces, new MvcRouteHandler()));
         }
     }
