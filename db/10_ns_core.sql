@@ -6,5 +6,9 @@ CREATE TABLE ns.estabelecimentos (
     empresa uuid,
     raizcnpj varchar(8),
     ordemcnpj varchar(6),
-    ibge varchar(7)
+    ibge varchar(7),
+    nomefantasia text,
+    id_pessoa uuid,
+    rntc text,
+    prefixo_num_serie text
 );
