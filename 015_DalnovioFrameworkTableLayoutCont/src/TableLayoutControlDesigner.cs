@@ -60,7 +60,7 @@ namespace Dalnovio.Framework.TableLayoutControl
                 Layout.OptionsView.EnableIndentsInGroupsWithoutBorders = false;
                 Layout.Root.EnableIndentsWithoutBorders = DefaultBoolean.False;
 
-                Layout.Padding = new Padding(0, 0, 0, 0);
+                Layout.Padding = new System.Windows.Forms.Padding(0, 0, 0, 0);
             }
 
             // LIMPA BASE

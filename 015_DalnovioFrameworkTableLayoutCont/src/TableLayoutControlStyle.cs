@@ -1,5 +1,4 @@
 using DevExpress.LookAndFeel;
-using DevExpress.LookAndFeel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -1,32 +1,45 @@
-// Stand-in for DevExpress (not served): the child nodes of a TreeList or of a node.
+// Stand-in for DevExpress (not served): the child nodes of a TreeList or of a node. Add takes the
+// values of the new node in the order of the TreeList's columns.
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
-using System.Windows.Forms;
 
 namespace DevExpress.XtraTreeList.Nodes
 {
     public class TreeListNodes : IEnumerable<TreeListNode>
     {
+        private readonly List<TreeListNode> nodes = new List<TreeListNode>();
         private readonly TreeList owner;
-        private readonly TreeNodeCollection items;
-        internal TreeListNodes(TreeList owner, TreeNodeCollection items) { this.owner = owner; this.items = items; }
+        private readonly TreeListNode parent;
 
-        public int Count => items.Count;
-        public TreeListNode this[int index] => (TreeListNode)items[index].Tag;
+        internal TreeListNodes(TreeList owner, TreeListNode parent) { this.owner = owner; this.parent = parent; }
+
+        public int Count => nodes.Count;
+        public TreeListNode this[int index] => nodes[index];
+        public TreeListNode FirstNode => nodes.Count > 0 ? nodes[0] : null;
+        public TreeListNode LastNode => nodes.Count > 0 ? nodes[nodes.Count - 1] : null;
+        public TreeListNode ParentNode => parent;
 
         public TreeListNode Add(params object[] values)
         {
-            var node = new TreeListNode(owner);
-            items.Add(node.TreeItem);
-            var columns = owner.Columns.ToList();
-            for (int i = 0; i < values.Length && i < columns.Count; i++) node[columns[i].FieldName] = values[i];
+            var node = new TreeListNode(owner, parent, null);
+            owner.BeginUpdate();
+            try
+            {
+                nodes.Add(node);
+                for (int i = 0; values != null && i < values.Length && i < owner.Columns.Count; i++) node.SetValue(owner.Columns[i], values[i]);
+            }
+            finally { owner.EndUpdate(); }
             return node;
         }
 
-        public void Clear() => items.Clear();
+        internal void Attach(TreeListNode node) { node.ParentNode = parent; nodes.Add(node); }
 
-        public IEnumerator<TreeListNode> GetEnumerator() => items.Cast<TreeNode>().Select(t => (TreeListNode)t.Tag).GetEnumerator();
+        public void Remove(TreeListNode node) { if (nodes.Remove(node)) owner.NodesChanged(); }
+        public void Clear() { nodes.Clear(); owner.NodesChanged(); }
+        internal void ClearSilently() => nodes.Clear();
+        public int IndexOf(TreeListNode node) => nodes.IndexOf(node);
+
+        public IEnumerator<TreeListNode> GetEnumerator() => nodes.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

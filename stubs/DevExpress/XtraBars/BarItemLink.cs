@@ -1,0 +1,13 @@
+// Stand-in for DevExpress (not served): a bar item as it appears in one bar or menu.
+namespace DevExpress.XtraBars
+{
+    public class BarItemLink
+    {
+        internal BarItemLink(BarItem item) { Item = item; }
+
+        public BarItem Item { get; }
+        public bool Visible { get; set; } = true;
+        public bool BeginGroup { get; set; }
+        public string Caption => Item.Caption;
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for DevExpress (not served): the items a bar or menu shows, in order.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace DevExpress.XtraBars
+{
+    public class BarItemLinkCollection : IEnumerable<BarItemLink>
+    {
+        private readonly List<BarItemLink> links = new List<BarItemLink>();
+
+        public int Count => links.Count;
+        public BarItemLink this[int index] => links[index];
+
+        public BarItemLink Add(BarItem item) => Insert(links.Count, item);
+        public BarItemLink Add(BarItem item, bool beginGroup) { var link = Add(item); link.BeginGroup = beginGroup; return link; }
+        public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
+        public BarItemLink Insert(int index, BarItem item) { var link = new BarItemLink(item); links.Insert(index, link); return link; }
+        public void Remove(BarItemLink link) => links.Remove(link);
+        public void Clear() => links.Clear();
+
+        public IEnumerator<BarItemLink> GetEnumerator() => links.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}

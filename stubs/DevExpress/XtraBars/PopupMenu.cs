@@ -1,0 +1,52 @@
+// Stand-in for DevExpress (not served): a menu of bar items, shown as a WinForms context menu
+// built from its links when it opens (hidden links and items left out, sub-items as sub-menus).
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraBars
+{
+    public class PopupMenu : PopupControl
+    {
+        private ContextMenuStrip strip;
+
+        public PopupMenu() { }
+        public PopupMenu(BarManager manager) { Manager = manager; }
+        public PopupMenu(System.ComponentModel.IContainer container) { container?.Add(this); }
+
+        public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
+
+        public BarItemLink AddItem(BarItem item) { Manager?.Items.Add(item); return ItemLinks.Add(item); }
+        public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
+        public void ClearLinks() => ItemLinks.Clear();
+
+        public override bool Visible => strip != null && strip.Visible;
+
+        public override void Show(Control owner, Point location) { Build(); strip.Show(owner, location); }
+        public override void ShowPopup(Point screenPoint) { Build(); strip.Show(screenPoint); }
+        public override void Hide() => strip?.Close();
+
+        private void Build()
+        {
+            strip?.Dispose();
+            strip = new ContextMenuStrip();
+            Fill(strip.Items, ItemLinks);
+        }
+
+        private static void Fill(ToolStripItemCollection target, BarItemLinkCollection links)
+        {
+            foreach (var link in links)
+            {
+                var item = link.Item;
+                if (!link.Visible || item.Visibility == BarItemVisibility.Never) continue;
+                if (link.BeginGroup && target.Count > 0) target.Add(new ToolStripSeparator());
+                var entry = new ToolStripMenuItem(item.Caption, item.Glyph) { Enabled = item.Enabled, ToolTipText = item.Hint, Name = item.Name };
+                if (item is BarButtonItem b && (b.ButtonStyle == BarButtonStyle.Check || b.ButtonStyle == BarButtonStyle.CheckDropDown)) entry.Checked = b.Down;
+                if (item is BarSubItem sub) Fill(entry.DropDownItems, sub.ItemLinks);
+                else { var current = link; entry.Click += (s, e) => current.Item.PerformClick(current); }
+                target.Add(entry);
+            }
+        }
+
+        protected override void Dispose(bool disposing) { if (disposing) strip?.Dispose(); base.Dispose(disposing); }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for DevExpress (not served): a number editor; the value is a decimal. The calculator
+// drop-down of the original is left out: the number is typed.
+using System;
+using System.Globalization;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    public class CalcEdit : PopupBaseEdit
+    {
+        public CalcEdit() { EditValue = 0m; }
+
+        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemCalcEdit();
+        public new RepositoryItemCalcEdit Properties => (RepositoryItemCalcEdit)base.Properties;
+
+        public decimal Value { get => EditValue == null || EditValue is DBNull ? 0m : Convert.ToDecimal(EditValue); set => EditValue = value; }
+
+        public override object EditValue
+        {
+            get => base.EditValue;
+            set => base.EditValue = value == null || value is DBNull || value is decimal ? value : value is string s ? (decimal.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out var n) ? (object)n : null) : Convert.ToDecimal(value);
+        }
+
+        protected override bool ParseText(string text, out object value)
+        {
+            if (!base.ParseText(text, out value)) return false;
+            if (value is string s)
+            {
+                if (s.Trim().Length == 0) { value = null; return true; }
+                if (!decimal.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out var n)) return false;
+                value = Properties.IsFloatValue ? n : decimal.Round(n);
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for DevExpress (not served): a popup editor closing with the value picked (AcceptValue
+// false keeps the old value).
+using System;
+
+namespace DevExpress.XtraEditors.Controls
+{
+    public class CloseUpEventArgs : EventArgs
+    {
+        public CloseUpEventArgs(object value) : this(value, true) { }
+        public CloseUpEventArgs(object value, bool acceptValue) : this(value, acceptValue, PopupCloseMode.Normal) { }
+        public CloseUpEventArgs(object value, bool acceptValue, PopupCloseMode closeMode) { Value = value; AcceptValue = acceptValue; CloseMode = closeMode; }
+        public object Value { get; set; }
+        public bool AcceptValue { get; set; }
+        public PopupCloseMode CloseMode { get; }
+    }
+}

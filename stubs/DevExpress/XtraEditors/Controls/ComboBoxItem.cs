@@ -1,0 +1,11 @@
+// Stand-in for DevExpress (not served): an entry of a combo box list holding a value.
+namespace DevExpress.XtraEditors.Controls
+{
+    public class ComboBoxItem
+    {
+        public ComboBoxItem() { }
+        public ComboBoxItem(object value) { Value = value; }
+        public object Value { get; set; }
+        public override string ToString() => Value?.ToString() ?? "";
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for DevExpress (not served): how a PictureEdit fits its image.
+namespace DevExpress.XtraEditors.Controls
+{
+    public enum PictureSizeMode { Clip, Stretch, Zoom, Squeeze, StretchHorizontal, StretchVertical }
+}

@@ -1,0 +1,11 @@
+// Stand-in for DevExpress (not served): the views a GridControl holds.
+using System.Collections.ObjectModel;
+using DevExpress.XtraGrid.Views.Base;
+
+namespace DevExpress.XtraGrid
+{
+    public class ViewRepositoryCollection : Collection<BaseView>
+    {
+        public void AddRange(BaseView[] views) { foreach (var v in views) if (!Contains(v)) Add(v); }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for DevExpress (not served): the column menus of a grid view (none are shown here).
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public class GridOptionsMenu
+    {
+        public bool EnableColumnMenu { get; set; } = true;
+        public bool ShowGroupSortSummaryItems { get; set; } = true;
+    }
+}
