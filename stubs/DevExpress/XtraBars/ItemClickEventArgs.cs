@@ -1,11 +1,12 @@
-// Stand-in for DevExpress (not served): the arguments of a bar item's click. Placeholder from the
-// document engine's branch until the bars stand-in of the ribbon/bars work lands; that one holds
-// the full type and replaces this file.
+// Stand-in for DevExpress (not served): the bar item (and the link to it) that was clicked.
 using System;
 
 namespace DevExpress.XtraBars
 {
     public class ItemClickEventArgs : EventArgs
     {
+        public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; Link = link; }
+        public BarItem Item { get; }
+        public BarItemLink Link { get; }
     }
 }
