@@ -1,4 +1,3 @@
-using DevExpress.Utils.Drawing;
 using DevExpress.XtraBars;
 using DevExpress.XtraNavBar;
 using DevExpress.XtraNavBar.ViewInfo;

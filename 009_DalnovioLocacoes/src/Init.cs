@@ -2,24 +2,13 @@ using DevExpress.UserSkins;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.Comum;
-using Dalnovio.Feature.ContaAzul;
 using Dalnovio.Feature.Contrato;
-using Dalnovio.Feature.ContratoAdicao;
-using Dalnovio.Feature.Cotacao;
-using Dalnovio.Feature.Exemplo;
-using Dalnovio.Feature.ExpedicaoMobilidade;
-using Dalnovio.Feature.ItemPedido;
 using Dalnovio.Feature.Negocio;
-using Dalnovio.Locacoes.source.ExpedicaoMobilidade;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Locacoes.Properties;
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using Dalnovio.Locacoes.Utils;
-using Dalnovio.Framework.Yoda.Clients;
 
 namespace Dalnovio.Locacoes
 {

@@ -1,15 +1,10 @@
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.Ativo;
 using Dalnovio.Feature.ClassificacaoFinanceira;
-using Dalnovio.Feature.ClienteServico;
-using Dalnovio.Feature.Exemplo;
-using Dalnovio.Feature.Material;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.Produto;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Locacoes.source;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

@@ -6,7 +6,6 @@ using Dalnovio.Feature.Negocio;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Locacoes.source;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

@@ -1,6 +1,5 @@
 using Dalnovio.Feature.Produto;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Feature.KitMaterial;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Common.Utils;
 using System.Collections.Generic;

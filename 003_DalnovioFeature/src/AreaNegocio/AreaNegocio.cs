@@ -1,4 +1,3 @@
-using DevExpress.XtraTreeList.StyleFormatConditions;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;

@@ -13,8 +13,6 @@ namespace Dalnovio.Feature.AreaNegocio
     using Dalnovio.Feature.NotaEletronica;
     using Dalnovio.Feature.OperacaoOrdemServico;
     using Dalnovio.Feature.Financeiro;
-    using Dalnovio.Feature.Financeiro.BensERendas;
-    using Dalnovio.Feature.Financeiro.Faturamento;
     using Dalnovio.Feature.Contrato;
     using Dalnovio.Feature.TabelaDePreco;
     using Dalnovio.Feature.CodigoServico;

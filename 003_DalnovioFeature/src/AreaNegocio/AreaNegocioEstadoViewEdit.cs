@@ -1,9 +1,7 @@
 using DevExpress.XtraEditors;
-using Dalnovio.Feature.Processes;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Yoda.Framework.UserSession;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Xml.Serialization;

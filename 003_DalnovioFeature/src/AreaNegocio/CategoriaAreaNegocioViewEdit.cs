@@ -1,9 +1,6 @@
 using DevExpress.XtraEditors;
-using Dalnovio.Feature.Processes;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Yoda.Framework.UserSession;
-using Dalnovio.Framework.Yoda.EntityDescriptors;
 
 namespace Dalnovio.Feature.AreaNegocio
 {

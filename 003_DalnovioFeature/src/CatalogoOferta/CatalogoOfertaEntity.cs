@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Resources;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -1,6 +1,5 @@
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Resources;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -1,5 +1,4 @@
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Actions;
 using DevExpress.XtraGrid.Columns;
 
 namespace Dalnovio.Feature.CatalogoOferta

@@ -1,6 +1,5 @@
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using DevExpress.XtraEditors.DXErrorProvider;
 using Dalnovio.Feature.Produto;
 
 namespace Dalnovio.Feature.Contrato

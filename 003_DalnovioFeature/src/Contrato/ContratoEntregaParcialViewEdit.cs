@@ -11,7 +11,6 @@ using Dalnovio.Feature.Participante;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using DevExpress.XtraTab;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Repository;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using Dalnovio.Feature.Negocio;

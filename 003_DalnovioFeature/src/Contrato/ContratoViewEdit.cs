@@ -28,9 +28,7 @@ using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.PessoaFisica;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using Dalnovio.Feature.Empresa;
 using Npgsql;
-using Dalnovio.Feature.Patrimonio;
 
 namespace Dalnovio.Feature.Contrato
 {

@@ -1,7 +1,6 @@
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Common.Utils;
 using Dalnovio.Common.Database;
-using Dalnovio.Feature.IntegracaoRM;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

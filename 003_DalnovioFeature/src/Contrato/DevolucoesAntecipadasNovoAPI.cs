@@ -1,5 +1,4 @@
 using Dalnovio.API;
-using Dalnovio.Framework.OData;
 using System;
 
 namespace Dalnovio.Feature.Contrato

@@ -3,7 +3,6 @@ using Dalnovio.API;
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.View;
 using System.Windows.Forms;
 using System.Linq.Expressions;
 

@@ -9,14 +9,10 @@ namespace Dalnovio.Feature.Contrato
     using System.Windows.Forms;
     using DevExpress.XtraEditors;
     using System.Data.OleDb;
-    using Dalnovio.Feature.Framework;
     using Dalnovio.Common.Utils;
-    using Dalnovio.Common.Exceptions;
     using Dalnovio.Common.Database;
     using System.IO;
-    using Dalnovio.Common.Telemetria;
     using Dalnovio.Framework.Yoda;
-    using Dalnovio.Framework.Component;
     using Dalnovio.Framework.TableLayoutControl;
     using ClosedXML.Excel;
     using DevExpress.XtraTreeList;
@@ -32,10 +28,6 @@ namespace Dalnovio.Feature.Contrato
     using DevExpress.XtraEditors.Controls;
     using Dalnovio.Common.Utils;
     using DevExpress.Utils.Menu;
-    using Dalnovio.Common.Exceptions.GUI;
-    using Dalnovio.Common.Database.Tasks;
-    using Dalnovio.Common.Database.Tasks.DTO;
-    using Dalnovio.Common.Database.Tasks.Extensions;
     using Dalnovio.Framework.TableLayoutControl;
     using Dalnovio.Common.Utils;
     using System.IO;

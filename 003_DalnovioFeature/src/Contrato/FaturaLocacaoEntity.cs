@@ -1,5 +1,4 @@
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.Financas;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.Collections.Generic;

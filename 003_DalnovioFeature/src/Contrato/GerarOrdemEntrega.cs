@@ -10,7 +10,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Dalnovio.Common.Utils;
-using Dalnovio.Framework.CoreApplication.Vendor;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.Viagem;
 using Dalnovio.API;

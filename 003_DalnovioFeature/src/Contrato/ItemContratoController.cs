@@ -9,7 +9,6 @@ namespace Dalnovio.Feature.Contrato
     using Dalnovio.Framework.Yoda;
     using Dalnovio.Feature.OrdemServico;
     using Newtonsoft.Json.Linq;
-    using Dalnovio.Feature.EstoqueUnidadeDeMedida;
     using Dalnovio.Feature.Negocio;
     using Newtonsoft.Json;
     using Npgsql;

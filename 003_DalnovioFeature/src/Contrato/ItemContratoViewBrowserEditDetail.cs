@@ -1,7 +1,6 @@
 using DevExpress.XtraGrid.Columns;
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.Servico;
 using Dalnovio.Framework.Yoda;
 using Npgsql;
 using System;

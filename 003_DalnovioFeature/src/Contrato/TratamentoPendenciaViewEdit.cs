@@ -15,21 +15,14 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
-using Dalnovio.Framework.LeftPanel;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.Services.CoreApplication.Properties;
 using DevExpress.Data;
 using System.ComponentModel;
-using Dalnovio.Framework.Dto;
 using Dalnovio.Common.Utils;
-using DevExpress.XtraGrid.Menu;
-using DevExpress.XtraPrinting.Native;
 using Dalnovio.Feature.Properties;
 using DevExpress.Utils;
 using Dalnovio.Common.Utils.Properties;
-using Dalnovio.Comuns.Properties;
 using System.IO;
-using Dalnovio.Common.Database.Properties;
 
 namespace Dalnovio.Feature.Contrato
 {

@@ -3,8 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using Dalnovio.Common.Database;
-using Dalnovio.Common.Helpers;
-using Dalnovio.Common.Repository;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.Yoda;
 using Npgsql;

@@ -2,7 +2,6 @@ using Dalnovio.Common.Resource;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.TypeConversions;
 using System;
 using System.Linq.Expressions;
 using Dalnovio.Common.Utils;

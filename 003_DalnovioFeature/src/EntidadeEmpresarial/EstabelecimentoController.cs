@@ -6,7 +6,6 @@ using Dalnovio.Framework.Yoda;
 using Dalnovio.API;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Common.Database;
-using Dalnovio.Common.Helpers;
 using Dalnovio.Common.Utils;
 using Newtonsoft.Json.Linq;
 

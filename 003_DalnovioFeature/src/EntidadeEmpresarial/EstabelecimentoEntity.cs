@@ -1,6 +1,4 @@
 using Dalnovio.Common.Database;
-using Dalnovio.Common.Helpers;
-using Dalnovio.Common.Repository;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.Yoda;
 using Npgsql;

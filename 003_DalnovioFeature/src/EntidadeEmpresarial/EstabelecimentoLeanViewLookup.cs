@@ -1,4 +1,3 @@
-using Dalnovio.Data;
 
 using DevExpress.XtraEditors;
 

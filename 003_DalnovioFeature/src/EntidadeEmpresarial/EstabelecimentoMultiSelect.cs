@@ -1,8 +1,6 @@
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Card;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraLayout;
 using System;
@@ -19,9 +17,7 @@ using Dalnovio.Framework.Yoda;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using Dalnovio.Data;
 using Dalnovio.Common.Database;
-using Dalnovio.Application.Services.Cadastro;
 using Dalnovio.Common.Utils;
 using System.Linq;
 

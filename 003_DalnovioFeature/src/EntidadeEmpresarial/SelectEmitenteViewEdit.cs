@@ -1,5 +1,4 @@
 using DevExpress.XtraEditors;
-using Dalnovio.Data;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using System;

@@ -1,4 +1,3 @@
-using Dalnovio.Data;
 using Dalnovio.Framework.Yoda;
 
 using DevExpress.XtraEditors;

@@ -2,18 +2,15 @@ using DevExpress.XtraEditors;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.Auth;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList;
-using Dalnovio.API.ErrorManager;
 using System.IO;
 using Dalnovio.Framework.TableLayoutControl;
 using System.Linq.Expressions;
 using System.ComponentModel.DataAnnotations;
-using Dalnovio.API.Execute;
 using Dalnovio.API;
 
 namespace Dalnovio.Feature.GED

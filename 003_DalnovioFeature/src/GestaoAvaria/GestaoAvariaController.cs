@@ -1,4 +1,3 @@
-using Dalnovio.API.ErrorManager;
 using Dalnovio.Framework.Yoda;
 
 namespace Dalnovio.Feature.GestaoAvaria

@@ -1,5 +1,4 @@
 using Dalnovio.API;
-using Dalnovio.API.Execute;
 using System;
 
 namespace Dalnovio.Feature.GestaoAvaria

@@ -11,7 +11,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTab;
 using Dalnovio.API;

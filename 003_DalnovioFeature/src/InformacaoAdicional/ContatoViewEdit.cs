@@ -1,9 +1,5 @@
 using DevExpress.XtraEditors;
 using Dalnovio.API;
-using Dalnovio.Feature.Controllers;
-using Dalnovio.Feature.Entities;
-using Dalnovio.Feature.Model;
-using Dalnovio.Feature.Validators.Model;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using System.Windows.Forms;

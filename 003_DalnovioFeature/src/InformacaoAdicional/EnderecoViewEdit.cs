@@ -8,12 +8,9 @@ using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.Windows.Forms;
-using Dalnovio.Framework.Yoda.Localization;
-using DevExpress.XtraEditors.DXErrorProvider;
 using Dalnovio.Common.Utils;
 using System.Linq.Expressions;
 using Dalnovio.API;
-using Dalnovio.Framework.Yoda.Helpers;
 
 namespace Dalnovio.Feature.InformacaoAdicional
 {    

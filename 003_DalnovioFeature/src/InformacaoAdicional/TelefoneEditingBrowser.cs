@@ -6,18 +6,13 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using Dalnovio.API;
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.Controllers;
-using Dalnovio.Feature.Entities;
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.CoreApplication;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Dalnovio.Feature.Validators.Model;
 using Dalnovio.Common.Database;
-using Dalnovio.Feature.Model;
-using Dalnovio.Feature.Contracts;
 
 namespace Dalnovio.Feature.InformacaoAdicional
 {

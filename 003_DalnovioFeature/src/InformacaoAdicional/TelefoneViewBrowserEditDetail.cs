@@ -1,7 +1,5 @@
 using DevExpress.XtraGrid.Views.Grid;
 using Dalnovio.API;
-using Dalnovio.Feature.Controllers;
-using Dalnovio.Feature.Entities;
 using Dalnovio.Framework.Yoda;
 
 namespace Dalnovio.Feature.InformacaoAdicional

@@ -2,7 +2,6 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Localization;
 using System;
 using System.Linq.Expressions;
 using System.Windows.Forms;

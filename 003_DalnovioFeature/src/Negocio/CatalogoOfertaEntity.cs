@@ -1,4 +1,3 @@
-using Dalnovio.Feature.source.Negocio.api.CatalogoOferta;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -4,7 +4,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Scrolling;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Resource;

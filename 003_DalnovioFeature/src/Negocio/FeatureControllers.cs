@@ -10,18 +10,8 @@ using Dalnovio.Feature.TabelaDePreco;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Feature.Produto;
-using Dalnovio.Feature.Localidade;
-using Dalnovio.Feature.Operacao;
-using Dalnovio.Nfando.Feature.Cfop;
-using Dalnovio.Feature.NCM;
-using Dalnovio.Feature.FaturamentoAvulso;
-using Dalnovio.Feature.Pessoa;
-using Dalnovio.Feature.NF;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
-using Dalnovio.Nfando.Feature.TipoTributacao;
-using Dalnovio.Feature.Anexo;
-using Dalnovio.Feature.MovimentacaoContratoItem;
 namespace Dalnovio.Feature.Negocio
 {
     public class PropostaItemFaturamentoController : YodaController<PropostaItemFaturamentoEntity>
@@ -520,7 +510,6 @@ namespace Dalnovio.Feature.Negocio
 namespace Dalnovio.Feature.Negocio
 {
     using Dalnovio.API;
-    using Dalnovio.Feature.Operacao;
     using Dalnovio.Framework.Yoda;
     using System;
     using System.Collections.Generic;

@@ -2,7 +2,6 @@ using DevExpress.XtraEditors;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.ControlManipulator;
 
 namespace Dalnovio.Feature.Negocio
 {

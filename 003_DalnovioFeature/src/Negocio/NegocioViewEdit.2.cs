@@ -5,7 +5,6 @@ using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Feature.InformacaoAdicional;
-using Dalnovio.Feature.ParametrosAutomacaoFinanceira;
 using Dalnovio.Feature.Participante;
 using Dalnovio.Feature.PessoaFisica;
 using Dalnovio.Feature.TabelaDePreco;
@@ -19,7 +18,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Dalnovio.Common.Resource;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Layout.ViewInfo;
 using DevExpress.XtraGrid.Columns;
 using Microsoft.Reporting.WinForms;
 

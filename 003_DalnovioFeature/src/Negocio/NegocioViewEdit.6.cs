@@ -5,11 +5,7 @@ using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Feature.Participante;
 using Dalnovio.Feature.PessoaFisica;
 using Dalnovio.Feature.TabelaDePreco;
-using Dalnovio.Framework.ControlList.Table;
-using Dalnovio.Framework.ControlList.Test;
-using Dalnovio.Framework.ServiceClient;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Utils.GUI;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -21,7 +17,6 @@ using Dalnovio.API;
 using System.IO;
 using System.Diagnostics;
 using Dalnovio.Common.Resource;
-using Dalnovio.Common.Station;
 
 
 namespace Dalnovio.Feature.Negocio

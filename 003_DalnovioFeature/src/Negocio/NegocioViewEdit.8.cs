@@ -8,18 +8,13 @@ using System.Data.Entity.Spatial;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using Dalnovio.Feature.FichaInformacao;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using Dalnovio.Feature.Negocio.MenuPopUp;
-using Dalnovio.Feature.Negocio.MenuPopUp.VersaoDois;
-using Dalnovio.Feature.Negocio.Estados;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.PessoaFisica;
 using DevExpress.XtraGrid.Views.Grid;
 using Dalnovio.Feature.InformacaoAdicional;
-using Dalnovio.Framework.Yoda.ViewBase;
 
 namespace Dalnovio.Feature.Negocio
 {

@@ -1,6 +1,5 @@
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.SearchLookUpEdit;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
@@ -13,7 +12,6 @@ using System.Windows.Forms;
 using System.Linq.Expressions;
 using Dalnovio.Feature.Negocio;
 using Dalnovio.API;
-using Dalnovio.Common.Utils.NymErrorReport;
 using DevExpress.XtraTab;
 using static Dalnovio.Feature.Negocio.PedidoItemMontagemPropostaItemContratoViewBrowserEditDetail;
 

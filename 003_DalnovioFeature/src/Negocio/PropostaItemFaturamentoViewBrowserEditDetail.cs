@@ -3,7 +3,6 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Framework.TableLayoutControl;
 using System.Windows.Forms;
-using Dalnovio.Feature.Personalizacao;
 
 namespace Dalnovio.Feature.Negocio
 {

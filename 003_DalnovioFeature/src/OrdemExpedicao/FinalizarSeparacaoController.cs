@@ -4,7 +4,6 @@ using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.Negocio;
-using Dalnovio.Feature.Portal;
 using Dalnovio.Feature.Produto;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;

@@ -4,7 +4,6 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Componentes;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.EntidadeEmpresarial;
-using Dalnovio.Feature.Item;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.Produto;
 using Dalnovio.Feature.Viagem;

@@ -12,7 +12,6 @@ using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Feature.Produto;
 using DevExpress.XtraEditors.Controls;
-using Dalnovio.Feature.Sequencia;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.API;
 using System.Timers;

@@ -14,23 +14,18 @@ namespace Dalnovio.Feature.OrdemExpedicao
     using DevExpress.XtraTab;
     using DevExpress.XtraGrid;
     using DevExpress.LookAndFeel;
-    using DevExpress.XtraEditors.DXErrorProvider;
     using DevExpress.XtraGrid.Views.Base;
     using DevExpress.XtraGrid.Views.Grid;
     using DevExpress.XtraGrid.Columns;
 
-    using Dalnovio.Common.Exceptions;
 
     using Dalnovio.Common.Database;
 
-    using Dalnovio.Common.DataAnnotations;
-    using Dalnovio.Common.Extensions;
     using Dalnovio.Common.Utils;
 
     using Dalnovio.Framework.TableLayoutControl;
     using Dalnovio.Framework.Yoda;
 
-    using Dalnovio.Feature.OrdemExpedicao.Enums;
     using Dalnovio.Feature.OrdemServico;
     using Dalnovio.API;
     using Dalnovio.Feature.Produto;

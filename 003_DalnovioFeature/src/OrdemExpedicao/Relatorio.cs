@@ -4,7 +4,6 @@ namespace Dalnovio.Feature.OrdemExpedicao
     using System.ComponentModel;
 
     using System.Windows.Forms;
-    using Dalnovio.Common.Exceptions;
     using Dalnovio.Common.Utils;
     using System.Collections.Generic;
 

@@ -9,11 +9,8 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.Butler;
 using Dalnovio.Feature.Produto;
-using Dalnovio.Framework.Port.TableLayoutControl.Linx;
 using Dalnovio.Framework.TableLayoutControl;
-using Dalnovio.Framework.TableLayoutControl.ObjectComponents;
 using Newtonsoft.Json;
 
 namespace Dalnovio.Feature.OrdemExpedicao

@@ -1,7 +1,6 @@
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
-using Dalnovio.UI.Controls.DXErrorProvider;
 using Dalnovio.Feature.OrdemServico;
 
 namespace Dalnovio.Feature.OrdemServico

@@ -5,7 +5,6 @@ using Dalnovio.Feature;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Common.Utils;
 using System.Linq.Expressions;
-using Dalnovio.Framework.TableLayoutControl.Extensions;
 using Dalnovio.API;
 using Dalnovio.Feature.InformacaoAdicional;
 

@@ -1,5 +1,4 @@
 using Dalnovio.API;
-using Dalnovio.Common.Database.Entidade;
 using Dalnovio.Common.Database;
 using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Framework.Yoda;

@@ -2,9 +2,6 @@ using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
 using Dalnovio.Common.Utils.GUI;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Data.Providers;
-using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
-using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
 using Dalnovio.Framework.Yoda;
 
 namespace Dalnovio.Feature.Produto

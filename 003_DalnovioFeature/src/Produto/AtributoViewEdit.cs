@@ -1,4 +1,3 @@
-using DevExpress.XtraGrid.Views.Layout;
 using Dalnovio.Framework.Yoda;
 using System;
 using TableLayoutControl = Dalnovio.Framework.TableLayoutControl;

@@ -1,7 +1,5 @@
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Framework.TableLayoutControl;
-using Dalnovio.Framework.TableLayoutControl.Controls;
-using Dalnovio.Framework.TableLayoutControl.Options;
 using DevExpress.XtraEditors;
 using Dalnovio.Feature.Configuracoes;
 

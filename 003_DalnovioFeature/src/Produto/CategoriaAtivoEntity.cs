@@ -3,10 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.UI;
-using Dalnovio.Framework.Yoda.UI.Extensions;
-using Dalnovio.Operation;
-using Dalnovio.Feature.Logistica;
 
 namespace Dalnovio.Feature.Produto
 {

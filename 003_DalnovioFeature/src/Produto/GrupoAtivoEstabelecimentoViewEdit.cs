@@ -1,9 +1,7 @@
 using System.Windows.Forms;
 using System.Linq.Expressions;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraDataLayout;
 using DevExpress.XtraLayout;
 using DevExpress.XtraTab;
 using Dalnovio.Framework.Yoda;

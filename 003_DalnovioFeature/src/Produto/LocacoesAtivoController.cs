@@ -1,6 +1,5 @@
 using Dalnovio.API;
 using Dalnovio.Common.Database;
-using Dalnovio.Common.Database.Entidade;
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Framework.Yoda;

@@ -3,9 +3,6 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Common.Utils.GUI;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Data.Providers;
-using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
-using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
 using Dalnovio.Framework.Yoda;
 
 namespace Dalnovio.Feature.Produto

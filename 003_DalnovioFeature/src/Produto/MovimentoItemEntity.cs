@@ -1,6 +1,5 @@
 namespace Dalnovio.Feature.Produto
 {
-    using Dalnovio.Feature.Locacoes;
     using Dalnovio.Framework.Yoda;
     using System;
     using System.ComponentModel.DataAnnotations;

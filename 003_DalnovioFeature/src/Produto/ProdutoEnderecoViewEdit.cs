@@ -1,6 +1,3 @@
-using Dalnovio.Application.CoreApplication.Windows;
-using Dalnovio.Application.CoreApplication.Windows.Views;
-using Dalnovio.Controls.Yoda;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;

@@ -2,23 +2,16 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using Dalnovio.Controls.Yoda;
-using Dalnovio.Framework.Application;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Windows;
-using Dalnovio.Framework.CoreApplication.Windows.Views;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTab;
 using DevExpress.XtraEditors;
 using System.Drawing.Imaging;
 using System.Drawing;
-using DevExpress.XtraEditors.Filtering;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
-using Dalnovio.Application.CoreApplication.Windows.Views;
 
 namespace Dalnovio.Feature.Produto
 {

@@ -1,27 +1,19 @@
 using System;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Core;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Data.Providers;
-using Dalnovio.Framework.CoreApplication.Utils;
-using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
 using DevExpress.XtraEditors;
 using System.Data.Common;
-using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
 using System.Data;
 using Dalnovio.Common.Database;
 using DevExpress.XtraBars;
 using System.Reflection.Emit;
 using System.Linq;
-using Dalnovio.Framework.CoreApplication.Data.Providers.Feature;
 using System.ComponentModel.DataAnnotations;
 using System.Resources;
 using DevExpress.XtraTreeList;
 using Dalnovio.Common.Utils.GUI;
 using System.Windows.Forms;
-using Dalnovio.Common.Log;
-using Dalnovio.Common.Setting;
 using DevExpress.XtraGrid.Columns;
 using Npgsql;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Dalnovio.Common.Utils;
 using System.Windows.Forms;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Common.Utils.Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using Dalnovio.Feature.Participante;

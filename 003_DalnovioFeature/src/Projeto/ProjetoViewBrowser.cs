@@ -1,8 +1,6 @@
 using Dalnovio.Common.Utils;
 using System.Windows.Forms;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Common.Utils.Dalnovio.Framework.TableLayoutControl;
-using Dalnovio.Feature.Persistencia;
 using System.Linq.Expressions;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using static Dalnovio.Framework.CoreApplication.CoreApplicationAuthenticationController;

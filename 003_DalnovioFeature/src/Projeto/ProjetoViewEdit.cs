@@ -1,5 +1,5 @@
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.Dalnovio.Framework.TableLayoutControl;
+using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Feature.Participante;

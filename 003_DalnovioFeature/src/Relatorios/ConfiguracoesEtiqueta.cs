@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Dalnovio.Common.Utils.GUI;
-using Dalnovio.Common.ResourceManager;
 using Dalnovio.Feature.Configuracoes;
 
 namespace Dalnovio.Feature.Relatorios

@@ -1,5 +1,4 @@
 using Dalnovio.Common.Resource;
-using Dalnovio.Common.ResourceManager;
 using Dalnovio.Common.Utils;
 using Dalnovio.Common.Utils.GUI;
 using Dalnovio.Framework.Yoda;

@@ -1,5 +1,4 @@
 using Dalnovio.API;
-using Dalnovio.Common.ResourceManager;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.ComponentModel.DataAnnotations;

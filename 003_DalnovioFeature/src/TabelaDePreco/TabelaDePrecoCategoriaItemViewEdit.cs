@@ -1,6 +1,5 @@
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Configuracoes;
-using Dalnovio.Feature.Locacoes.Locacoes;
 using Dalnovio.Feature.Produto;
 using Dalnovio.Framework.Yoda;
 using System;

@@ -1,7 +1,6 @@
 using Dalnovio.API;
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.CatalogoOferta;
-using Dalnovio.Feature.Locacao;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Feature.ItemFaturamento;
 using Dalnovio.Framework.Yoda;

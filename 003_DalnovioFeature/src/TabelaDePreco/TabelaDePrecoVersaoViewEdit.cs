@@ -6,7 +6,6 @@ using Dalnovio.Framework.Yoda;
 using Dalnovio.Framework.TableLayoutControl;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraTreeList.Columns;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList.Nodes;

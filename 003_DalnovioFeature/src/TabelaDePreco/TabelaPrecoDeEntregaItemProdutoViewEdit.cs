@@ -8,7 +8,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.ProdutosLoja.Produto;
 
 namespace Dalnovio.Feature.TabelaDePreco
 {

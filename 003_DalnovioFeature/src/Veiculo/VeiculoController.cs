@@ -3,7 +3,6 @@ namespace Dalnovio.Feature.Veiculo
     using ClosedXML.Excel;
     using Dalnovio.Common.Utils;
     using Dalnovio.Common.Resource;
-    using Dalnovio.Feature.EscopoContrato;
     using Dalnovio.Framework.CoreApplication;
     using Dalnovio.Framework.Yoda;
 

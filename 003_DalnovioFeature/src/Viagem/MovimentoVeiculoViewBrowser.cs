@@ -3,7 +3,6 @@ using System;
 using DevExpress.XtraGrid.Views.Grid;
 
 using Dalnovio.Common.Utils;
-using Dalnovio.Framework.CoreApplication.Layout.EdtBrowser;
 using Dalnovio.Framework.Yoda;
 using System.Windows.Forms;
 using System.Drawing;

@@ -9,7 +9,6 @@ using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.OrdemExpedicao;
 using DevExpress.XtraTab;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Controls;
 using System.ComponentModel;
 using Dalnovio.Common.Utils;

@@ -2,8 +2,6 @@ using DevExpress.XtraGrid.Views.Grid;
 
 
 using Dalnovio.Common.Utils;
-using Dalnovio.Framework.CoreApplication.Layout.EdtBrowser;
-using Dalnovio.Framework.CoreApplication.Layout.EdtView;
 using Dalnovio.Framework.Yoda;
 
 

@@ -1,7 +1,6 @@
 using Dalnovio.API;
 using Dalnovio.Common.Utils;
 using Dalnovio.Common.Resource;
-using Dalnovio.Feature.Categoria;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;

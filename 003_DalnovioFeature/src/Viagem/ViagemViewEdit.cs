@@ -15,7 +15,6 @@ namespace Dalnovio.Feature.Viagem
     using Dalnovio.Framework.Yoda;
     using Dalnovio.Framework.TableLayoutControl;
     using Dalnovio.Feature.Veiculo;
-    using Dalnovio.Feature.EscopoContrato;
     using Dalnovio.Framework.CoreApplication;
     using Dalnovio.Feature.Configuracoes;
     using Dalnovio.Feature.Contrato;

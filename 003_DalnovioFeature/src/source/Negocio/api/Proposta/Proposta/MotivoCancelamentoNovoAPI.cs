@@ -4,7 +4,6 @@ using Dalnovio.Framework.Yoda;
 using Dalnovio.Common.Utils;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Resource;
-using Dalnovio.Data;
 using Dalnovio.API;
 
 namespace Dalnovio.Feature.source.Negocio.api.Proposta.Proposta

@@ -1,7 +1,5 @@
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Application;
-using Dalnovio.Framework.Yoda.Browser;
 
 using Dalnovio.Feature.Negocio;
 using Dalnovio.Feature.source.Negocio.mvc.view.edit.Proposta;
