@@ -1,7 +1,6 @@
 namespace Dalnovio.Feature.Contrato
 {
     using Configuracoes;
-    using CoreEntity;
     using Dalnovio.API;
     using Dalnovio.Common.Database;
     using Dalnovio.Common.Utils;

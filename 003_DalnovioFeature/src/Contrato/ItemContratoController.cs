@@ -1,8 +1,6 @@
 namespace Dalnovio.Feature.Contrato
 {
     using Configuracoes;
-    using EquipamentoLocado;
-    using KitPadrao;
     using Dalnovio.API;
     using Dalnovio.Common.Database;
     using Dalnovio.Common.Utils;

@@ -1,5 +1,5 @@
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
 using System.Windows.Forms;

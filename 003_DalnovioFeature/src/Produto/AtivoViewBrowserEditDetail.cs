@@ -1,6 +1,6 @@
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;

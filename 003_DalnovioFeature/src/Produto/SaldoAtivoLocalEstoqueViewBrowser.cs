@@ -12,7 +12,7 @@ using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.Resources;
 using DevExpress.XtraTreeList;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using Npgsql;

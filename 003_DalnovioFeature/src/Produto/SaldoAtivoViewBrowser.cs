@@ -10,7 +10,7 @@ using System.Reflection.Emit;
 using System.ComponentModel.DataAnnotations;
 using System.Resources;
 using DevExpress.XtraTreeList;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using Npgsql;

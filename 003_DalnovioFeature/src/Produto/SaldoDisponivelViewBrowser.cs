@@ -11,7 +11,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.Resources;
 using DevExpress.XtraTreeList;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 using Npgsql;

@@ -1,6 +1,6 @@
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using System;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
