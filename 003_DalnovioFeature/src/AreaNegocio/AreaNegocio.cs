@@ -125,7 +125,7 @@ namespace Dalnovio.Feature.AreaNegocio
         public APIResultSet Update(AreaNegocioEntity a_entity)
         {
             var _AcessoPerfilUsuarioController = new AcessoPerfilUsuarioController();
-            var _temPermissao  = _AcessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.NEGOCIOS_OPERACAO, OperacaoAcessoPerfilUsuario.EDICAO);
+            var _temPermissao  = _AcessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.AlterarTipoNegocio);
             if (!_temPermissao)
             {
                 return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
@@ -150,7 +150,7 @@ namespace Dalnovio.Feature.AreaNegocio
             {
                 _parametros += " " + 0 + " " + a_layout;
             }
-            if (ModulosIntegracao.ComercialRelatorios == a_modulo) {
+            if (ModulosIntegracao.AF == a_modulo) {
                 _parametros += " " + itens_af;
             }
             ChamadaCRM(_parametros, AcaoIntegracaoCRM.Visualizar);
@@ -189,7 +189,7 @@ namespace Dalnovio.Feature.AreaNegocio
                 parametros += " " + "GRUPO" + "=" + _SessionEntidadeEmpresarialEntity.id;
             }
             var _ConfiguracoesController = new ConfiguracoesController();
-            var _path = _ConfiguracoesController.RetornaPathInstalacao() + Enumerations.GetEnumDescription(ApplicationTypeExe.ComercialComparaGestao);
+            var _path = _ConfiguracoesController.RetornaPathInstalacao() + Enumerations.GetEnumDescription(ApplicationTypeExe.CRM);
             string mensagem;
             switch (a_acao)
             {

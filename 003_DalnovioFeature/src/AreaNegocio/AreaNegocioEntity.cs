@@ -24,9 +24,9 @@ namespace Dalnovio.Feature.AreaNegocio
     /// through id_grupoempresarial. Lists sort by code by default, or by description.
     /// </summary>
     [Table("negociosoperacoes", Schema = "crm")]
-    [YodaGroupMode(YodaGroupMode.FilterMasterFilter, "id_grupoempresarial")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.UpDown, YodaDataType.Default, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.UpDown, YodaDataType.Default)]
+    [YodaGroupMode(YodaGroupMode.GrupoEmpresarial, "id_grupoempresarial")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class AreaNegocioEntity : YodaEntity
     {
         // Primary key. The service payloads send it as "areanegocio".
@@ -35,7 +35,7 @@ namespace Dalnovio.Feature.AreaNegocio
 
         // Shown and filtered as a code-type string. It is also the default sort column of the
         // list.
-        [YodaViewDisplay("Código", DataType = YodaDataType.CodigoString)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered]
         public string codigo { get; set; }
 

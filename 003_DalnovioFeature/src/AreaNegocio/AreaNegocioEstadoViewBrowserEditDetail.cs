@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.AreaNegocio
             {
                 return new AreaNegocioEstadoController().Delete(a_sender as AreaNegocioEstadoEntity);
             }
-            ), YodaViewAutoSaveRule.ViewAutoSave);
+            ), YodaViewAutoSaveRule.Delete);
         }
     }
 }

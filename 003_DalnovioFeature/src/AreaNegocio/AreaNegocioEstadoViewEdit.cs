@@ -96,9 +96,9 @@ namespace Dalnovio.Feature.AreaNegocio
         /// </summary>
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as AreaNegocioEstadoEntity), YodaViewAutoSaveRule.SaveOnInsert);
-            RegisterRequestEvent(a_sender => Controller.Update(a_sender as AreaNegocioEstadoEntity), YodaViewAutoSaveRule.SaveOnEdit);
-            RegisterRequestEvent(a_sender => Controller.Delete(a_sender as AreaNegocioEstadoEntity), YodaViewAutoSaveRule.SaveOnDelete);
+            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as AreaNegocioEstadoEntity), YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => Controller.Update(a_sender as AreaNegocioEstadoEntity), YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(a_sender => Controller.Delete(a_sender as AreaNegocioEstadoEntity), YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Dalnovio.Feature.AreaNegocio
         {
             var validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.SaveOnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Whitespace-only names pass, since only null and empty are rejected.
                 validator.Push(te_nome, x => (x.nome == null || x.nome == String.Empty), "O nome é obrigatório");

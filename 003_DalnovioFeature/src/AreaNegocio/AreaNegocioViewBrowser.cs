@@ -33,7 +33,7 @@ namespace Dalnovio.Feature.AreaNegocio
         private void GerenciaPermissoes()
         {
             AcessoPerfilUsuarioController control = new AcessoPerfilUsuarioController();
-            control.ReturnPermissoes(ModuloAcessoPerfilUsuario.Faturamento, LayoutView);
+            control.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, LayoutView);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Dalnovio.Feature.AreaNegocio
         {
             this.PrefWidth = MiscelaniaExtensionForm.Width_Large;
             this.PrefHeight = MiscelaniaExtensionForm.Height_Large;
-            this.SetLayoutMode(YodaViewLayoutMode.Master);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
 
             base.Prepare();
 

@@ -261,7 +261,7 @@ namespace Dalnovio.Feature.AreaNegocio
             this.Controller = new AreaNegocioController();
             // The permission is read once, when the form is built. A change to the user's profile
             // takes effect only in a newly opened form.
-            PodeAlterarTipoNegocio = new AcessoPerfilUsuarioController().TemPermissao(ModuloAcessoPerfilUsuario.nsjlocacoes_tipo_de_negocio, OperacaoAcessoPerfilUsuario.edit);
+            PodeAlterarTipoNegocio = new AcessoPerfilUsuarioController().TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.AlterarTipoNegocio);
         }
 
         public override YodaController<AreaNegocioEntity> GetController()
@@ -429,7 +429,7 @@ namespace Dalnovio.Feature.AreaNegocio
             // default. It must be set before GetLayout runs, because it decides both the row count
             // and whether the patient checkbox is laid out. bool.Parse throws if the stored value
             // is not a boolean literal.
-            UsaPaciente = bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente,false.ToString(), Aplicacoes.nsjLocacoes));
+            UsaPaciente = bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente,false.ToString(), Aplicacoes.dalvanixLocacoes));
 
             btn_editar_layout_contrato = LayoutControlComponentDesigner.Button().CreateSimpleButton(SimpleSingleton<ResourceImage>.GetInstance().ViewForm().EditButton(), true);
             btn_editar_layout_contrato.Click += EditarLayoutContrato;
@@ -571,7 +571,7 @@ namespace Dalnovio.Feature.AreaNegocio
                 return;
             }
             string layout = Layout_ContratoLookup.GetCurrent().layoutrelatorio.ToString();
-            EditarLayoutPropostaContrato(ModulosIntegracao.nsjLocacoes, layout);
+            EditarLayoutPropostaContrato(ModulosIntegracao.Contrato, layout);
         }
 
         private void EditarLayoutAF(object sender, EventArgs e)
@@ -582,7 +582,7 @@ namespace Dalnovio.Feature.AreaNegocio
                 return;
             }
             string layout = Layout_AFLookup.GetCurrent().layoutrelatorio.ToString();
-            EditarLayoutPropostaContrato(ModulosIntegracao.nsjLocacoes, layout);
+            EditarLayoutPropostaContrato(ModulosIntegracao.AF, layout);
         }
 
         private void EditarLayoutFolhaRosto(object sender, EventArgs e)
@@ -595,7 +595,7 @@ namespace Dalnovio.Feature.AreaNegocio
             string layout = Layout_FolhaRostoLookup.GetCurrent().layoutrelatorio.ToString();
             // The folha de rosto layout is opened under the nsjAutenticacao module. The contract
             // and AF layouts use nsjLocacoes.
-            EditarLayoutPropostaContrato(ModulosIntegracao.nsjAutenticacao, layout);
+            EditarLayoutPropostaContrato(ModulosIntegracao.FolhaRosto, layout);
         }
 
         /// <summary>
@@ -621,7 +621,7 @@ namespace Dalnovio.Feature.AreaNegocio
 
             // The "Ficha" layout is opened under the CRM module, unlike the contract and AF
             // layouts.
-            EditarLayoutPropostaContrato(ModulosIntegracao.nsjLocacoesCRM, layout);
+            EditarLayoutPropostaContrato(ModulosIntegracao.Ficha, layout);
 
         }
 
@@ -1327,9 +1327,9 @@ namespace Dalnovio.Feature.AreaNegocio
             // Insert, update and delete requests go straight to this form's controller. The entity
             // arrives through the sender, cast with "as", so any other sender type reaches the
             // controller as null.
-            base.RegisterRequestEvent(a_sender => Controller.Insert(a_sender as AreaNegocioEntity), YodaViewAutoSaveRule.insert);
-            base.RegisterRequestEvent(a_sender => Controller.Update(a_sender as AreaNegocioEntity), YodaViewAutoSaveRule.update);
-            base.RegisterRequestEvent(a_sender => Controller.Delete(a_sender as AreaNegocioEntity), YodaViewAutoSaveRule.delete);
+            base.RegisterRequestEvent(a_sender => Controller.Insert(a_sender as AreaNegocioEntity), YodaViewAutoSaveRule.Insert);
+            base.RegisterRequestEvent(a_sender => Controller.Update(a_sender as AreaNegocioEntity), YodaViewAutoSaveRule.Update);
+            base.RegisterRequestEvent(a_sender => Controller.Delete(a_sender as AreaNegocioEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<AreaNegocioEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -1338,7 +1338,7 @@ namespace Dalnovio.Feature.AreaNegocio
 
             // Delete skips all field checks, so a record can be removed even if it is currently
             // incomplete.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.delete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Only null or empty is rejected. A code made only of spaces passes this check.
                 ret.Push(this.te_codigo, x => x.codigo == null || x.codigo == string.Empty, "O código é obrigatório");

@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.AreaNegocio
         {
             var acesso = new Dalnovio.Framework.CoreApplication.AcessoPerfilUsuarioController();
 
-            var temAcesso = acesso.TemPermissao(Dalnovio.Framework.CoreApplication.ModuloAcessoPerfilUsuario.Parametros, Dalnovio.Framework.CoreApplication.OperacaoAcessoPerfilUsuario.Editar, false);
+            var temAcesso = acesso.TemPermissao(Dalnovio.Framework.CoreApplication.ModuloAcessoPerfilUsuario.Pedidos, Dalnovio.Framework.CoreApplication.OperacaoAcessoPerfilUsuario.Alterar, false);
 
             if (!temAcesso)
                 return Dalnovio.Framework.CoreApplication.AcessoPerfilUsuarioController.MensagemEdicaoAPI();

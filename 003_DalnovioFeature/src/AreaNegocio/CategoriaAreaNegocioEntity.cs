@@ -5,8 +5,8 @@ namespace Dalnovio.Feature.AreaNegocio
     /// description.
     /// </summary>
     [System.ComponentModel.DataAnnotations.Schema.Table(@"categoriasareasnegocio", Schema = @"locacoes")]
-    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute(@"Por Código", new string[] { @"codigo" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.ASC, Dalnovio.Framework.Yoda.YodaDataType._string_, Default = true)]
-    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute(@"Por Descrição", new string[] { @"descricao" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.ASC, Dalnovio.Framework.Yoda.YodaDataType._string_)]
+    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute(@"Por Código", new string[] { @"codigo" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.Asc, Dalnovio.Framework.Yoda.YodaDataType.Text, Default = true)]
+    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute(@"Por Descrição", new string[] { @"descricao" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.Asc, Dalnovio.Framework.Yoda.YodaDataType.Text)]
     public class CategoriaAreaNegocioEntity : Dalnovio.Framework.Yoda.YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key()]
@@ -14,7 +14,7 @@ namespace Dalnovio.Feature.AreaNegocio
 
         // codigo is a string but displayed as an integer type, so values that are not numeric may
         // not sort or filter as expected.
-        [Dalnovio.Framework.Yoda.YodaViewDisplay(@"Código", DataType = Dalnovio.Framework.Yoda.YodaDataType._int_)]
+        [Dalnovio.Framework.Yoda.YodaViewDisplay(@"Código", DataType = Dalnovio.Framework.Yoda.YodaDataType.Integer)]
         [Dalnovio.Framework.Yoda.YodaViewFiltered(@"")]
         public System.String codigo { get; set; }
 

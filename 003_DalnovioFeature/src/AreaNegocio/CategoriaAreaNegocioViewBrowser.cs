@@ -33,7 +33,7 @@ namespace Dalnovio.Feature.AreaNegocio
         private void GerenciaPermissoes()
         {
             AcessoPerfilUsuarioController control = new AcessoPerfilUsuarioController();
-            control.ReturnPermissoes(ModuloAcessoPerfilUsuario.Faturamento, LayoutView);
+            control.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, LayoutView);
         }
     } 
 }

@@ -68,9 +68,9 @@ namespace Dalnovio.Feature.AreaNegocio
 
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as CategoriaAreaNegocioEntity), YodaViewAutoSaveRule.SaveOnInsert);
-            RegisterRequestEvent(a_sender => Controller.Update(a_sender as CategoriaAreaNegocioEntity), YodaViewAutoSaveRule.SaveOnEdit);
-            RegisterRequestEvent(a_sender => Controller.Delete(a_sender as CategoriaAreaNegocioEntity), YodaViewAutoSaveRule.SaveOnDelete);
+            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as CategoriaAreaNegocioEntity), YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => Controller.Update(a_sender as CategoriaAreaNegocioEntity), YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(a_sender => Controller.Delete(a_sender as CategoriaAreaNegocioEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<CategoriaAreaNegocioEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -78,7 +78,7 @@ namespace Dalnovio.Feature.AreaNegocio
             var validator = base.GetValidator(a_autoSaveAction);
 
             // Delete bypasses the required-field checks so incomplete records can be removed.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.SaveOnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Push returns the validator, so both rules chain; whitespace-only text still
                 // passes.

@@ -4,14 +4,14 @@ namespace Dalnovio.Feature.AreaNegocio
     /// Maps to crm.documenttemplate, but its API payloads are sent to the locacoes schema.
     /// </summary>
     [System.ComponentModel.DataAnnotations.Schema.Table("documenttemplate", Schema = "crm")]
-    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute("Por Código", new string[] { "codigo" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.ASC, Dalnovio.Framework.Yoda.YodaDataType._string_, Default = true)]
-    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute("Por Descrição", new string[] { "descricao" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.ASC, Dalnovio.Framework.Yoda.YodaDataType._string_)]
+    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute("Por Código", new string[] { "codigo" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.Asc, Dalnovio.Framework.Yoda.YodaDataType.Text, Default = true)]
+    [Dalnovio.Framework.Yoda.YodaViewOrderByAttribute("Por Descrição", new string[] { "descricao" }, Dalnovio.Framework.Yoda.YodaViewOrderByDirection.Asc, Dalnovio.Framework.Yoda.YodaDataType.Text)]
     public class DocumentTemplateEntity : Dalnovio.Framework.Yoda.YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key()]
         public System.Guid documenttemplate { get; set; }
 
-        [Dalnovio.Framework.Yoda.YodaViewDisplay("Código", DataType = Dalnovio.Framework.Yoda.YodaDataType._int_)]
+        [Dalnovio.Framework.Yoda.YodaViewDisplay("Código", DataType = Dalnovio.Framework.Yoda.YodaDataType.Integer)]
         [Dalnovio.Framework.Yoda.YodaViewFiltered("")]
         public System.String codigo { get; set; }
 

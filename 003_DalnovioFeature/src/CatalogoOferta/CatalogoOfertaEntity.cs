@@ -19,7 +19,7 @@ namespace Dalnovio.Feature.CatalogoOferta
 		[Key()]
 		public Guid catalogodeoferta { get; set; }
 
-		[YodaViewDisplayAttribute("Código", DataType = YodaDataType.String)]
+		[YodaViewDisplayAttribute("Código", DataType = YodaDataType.Text)]
 		[YodaViewFiltered("")]
 		public string codigo { get; set; }
 

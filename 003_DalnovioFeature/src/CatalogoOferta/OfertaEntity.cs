@@ -23,7 +23,7 @@ namespace Dalnovio.Feature.CatalogoOferta
 		[Key()]
 		public Guid servicocatalogo { get; set; }
 
-		[YodaViewDisplayAttribute("Código", DataType = YodaDataType.String)]
+		[YodaViewDisplayAttribute("Código", DataType = YodaDataType.Text)]
 		[YodaViewFiltered("")]
 		public string codigo { get; set; }
 

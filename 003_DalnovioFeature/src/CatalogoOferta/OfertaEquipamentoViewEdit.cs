@@ -164,15 +164,15 @@ namespace Dalnovio.Feature.CatalogoOferta
         {
             RegisterRequestEvent(
                   new Dalnovio.Framework.Yoda.YodaViewAutoSaveAction((a_sender) => { return Controller.Insert(a_sender as OfertaEntity); })
-                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoInsert);
+                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Insert);
 
             RegisterRequestEvent(
                 new Dalnovio.Framework.Yoda.YodaViewAutoSaveAction((a_sender) => { return Controller.Update(a_sender as OfertaEntity); })
-                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoUpdate);
+                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Update);
 
             RegisterRequestEvent(
                 new Dalnovio.Framework.Yoda.YodaViewAutoSaveAction((a_sender) => { return Controller.Delete(a_sender as OfertaEntity); })
-                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoDelete);
+                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Delete);
         }
 
         public override Dalnovio.Framework.Yoda.YodaValidator<OfertaEntity> GetValidator(Dalnovio.Framework.Yoda.YodaViewAutoSaveRule a_autoSaveAction)
@@ -180,7 +180,7 @@ namespace Dalnovio.Feature.CatalogoOferta
             var oValidator = base.GetValidator(a_autoSaveAction);
             // Required-field checks are skipped on delete, so a record with missing fields can
             // still be removed.
-            if (a_autoSaveAction != Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoDelete)
+            if (a_autoSaveAction != Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Delete)
             {
                 // An empty Guid counts as missing, as does null, so a lookup left on its default
                 // value fails this check.

@@ -32,11 +32,11 @@ namespace Dalnovio.Feature.CatalogoOferta
 
 		public Guid itemfaturamento { get; set; }
 
-		[YodaViewDisplayAttribute("Quantidade", DataType = YodaDataType.Float)]
+		[YodaViewDisplayAttribute("Quantidade", DataType = YodaDataType.Numeric)]
 		[YodaViewFiltered("")]
 		public decimal quantidade { get; set; }
 
-		[YodaViewDisplayAttribute("Valor", DataType = YodaDataType.Float)]
+		[YodaViewDisplayAttribute("Valor", DataType = YodaDataType.Numeric)]
 		[YodaViewFiltered("")]
 		public decimal valorbase { get; set; }
 
@@ -44,7 +44,7 @@ namespace Dalnovio.Feature.CatalogoOferta
 
 		// Computed on the client and never stored or sent; for example, 2.5 × 40.00 gives 100.00.
 		[NotMapped]
-		[YodaViewDisplayAttribute("Valor Total", DataType = YodaDataType.Float)]
+		[YodaViewDisplayAttribute("Valor Total", DataType = YodaDataType.Numeric)]
 		public decimal ValorTotal
 		{
 			// Decimal multiplication throws OverflowException instead of wrapping when the product

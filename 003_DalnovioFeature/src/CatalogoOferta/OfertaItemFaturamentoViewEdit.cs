@@ -102,15 +102,15 @@ namespace Dalnovio.Feature.CatalogoOferta
         {
             RegisterRequestEvent(
                   new Dalnovio.Framework.Yoda.YodaViewAutoSaveAction((a_sender) => { return Controller.Insert(a_sender as OfertaItemFaturamentoEntity); })
-                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoInsert);
+                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Insert);
 
             RegisterRequestEvent(
                 new Dalnovio.Framework.Yoda.YodaViewAutoSaveAction((a_sender) => { return Controller.Update(a_sender as OfertaItemFaturamentoEntity); })
-                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoUpdate);
+                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Update);
 
             RegisterRequestEvent(
                 new Dalnovio.Framework.Yoda.YodaViewAutoSaveAction((a_sender) => { return Controller.Delete(a_sender as OfertaItemFaturamentoEntity); })
-                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoDelete);
+                , Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Delete);
         }
 
         public override Dalnovio.Framework.Yoda.YodaValidator<OfertaItemFaturamentoEntity> GetValidator(Dalnovio.Framework.Yoda.YodaViewAutoSaveRule a_autoSaveAction)
@@ -118,7 +118,7 @@ namespace Dalnovio.Feature.CatalogoOferta
             var oValidator = base.GetValidator(a_autoSaveAction);
             // Only the billable item is required, and only when not deleting. Quantity and value
             // are not checked here.
-            if (a_autoSaveAction != Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.DoDelete)
+            if (a_autoSaveAction != Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Delete)
             {
                 oValidator.Push(le_itemfaturamento, x => x.itemfaturamento == null || x.itemfaturamento == System.Guid.Empty, "O item de faturamento é obrigatório");
             }

@@ -15,7 +15,7 @@ namespace Dalnovio.Feature.ClassificacaoFinanceira
 		[Key()]
 		public Guid classificacaofinanceira { get; set; }
 
-		[YodaViewDisplay("Código", DataType = YodaDataType.String)]
+		[YodaViewDisplay("Código", DataType = YodaDataType.Text)]
 		[YodaViewFiltered("")]
 		public string codigo { get; set; }
 

@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.ClassificacaoFinanceira
         {
             // Layout mode is set before base.Prepare so the base setup builds the tree list, not a
             // flat grid.
-            this.SetLayoutMode(YodaViewLayoutMode.TreeList);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
         }
 
@@ -22,12 +22,12 @@ namespace Dalnovio.Feature.ClassificacaoFinanceira
         /// </summary>
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.Paginated;
+            return YodaPagingMode.InfiniteScroll;
         }
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.Tree;
+            return YodaViewGridMode.TreeHide;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.ClienteAreaNegocio
     /// Default listing is by lastupdate, newest first.
     /// </summary>
     [Table("clientesareasnegocios", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.desc, YodaDataType.char_, Default = true)]
+    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class ClienteAreaNegocioEntity : YodaEntity 
     {
         [System.ComponentModel.DataAnnotations.Key]
@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.ClienteAreaNegocio
         [ForeignKey("areanegocio")]
         [YodaViewForeignKeyDisplay("Código", "codigo")]
         [YodaViewForeignKeyDisplay("Descrição", "descricao")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public AreaNegocioEntity AreaNegocio { get; set; }
 
         public ClienteAreaNegocioNovoAPI ParserToClienteAreaNegocioNovoAPI()

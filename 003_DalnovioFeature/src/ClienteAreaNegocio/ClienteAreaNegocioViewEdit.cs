@@ -76,8 +76,8 @@ namespace Dalnovio.Feature.ClienteAreaNegocio
 
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as ClienteAreaNegocioEntity), YodaViewAutoSaveRule.Save);
-            RegisterRequestEvent(a_sender => Controller.Update(a_sender as ClienteAreaNegocioEntity), YodaViewAutoSaveRule.Load);
+            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as ClienteAreaNegocioEntity), YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => Controller.Update(a_sender as ClienteAreaNegocioEntity), YodaViewAutoSaveRule.Update);
             RegisterRequestEvent(a_sender => Controller.Delete(a_sender as ClienteAreaNegocioEntity), YodaViewAutoSaveRule.Delete);
 
         }

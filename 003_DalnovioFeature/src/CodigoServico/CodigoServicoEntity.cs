@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.CodigoServico
     /// Backed by the cfop table; cfop is the code shown and the only filtered column.
     /// </summary>
     [Table("cfop", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", new string[] { "cfop" }, YodaViewOrderByDirection.asc, YodaDataType.char_, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "cfop" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class CodigoServicoEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]

@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
             // Editing is gated on the VENDAS module's EDITAR permission; without it the API is
             // never called and a denial result is returned instead.
             var access = new AcessoPerfilUsuarioController();
-            var temPermissao = access.TemPermissao(ModuloAcessoPerfilUsuario.VENDAS, OperacaoAcessoPerfilUsuario.EDITAR);
+            var temPermissao = access.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Alterar);
 
             if (!temPermissao)
             {

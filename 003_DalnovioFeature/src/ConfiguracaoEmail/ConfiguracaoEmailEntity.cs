@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
     /// The default ordering names a "nome" column, which this entity has no property for.
     /// </summary>
     [Table("configuracoesemails", Schema = "ns")]
-    [YodaViewOrderBy("Por Nome", new string[] { "nome" }, YodaViewOrderByDirection.asc, YodaDataType.char_, Default = true)]
+    [YodaViewOrderBy("Por Nome", new string[] { "nome" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ConfiguracaoEmailEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]

@@ -201,8 +201,8 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
         {
             // Save inserts and Load updates; the update path carries the permission check in the
             // controller.
-            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as ConfiguracaoEmailEntity), YodaViewAutoSaveRule.Save);
-            RegisterRequestEvent(a_sender => Controller.Update(a_sender as ConfiguracaoEmailEntity), YodaViewAutoSaveRule.Load);
+            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as ConfiguracaoEmailEntity), YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => Controller.Update(a_sender as ConfiguracaoEmailEntity), YodaViewAutoSaveRule.Update);
         }
 
         public override YodaValidator<ConfiguracaoEmailEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)

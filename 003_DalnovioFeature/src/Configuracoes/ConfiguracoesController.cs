@@ -59,14 +59,14 @@ namespace Dalnovio.Feature.Configuracoes
         }
 
         public string GetPathEstoque() {
-            return GetPath(ApplicationTypeExe.eStoque);
+            return GetPath(ApplicationTypeExe.Estoque);
         }
 
         /// <summary>
         /// Tries the current company group's value first, then the row with no group, then Default;
         /// an empty string counts as missing at every step.
         /// </summary>
-        public string getConfiguration(LocacoesConfig Campo, string Default = "", Aplicacoes aplicacao = Aplicacoes.nsjLocacoes)
+        public string getConfiguration(LocacoesConfig Campo, string Default = "", Aplicacoes aplicacao = Aplicacoes.dalvanixLocacoes)
         {
             int aplicacaoInt = (int) aplicacao;
             int campoInt = (int) Campo;
@@ -157,7 +157,7 @@ namespace Dalnovio.Feature.Configuracoes
         /// </summary>
         public bool getConfigurationBool(LocacoesConfig Campo)
         {
-            return Boolean.Parse(this.getConfiguration(Campo, "false", Aplicacoes.nsjLocacoes));
+            return Boolean.Parse(this.getConfiguration(Campo, "false", Aplicacoes.dalvanixLocacoes));
         }
         public bool getConfigurationBool(LocacoesConfig Campo, Aplicacoes aplicacao )
         {
@@ -174,7 +174,7 @@ namespace Dalnovio.Feature.Configuracoes
         /// </summary>
         public int getConfigurationInt(LocacoesConfig Campo, string Default = "")
         {
-            return Int32.Parse(this.getConfiguration(Campo, Default, Aplicacoes.nsjLocacoes));
+            return Int32.Parse(this.getConfiguration(Campo, Default, Aplicacoes.dalvanixLocacoes));
         }
 
         public bool UtilizaTabelaDePrecoPorProduto(){
@@ -197,11 +197,11 @@ namespace Dalnovio.Feature.Configuracoes
         /// Defaults to true when unset.
         /// </summary>
         public bool GeraDocumentoCobranca() {
-            return Boolean.Parse(this.getConfiguration(LocacoesConfig.GeraDocumentoCobranca, "true", Aplicacoes.nsjLocacoes));
+            return Boolean.Parse(this.getConfiguration(LocacoesConfig.GeraDocumentoCobranca, "true", Aplicacoes.dalvanixLocacoes));
         }
 
         public bool FaturarFreteComRPS() {
-            return Boolean.Parse(this.getConfiguration(LocacoesConfig.FaturarFreteComRPS, "false", Aplicacoes.nsjLocacoes));
+            return Boolean.Parse(this.getConfiguration(LocacoesConfig.FaturarFreteComRPS, "false", Aplicacoes.dalvanixLocacoes));
         }
 
     }

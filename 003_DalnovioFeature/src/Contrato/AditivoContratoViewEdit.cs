@@ -193,7 +193,7 @@ namespace Dalnovio.Feature.Contrato
                 var current = GetCurrent();
                 GetCurrent().Proposta = new PropostaController().RetriveOne(x => x.documento == current.documento);
                 return response;
-            }), YodaViewAutoSaveRule.OnSave);
+            }), YodaViewAutoSaveRule.Insert);
             // On focus change the whole record is updated; the discount dialog also triggers this
             // rule to store desconto_total.
             RegisterRequestEvent(new YodaViewAutoSaveAction(
@@ -201,7 +201,7 @@ namespace Dalnovio.Feature.Contrato
                 {
                     var r = Controller.Update(a_sender as NegocioEntity);
                     return r;
-                }), YodaViewAutoSaveRule.OnChangeFocus);
+                }), YodaViewAutoSaveRule.Update);
         }
         public override void OnChangedCurrent(NegocioEntity a_entity)
         {
@@ -340,7 +340,7 @@ namespace Dalnovio.Feature.Contrato
                 SetCurrent(negocio);
                 // Runs the OnChangeFocus update action right away, so the discount is stored
                 // without waiting for the user to leave the field.
-                ForceRequestAction(YodaViewAutoSaveRule.OnChangeFocus);
+                ForceRequestAction(YodaViewAutoSaveRule.Update);
 
                 // The item grid is refreshed after ConcedeDesconto so it shows item values with
                 // the discount applied.

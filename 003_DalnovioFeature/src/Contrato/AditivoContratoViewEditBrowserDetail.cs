@@ -80,7 +80,7 @@ namespace Dalnovio.Feature.Contrato
 
                     return result;
                 })
-                , YodaViewAutoSaveRule.On_Detail_Delete);
+                , YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Contrato
 	/// <summary>
 	/// The grid's default order is by file name descending, though the title says it sorts by type.
 	/// </summary>
-	[YodaViewOrderBy(Title = "Por Tipo", Columns = new string[] { "arquivo" }, Direction = YodaViewOrderByDirection.DESC, Default = true)]
+	[YodaViewOrderBy("Por Tipo", new string[] { "arquivo" }, YodaViewOrderByDirection.Desc, Default = true)]
 	[Table("vw_anexoscontrato", Schema="ns")]
 	public class AnexoContratoEntity : YodaEntity
 	{

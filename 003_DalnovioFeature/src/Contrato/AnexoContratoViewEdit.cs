@@ -86,7 +86,7 @@ namespace Dalnovio.Feature.Contrato
                 a_sender = GetCurrent();
                 var response = Controller.Insert(a_sender as AnexoContratoEntity);
                 return response;
-            }), YodaViewAutoSaveRule.OnSave);
+            }), YodaViewAutoSaveRule.Insert);
             RegisterRequestEvent(new YodaViewAutoSaveAction(
                 (a_sender) =>
                 {
@@ -101,7 +101,7 @@ namespace Dalnovio.Feature.Contrato
                     a_sender = GetCurrent();
                     var r = Controller.Update(a_sender as AnexoContratoEntity);
                     return r;
-                }), YodaViewAutoSaveRule.OnChangeFocus);
+                }), YodaViewAutoSaveRule.Update);
         }
         public override int GetHeight()
         {
@@ -173,7 +173,7 @@ namespace Dalnovio.Feature.Contrato
             var validator = base.GetValidator(a_autoSaveAction);
             // The file and type rules are skipped when the form closes, so closing is not blocked
             // by an incomplete attachment.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnFormClose)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 validator.Push(te_arquivo, x => x.arquivo == null || x.arquivo == string.Empty, "O arquivo é obrigatório");
                 // Copies the lookup's selection into tipo before the rule below checks it. Without

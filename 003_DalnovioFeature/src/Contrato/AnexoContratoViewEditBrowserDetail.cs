@@ -36,7 +36,7 @@ namespace Dalnovio.Feature.Contrato
 
                 return Result;
 
-            } ), YodaViewAutoSaveRule.AJVASOnDeleting);
+            } ), YodaViewAutoSaveRule.Delete);
         }
 
         public override void Prepare() {

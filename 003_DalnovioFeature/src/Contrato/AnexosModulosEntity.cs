@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Contrato
 	/// <summary>
 	/// The default order is by file name descending, despite the title "Por Tipo".
 	/// </summary>
-	[YodaViewOrderBy(Title = "Por Tipo", Columns = new string[] { "arquivo" }, Direction = YodaViewOrderByDirection.DESC, Default = true)]
+	[YodaViewOrderBy("Por Tipo", new string[] { "arquivo" }, YodaViewOrderByDirection.Desc, Default = true)]
 	[Table("anexosmodulos", Schema="ns")]
 	public class AnexosModulosEntity : YodaEntity
 	{

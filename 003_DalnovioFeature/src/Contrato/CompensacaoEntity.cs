@@ -6,7 +6,7 @@ using Dalnovio.Feature.Produto;
 
 namespace Dalnovio.Feature.Contrato
 {
-    [YodaViewOrderBy(Title = "Por Quantidade", Columns = new string[] { "quantidade" }, Default=true)]
+    [YodaViewOrderBy("Por Quantidade", new string[] { "quantidade" }, Default=true)]
     [Table("compensacaopecassemelhantes", Schema = "locacoes")]
     public class CompensacaoEntity : YodaEntity
     {

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Contrato
 
                 return Result;
 
-            }), YodaViewAutoSaveRule.AJVASOnDeleting);
+            }), YodaViewAutoSaveRule.Delete);
         }
 
         public override void Prepare()

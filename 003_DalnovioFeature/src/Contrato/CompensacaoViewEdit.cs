@@ -130,7 +130,7 @@ namespace Dalnovio.Feature.Contrato
         {
             // The request runs only when a new record is inserted, so an existing swap is never
             // re-sent from this screen.
-            RegisterRequestEvent(a_sender => Controller.InsertCompensacao(a_sender as CompensacaoEntity), YodaViewAutoSaveRule.ONLY_NEW_INSERT);
+            RegisterRequestEvent(a_sender => Controller.InsertCompensacao(a_sender as CompensacaoEntity), YodaViewAutoSaveRule.Insert);
         }
 
         public override void CreateComponents()

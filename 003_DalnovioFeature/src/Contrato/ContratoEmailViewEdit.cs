@@ -79,7 +79,7 @@ namespace Dalnovio.Feature.Contrato
 
             this.RegisterRequestEvent(
                 new YodaViewAutoSaveAction(entity => new EmailContratoController().Insert(entity as EmailContratoEntity)),
-                YodaViewAutoSaveRule.AJVASOnAdding
+                YodaViewAutoSaveRule.Insert
             );
 
             // This update is also registered for adding and deleting, so an insert triggers the

@@ -29,7 +29,7 @@ namespace Dalnovio.Feature.Contrato
             // Deleting a row calls the controller instead of just dropping it from the grid.
             base.RegisterRequestEvent(
                 new YodaViewAutoSaveAction(entity => new EmailContratoController().Delete(entity as EmailContratoEntity)), 
-                YodaViewAutoSaveRule.AJVASOnDeleting
+                YodaViewAutoSaveRule.Delete
             );
         }
     }

@@ -9,10 +9,10 @@ using Dalnovio.Feature.PessoaFisica;
 
 namespace Dalnovio.Feature.Contrato
 {
-    [YodaGroupMode(YodaGroupMode.ItemsInGroup, "estabelecimento")]
-    [YodaViewOrderBy(Title = "Por Data", Columns = new string[] { "datainicial", "codigo" }, Direction= YodaViewOrderByDirection.DESC, Default = true)]
-    [YodaViewOrderBy(Title = "Por Número", Columns = new string[] { "codigo" })]
-    [YodaViewOrderBy(Title = "Por Descrição", Columns = new string[] { "descricao" })]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "estabelecimento")]
+    [YodaViewOrderBy("Por Data", new string[] { "datainicial", "codigo" }, YodaViewOrderByDirection.Desc, Default = true)]
+    [YodaViewOrderBy("Por Número", new string[] { "codigo" })]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" })]
     [Table("vw_contratos_locacao", Schema = "financas")]
     public class ContratoEntity : YodaEntity
     {
@@ -20,10 +20,10 @@ namespace Dalnovio.Feature.Contrato
         public Guid contrato { get; set; }
 
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Número", DataType = YodaDataType.TEXT)]
+        [YodaViewDisplay("Número", DataType = YodaDataType.Text)]
         public string codigo { get; set; }
 
-        [YodaViewDisplay("Descrição", DataType = YodaDataType.TEXT)]
+        [YodaViewDisplay("Descrição", DataType = YodaDataType.Text)]
         public string descricao { get; set; }
 
         public Guid estabelecimento { get; set; }
@@ -34,13 +34,13 @@ namespace Dalnovio.Feature.Contrato
 
         public Guid conta { get; set; }
 
-        [YodaViewDisplay("Data Inicial", DataType=YodaDataType.DATE)]
+        [YodaViewDisplay("Data Inicial", DataType=YodaDataType.Date)]
         public DateTime datainicial { get; set; }
 
         public Nullable<DateTime> prazo_minimo_devolucao { get; set; }
 
         // Caption "Finalizado?" is bound to the cancelado column.
-        [YodaViewDisplay("Finalizado?", DataType = YodaDataType.BOOL)]
+        [YodaViewDisplay("Finalizado?", DataType = YodaDataType.Boolean)]
         [YodaViewFiltered("")]
         public bool cancelado { get; set; }
 
@@ -101,7 +101,7 @@ namespace Dalnovio.Feature.Contrato
         public virtual EstabelecimentoLeanEntity Estabelecimento { get; set; }
 
         [ForeignKey("estabelecimentosolicitante")]
-        [YodaViewJoinType(YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplay("Cod. Estabel. Solic.", "codigo")]
         [YodaViewForeignKeyDisplay("Estabel. Solic.", "nomefantasia")]
         public virtual EstabelecimentoLeanEntity EstabelecimentoSolicitante { get; set; }
@@ -122,7 +122,7 @@ namespace Dalnovio.Feature.Contrato
 
         // LEFT join because pessoafisica is nullable; the caption shows the patient name.
         [ForeignKey("pessoafisica")]
-        [YodaViewJoinType(YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplay("Paciente", "nome")]
         public virtual PessoaFisicaSimpleEntity Paciente { get; set; }
         public Guid pedido_id { get; set; }

@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Contrato
         public Guid contrato { get; set; }
 
         // codigo is stored as a string but shown with Int formatting in the grid.
-        [YodaViewDisplay("Número", DataType = YodaDataType.Int)]
+        [YodaViewDisplay("Número", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 
@@ -35,7 +35,7 @@ namespace Dalnovio.Feature.Contrato
         
         public DateTime? prazo_minimo_devolucao { get; set; }
 
-        [YodaViewDisplay("Finalizado?", DataType = YodaDataType.Check)]
+        [YodaViewDisplay("Finalizado?", DataType = YodaDataType.Boolean)]
         [YodaViewFiltered("")]
         public Boolean cancelado { get; set; }
 
@@ -60,7 +60,7 @@ namespace Dalnovio.Feature.Contrato
         public long numero { get; set; }
         public Boolean processa_primeira_locacao { get; set; }
 
-        [YodaViewDisplay("Itens a liberar?", DataType = YodaDataType.Check)]
+        [YodaViewDisplay("Itens a liberar?", DataType = YodaDataType.Boolean)]
         [YodaViewFiltered("")]
         public Boolean existe_item_liberado_sem_os { get; set; }
 

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Contrato
         {
             // The layout mode is set before base.Prepare so the base builds the grid in full-grid
             // mode.
-            this.SetLayoutMode(YodaViewLayoutMode.FullGrid);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             // These buttons are set after base.Prepare so they keep these values whatever the base
             // sets.
@@ -40,7 +40,7 @@ namespace Dalnovio.Feature.Contrato
             var configura = new ConfiguracoesController();
             // A missing setting falls back to "False". bool.Parse throws on any stored value other
             // than True or False, in any letter case.
-            var utilizaPaciente = bool.Parse(configura.getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.nsjLocacoes));
+            var utilizaPaciente = bool.Parse(configura.getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.dalvanixLocacoes));
 
             // The Paciente column stays hidden unless the setting is on.
             this.LayoutView.ControlWrapper.ChangeVisibilityColumn("Paciente", utilizaPaciente);
@@ -58,7 +58,7 @@ namespace Dalnovio.Feature.Contrato
         private void GerenciaPermissoes()
         {
             var acessoPerfilUsuario = new AcessoPerfilUsuarioController();  // Controller responsável por pegar as novas permissões de acesso
-            acessoPerfilUsuario.ReturnPermissoes(ModuloAcessoPerfilUsuario.Locacao, this.LayoutView);
+            acessoPerfilUsuario.ReturnPermissoes(ModuloAcessoPerfilUsuario.OrdemServico, this.LayoutView);
         }
         public override void RegisterConditions(ContratoEntregaParcialEntity a_entity)
         {

@@ -5,7 +5,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace Dalnovio.Feature.Contrato
 {
-    [YodaViewOrderBy(Title = "Por Produto", Columns = new string[] { "object_descricao" }, Default = true)]
+    [YodaViewOrderBy("Por Produto", new string[] { "object_descricao" }, Default = true)]
     [Table("vw_controle_itens_contrato", Schema = "locacoes")]
     public class ContratoProdutoControleEntity : YodaEntity
     {
@@ -25,16 +25,16 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewDisplay("Descrição")]
         public String object_descricao { get; set; }
 
-        [YodaViewDisplay("Qtd. Solicitada", DataType = YodaDataType.DECIMAL)]
+        [YodaViewDisplay("Qtd. Solicitada", DataType = YodaDataType.Numeric)]
         public decimal object_quantidade { get; set; }
 
-        [YodaViewDisplay("Qtd. Enviada", DataType = YodaDataType.DECIMAL)]
+        [YodaViewDisplay("Qtd. Enviada", DataType = YodaDataType.Numeric)]
         public decimal qtd_enviada { get; set; }
 
         // Computed, not stored; it never goes negative. Example: requested 10, sent 12 gives 0;
         // requested 10, sent 4 gives 6.
         [NotMapped]
-        [YodaViewDisplay("Qtd. A Enviar", DataType = YodaDataType.DECIMAL)]
+        [YodaViewDisplay("Qtd. A Enviar", DataType = YodaDataType.Numeric)]
         public decimal qtd_a_enviar
         {
             get { return (this.object_quantidade >= qtd_enviada ? this.object_quantidade - qtd_enviada : decimal.Zero); }

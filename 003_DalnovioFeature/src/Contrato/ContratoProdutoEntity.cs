@@ -5,7 +5,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace Dalnovio.Feature.Contrato
 {
-    [YodaViewOrderBy(Title = "Por Produto", Columns = new string[] { "object_descricao" }, Default = true)]
+    [YodaViewOrderBy("Por Produto", new string[] { "object_descricao" }, Default = true)]
     [Table("vw_resumo_itens_contrato", Schema = "locacoes")]
     public class ContratoProdutoEntity : YodaEntity
     {
@@ -20,10 +20,10 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewDisplay("Descrição")]
         public String object_descricao { get; set; }
 
-        [YodaViewDisplay("Qtd. Solicitada", DataType = YodaDataType.DECIMAL)]
+        [YodaViewDisplay("Qtd. Solicitada", DataType = YodaDataType.Numeric)]
         public decimal object_quantidade { get; set; }
 
-        [YodaViewDisplay("Qtd. Enviada", DataType = YodaDataType.DECIMAL)]
+        [YodaViewDisplay("Qtd. Enviada", DataType = YodaDataType.Numeric)]
         public decimal qtd_enviada { get; set; }
 
         public Guid object_categoriaproduto { get; set; }

@@ -57,7 +57,7 @@ namespace Dalnovio.Feature.Contrato
 
                 var viewEdit = new PropostaItemOfertaViewEdit();
                 viewEdit.SetCurrent(obj);
-                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(viewEdit, YodaViewLayoutMode.INSERT, obj).ShowModal();
+                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(viewEdit, YodaViewLayoutMode.Web, obj).ShowModal();
 
                 // The grid is reloaded after the modal closes so added or changed items appear.
                 this.Refresh();
@@ -85,7 +85,7 @@ namespace Dalnovio.Feature.Contrato
                 viewEdit.SetCurrent(obj);
 
                 // The edit form opens in INSERT mode even though it holds an existing item.
-                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(viewEdit, YodaViewLayoutMode.INSERT, obj).ShowModal();
+                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(viewEdit, YodaViewLayoutMode.Web, obj).ShowModal();
 
                 this.Refresh();
             }));

@@ -12,10 +12,10 @@ namespace Dalnovio.Feature.Contrato
     /// <summary>
     /// Rows are grouped by estabelecimento; the default order is newest start date first.
     /// </summary>
-    [YodaGroupMode(YodaGroupMode.ItemsInGroup, "estabelecimento")]
-    [YodaViewOrderBy(Title = "Por Data", Columns = new string[] { "datainicial" }, Direction= YodaViewOrderByDirection.DESC, Default = true)]
-    [YodaViewOrderBy(Title = "Por Número", Columns = new string[] { "codigo" })]
-    [YodaViewOrderBy(Title = "Por Descrição", Columns = new string[] { "descricao" })]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "estabelecimento")]
+    [YodaViewOrderBy("Por Data", new string[] { "datainicial" }, YodaViewOrderByDirection.Desc, Default = true)]
+    [YodaViewOrderBy("Por Número", new string[] { "codigo" })]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" })]
     [Table("contratos", Schema = "financas")]
     public class ContratoSimpleEntity : YodaEntity
     {
@@ -23,7 +23,7 @@ namespace Dalnovio.Feature.Contrato
         public Guid contrato { get; set; }
 
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Número", DataType = YodaDataType.TEXT)]
+        [YodaViewDisplay("Número", DataType = YodaDataType.Text)]
         public string codigo { get; set; }
         public string descricao { get; set; }
 
@@ -31,12 +31,12 @@ namespace Dalnovio.Feature.Contrato
 
         public Guid conta { get; set; }
 
-        [YodaViewDisplay("Data Inicial", DataType=YodaDataType.DATE)]
+        [YodaViewDisplay("Data Inicial", DataType=YodaDataType.Date)]
         public DateTime datainicial { get; set; }
         
         // Shown as "Finalizado?" but bound to cancelado, so the grid caption and the column name
         // differ.
-        [YodaViewDisplay("Finalizado?", DataType = YodaDataType.BOOL)]
+        [YodaViewDisplay("Finalizado?", DataType = YodaDataType.Boolean)]
         [YodaViewFiltered("")]
         public bool cancelado { get; set; }
 
@@ -65,7 +65,7 @@ namespace Dalnovio.Feature.Contrato
         public Boolean usa_aditivo { get; set; }
 
         [ForeignKey("pessoafisica")]
-        [YodaViewJoinType(YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual PessoaFisicaSimpleEntity Paciente { get; set; }
         public Guid pedido_id { get; set; }
 

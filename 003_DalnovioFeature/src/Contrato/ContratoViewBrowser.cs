@@ -50,7 +50,7 @@ namespace Dalnovio.Feature.Contrato
 
             // The layout mode must be set before base.Prepare builds the view, since the base
             // reads it while laying out buttons and columns.
-            this.SetLayoutMode(YodaViewLayoutMode.Creating);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
 
             base.Prepare();
 
@@ -133,7 +133,7 @@ namespace Dalnovio.Feature.Contrato
             if(id_proposta != null){
                 using (var controller = new AreaNegocioController())
                 {
-                    controller.VisualizarPropostaCRM(ModulosIntegracao.FinanceiroV2, id_proposta.Value);
+                    controller.VisualizarPropostaCRM(ModulosIntegracao.Contrato, id_proposta.Value);
                 }
             }
             else Dalnovio.Common.Utils.GUI.AlertMessage("Não foi possível identificar o layout");
@@ -175,7 +175,7 @@ namespace Dalnovio.Feature.Contrato
 
         private void GerenciaPermissoes(){
             AcessoPerfilUsuarioController controller = new AcessoPerfilUsuarioController();
-            controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.Locacao, this.LayoutView);
+            controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, this.LayoutView);
         }
 
         public override void RegisterConditions(ContratoEntity a_entity)

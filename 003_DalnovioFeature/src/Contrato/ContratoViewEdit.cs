@@ -147,7 +147,7 @@ namespace Dalnovio.Feature.Contrato
             string nome_arquivo = ((OpenFileDialog)sender).FileName;
             // The pending edits are saved before GetCurrent is read, so the file is attached to
             // the persisted contract id.
-            ForceRequestAction(YodaViewAutoSaveRule.BEFOREGETCURRENT);
+            ForceRequestAction(YodaViewAutoSaveRule.Update);
 
             arquivo.contrato_id = GetCurrent().contrato;
             // This keeps only the part after the last backslash. A path with no backslash keeps
@@ -650,7 +650,7 @@ namespace Dalnovio.Feature.Contrato
                         return;
                     }
 
-                    controller.VisualizarPropostaCRM(ModulosIntegracao.ModuloAF, GetCurrent().id_proposta.Value, negocio.AreaNegocio.layout_impressao_af, null);
+                    controller.VisualizarPropostaCRM(ModulosIntegracao.AF, GetCurrent().id_proposta.Value, negocio.AreaNegocio.layout_impressao_af, null);
                 }
                 else
                 {
@@ -674,7 +674,7 @@ namespace Dalnovio.Feature.Contrato
                         return;
                     }
 
-                    controller.VisualizarPropostaCRM(ModulosIntegracao.ModuloFolhaRosto, GetCurrent().id_proposta.Value, negocio.AreaNegocio.layout_impressao_folha_rosto, null);
+                    controller.VisualizarPropostaCRM(ModulosIntegracao.FolhaRosto, GetCurrent().id_proposta.Value, negocio.AreaNegocio.layout_impressao_folha_rosto, null);
                 }
                 else
                 {
@@ -692,7 +692,7 @@ namespace Dalnovio.Feature.Contrato
             {
                 using (AreaNegocioController controller = new AreaNegocioController())
                 {
-                    controller.VisualizarPropostaCRM(ModulosIntegracao.ModuloContratos, GetCurrent().id_proposta.Value, null, null);
+                    controller.VisualizarPropostaCRM(ModulosIntegracao.Contrato, GetCurrent().id_proposta.Value, null, null);
                 }
             }
             else

@@ -163,7 +163,7 @@ namespace Dalnovio.Feature.Contrato
         {
             var _validator = base.GetValidator(a_autoSaveAction);
             // These rules run for every save mode except ALWAYS_UPDATE.
-            if (!(a_autoSaveAction == YodaViewAutoSaveRule.ALWAYS_UPDATE))
+            if (!(a_autoSaveAction == YodaViewAutoSaveRule.Update))
             {
                 _validator.Push(ce_valor, x => x.valor <= 0, "O valor da taxa deve ser maior que zero.");
                 _validator.Push(me_comentario, x => x.tratamento == TipoTratamentoCobranca.TaxaLiberada && (x.comentario == null || x.comentario.Length == 0), 

@@ -12,8 +12,8 @@ namespace Dalnovio.Feature.Contrato
     /// so view columns such as order number and dates never reach the service layer.
     /// </summary>
     [Table("vw_devolucoes_antecipadas", Schema = "locacoes")]
-    [YodaGroupMode(YodaGroupMode.None, "id_estabelecimento")]
-    [YodaViewOrderBy("Por Data de Encerramento", new string[] { "data_encerramento" }, YodaViewOrderByDirection.Descending, YodaDataType.Padrao, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "id_estabelecimento")]
+    [YodaViewOrderBy("Por Data de Encerramento", new string[] { "data_encerramento" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class DevolucoesAntecipadasEntity : YodaBaseEntity
     {
         [Key]
@@ -22,10 +22,10 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewDisplay("Pedido")]
         public String numero_pedido { get; set; }
 
-        [YodaViewDisplay("Data do Pedido", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Data do Pedido", DataType = YodaDataType.Date)]
         public DateTime data_pedido{ get; set; }
 
-        [YodaViewDisplay("Prazo Mínimo para Devolução", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Prazo Mínimo para Devolução", DataType = YodaDataType.Date)]
         public DateTime? prazo_minimo_devolucao { get; set; }
 
         [YodaViewDisplay("Contrato")]
@@ -34,7 +34,7 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewDisplay("Encerramento")]
         public String numero_encerramento { get; set; }
 
-        [YodaViewDisplay("Data do Encerramento", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Data do Encerramento", DataType = YodaDataType.Date)]
         public DateTime data_encerramento { get; set; }
 
         [YodaViewDisplay("OS Retirada")]
@@ -46,7 +46,7 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewDisplay("Valor")]
         public Double? valor { get; set; }
 
-        [YodaViewDisplay("Data do Pagamento", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Data do Pagamento", DataType = YodaDataType.Date)]
         public DateTime? data_pagamento { get; set; }
 
         public String comentario { get; set; }

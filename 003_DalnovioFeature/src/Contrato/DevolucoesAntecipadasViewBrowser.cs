@@ -41,7 +41,7 @@ namespace Dalnovio.Feature.Contrato
         public override void Prepare()
         {
             // The layout mode has to be set before base.Prepare builds the layout.
-            base.SetLayoutMode(YodaViewLayoutMode.YVLMBrowser);
+            base.SetLayoutMode(YodaViewLayoutMode.Desktop);
 
             base.Prepare();
 

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Contrato
     /// of exemption day counts.
     /// </summary>
     [Table("diasisencao", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Tipo", new string[] { "contrato_id" }, YodaViewOrderByDirection.Descending, YodaDataType.Padrao, Default = true)]
+    [YodaViewOrderBy("Por Tipo", new string[] { "contrato_id" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class DiasIsencaoCobrancaEntity : YodaEntity
     {
         [Key]

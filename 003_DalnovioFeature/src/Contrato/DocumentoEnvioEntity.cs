@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Contrato
     /// Shipment document of a contract, listed oldest first by shipment date.
     /// </summary>
     [Table("documentosenvio", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new string[] { "dataenvio" }, YodaViewOrderByDirection.Ascending, YodaDataType.Padrao, Default = true)]
+    [YodaViewOrderBy("Por Data", new string[] { "dataenvio" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class DocumentoEnvioEntity : YodaEntity
     {
         [Key]
@@ -22,10 +22,10 @@ namespace Dalnovio.Feature.Contrato
 
         public Guid contrato_id { get; set; }
 
-        [YodaViewDisplay("Data Envio", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Data Envio", DataType = YodaDataType.Date)]
         public DateTime dataenvio { get; set; }
 
-       [YodaViewDisplay("Data Cobranca", DataType = YodaDataType.Data)]
+       [YodaViewDisplay("Data Cobranca", DataType = YodaDataType.Date)]
         public DateTime datacobranca { get; set; }
 
         public DateTime lastupdate { get; set; }

@@ -198,7 +198,7 @@ namespace Dalnovio.Feature.Contrato
                        return request;
                    }
                     ),
-                YodaViewAutoSaveRule.ExecuteOnInsert);
+                YodaViewAutoSaveRule.Insert);
             // After an update, the stored record is read back and its codigo is copied into the
             // current entity, so the number field shows the value the database assigned.
             RegisterRequestEvent(
@@ -221,7 +221,7 @@ namespace Dalnovio.Feature.Contrato
 
                     }
                     ),
-                YodaViewAutoSaveRule.ExecuteOnUpdate);
+                YodaViewAutoSaveRule.AfterInsert);
             // Update is registered for insert as well. On insert it runs after Insert, so the
             // entity is written twice.
             RegisterRequestEvent(

@@ -25,7 +25,7 @@ namespace Dalnovio.Feature.Contrato
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) => {
                 APIResultSet Result = Controller.Delete(a_sender as DocumentoEnvioEntity);
                 return Result;
-            }), YodaViewAutoSaveRule.AJVASOnDeleting);
+            }), YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Contrato
     /// Return document of a contract, listed oldest first by return date.
     /// </summary>
     [Table("documentosretorno", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new string[] { "dataretorno" }, YodaViewOrderByDirection.Ascending, YodaDataType.Padrao, Default = true)]
+    [YodaViewOrderBy("Por Data", new string[] { "dataretorno" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class DocumentoRetornoEntity : YodaEntity
     {
         [Key]
@@ -20,11 +20,11 @@ namespace Dalnovio.Feature.Contrato
 
         public Guid contrato_id { get; set; }
 
-        [YodaViewDisplay("Data", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.Date)]
         public DateTime dataretorno { get; set; }
 
         // Billing end date may be null, though the constructor fills it with today.
-        [YodaViewDisplay("Data Fim Cobrança", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Data Fim Cobrança", DataType = YodaDataType.Date)]
         public DateTime? datafimcobranca { get; set; }
 
         public DateTime lastupdate { get; set; }

@@ -34,7 +34,7 @@ namespace Dalnovio.Feature.Contrato
                 }
                 var obj = new IndenizacaoEntity();
                 obj.documentoretorno_id = entity.documentoretorno;
-                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new TratamentoPendenciaViewEdit(), YodaViewLayoutMode.Creating, obj).ShowModal();
+                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new TratamentoPendenciaViewEdit(), YodaViewLayoutMode.Web, obj).ShowModal();
                 this.Refresh();
             };
 

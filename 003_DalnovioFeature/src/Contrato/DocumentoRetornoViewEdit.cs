@@ -173,7 +173,7 @@ namespace Dalnovio.Feature.Contrato
             {
                 var result = this.Controller.Insert(a_sender as DocumentoRetornoEntity);
                 return result;
-            }, YodaViewAutoSaveRule.INSERT);
+            }, YodaViewAutoSaveRule.Insert);
 
             // After a save, the record is fetched again so the code assigned by the server is
             // copied into the current entity and shown in the number field.
@@ -199,13 +199,13 @@ namespace Dalnovio.Feature.Contrato
                 }
             
                 
-            }, YodaViewAutoSaveRule.RETRIVE_BY_ID);
+            }, YodaViewAutoSaveRule.AfterInsert);
 
             base.RegisterRequestEvent((a_sender) =>
             {
                 var result = this.Controller.Update(a_sender as DocumentoRetornoEntity);
                 return result;
-            }, YodaViewAutoSaveRule.UPDATE);
+            }, YodaViewAutoSaveRule.Update);
 
             
         }
@@ -577,7 +577,7 @@ namespace Dalnovio.Feature.Contrato
         {
             var validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.UPDATE)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Update)
             {
                 validator.Push(de_retorno, x => x.dataretorno == null, "A data de retorno é obrigatória");
                 validator.Push(de_cobranca, x => x.datafimcobranca == null, "A data de fim de cobrança é obrigatória");

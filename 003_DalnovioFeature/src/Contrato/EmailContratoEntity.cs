@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Contrato
     /// Contact e-mail of a contract, filterable by e-mail, CPF and name, listed by name.
     /// </summary>
     [Table("emailscontratos", Schema = "financas")]
-    [YodaViewOrderBy("Por nome", new string[] { "nome" }, YodaViewOrderByDirection.Ascending, YodaDataType.Padrao, Default = true)]
+    [YodaViewOrderBy("Por nome", new string[] { "nome" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     internal class EmailContratoEntity : YodaEntity
     {
         [Key]

@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.Contrato
     /// Shipments, newest first by default.
     /// </summary>
     [Table("enviosprodutos", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new[] { "data_envio" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data_envio" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
 
     public class EnvioProdutoEntity : YodaEntity
     {
@@ -23,9 +23,9 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewForeignKeyDisplay("Descrição", "especificacao")]
 
         public virtual Dalnovio.Feature.Produto.ProdutoEntity Produto { get; set; }
-        [YodaViewDisplay("Quantidade", DataType=YodaDataType.Currency)]
+        [YodaViewDisplay("Quantidade", DataType=YodaDataType.Numeric)]
         public double quantidade { get; set; }
-        [YodaViewDisplay("Data de Envio", DataType=YodaDataType.LongDate)]
+        [YodaViewDisplay("Data de Envio", DataType=YodaDataType.Date)]
         public DateTime data_envio { get; set; }
         public Guid estoque_origem_id { get; set; }
         [ForeignKey("estoque_origem_id")]

@@ -181,8 +181,8 @@ namespace Dalnovio.Feature.Contrato
         {
             // Insert and update go through the controller; the cast gives null if the framework
             // passes another type.
-            RegisterRequestEvent(x => { return Controller.Insert(x as EnvioProdutoEntity); }, YodaViewAutoSaveRule.INSERT);
-            RegisterRequestEvent(x => { return Controller.Update(x as EnvioProdutoEntity); }, YodaViewAutoSaveRule.UPDATE);
+            RegisterRequestEvent(x => { return Controller.Insert(x as EnvioProdutoEntity); }, YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(x => { return Controller.Update(x as EnvioProdutoEntity); }, YodaViewAutoSaveRule.Update);
         }
 
         public override YodaValidator<EnvioProdutoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -190,7 +190,7 @@ namespace Dalnovio.Feature.Contrato
             var value = base.GetValidator(a_autoSaveAction);
 
             // On removal no field checks run, so an incomplete record can still be deleted.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.REMOVE)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Each rule holds the condition that fails: an empty Guid means nothing was chosen
                 // in that lookup.

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Contrato
             string user;
             string senha;
 
-            var applicationApp = caminhoInstalacao + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(ApplicationTypeExe.RelatorioSWF);
+            var applicationApp = caminhoInstalacao + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(ApplicationTypeExe.Financas_temporario);
 
             // This value is overwritten below before use.
             string processInfo = caminhoInstalacao + "Arquivos" + @"\Fatura_Locacao\";
@@ -60,7 +60,7 @@ namespace Dalnovio.Feature.Contrato
             string user;
             string senha;
 
-            var applicationApp = caminhoInstalacao + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(ApplicationTypeExe.RelatorioSWF);
+            var applicationApp = caminhoInstalacao + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(ApplicationTypeExe.Financas_temporario);
 
             string processInfo = caminhoInstalacao + "Arquivos" + @"\Fatura_Locacao\";
 

@@ -14,8 +14,8 @@ namespace Dalnovio.Feature.Contrato
     /// Guid.
     /// </summary>
     [Table("faturas_locacao( param_contrato )", Schema = "locacoes")]
-    [YodaGroupMode(YodaGroupMode.None, "id_estabelecimento")]
-    [YodaViewOrderBy("Por Vencimento", new string[] { "vencimento" }, YodaViewOrderByDirection.Descending, YodaDataType.Padrao, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "id_estabelecimento")]
+    [YodaViewOrderBy("Por Vencimento", new string[] { "vencimento" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class FaturaLocacaoEntity : YodaEntity
     {
         [Key]
@@ -23,16 +23,16 @@ namespace Dalnovio.Feature.Contrato
 
         public Guid id_titulo { get; set; }
 
-        [YodaViewDisplay("Vencimento", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Vencimento", DataType = YodaDataType.Date)]
         public DateTime? vencimento { get; set; }
 
         public String numero { get; set; }
 
-        [YodaViewDisplay("Valor", DataType = YodaDataType.NumericoOuRealSemDecimais)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
         public decimal valor { get; set; }
 
         [YodaViewFiltered()]
-        [YodaViewDisplay("Número Fatura", DataType = YodaDataType.Texto)]
+        [YodaViewDisplay("Número Fatura", DataType = YodaDataType.Text)]
         public string numero_mascarado { get; set; }
 
         [YodaViewFiltered()]
@@ -40,14 +40,14 @@ namespace Dalnovio.Feature.Contrato
         public string situacao { get; set; }
 
         [YodaViewFiltered()]
-        [YodaViewDisplay("Número título", DataType = YodaDataType.Texto)]
+        [YodaViewDisplay("Número título", DataType = YodaDataType.Text)]
         public string numero_titulo { get; set; }
 
         [YodaViewFiltered()]
-        [YodaViewDisplay("Situação título", DataType = YodaDataType.Texto)]
+        [YodaViewDisplay("Situação título", DataType = YodaDataType.Text)]
         public string situacao_titulo { get; set; }
 
-        [YodaViewDisplay("Emissão", DataType = YodaDataType.Data)]
+        [YodaViewDisplay("Emissão", DataType = YodaDataType.Date)]
         public DateTime? emissao { get; set; }
 
         public String cliente { get; set; }
@@ -60,7 +60,7 @@ namespace Dalnovio.Feature.Contrato
 
         public Guid? id_estabelecimento { get; set; }
 
-        [YodaViewDisplay("Origem", DataType = YodaDataType.Padrao)]
+        [YodaViewDisplay("Origem", DataType = YodaDataType.Text)]
         public String origem { get; set; }
 
         // Tells the framework to substitute Parameters into the table name.

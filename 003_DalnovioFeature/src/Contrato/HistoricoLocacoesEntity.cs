@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Contrato
     /// History records, newest first by default.
     /// </summary>
     [Table("vw_historicos", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class HistoricoLocacoesEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Contrato
     /// A table-valued view called with param_contrato; the value comes from Parameters().
     /// </summary>
     [Table("vw_historico_troca_cliente_contrato( param_contrato )", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new[] { "data_hora" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data_hora" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class HistoricoTrocaClienteContratoEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]

@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.Contrato
     /// Maps a view, so rows are read for the grid; the default order sorts by codigo ascending.
     /// </summary>
     [Table("vw_itemcontrato_locacao", Schema = "financas")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ItemContratoEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]
@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewDisplay("Finalizado?", DataType=YodaDataType.Boolean)]
         public bool cancelado { get; set; }
         // The grid shows valor as currency, with a minimum column width of 80.
-        [YodaViewDisplay("Valor", DataType = YodaDataType.Currency, MinWidth = 80)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric, MinWidth = 80)]
         public decimal valor { get; set; }
         [YodaViewDisplay("Em Finalização?", DataType = YodaDataType.Boolean)]
         public bool emfinalizacao { get; set; }

@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Contrato
     /// Maps the contract items table directly, ordered by last update ascending by default.
     /// </summary>
     [Table("itenscontratos", Schema = "financas")]
-    [YodaViewOrderBy("Por Data", new[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ItemContratoEnvioEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]
@@ -26,7 +26,7 @@ namespace Dalnovio.Feature.Contrato
         public ItemFaturamentoEntity Produto { get; set; }
 
         // Quantidade is a double but is shown in the grid with currency formatting.
-        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Currency)]
+        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
         public double quantidade { get; set; }
 
         [YodaViewDisplay("Data", DataType = YodaDataType.DateTime)]

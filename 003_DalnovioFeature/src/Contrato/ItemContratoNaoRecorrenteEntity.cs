@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Contrato
     /// from this view, ordered by code.
     /// </summary>
     [Table("vw_itemcontrato_locacao_naorecorrente", Schema = "financas")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.Padrao, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ItemContratoNaoRecorrenteEntity : ItemContratoEntity
     {
     }

@@ -175,7 +175,7 @@ namespace Dalnovio.Feature.Contrato
                         // Enables check selection so GetSelectedObjects can return several items.
                         browser.EnableCheck();
                     })
-                }, YodaViewLayoutMode.Dialog).ShowModal(true, 0, 0);
+                }, YodaViewLayoutMode.Desktop).ShowModal(true, 0, 0);
             };
         }
 

@@ -135,7 +135,7 @@ namespace Dalnovio.Feature.Contrato
             try
             {
                 var acessoPerfilUsuarioController = new AcessoPerfilUsuarioController();
-                var tem = acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.Contrato, OperacaoAcessoPerfilUsuario.RemocaoItensContrato);
+                var tem = acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.Contrato, OperacaoAcessoPerfilUsuario.RemoverItem);
                 if (!tem)
                 {
                     GUI.AlertMessage("Este usuário não tem permissão para acessar este módulo");

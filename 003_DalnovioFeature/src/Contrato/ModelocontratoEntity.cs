@@ -8,9 +8,9 @@ namespace Dalnovio.Feature.Contrato
     /// Grouped by modelocontrato in the zoom group mode, with code and description orderings.
     /// </summary>
     [Table("modeloscontratos", Schema = "financas")]
-    [YodaGroupMode(YodaGroupMode.izoom, "modelocontrato", Conjunto = YodaTipoConjunto.Outros)]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "modelocontrato", Conjunto = YodaTipoConjunto.ModeloContrato)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class ModeloContratoEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]

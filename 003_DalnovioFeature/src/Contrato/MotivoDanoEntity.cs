@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.Contrato
     /// Lookup list of damage reasons, sorted by description by default.
     /// </summary>
     [Table("motivosdanos", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Descrição", new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class MotivoDanoEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Contrato
     /// Contract item events, newest first by default.
     /// </summary>
     [Table("ocorrenciascontratos", Schema = "financas")]
-    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class OcorrenciaContratoEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]

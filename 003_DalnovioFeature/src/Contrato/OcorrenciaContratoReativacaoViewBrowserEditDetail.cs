@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Contrato
         public override void Prepare()
         {
             // The layout mode is set before base.Prepare so the base setup uses it.
-            this.SetLayoutMode(YodaViewLayoutMode.Leves);
+            this.SetLayoutMode(YodaViewLayoutMode.Web);
             base.Prepare();
             // The buttons are hidden after base.Prepare so base setup cannot show them again.
             this.LayoutView.sb_new_record.Visible = false;
@@ -37,7 +37,7 @@ namespace Dalnovio.Feature.Contrato
                 // Deletion goes through the shared occurrence controller and is called after the
                 // grid removes the row.
                 return new OcorrenciaContratoController().Delete(a_sender as OcorrenciaContratoReativacaoViewEntity);
-            }), YodaViewAutoSaveRule.AfterRemove);
+            }), YodaViewAutoSaveRule.Delete);
         }
         public override void RegisterConstraints(OcorrenciaContratoReativacaoViewEntity a_entity)
         {

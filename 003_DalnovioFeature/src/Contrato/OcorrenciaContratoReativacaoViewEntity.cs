@@ -8,14 +8,14 @@ namespace Dalnovio.Feature.Contrato
     /// Second mapping of vw_ocorrenciascontratos with fewer columns, ordered by date descending.
     /// </summary>
     [Table("vw_ocorrenciascontratos", Schema = "financas")]
-    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class OcorrenciaContratoReativacaoViewEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]
         public Guid ocorrenciacontrato { get; set; }
         public Guid itemcontrato { get; set; }
         public Guid contrato { get; set; }
-        [YodaViewDisplay("Data", DataType = YodaDataType.LongDate)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.Date)]
         public DateTime data { get; set; }
         [YodaViewDisplay("Item Contrato")]
         public string codigo { get; set; }

@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Contrato
         public override void Prepare()
         {
             // The layout mode is set before base.Prepare so the base setup uses it.
-            this.SetLayoutMode(YodaViewLayoutMode.Leves);
+            this.SetLayoutMode(YodaViewLayoutMode.Web);
             base.Prepare();
             // Hidden after base.Prepare so the base setup cannot make these buttons visible again.
             this.LayoutView.sb_new_record.Visible = false;
@@ -35,7 +35,7 @@ namespace Dalnovio.Feature.Contrato
             RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) =>
             {
                 return new OcorrenciaContratoController().Delete(a_sender as OcorrenciaContratoViewEntity);
-            }), YodaViewAutoSaveRule.AfterRemove);
+            }), YodaViewAutoSaveRule.Delete);
         }
         public override void RegisterConstraints(OcorrenciaContratoViewEntity a_entity)
         {

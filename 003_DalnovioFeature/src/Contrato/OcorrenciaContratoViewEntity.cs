@@ -9,15 +9,15 @@ namespace Dalnovio.Feature.Contrato
     /// default.
     /// </summary>
     [Table("vw_ocorrenciascontratos", Schema = "financas")]
-    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.String)]
-    [YodaViewOrderBy("Por Dias Corridos", new[] { "diascorridos" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.Text)]
+    [YodaViewOrderBy("Por Dias Corridos", new[] { "diascorridos" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class OcorrenciaContratoViewEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]
         public Guid ocorrenciacontrato { get; set; }
         public Guid itemcontrato { get; set; }
         public Guid contrato { get; set; }
-        [YodaViewDisplay("Data", DataType = YodaDataType.LongDate)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.Date)]
         public DateTime data { get; set; }
         [YodaViewDisplay("Item Contrato")]
         public string codigo { get; set; }
@@ -26,7 +26,7 @@ namespace Dalnovio.Feature.Contrato
         [YodaViewDisplay("Situação")]
         public string situacao { get; set; }
         public string observacao { get; set; }
-        [YodaViewDisplay("Data reativação", DataType = YodaDataType.LongDate)]
+        [YodaViewDisplay("Data reativação", DataType = YodaDataType.Date)]
         public DateTime? datareativacao { get; set; }
 
         /// <summary>

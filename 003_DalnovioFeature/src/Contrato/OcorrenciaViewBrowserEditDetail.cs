@@ -20,7 +20,7 @@ namespace Dalnovio.Feature.Contrato
         public override void Prepare()
         {
             // The layout mode has to be set before base.Prepare.
-            this.SetLayoutMode(YodaViewLayoutMode.Leves);
+            this.SetLayoutMode(YodaViewLayoutMode.Web);
             base.Prepare();
             // Hidden after base.Prepare, which could otherwise show them again.
             this.LayoutView.sb_new_record.Visible = false;
@@ -33,7 +33,7 @@ namespace Dalnovio.Feature.Contrato
             RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) =>
             {
                 return new OcorrenciaContratoController().Delete(a_sender as OcorrenciaViewEntity);
-            }), YodaViewAutoSaveRule.AfterRemove);
+            }), YodaViewAutoSaveRule.Delete);
         }
         public override void RegisterConstraints(OcorrenciaViewEntity a_entity)
         {

@@ -9,16 +9,16 @@ namespace Dalnovio.Feature.Contrato
     /// elapsed days by default.
     /// </summary>
     [Table("vw_ocorrenciascontratos", Schema = "financas")]
-    [YodaGroupMode(YodaGroupMode.iestabelecimento, "id_estabelecimento")]
-    [YodaViewOrderBy("Por Dias Corridos", new[] { "diascorridos" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
-    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.String)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "id_estabelecimento")]
+    [YodaViewOrderBy("Por Dias Corridos", new[] { "diascorridos" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.Text)]
     public class OcorrenciaViewEntity : YodaEntity
     {
         [System.ComponentModel.DataAnnotations.Key]
         public Guid ocorrenciacontrato { get; set; }
         public Guid itemcontrato { get; set; }
         public Guid contrato { get; set; }
-        [YodaViewDisplay("Data", DataType = YodaDataType.LongDate)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.Date)]
         public DateTime data { get; set; }
         [YodaViewDisplay("Contrato")]
         public string contrato_codigo { get; set; }

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Contrato
     /// "dataenvio" while the property is data_envio.
     /// </summary>
     [Table("vw_produtos_enviados", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new[] { "dataenvio" }, YodaViewOrderByDirection.Desc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "dataenvio" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
 
     public class ProdutosEnviadosEntity : YodaEntity
     {
@@ -19,7 +19,7 @@ namespace Dalnovio.Feature.Contrato
         public string codigo { get; set; }
         [YodaViewDisplay("Descrição")]
         public string especificacao { get; set; }
-        [YodaViewDisplay("Quantidade", DataType=YodaDataType.Currency)]
+        [YodaViewDisplay("Quantidade", DataType=YodaDataType.Numeric)]
         public double quantidade { get; set; }
         [YodaViewDisplay("Data de Envio")]
         public DateTime data_envio { get; set; }

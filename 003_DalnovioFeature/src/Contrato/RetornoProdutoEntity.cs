@@ -26,7 +26,7 @@ namespace Dalnovio.Feature.Contrato
             [YodaViewForeignKeyDisplay("Produto", "codigo")]
             [YodaViewForeignKeyDisplay("Descrição", "especificacao")]
             public virtual ProdutoEntity Produto { get; set; }
-            [YodaViewDisplay("Quantidade", DataType = YodaDataType.Float)]
+            [YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
             public Double quantidade { get; set; }
             [YodaViewDisplay("Data", DataType = YodaDataType.Date)]
             public DateTime? dataretorno { get; set; }

@@ -28,7 +28,7 @@ namespace Dalnovio.Feature.Contrato
                 var result = Controller.Delete(a_sender as RetornoProdutoTrocaPecaEntity);
                 return result;
 
-            }), YodaViewAutoSaveRule.AfterRemove);
+            }), YodaViewAutoSaveRule.Delete);
         }
     }
 }

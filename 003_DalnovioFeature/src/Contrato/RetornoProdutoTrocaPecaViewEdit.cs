@@ -75,8 +75,8 @@ namespace Dalnovio.Feature.Contrato
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent(a_sender => Controller.Insert(a_sender as RetornoProdutoTrocaPecaEntity), YodaViewAutoSaveRule.OnInsert);
-            this.RegisterRequestEvent(a_sender => Controller.Update(a_sender as RetornoProdutoTrocaPecaEntity), YodaViewAutoSaveRule.OnUpdate);
+            this.RegisterRequestEvent(a_sender => Controller.Insert(a_sender as RetornoProdutoTrocaPecaEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent(a_sender => Controller.Update(a_sender as RetornoProdutoTrocaPecaEntity), YodaViewAutoSaveRule.Update);
            
         }
 
@@ -118,7 +118,7 @@ namespace Dalnovio.Feature.Contrato
         public override YodaValidator<RetornoProdutoTrocaPecaEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             YodaValidator<RetornoProdutoTrocaPecaEntity> toReturn = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 toReturn.Push(this.le_componente, x => x.componente_id == new Guid(), "O Componente é obrigatório");
                 toReturn.Push(this.ce_quantidade, x => x.quantidade == 0, "A Quantidade é obrigatória");

@@ -52,7 +52,7 @@ namespace Dalnovio.Feature.Contrato
                 var result = Controller.Delete(a_sender as RetornoProdutoEntity);
                 return result; 
 
-            }), YodaViewAutoSaveRule.AfterRemove);
+            }), YodaViewAutoSaveRule.Delete);
         }
 
         public override string GetCaption()

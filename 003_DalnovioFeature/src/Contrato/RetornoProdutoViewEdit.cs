@@ -236,8 +236,8 @@ namespace Dalnovio.Feature.Contrato
         {
             // New and existing entities go through separate controller calls, chosen by the
             // auto-save rule.
-            base.RegisterRequestEvent((object a_sender) => { return this.Controller.Insert(a_sender as RetornoProdutoEntity); }, YodaViewAutoSaveRule.SaveNew);
-            base.RegisterRequestEvent((object a_sender) => { return this.Controller.Update(a_sender as RetornoProdutoEntity); }, YodaViewAutoSaveRule.SaveUpdate);
+            base.RegisterRequestEvent((object a_sender) => { return this.Controller.Insert(a_sender as RetornoProdutoEntity); }, YodaViewAutoSaveRule.Insert);
+            base.RegisterRequestEvent((object a_sender) => { return this.Controller.Update(a_sender as RetornoProdutoEntity); }, YodaViewAutoSaveRule.Update);
         }
 
         public override YodaValidator<RetornoProdutoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -245,7 +245,7 @@ namespace Dalnovio.Feature.Contrato
             YodaValidator<RetornoProdutoEntity> validator = base.GetValidator(a_autoSaveAction);
 
             // None of the required-field checks run on removal.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.Remove)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // An empty Guid counts as "not filled". These ids are compared against new Guid(),
                 // which is all zeros.

@@ -13,7 +13,7 @@ namespace Dalnovio.Feature.Contrato
     /// group.
     /// </summary>
     [Table("tiposanexoscontratos", Schema = "financas")]
-    [YodaGroupMode(YodaGroupMode.System, "id_grupoempresarial")]
+    [YodaGroupMode(YodaGroupMode.GrupoEmpresarial, "id_grupoempresarial")]
     [YodaViewOrderBy("Por Descrição", new String[] { "descricao" }, Default = true)]
     public class TipoAnexoContratoEntity : YodaEntity
     {

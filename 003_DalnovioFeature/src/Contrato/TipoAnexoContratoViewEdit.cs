@@ -82,13 +82,13 @@ namespace Dalnovio.Feature.Contrato
         public override void RegisterRequestsActions() {
             RegisterRequestEvent(new YodaViewAutoSaveAction(delegate (object a_sender) {
                 return Controller.Insert(a_sender as TipoAnexoContratoEntity);
-            }), YodaViewAutoSaveRule.OnInsert);
+            }), YodaViewAutoSaveRule.Insert);
             RegisterRequestEvent(new YodaViewAutoSaveAction(delegate (object a_sender) {
                 return Controller.Update(a_sender as TipoAnexoContratoEntity);
-            }), YodaViewAutoSaveRule.OnUpdate);
+            }), YodaViewAutoSaveRule.Update);
             RegisterRequestEvent(new YodaViewAutoSaveAction(delegate (object a_sender) {
                 return Controller.Delete(a_sender as TipoAnexoContratoEntity);
-            }), YodaViewAutoSaveRule.OnDelete);
+            }), YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<TipoAnexoContratoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction) { 
@@ -96,7 +96,7 @@ namespace Dalnovio.Feature.Contrato
 
             // Deletes skip the required-description check, so a record with a blank description
             // can still be removed.
-            if(a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if(a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Rejects a null or empty description; a description of only spaces still passes.
                 validator.Push(descricao, x => x.descricao == null || x.descricao == string.Empty, "A descrição é obrigatória");

@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         {
             AcessoController = new AcessoPerfilUsuarioController();
 
-            bool tem_permissao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Empresa, OperacaoAcessoPerfilUsuario.Editar, false);
+            bool tem_permissao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Sistema, OperacaoAcessoPerfilUsuario.Alterar, false);
             if (!tem_permissao)
             {
                 return AcessoPerfilUsuarioController.MensagemEdicaoAPI();

@@ -12,16 +12,16 @@ using Newtonsoft.Json;
 namespace Dalnovio.Feature.EntidadeEmpresarial
 {
     [Table("empresas", Schema = "ns")]
-    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.PropertyWrapped, "grupoempresarial")]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.asc, YodaDataType.text, Default = true)]
-    [YodaViewOrderBy("Por Razão Social", new[] { "razaosocial" }, YodaViewOrderByDirection.asc, YodaDataType.text)]
+    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.GrupoEmpresarial, "grupoempresarial")]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Razão Social", new[] { "razaosocial" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class EmpresaEntity : Dalnovio.Framework.Yoda.YodaEntity
     {
 
         [Key]
         public Guid empresa { get; set; }
         public Guid? grupoempresarial { get; set; }
-        [YodaViewDisplay("Código", DataType = YodaDataType.integer)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
         [YodaViewDisplay("Razão Social")]

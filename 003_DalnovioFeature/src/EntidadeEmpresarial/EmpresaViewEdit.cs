@@ -150,11 +150,11 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
             RegisterRequestEvent(delegate (Object a_sender)
             {
                 return Controller.Insert(a_sender as EmpresaEntity);
-            }, YodaViewAutoSaveRule.NewEntity);
+            }, YodaViewAutoSaveRule.Insert);
             RegisterRequestEvent(delegate (Object a_sender)
             {
                 return Controller.Update(a_sender as EmpresaEntity);
-            }, YodaViewAutoSaveRule.UpdateEntity);
+            }, YodaViewAutoSaveRule.Update);
 
         }
         /// <summary>
@@ -176,7 +176,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         {
             YodaValidator<EmpresaEntity> l_validator = base.GetValidator(a_autoSaveAction);
             // On delete, none of the field checks apply.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.DeleteEntity)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 l_validator.Push(te_codigo, x => x.codigo == null || x.codigo == string.Empty, "O código é obrigatório");
                 l_validator.Push(te_razao_social, x => x.razaosocial == null || x.razaosocial == string.Empty, "A razão social é obrigatória");

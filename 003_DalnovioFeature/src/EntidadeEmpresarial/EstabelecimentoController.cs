@@ -41,7 +41,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
             APIResultSet resultado = null;
 
             AcessoPerfilUsuarioController controllerpermissao = new AcessoPerfilUsuarioController();
-            bool tem_permissao = controllerpermissao.TemPermissao(ModuloAcessoPerfilUsuario.Empresa, OperacaoAcessoPerfilUsuario.Editar, false);
+            bool tem_permissao = controllerpermissao.TemPermissao(ModuloAcessoPerfilUsuario.Sistema, OperacaoAcessoPerfilUsuario.Alterar, false);
             if (!tem_permissao)
             {
                 return AcessoPerfilUsuarioController.MensagemEdicaoAPI();

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
     /// Default issuer per establishment. Both foreign keys point to EstabelecimentoLeanEntity.
     /// </summary>
     [Table("estabelecimentos_emitentes_padrao", Schema = "locacoes")]
-    [YodaViewOrderBy("Ordem qualquer", nameof(estabelecimento), Default = true)]
+    [YodaViewOrderBy("Ordem qualquer", new[] { nameof(estabelecimento) }, Default = true)]
 
     public class EstabelecimentoEmitentePadrao : YodaEntity
     {

@@ -12,14 +12,14 @@ using NpgsqlTypes;
 namespace Dalnovio.Feature.EntidadeEmpresarial
 {
     [System.ComponentModel.DataAnnotations.Schema.Table("vw_estabelecimentos_locacao", Schema = "ns")]
-    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.PropertyWrapped, "grupoempresarial")]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.asc, YodaDataType.text, Default = true)]
+    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.GrupoEmpresarial, "grupoempresarial")]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class EstabelecimentoEntity : YodaEntity
     {
         [Key]
         public Guid estabelecimento { get; set; }
         public Guid empresa { get; set; }
-        [YodaViewDisplay("Código", DataType = YodaDataType.integer)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
         public string descricao { get; set; }

@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Feature.EntidadeEmpresarial
 {
     [Table("vw_estab_grupodeusuarios", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.asc, YodaDataType.text, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class EstabelecimentoGrupoUsuarioEntity : YodaEntity
     {
         [Key]

@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
     /// Maps the establishments table. The default list order is ascending by code, sorted as text.
     /// </summary>
     [Table("estabelecimentos", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class EstabelecimentoLeanEntity : YodaEntity
     {
         #region Fields

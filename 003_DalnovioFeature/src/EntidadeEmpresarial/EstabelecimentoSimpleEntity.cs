@@ -13,7 +13,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
     /// establishments-locations view rather than the base table.
     /// </summary>
     [Table("vw_estabelecimentos_locacoes", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class EstabelecimentoSimpleEntity : YodaEntity
     {
         #region Fields

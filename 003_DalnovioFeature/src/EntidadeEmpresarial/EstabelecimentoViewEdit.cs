@@ -364,11 +364,11 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         {
             this.RegisterRequestEvent(
                 a_sender => this.Controller.Insert(a_sender as EstabelecimentoEntity),
-                YodaViewAutoSaveRule.AutoInsert);
+                YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent(
                 a_sender => this.Controller.Update(a_sender as EstabelecimentoEntity),
-                YodaViewAutoSaveRule.AutoUpdate);
+                YodaViewAutoSaveRule.Update);
 
         }
 
@@ -389,7 +389,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         {
             var validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.AutoDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Each rule fails when its predicate is true; the message is then shown on the
                 // given control.

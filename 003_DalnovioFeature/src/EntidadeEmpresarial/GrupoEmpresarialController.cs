@@ -19,7 +19,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         public APIResultSet Update(GrupoEmpresarialEntity a_entity)
         {
             AcessoPerfilUsuarioController aux = new AcessoPerfilUsuarioController();
-            bool tem_permissao = aux.TemPermissao(ModuloAcessoPerfilUsuario.Empresa, OperacaoAcessoPerfilUsuario.Editar, false);
+            bool tem_permissao = aux.TemPermissao(ModuloAcessoPerfilUsuario.Sistema, OperacaoAcessoPerfilUsuario.Alterar, false);
             if (!tem_permissao)
             {
                 return AcessoPerfilUsuarioController.MensagemEdicaoAPI();

@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
     #region Entity
 
     [Table("gruposempresariais", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class GrupoEmpresarialEntity : YodaEntity
     {
         #region Fields
@@ -17,7 +17,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
 
         // The code is stored as a string but shown and filtered as a decimal, so it should hold
         // only numeric text.
-        [YodaViewDisplay("Código", DataType = YodaDataType.Decimal), YodaViewFiltered("")]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric), YodaViewFiltered("")]
         public string codigo { get; set; }
 
         [YodaViewDisplay("Descrição"), YodaViewFiltered("")]

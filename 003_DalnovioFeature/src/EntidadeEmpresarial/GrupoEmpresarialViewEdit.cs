@@ -68,16 +68,16 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         {
             this.RegisterRequestEvent(
                 a_sender => this.Controller.Insert(a_sender as GrupoEmpresarialEntity),
-                YodaViewAutoSaveRule.AutoInsert);
+                YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent(
                 a_sender => this.Controller.Update(a_sender as GrupoEmpresarialEntity),
-                YodaViewAutoSaveRule.AutoUpdate);
+                YodaViewAutoSaveRule.Update);
 
 
             this.RegisterRequestEvent(
                 a_sender => this.Controller.Delete(a_sender as GrupoEmpresarialEntity),
-                YodaViewAutoSaveRule.AutoDelete);
+                YodaViewAutoSaveRule.Delete);
 
         }
 
@@ -89,7 +89,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         {
             var validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.AutoDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                  validator.Push(this.te_codigo, x =>  x.codigo == null || x.codigo == string.Empty, "O código é obrigatório");
             }

@@ -9,7 +9,7 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.EntidadeEmpresarial
 {
     [Table("series", Schema = "ns")]
-    [YodaViewOrderBy("Por Numero", new[] { "numero" }, YodaViewOrderByDirection.asc, YodaDataType.text, Default = true)]
+    [YodaViewOrderBy("Por Numero", new[] { "numero" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class SerieEstabelecimentoEntity : YodaEntity
     {
         [Key]

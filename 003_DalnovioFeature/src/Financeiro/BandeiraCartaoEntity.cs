@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Financeiro
     /// Card brand read model, sorted by code.
     /// </summary>
     [Table("bandeirascartoes", Schema = "financas")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class BandeiraCartaoEntity : YodaEntity
     {
         [Key]

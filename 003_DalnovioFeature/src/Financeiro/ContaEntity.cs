@@ -12,8 +12,8 @@ namespace Dalnovio.Feature.Financeiro
     /// accounts are listed.
     /// </summary>
     [Table("contas", Schema = "financas")]
-    [YodaGroupMode(YodaGroupMode.Session, "estabelecimento")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "estabelecimento")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ContaEntity: YodaEntity
     {
         [Key]

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Financeiro
     /// even though its label reads as by code.
     /// </summary>
     [Table("contaspadroes", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", new[] { nameof(lastupdate) }, YodaViewOrderByDirection.Descending, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { nameof(lastupdate) }, YodaViewOrderByDirection.Desc, Default = true)]
     public class ContaPadraoEntity : YodaEntity
     {
         [Key]

@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Financeiro
     /// TituloViewEdit.
     /// </summary>
     [Table("formaspagamentos", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", nameof(codigo), Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { nameof(codigo) }, Default = true)]
     public class FormaPagamentoEntity : YodaEntity
     {
         [Key]

@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Financeiro
     /// Entries sort newest first by lastupdate, even though the caption says code.
     /// </summary>
     [Table("informacoescartoes", Schema = "financas")]
-    [YodaViewOrderBy("Por Código", new string[] { "lastupdate" }, YodaViewOrderByDirection.Descending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class InformacaoCartaoEntity : YodaEntity
     {
         [Key]

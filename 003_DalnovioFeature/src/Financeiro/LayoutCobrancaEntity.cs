@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Financeiro
     /// Billing layout record in the financas schema, listed by nome.
     /// </summary>
     [Table("layoutscobrancas", Schema = "financas")]
-    [YodaViewOrderBy("Por Código", nameof(nome), Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { nameof(nome) }, Default = true)]
     public class LayoutCobrancaEntity : YodaEntity
     {
         [Key]

@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Financeiro
     /// meioeletronico.
     /// </summary>
     [Table("meioseletronicoscartoes", Schema = "financas")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class MeioEletronicoEntity : YodaEntity
     {
         [Key]

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Financeiro
     /// Cost-split template, scoped to a business group by the grupoempresarial column.
     /// </summary>
     [Table("rateiospadrao", Schema = "financas")]
-    [YodaViewOrderBy("Por Código", nameof(nome), Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { nameof(nome) }, Default = true)]
     [YodaGroupMode(YodaGroupMode.GrupoEmpresarial, nameof(grupoempresarial))]
     public class RateioPadraoEntity : YodaEntity
     {

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Financeiro
     /// Read-only invoice report mapped onto a database view, listed by numero.
     /// </summary>
     [Table("vw_relatoriodefatura", Schema = "financas")]
-    [YodaViewOrderBy("Por Número", nameof(numero), Default = true)]
+    [YodaViewOrderBy("Por Número", new[] { nameof(numero) }, Default = true)]
     public class RelatorioDeFaturaEntity : YodaEntity
     {
         /// <summary>

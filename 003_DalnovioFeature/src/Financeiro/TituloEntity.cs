@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Financeiro
     /// titles without them still list.
     /// </summary>
     [Table("titulos", Schema = "financas")]
-    [YodaViewOrderBy("Por Número", nameof(numero), Default = true)]
+    [YodaViewOrderBy("Por Número", new[] { nameof(numero) }, Default = true)]
     public class TituloEntity : YodaEntity
     {
         [Key]
@@ -27,11 +27,11 @@ namespace Dalnovio.Feature.Financeiro
         public Guid id_pessoa { get; set; }
 
         [ForeignKey("id_formapagamento")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LeftJoin)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public FormaPagamentoEntity FormaPagamento { get; set; }
 
         [ForeignKey("informacaocartao")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LeftJoin)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual InformacaoCartaoEntity InformacaoCartao { get; set; }
 
         [ForeignKey("id_pessoa")]

@@ -133,10 +133,10 @@ namespace Dalnovio.Feature.Financeiro
 
                 // The arguments are positional: module, login, password, database, title id, then
                 // "TRUE". The viewer reads them in that order, so do not reorder them.
-                Args = $" {Enumerations.GetEnumDescription(ModulosIntegracao.Financeiro)}" + Args;
+                Args = $" {Enumerations.GetEnumDescription(ModulosIntegracao.Boleto)}" + Args;
                 Args = Args + $" {QuoteArgument(SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase)} ";
 
-                string ApplicationOpen = pathInstalacao + Enumerations.GetEnumDescription(ApplicationTypeExe.Reports);
+                string ApplicationOpen = pathInstalacao + Enumerations.GetEnumDescription(ApplicationTypeExe.Financas_temporario);
                 // The loading form stays up only while Start runs. Start does not wait for the
                 // viewer to exit.
                 Carregando load = new Carregando();
@@ -272,7 +272,7 @@ namespace Dalnovio.Feature.Financeiro
         public override void RegisterRequestsActions()
         {
             // Saving goes through Controller.Update only. This form has no insert path.
-            base.RegisterRequestEvent(a_sender => Controller.Update(a_sender as TituloEntity), YodaViewAutoSaveRule.UpdateAfterSave);
+            base.RegisterRequestEvent(a_sender => Controller.Update(a_sender as TituloEntity), YodaViewAutoSaveRule.Update);
         }
 
         public override YodaValidator<TituloEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -280,7 +280,7 @@ namespace Dalnovio.Feature.Financeiro
             YodaValidator<TituloEntity> validator = base.GetValidator(a_autoSaveAction);
 
             // The required-field checks are skipped on refresh-after-save.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.RefreshAfterSave)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.AfterUpdate)
             {
                 // Treats both null and Guid.Empty as no payment method selected.
                 validator.Push(le_formapagamento, x => ((object)x.id_formapagamento == null || x.id_formapagamento == Guid.Empty), "A forma de pagamento é obrigatória");

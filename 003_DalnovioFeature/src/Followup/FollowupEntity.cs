@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Followup
     /// The default order is by data, yet it is declared as a String sort type.
     /// </summary>
     [Table("followups",Schema="ns")]
-    [YodaViewOrderBy("Por Data Hora", new string[] { "data" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Data Hora", new string[] { "data" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class FollowupEntity : YodaEntity
     {
         [Key]

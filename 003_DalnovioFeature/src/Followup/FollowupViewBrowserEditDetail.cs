@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Followup
         {
             base.RegisterRequestsActions();
             // Deleting from the grid calls the delete API directly through a new controller.
-            this.RegisterRequestEvent((a_sender) => new FollowupController().Delete(a_sender as FollowupEntity), YodaViewAutoSaveRule.OnDelete);
+            this.RegisterRequestEvent((a_sender) => new FollowupController().Delete(a_sender as FollowupEntity), YodaViewAutoSaveRule.Delete);
         }
     }
 }

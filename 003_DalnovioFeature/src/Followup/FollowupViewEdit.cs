@@ -85,9 +85,9 @@ namespace Dalnovio.Feature.Followup
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as FollowupEntity), YodaViewAutoSaveRule.OnInsert);
-            this.RegisterRequestEvent((a_sender) => Controller.Update(a_sender as FollowupEntity), YodaViewAutoSaveRule.OnUpdate);
-            this.RegisterRequestEvent((a_sender) => Controller.Delete(a_sender as FollowupEntity), YodaViewAutoSaveRule.OnDelete);
+            this.RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as FollowupEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent((a_sender) => Controller.Update(a_sender as FollowupEntity), YodaViewAutoSaveRule.Update);
+            this.RegisterRequestEvent((a_sender) => Controller.Delete(a_sender as FollowupEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override void ConfigureLookups()
@@ -105,7 +105,7 @@ namespace Dalnovio.Feature.Followup
         public override YodaValidator<FollowupEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // The Guid is not nullable, so only Guid.Empty can actually trigger this check.
                 validator.Push(this.le_tipofollowup, x => x.tipofollowup == null || x.tipofollowup == Guid.Empty, "O tipo obrigatório");

@@ -10,8 +10,8 @@ namespace Dalnovio.Feature.Followup
     /// Lookup table of follow-up types, searchable by code and by description.
     /// </summary>
     [Table("tiposfollowups",Schema="ns")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending, YodaDataType.String)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class TipoFollowupEntity : YodaEntity
     {
         [Key]

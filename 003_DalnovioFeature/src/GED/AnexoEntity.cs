@@ -8,14 +8,14 @@ using System.IO;
 namespace Dalnovio.Feature.GED
 {
     [Table("anexosmodulos", Schema = "ns")]
-    [YodaViewOrderBy("Por Arquivo", new string[] { "arquivo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Arquivo", new string[] { "arquivo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class AnexoEntity : YodaEntity
     {
         // The GUID key is sent to the API as its string form.
         [Key]
         public Guid anexomodulo { get; set; }
 
-        [YodaViewDisplay("Arquivo", DataType = YodaDataType.HTML)]
+        [YodaViewDisplay("Arquivo", DataType = YodaDataType.TextFormatedHTML)]
         [YodaViewFiltered("")]
         public string arquivo { get; set; }
 

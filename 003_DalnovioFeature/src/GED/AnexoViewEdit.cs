@@ -208,16 +208,16 @@ namespace Dalnovio.Feature.GED
 			
 			// Registra as ações padrões, conforme estabelecido pelo Controller.
 			
-			base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => this.Controller.Insert(a_sender as AnexoEntity)), YodaViewAutoSaveRule.INSERT);
-			base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => this.Controller.Update(a_sender as AnexoEntity)), YodaViewAutoSaveRule.UPDATE);
-			base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => this.Controller.Delete(a_sender as AnexoEntity)), YodaViewAutoSaveRule.DELETE);
+			base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => this.Controller.Insert(a_sender as AnexoEntity)), YodaViewAutoSaveRule.Insert);
+			base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => this.Controller.Update(a_sender as AnexoEntity)), YodaViewAutoSaveRule.Update);
+			base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => this.Controller.Delete(a_sender as AnexoEntity)), YodaViewAutoSaveRule.Delete);
 		}
         
         public override YodaValidator<AnexoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.DELETE)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Runs for insert and update only, so a delete is not blocked by a missing local
                 // file.

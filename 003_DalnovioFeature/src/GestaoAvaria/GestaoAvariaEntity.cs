@@ -14,7 +14,7 @@ namespace Dalnovio.Feature.GestaoAvaria
     /// Billable item of a damage claim, newest first by lastupdate.
     /// </summary>
     [Table("gestao_avarias_itens", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.text, Default = true)]
+    [YodaViewOrderBy("Por Data Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class GestaoAvariaItemEntity : YodaEntity
     {
         [Key]
@@ -33,17 +33,17 @@ namespace Dalnovio.Feature.GestaoAvaria
         public Guid itemfaturamento { get; set; }
 
         [YodaViewFiltered]
-        [YodaViewDisplay("Quantidade", DataType = YodaDataType.decimal_2)]
+        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
         public decimal quantidade { get; set; }
 
         [YodaViewFiltered]
-        [YodaViewDisplay("Valor", DataType = YodaDataType.decimal_2)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
         public decimal valor_unitario { get; set; }
 
         // Computed and never stored; for example quantidade 2 and valor_unitario 150.00 give
         // 300.00.
         [NotMapped]
-        [YodaViewDisplay("Valor Total", DataType = YodaDataType.decimal_2)]
+        [YodaViewDisplay("Valor Total", DataType = YodaDataType.Numeric)]
         public decimal ValorTotal { get
             {
                 return this.quantidade * this.valor_unitario;
@@ -99,8 +99,8 @@ namespace Dalnovio.Feature.GestaoAvaria
     /// and listed newest first.
     /// </summary>
     [Table("vw_gestao_avarias", Schema = "locacoes")]
-    [YodaGroupMode(YodaGroupMode.Independent, "id_estabelecimento")]
-    [YodaViewOrderBy("Por Data Criação", new string[] { "created_at" }, YodaViewOrderByDirection.Desc, YodaDataType.text, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "id_estabelecimento")]
+    [YodaViewOrderBy("Por Data Criação", new string[] { "created_at" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
 
     public class GestaoAvariaEntity : YodaBaseEntity
     {
@@ -133,7 +133,7 @@ namespace Dalnovio.Feature.GestaoAvaria
         [YodaViewDisplay("OS Retirada"), YodaViewFiltered]
         public string os_numero { get; set; }
 
-        [YodaViewDisplay("Data OS", DataType = YodaDataType.datetime), YodaViewFiltered]
+        [YodaViewDisplay("Data OS", DataType = YodaDataType.DateTime), YodaViewFiltered]
         public DateTime os_data { get; set; }
         
         // Left joins keep claims that have no withdrawal order or asset.
@@ -148,7 +148,7 @@ namespace Dalnovio.Feature.GestaoAvaria
         [YodaViewForeignKeyDisplay("Ativo - Número de Série", "numero_serie")]
         public virtual BaseAtivoEntity Ativo { get; set; }
 
-        [YodaViewDisplay("Processado?", DataType = YodaDataType.boolean), YodaViewFiltered]
+        [YodaViewDisplay("Processado?", DataType = YodaDataType.Boolean), YodaViewFiltered]
         public bool processado { get; set; }
 
         // Set once an RPS exists for the claim.

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.GestaoAvaria
 			// Registered under RequestNewMovimentCancel, so the delete runs only when a newly
 			// started entry is cancelled. The sender is cast with "as", so a non-item sender
 			// reaches Delete as null.
-			base.RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) => { return new GestaoAvariaItemController().Delete(a_sender as GestaoAvariaItemEntity); }), YodaViewAutoSaveRule.RequestNewMovimentCancel);
+			base.RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) => { return new GestaoAvariaItemController().Delete(a_sender as GestaoAvariaItemEntity); }), YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -136,9 +136,9 @@ namespace Dalnovio.Feature.GestaoAvaria
         {
             // Each save action goes straight to the controller; a sender of any other type reaches
             // it as null.
-            this.RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as GestaoAvariaItemEntity), YodaViewAutoSaveRule.OnInsert);
-            this.RegisterRequestEvent((a_sender) => Controller.Update(a_sender as GestaoAvariaItemEntity), YodaViewAutoSaveRule.OnUpdate);
-            this.RegisterRequestEvent((a_sender) => Controller.Delete(a_sender as GestaoAvariaItemEntity), YodaViewAutoSaveRule.OnDelete);
+            this.RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as GestaoAvariaItemEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent((a_sender) => Controller.Update(a_sender as GestaoAvariaItemEntity), YodaViewAutoSaveRule.Update);
+            this.RegisterRequestEvent((a_sender) => Controller.Delete(a_sender as GestaoAvariaItemEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override void RegisterDetails(GestaoAvariaItemEntity a_entity)
@@ -164,7 +164,7 @@ namespace Dalnovio.Feature.GestaoAvaria
         public override YodaValidator<GestaoAvariaItemEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Guid.Empty counts as missing, since a non-nullable Guid defaults to it when
                 // nothing is picked.

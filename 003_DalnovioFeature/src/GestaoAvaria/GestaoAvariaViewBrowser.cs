@@ -45,7 +45,7 @@ namespace Dalnovio.Feature.GestaoAvaria
 
         public override void Prepare()
         {
-            this.SetLayoutMode(YodaViewLayoutMode.DetailsEditGridReadonly);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             this.LayoutView.sb_new_record.Visible = true;
             this.LayoutView.sb_alter_record.Visible = true;

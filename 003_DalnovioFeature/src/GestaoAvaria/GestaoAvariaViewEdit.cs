@@ -492,7 +492,7 @@ namespace Dalnovio.Feature.GestaoAvaria
                     GUI.AlertMessage(String.IsNullOrEmpty(result.Mensagem) ? "Não foi possível gravar a Gestão de Avaria." : result.Mensagem);
                 }
                 return result;
-            }, YodaViewAutoSaveRule.SaveToCreate);
+            }, YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent((object a_sender) =>
             {
@@ -502,7 +502,7 @@ namespace Dalnovio.Feature.GestaoAvaria
                     GUI.AlertMessage(String.IsNullOrEmpty(result.Mensagem) ? "Não foi possível gravar a Gestão de Avaria." : result.Mensagem);
                 }
                 return result;
-            }, YodaViewAutoSaveRule.SaveSecondTime);
+            }, YodaViewAutoSaveRule.Update);
         }
 
         public override void RegisterDetails(GestaoAvariaEntity a_entity)
@@ -515,7 +515,7 @@ namespace Dalnovio.Feature.GestaoAvaria
         {
             YodaValidator<GestaoAvariaEntity> _validator = base.GetValidator(a_autoSaveAction);
 
-            if (!(a_autoSaveAction == YodaViewAutoSaveRule.ReadOnlyViewMode))
+            if (!(a_autoSaveAction == YodaViewAutoSaveRule.Delete))
             {
                 // An exempted fee needs a written note; empty and null notes both fail.
                 _validator.Push(this.me_observacao, x => (int?)x.tratamento == (int?)TipoTratamentoCobranca.TaxaLiberada && (x.observacao == null || x.observacao.Length == 0), "A observação é obrigatória quando há liberação da taxa.");

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.ImpressaoCodigoBarra
     /// compared as an integer in ascending order.
     /// </summary>
     [Table("entidadesetiquetas", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.Int, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer, Default = true)]
     public class EntidadeCodigoBarraEntity: YodaEntity
     {
         [Key]

@@ -96,7 +96,7 @@ namespace Dalnovio.Feature.ImpressaoCodigoBarra
 
             // The layout lookup must have a current entity here; ImprimirEtiqueta already checked
             // that EditValue is not null.
-            return ModulosIntegracao.Estoques.GetEnumDescription() + " "
+            return ModulosIntegracao.CodigoBarra.GetEnumDescription() + " "
                                     + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo + " "
                                     + MiscelaniaCriprografia.Descodificar(SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().Password) + " "
                                     + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + " "

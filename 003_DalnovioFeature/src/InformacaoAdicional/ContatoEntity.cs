@@ -22,15 +22,15 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public Guid? id_pessoafisica { get; set; }
 
-        [YodaViewDisplay(title: "Nome", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Nome", DataType = YodaDataType.Text)]
         [YodaViewFiltered]
         public string nome { get; set; }
 
-        [YodaViewDisplay(title: "Data de Nascimento")]
+        [YodaViewDisplay("Data de Nascimento")]
         [YodaViewFiltered]
         public DateTime? nascimento { get; set; }
 
-        [YodaViewDisplay(title: "Cargo")]
+        [YodaViewDisplay("Cargo")]
         [YodaViewFiltered]
         public string cargo { get; set; }
 
@@ -38,7 +38,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public string observacao { get; set; }
 
-        [YodaViewDisplay(title: "E-mail")]
+        [YodaViewDisplay("E-mail")]
         [YodaViewFiltered]
         public string email { get; set; }
 
@@ -50,7 +50,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         // Display only; the Sim/Não text is never persisted.
         [NotMapped]
-        [YodaViewDisplay(title: "Principal")]
+        [YodaViewDisplay("Principal")]
         public string principal_grid
         {
             get
@@ -73,7 +73,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
             apicontato.email = this.email;
             apicontato.cargo = this.cargo;
             // false maps to Feminimo, so a contact whose sex is unset is sent as female.
-            apicontato.sexo = (this.sexomasculino ? Sexo.Masculino : Sexo.Feminimo);
+            apicontato.sexo = (this.sexomasculino ? Sexo.Masculino : Sexo.Feminino);
             apicontato.observacao = this.observacao;
             apicontato.datanascimento = this.nascimento;
             apicontato.idpessoafisica = this.id_pessoafisica;

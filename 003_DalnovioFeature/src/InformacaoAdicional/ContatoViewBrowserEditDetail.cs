@@ -31,7 +31,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
         {
             base.RegisterRequestsActions();
             // Registered after the base actions so REMOVE reaches the controller.
-            base.RegisterRequestEvent(x => new ContatoController().Delete(x as ContatoEntity), Framework.Yoda.YodaViewAutoSaveRule.REMOVE);
+            base.RegisterRequestEvent(x => new ContatoController().Delete(x as ContatoEntity), Framework.Yoda.YodaViewAutoSaveRule.Delete);
         }
     }
 

@@ -105,9 +105,9 @@ namespace Dalnovio.Feature.InformacaoAdicional
         /// </summary>
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(x => Controller.Save(x as ContatoEntity), YodaViewAutoSaveRule.NEW);
-            RegisterRequestEvent(x => Controller.Save(x as ContatoEntity), YodaViewAutoSaveRule.EDIT);
-            RegisterRequestEvent(x => Controller.Delete(x as ContatoEntity), YodaViewAutoSaveRule.REMOVE);
+            RegisterRequestEvent(x => Controller.Save(x as ContatoEntity), YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(x => Controller.Save(x as ContatoEntity), YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(x => Controller.Delete(x as ContatoEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<ContatoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -116,7 +116,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
             // Removal skips the required-field checks, so a contact with blank names can still be
             // deleted.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.REMOVE)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Only null and empty count as missing. A name of spaces passes.
                 validator.Push(te_primeiro_nome, y => y.primeironome == null || y.primeironome == string.Empty, "O primeiro nome é obrigatório");

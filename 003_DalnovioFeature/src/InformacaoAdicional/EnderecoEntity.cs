@@ -30,15 +30,15 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public string tipologradouro { get; set; }
 
-        [YodaViewDisplay(title: "Logradouro")]
+        [YodaViewDisplay("Logradouro")]
         [YodaViewFiltered]
         public string logradouro { get; set; }
 
-        [YodaViewDisplay(title: "Número")]
+        [YodaViewDisplay("Número")]
         [YodaViewFiltered]
         public string numero { get; set; }
 
-        [YodaViewDisplay(title: "Complemento")]
+        [YodaViewDisplay("Complemento")]
         [YodaViewFiltered]
         public string complemento { get; set; }
 

@@ -264,7 +264,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
             // so on OnSave and OnCreate the save is registered twice.
             RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate);
             RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate | YodaViewAutoSaveRule.OnSaveStored | YodaViewAutoSaveRule.OnDelete);
-            RegisterRequestEvent((sender) => Controller.Delete(sender as EnderecoEntity), YodaViewAutoSaveRule.OnDelete);
+            RegisterRequestEvent((sender) => Controller.Delete(sender as EnderecoEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override string GetCaption()

@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
         [YodaViewFiltered]
         public string ddi { get; set; }
 
-        [YodaViewDisplay(title: "DDD")]
+        [YodaViewDisplay("DDD")]
         [YodaViewFiltered]
         public string ddd { get; set; }
 
@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         // Grid display of the number: digits only, with a hyphen before the last four digits. The
         // setter writes raw text into telefone.
-        [YodaViewDisplay(title: "Telefone", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Telefone", DataType = YodaDataType.Text)]
         [YodaViewFiltered]
         [NotMapped]
         public string telefone_mascarado
@@ -61,7 +61,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public string chavetel { get; set; }
 
-        [YodaViewDisplay(title: "Ramal")]
+        [YodaViewDisplay("Ramal")]
         [YodaViewFiltered]
         public string ramal { get; set; }
 

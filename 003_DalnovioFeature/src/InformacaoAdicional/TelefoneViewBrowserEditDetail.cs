@@ -31,7 +31,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
         {
             base.RegisterRequestsActions();
             // Registered after the base actions so REMOVE reaches the controller.
-            base.RegisterRequestEvent(x => new TelefoneController().Delete(x as TelefoneEntity), Framework.Yoda.YodaViewAutoSaveRule.REMOVE);
+            base.RegisterRequestEvent(x => new TelefoneController().Delete(x as TelefoneEntity), Framework.Yoda.YodaViewAutoSaveRule.Delete);
         }
     }
 

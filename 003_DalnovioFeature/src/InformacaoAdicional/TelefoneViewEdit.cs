@@ -99,7 +99,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
             // Also runs on OnSaveStored and OnDelete, so the entity is saved before the delete
             // handler below runs.
             RegisterRequestEvent((sender) => Controller.Save(sender as TelefoneEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate | YodaViewAutoSaveRule.OnSaveStored | YodaViewAutoSaveRule.OnDelete);
-            RegisterRequestEvent((sender) => Controller.Delete(sender as TelefoneEntity), YodaViewAutoSaveRule.OnDelete);
+            RegisterRequestEvent((sender) => Controller.Delete(sender as TelefoneEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override Dalnovio.Framework.Yoda.YodaValidator<TelefoneEntity> GetValidator(Dalnovio.Framework.Yoda.YodaViewAutoSaveRule a_autoSaveAction)
@@ -107,7 +107,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
             Dalnovio.Framework.Yoda.YodaValidator<TelefoneEntity> validator = base.GetValidator(a_autoSaveAction);
             // Deletion skips the field checks, so a record with invalid fields can still be
             // removed.
-            if (a_autoSaveAction != Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != Dalnovio.Framework.Yoda.YodaViewAutoSaveRule.Delete)
             {
                 // Each predicate describes the failing case. A null, empty or one-digit area code
                 // is rejected.

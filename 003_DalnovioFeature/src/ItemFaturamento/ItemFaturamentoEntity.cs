@@ -9,8 +9,8 @@ namespace Dalnovio.Feature.ItemFaturamento
     // ATENÇÃO !!!! : AUTO-GERADO ~ Modificação irá ser sobreposta
     // -------------------------------------------------------------------
     [Table("servicos", Schema = "servicos")]
-    [YodaViewOrderBy("Por Código", new string[] { "servico" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
-    [YodaGroupMode(YodaGroupMode.Entity, "id", Conjunto = YodaTipoConjunto.UnionAll)]
+    [YodaViewOrderBy("Por Código", new string[] { "servico" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "id", Conjunto = YodaTipoConjunto.Servico)]
     public class ItemFaturamentoEntity : YodaEntity
     {
         [Key]
@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.ItemFaturamento
         YodaViewFiltered("")]
         public string servico { get; set; }
 
-        [YodaViewDisplay("Descrição", DataType = YodaDataType.MemoEdit),
+        [YodaViewDisplay("Descrição", DataType = YodaDataType.Text),
         YodaViewFiltered("")]
         public string descricao { get; set; }
         // Nullable, so an item may have no value set.

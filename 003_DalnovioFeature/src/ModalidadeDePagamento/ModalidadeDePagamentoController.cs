@@ -25,7 +25,7 @@ namespace Dalnovio.Feature.ModalidadeDePagamento
         {
             this.AcessoController = new AcessoPerfilUsuarioController();
             // Checks the Editar permission for the Modalidades module before the call.
-            bool permiteEdicao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Modalidades, OperacaoAcessoPerfilUsuario.Editar);
+            bool permiteEdicao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Alterar);
 
             if (!permiteEdicao)
             {
@@ -46,7 +46,7 @@ namespace Dalnovio.Feature.ModalidadeDePagamento
             this.AcessoController = new AcessoPerfilUsuarioController();
             // Delete uses the same Editar permission as Update; there is no separate delete
             // permission.
-            bool permiteEdicao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Modalidades, OperacaoAcessoPerfilUsuario.Editar);
+            bool permiteEdicao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Alterar);
 
             if(!permiteEdicao)
             {

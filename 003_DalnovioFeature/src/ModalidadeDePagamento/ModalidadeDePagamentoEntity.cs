@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.ModalidadeDePagamento
     /// Rows are limited to the current business group through the constraint set in the browser.
     /// </summary>
     [Table("modalidadesdepagamento", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ModalidadeDePagamentoEntity : YodaEntity
     {
         [Key]

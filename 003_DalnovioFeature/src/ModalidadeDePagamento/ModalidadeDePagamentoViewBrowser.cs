@@ -42,7 +42,7 @@ namespace Dalnovio.Feature.ModalidadeDePagamento
         public override void Prepare()
         {
             // The layout mode must be set before base.Prepare builds the view.
-            SetLayoutMode(YodaViewLayoutMode.GridMode);
+            SetLayoutMode(YodaViewLayoutMode.Desktop);
 
             base.Prepare();
 
@@ -78,7 +78,7 @@ namespace Dalnovio.Feature.ModalidadeDePagamento
         private void GerenciaPermissoes()
         {
             var permissaoController = new AcessoPerfilUsuarioController();
-            permissaoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Modalidades, LayoutView);
+            permissaoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, LayoutView);
         }
 
         public override void RegisterConditions(ModalidadeDePagamentoEntity a_entity)

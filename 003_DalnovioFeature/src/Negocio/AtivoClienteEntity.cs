@@ -20,9 +20,9 @@ namespace Dalnovio.Feature.Negocio
     /// default list order is newest first by data_cadastro.
     /// </summary>
     [Table("vw_objetosservicos_cliente", Schema = "crm")]
-    [YodaViewOrderBy("Por Data", new string[] { "data_cadastro" }, YodaViewOrderByDirection.Descending, default(YodaDataType), Default = true)]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, default(YodaDataType))]
-    [YodaViewOrderBy("Por Número de Série", new string[] { "numero_serie", "codigo" }, YodaViewOrderByDirection.Ascending, default(YodaDataType))]
+    [YodaViewOrderBy("Por Data", new string[] { "data_cadastro" }, YodaViewOrderByDirection.Desc, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType))]
+    [YodaViewOrderBy("Por Número de Série", new string[] { "numero_serie", "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType))]
     public class AtivoClienteEntity : YodaEntity
     {
         // The key is a composed string, not objetoservico, so the same asset can appear once per
@@ -79,21 +79,21 @@ namespace Dalnovio.Feature.Negocio
         // Outer joins keep assets listed when detentor_id, endereco_id, pessoafisica_id or
         // id_contrato is null; an inner join would drop them.
         [ForeignKey("detentor_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Outer)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual ClienteEntity Cliente { get; set; }
 
         [ForeignKey("endereco_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Outer)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual EnderecoEntity Endereco { get; set; }
 
         [ForeignKey("pessoafisica_id")]
         [YodaViewForeignKeyDisplay("Paciente", "nome")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Outer)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual PessoaFisicaEntity Paciente { get; set; }
 
         [ForeignKey("id_contrato")]
         [YodaViewForeignKeyDisplay("Contrato", "codigo")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Outer)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual ContratoEntity Contrato { get; set; }
         #endregion
     }

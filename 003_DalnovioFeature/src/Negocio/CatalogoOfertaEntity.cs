@@ -10,12 +10,12 @@ namespace Dalnovio.Feature.Negocio
     /// default.
     /// </summary>
     [Table("catalogosdeofertas", Schema = "servicos")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class CatalogoOfertaEntity : YodaEntity
     {
         [Key]
         public Guid catalogodeoferta { get; set; }
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String codigo { get; set; }
         [YodaViewDisplay("Descrição")]
@@ -35,7 +35,7 @@ namespace Dalnovio.Feature.Negocio
         #region LinksExternos
         // Outer join so root catalogues without a parent still appear in the list.
         [ForeignKey("catalogodeoferta_pai")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Outer)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplay("Pai", "codigo")]
         public virtual CatalogoOfertaEntity CatalogoDeOfertaPai { get; set; }
         #endregion

@@ -33,12 +33,12 @@ namespace Dalnovio.Feature.Negocio
 
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.no_paging;
+            return YodaPagingMode.FullScan;
         }
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.objects_bag;
+            return YodaViewGridMode.TreeHide;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Negocio
     /// updated first.
     /// </summary>
     [Table("negociospropostascondicoespagamentos", Schema = "crm")]
-    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Descending, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, default(YodaDataType), Default = true)]
     public class CondicaoPagamentoEntity : YodaEntity
     {
         [Key]
@@ -28,7 +28,7 @@ namespace Dalnovio.Feature.Negocio
         public DateTime lastupdate { get; set; }
 
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Valor", DataType = YodaDataType.Double)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
         public Decimal valor { get; set; }
 
         #region LinksExternos    

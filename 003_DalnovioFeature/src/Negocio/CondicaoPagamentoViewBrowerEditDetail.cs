@@ -35,7 +35,7 @@ namespace Dalnovio.Feature.Negocio
 						return new CondicaoPagamentoController().Delete(a_sender as CondicaoPagamentoEntity);
 					}
 				), 
-				YodaViewAutoSaveRule.remove
+				YodaViewAutoSaveRule.Delete
 			);        
         }
     }

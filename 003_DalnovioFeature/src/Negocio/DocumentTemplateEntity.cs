@@ -9,15 +9,15 @@ namespace Dalnovio.Feature.Negocio
     /// Document templates per business group, listed by codigo then selectable by descricao.
     /// </summary>
     [Table("documenttemplate", Schema = "crm")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, default(YodaDataType), Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending, default(YodaDataType))]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, default(YodaDataType))]
     public class DocumentTemplateEntity : YodaEntity
     {
         [Key]
         public Guid documenttemplate { get; set; }
 
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         public string codigo { get; set; }
 
         [YodaViewFiltered("")]

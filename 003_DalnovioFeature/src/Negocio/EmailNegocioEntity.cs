@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Negocio
     /// Contact e-mails of a deal, stored in the financas schema and listed by nome.
     /// </summary>
     [Table("emailsnegocios", Schema = "financas")]
-    [YodaViewOrderBy("Por nome", new string[] { "nome" }, YodaViewOrderByDirection.Ascending, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por nome", new string[] { "nome" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class EmailNegocioEntity : YodaEntity
     {
         [Key]

@@ -95,7 +95,7 @@ namespace Dalnovio.Feature.Negocio
                     // If no generated order is found, the form still closes, just without opening
                     // the order.
                     if (negocioGerado != null)
-                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new EncerramentoViewEdit(), YodaViewLayoutMode.ViewItem, negocioGerado).ShowModal();
+                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new EncerramentoViewEdit(), YodaViewLayoutMode.Web, negocioGerado).ShowModal();
 
                     Close();
                 };

@@ -50,7 +50,7 @@ namespace Dalnovio.Feature.Negocio
         /// </summary>
         public override void Prepare()
         {
-            this.SetLayoutMode(YodaViewLayoutMode.tracking_browser);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             this.LayoutView.sb_new_record.Visible = true;
             this.LayoutView.sb_alter_record.Visible = true;
@@ -68,7 +68,7 @@ namespace Dalnovio.Feature.Negocio
 						return new NegocioController().Delete(a_sender as NegocioEntity);
 					}
 				),
-				YodaViewAutoSaveRule.remove
+				YodaViewAutoSaveRule.Delete
 			);
 
             // Runs after the base actions so the permission rules act on buttons already
@@ -80,7 +80,7 @@ namespace Dalnovio.Feature.Negocio
         {
             var acesso = new AcessoPerfilUsuarioController();
             // Uses the Pedido module permissions, the same module as the order browsers.
-            acesso.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedido, this.LayoutView);
+            acesso.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, this.LayoutView);
         }
 
 

@@ -170,7 +170,7 @@ namespace Dalnovio.Feature.Negocio
         }
         private void EnableButtons(AreaNegocioEntity a_entity)
         {
-            Boolean utlizaPaciente = Boolean.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.nsjLocacoes));
+            Boolean utlizaPaciente = Boolean.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.dalvanixLocacoes));
             if (utlizaPaciente) {
                 utlizaPaciente = a_entity.utilizapaciente;
             }
@@ -567,7 +567,7 @@ namespace Dalnovio.Feature.Negocio
         public override void RegisterRequestsActions()
         {
             //Checks whether user wants to save or delete the associated record
-            this.RegisterRequestEvent(a_sender => { return this.Controller.Insert(a_sender as NegocioEntity); }, YodaViewAutoSaveRule.OnSave);
+            this.RegisterRequestEvent(a_sender => { return this.Controller.Insert(a_sender as NegocioEntity); }, YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent(a_sender =>
             {
@@ -582,10 +582,10 @@ namespace Dalnovio.Feature.Negocio
                     return new API.APIResultSet() { Codigo = "OK" };
                 }
 
-            }, YodaViewAutoSaveRule.OnNew);
+            }, YodaViewAutoSaveRule.AfterInsert);
 
-            this.RegisterRequestEvent(a_sender => { return this.Controller.Update(a_sender as NegocioEntity); }, YodaViewAutoSaveRule.OnEdit);
-            this.RegisterRequestEvent(a_sender => { return this.Controller.Delete(a_sender as NegocioEntity); }, YodaViewAutoSaveRule.OnRemove);
+            this.RegisterRequestEvent(a_sender => { return this.Controller.Update(a_sender as NegocioEntity); }, YodaViewAutoSaveRule.Update);
+            this.RegisterRequestEvent(a_sender => { return this.Controller.Delete(a_sender as NegocioEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         public override void ConfigureLookups()
@@ -607,7 +607,7 @@ namespace Dalnovio.Feature.Negocio
         public override YodaValidator<NegocioEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var a = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnRemove)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 a.Push(this.le_areanegocio, x => x.id_operacao == null || x.id_operacao == Guid.Empty, "O Tipo de Negócio é obrigatório");
                 a.Push(this.le_estabelecimento, x => x.id_estabelecimento == null || x.id_estabelecimento == Guid.Empty, "O Estabelecimento é obrigatório");

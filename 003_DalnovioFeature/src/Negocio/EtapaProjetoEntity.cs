@@ -9,20 +9,20 @@ namespace Dalnovio.Feature.Negocio
 	/// Project stages ordered by ordem; etapapai_id turns the grid into a tree.
 	/// </summary>
 	[Table("etapasprojeto" , Schema = "locacoes")]
-	[YodaViewOrderBy("Por Ordem" , new[] { "ordem" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+	[YodaViewOrderBy("Por Ordem" , new[] { "ordem" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
 	public class EtapaProjetoEntity : YodaEntity
 	{
 	 	[Key]
         public Guid etapaprojeto { get; set; }
 
-		[YodaViewDisplay("Código", DataType = YodaDataType.Default)]
+		[YodaViewDisplay("Código", DataType = YodaDataType.Text)]
 		public String titulo { get; set; }
 
-		[YodaViewDisplay("Descrição", DataType = YodaDataType.FreeCodigo)]
+		[YodaViewDisplay("Descrição", DataType = YodaDataType.Text)]
 		public String descricao { get; set; }
 
 		// The value is stored and displayed as text, not as a number.
-		[YodaViewDisplay("Valor", DataType = YodaDataType.FreeCodigo)]
+		[YodaViewDisplay("Valor", DataType = YodaDataType.Text)]
 		public String valor { get; set; }
 
 		public Int32 ordem { get; set; }

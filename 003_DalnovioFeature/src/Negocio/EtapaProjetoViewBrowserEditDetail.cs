@@ -23,7 +23,7 @@ namespace Dalnovio.Feature.Negocio
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.objects_bag;
+            return YodaViewGridMode.TreeHide;
         }
 
         public override void RegisterRequestsActions()
@@ -37,7 +37,7 @@ namespace Dalnovio.Feature.Negocio
 						return new EtapaProjetoController().Delete(a_sender as EtapaProjetoEntity);
 					}
 				), 
-				YodaViewAutoSaveRule.remove
+				YodaViewAutoSaveRule.Delete
 			);        
         }
     }

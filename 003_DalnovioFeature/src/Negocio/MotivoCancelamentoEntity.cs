@@ -12,8 +12,8 @@ namespace Dalnovio.Feature.Negocio
     /// Cancellation reasons are scoped per business group through id_grupoempresarial.
     /// </summary>
     [Table("motivoscancelamentonegocio" , Schema = "crm")]
-    [YodaGroupMode(YodaGroupMode.Default, "id_grupoempresarial")]
-    [YodaViewOrderBy("Por Descrição" , new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaGroupMode(YodaGroupMode.GrupoEmpresarial, "id_grupoempresarial")]
+    [YodaViewOrderBy("Por Descrição" , new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
 
 	public class MotivoCancelamentoEntity : YodaEntity
     {
@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.Negocio
         [YodaViewFiltered("")]
         public String descricao { get; set; }
 
-        [YodaViewDisplay("Código" , DataType = YodaDataType.FreeCodigo)]
+        [YodaViewDisplay("Código" , DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String codigo { get; set; }
 

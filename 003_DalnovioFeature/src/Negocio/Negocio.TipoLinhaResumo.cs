@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace Dalnovio.Feature.Negocio
 {
     /// <summary>
-    /// The explicit values run from 0 to 8. Captions are upper case and are shown as written.
+    /// The explicit values run from 0 to 9. Captions are upper case and are shown as written.
     /// </summary>
     public enum TipoLinhaResumo
     {
@@ -24,9 +24,11 @@ namespace Dalnovio.Feature.Negocio
         [Description("NOTA DE ATIVAÇÃO")]
         NotaAtivacao = 7,
         /// <summary>
-        /// FichaInformacao = 8 is the last value. A new line type should take 9 or higher.
+        /// FichaInformacao = 8; Outros = 9 is the last value. A new line type should take 10 or higher.
         /// </summary>
         [Description("FICHA DE INFORMAÇÃO")]
-        FichaInformacao = 8
+        FichaInformacao = 8,
+        [Description("OUTROS")]
+        Outros = 9
     }
 }

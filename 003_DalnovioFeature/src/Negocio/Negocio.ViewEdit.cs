@@ -28,7 +28,7 @@ namespace Dalnovio.Feature.Negocio
     {
         private void EnviarPropostaEmail(object sender, EventArgs e)
         {
-            EnviarPropostaContrato(ModulosIntegracao.envioEmailProposta);
+            EnviarPropostaContrato(ModulosIntegracao.Ficha);
         }
 
         private void cb_tipovalor_Changed(object sender, EventArgs e)
@@ -77,7 +77,7 @@ namespace Dalnovio.Feature.Negocio
 
         private void EnviarContratoEmail(object sender, EventArgs e)
         {
-            EnviarPropostaContrato(ModulosIntegracao.envioEmailContrato);
+            EnviarPropostaContrato(ModulosIntegracao.Contrato);
         }
 
         private void EnviarPropostaContrato(ModulosIntegracao a_modulo)
@@ -116,7 +116,7 @@ namespace Dalnovio.Feature.Negocio
                 }
 
                 // The string is built here but not passed to any later call in this method.
-                var parametros = Enumerations.GetEnumDescription(ModulosIntegracao.envioEmailProposta) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo
+                var parametros = Enumerations.GetEnumDescription(ModulosIntegracao.Ficha) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo
                 + " " + MiscelaniaCriprografia.Descodificar(SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().Password)
                 + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase
                 + " " + base.GetCurrent().Proposta.propostaopcao.ToString();

@@ -255,7 +255,7 @@ namespace Dalnovio.Feature.Negocio
             Negocio.desconto_total = 0;
             Negocio.complemento = "";
 
-            YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new NegocioViewEdit(), YodaViewLayoutMode.Edit, Negocio).ShowModal();
+            YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new NegocioViewEdit(), YodaViewLayoutMode.Web, Negocio).ShowModal();
         }
 
         /// <summary>

@@ -121,9 +121,9 @@ namespace Dalnovio.Feature.Negocio
             base.RegisterRequestsActions();
             // Each action creates a new controller per request; the casts yield null if another
             // entity type is passed in.
-            RegisterRequestEvent(new YodaViewAutoSaveAction((entity) => new EmailNegocioController().Insert(entity as EmailNegocioEntity)), YodaViewAutoSaveRule.OnInsert);
-            RegisterRequestEvent(new YodaViewAutoSaveAction((entity) => new EmailNegocioController().Update(entity as EmailNegocioEntity)), YodaViewAutoSaveRule.OnUpdate);
-            RegisterRequestEvent(new YodaViewAutoSaveAction((entity) => new EmailNegocioController().Delete(entity as EmailNegocioEntity)), YodaViewAutoSaveRule.OnDelete);
+            RegisterRequestEvent(new YodaViewAutoSaveAction((entity) => new EmailNegocioController().Insert(entity as EmailNegocioEntity)), YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(new YodaViewAutoSaveAction((entity) => new EmailNegocioController().Update(entity as EmailNegocioEntity)), YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(new YodaViewAutoSaveAction((entity) => new EmailNegocioController().Delete(entity as EmailNegocioEntity)), YodaViewAutoSaveRule.Delete);
         }
 
         #endregion "Requests"

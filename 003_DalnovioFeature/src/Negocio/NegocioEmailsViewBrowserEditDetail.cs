@@ -45,7 +45,7 @@ namespace Dalnovio.Feature.Negocio
             // because the document may still be empty when it runs.
             RegisterRequestEvent(entity => ValidaDocumento()
                 ? new APIResultSet()
-                : new APIResultSet { Codigo = "ERRO", Mensagem = "É necessário salvar o pedido antes de adicionar e-mails" }, YodaViewAutoSaveRule.ValidateBeforeChange);
+                : new APIResultSet { Codigo = "ERRO", Mensagem = "É necessário salvar o pedido antes de adicionar e-mails" }, YodaViewAutoSaveRule.BeforeInsert);
 
             RegisterRequestEvent(entity => ValidaDocumento() 
                 ? InsertEmail(entity) 

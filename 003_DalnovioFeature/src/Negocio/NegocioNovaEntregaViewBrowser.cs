@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.Negocio
         {
             this.PrefWidth = Dalnovio.Common.Utils.MiscelaniaExtensionForm.Width_Large;
             this.PrefHeight = Dalnovio.Common.Utils.MiscelaniaExtensionForm.Height_Large;
-            this.SetLayoutMode(YodaViewLayoutMode.tracking_browser);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             // Creating is hidden here; only existing records can be altered or removed.
             this.LayoutView.sb_new_record.Visible = false; 
@@ -76,7 +76,7 @@ namespace Dalnovio.Feature.Negocio
 						return new NegocioController().Delete(a_sender as NegocioEntity);
 					}
 				), 
-				YodaViewAutoSaveRule.remove
+				YodaViewAutoSaveRule.Delete
 			);
 
             // Runs last so the permissions can override the visibility chosen during setup.
@@ -86,7 +86,7 @@ namespace Dalnovio.Feature.Negocio
         private void GerenciaPermissoes()
         {
             AcessoController = new AcessoPerfilUsuarioController();
-            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedido, this.LayoutView);
+            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, this.LayoutView);
         }
 
         public override void RegisterConditions(NegocioEntity a_entity)

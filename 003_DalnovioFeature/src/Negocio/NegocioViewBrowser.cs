@@ -37,7 +37,7 @@ namespace Dalnovio.Feature.Negocio
         {
             this.PrefWidth = Dalnovio.Common.Utils.MiscelaniaExtensionForm.Width_Large;
             this.PrefHeight = Dalnovio.Common.Utils.MiscelaniaExtensionForm.Height_Large;
-            this.SetLayoutMode(YodaViewLayoutMode.tracking_browser);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             this.LayoutView.sb_new_record.Visible = true;
             this.LayoutView.sb_alter_record.Visible = true;
@@ -90,7 +90,7 @@ namespace Dalnovio.Feature.Negocio
 						return new NegocioController().Delete(a_sender as NegocioEntity);
 					}
 				), 
-				YodaViewAutoSaveRule.remove
+				YodaViewAutoSaveRule.Delete
 			);
 
             GerenciaPermissoes();
@@ -99,7 +99,7 @@ namespace Dalnovio.Feature.Negocio
         private void GerenciaPermissoes()
         {
             AcessoController = new AcessoPerfilUsuarioController();
-            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedido, this.LayoutView);
+            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, this.LayoutView);
 
 
         }
@@ -150,7 +150,7 @@ namespace Dalnovio.Feature.Negocio
         private void AbrirTelaPedido(NegocioEntity pedido)
         {
             // Opens the edit screen modally, then checks the saved state once it closes.
-            YodaLayoutViewDesigner.ConfigureLayoutViewEdit(this.GetViewEdit(pedido), YodaViewLayoutMode.tracking_browser, pedido).ShowModal(false,PrefWidth,PrefHeight);
+            YodaLayoutViewDesigner.ConfigureLayoutViewEdit(this.GetViewEdit(pedido), YodaViewLayoutMode.Web, pedido).ShowModal(false,PrefWidth,PrefHeight);
             ReabrirTelaPedidoSeAindaForRascunho(pedido);
         }
         
@@ -186,7 +186,7 @@ namespace Dalnovio.Feature.Negocio
                 // by its propostaopcao.
                 using (var model = new AreaNegocioController())
                 {
-                    model.VisualizarPropostaCRM(Common.Utils.ModulosIntegracao.ELocacoes, proposta.propostaopcao);
+                    model.VisualizarPropostaCRM(Common.Utils.ModulosIntegracao.Contrato, proposta.propostaopcao);
                 }
             }
             else

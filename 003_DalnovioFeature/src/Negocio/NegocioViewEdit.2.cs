@@ -246,7 +246,7 @@ namespace Dalnovio.Feature.Negocio
 
             // Forcing this request action applies the suggested values without opening extra
             // windows.
-            ForceRequestAction(YodaViewAutoSaveRule.RequestActionCancelShowWindows);
+            ForceRequestAction(YodaViewAutoSaveRule.Update);
         }
 
         private void EventAreaNegocio_SugereAntecipaParcela_OnChanged(AreaNegocioEntity a_entity)
@@ -397,7 +397,7 @@ namespace Dalnovio.Feature.Negocio
                     DateTime dataEntrega = Convert.ToDateTime(this.de_datadeentrega.EditValue);
 
                     var usuario = new AcessoPerfilUsuarioController();
-                    bool temPermissao = usuario.TemPermissao(ModuloAcessoPerfilUsuario.EP, OperacaoAcessoPerfilUsuario.AplicarDataRegressaoSuperior, false);
+                    bool temPermissao = usuario.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.DataInicioMenorDataEntrega, false);
 
 
                     // A contract start date earlier than the delivery date is allowed only for

@@ -225,7 +225,7 @@ namespace Dalnovio.Feature.Negocio
                             // Issuing is offered when the cell shows the NotaEletronica module
                             // name, and also for any row whose situation is "Rejeitado", whatever
                             // the cell text is.
-                            if (e.CellValue as string == Dalnovio.Common.Utils.ModulosIntegracao.NotaEletronica.ToString() || item.situacao == "Rejeitado")
+                            if (e.CellValue as string == Dalnovio.Common.Utils.ModulosIntegracao.Emitir.ToString() || item.situacao == "Rejeitado")
                             {
                                 Dalnovio.Feature.NotaEletronica.NotaEletronicaEntity nota;
                                 using (var notaController = new Dalnovio.Feature.NotaEletronica.NotaEletronicaController())
@@ -252,8 +252,8 @@ namespace Dalnovio.Feature.Negocio
                                 // The argument order here is module, user, password, database,
                                 // then note id. This replaces the shared string rather than adding
                                 // to it, so the module name comes first with no leading space.
-                                parametro = Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ModulosIntegracao.NotaEletronica) + parametro + " " + Dalnovio.Common.Utils.SimpleSingleton<Dalnovio.Common.Database.DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + " " + id.ToString();
-                                Executar_linhadecomando(this.ConfigController().RetornaPathInstalacao() + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.NF_E)
+                                parametro = Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ModulosIntegracao.Emitir) + parametro + " " + Dalnovio.Common.Utils.SimpleSingleton<Dalnovio.Common.Database.DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + " " + id.ToString();
+                                Executar_linhadecomando(this.ConfigController().RetornaPathInstalacao() + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.Estoque)
                                     , parametro);
                                 Dalnovio.Feature.NotaEletronica.Log_NotaEletronicaEntity log;
                                 using (var log_ctrl = new Dalnovio.Feature.NotaEletronica.Log_NotaEletronicaController())
@@ -278,7 +278,7 @@ namespace Dalnovio.Feature.Negocio
                                 // argument, not inside the string. The PDF is opened once the call
                                 // returns, and a missing file only shows a message.
                                 parametro = parametro + " DANFE";
-                                Executar_linhadecomando(this.ConfigController().RetornaPathInstalacao() + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.NF_E)
+                                Executar_linhadecomando(this.ConfigController().RetornaPathInstalacao() + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.Estoque)
                                     , id, parametro);
                                 try
                                 {
@@ -296,10 +296,10 @@ namespace Dalnovio.Feature.Negocio
                         case TipoLinhaResumo.TituloAntecipado:
                         case TipoLinhaResumo.Titulo1Recorrencia:
                             string params_;
-                            parametro = " " + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ModulosIntegracao.Financeiro) + parametro + " " +
+                            parametro = " " + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ModulosIntegracao.Boleto) + parametro + " " +
                             Dalnovio.Common.Utils.SimpleSingleton<Dalnovio.Common.Database.DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + " ";
                             string local = this.ConfigController().RetornaPathInstalacao();
-                            string fullpath = local + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.Cobranca);
+                            string fullpath = local + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.Financas);
                             params_ = parametro + id.ToString() + @" TRUE";
                             // The loading window stays up only while the process starts, because
                             // nothing waits for the billing program to exit.
@@ -324,8 +324,8 @@ namespace Dalnovio.Feature.Negocio
                         case TipoLinhaResumo.FichaInformacao:
                             // The module name is placed before the shared string, which already
                             // starts with a space, so the CRM argument is followed by two spaces.
-                            parametro = Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ModulosIntegracao.CRM) + " " + parametro + " " + Dalnovio.Common.Utils.SimpleSingleton<Dalnovio.Common.Database.DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + " " + id.ToString();
-                            string path_processo = this.ConfigController().RetornaPathInstalacao() + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.FichaInformacao);
+                            parametro = Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ModulosIntegracao.Ficha) + " " + parametro + " " + Dalnovio.Common.Utils.SimpleSingleton<Dalnovio.Common.Database.DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + " " + id.ToString();
+                            string path_processo = this.ConfigController().RetornaPathInstalacao() + Dalnovio.Common.Utils.Enumerations.GetEnumDescription(Dalnovio.Common.Utils.ApplicationTypeExe.CRM);
                             carregando = new Dalnovio.Common.Utils.Carregando();
                             carregando.Show();
                             System.Diagnostics.Process.Start(path_processo, parametro);
@@ -358,7 +358,7 @@ namespace Dalnovio.Feature.Negocio
                         || item.tipo == TipoLinhaResumo.Titulo1Recorrencia)
                     {
                         Dalnovio.Feature.Financeiro.TituloEntity titulo = new Dalnovio.Feature.Financeiro.TituloController().RetriveOne(x => x.id == id);
-                        var viewEdit = Dalnovio.Framework.Yoda.YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new Dalnovio.Feature.Financeiro.TituloViewEdit(), Dalnovio.Framework.Yoda.YodaViewLayoutMode.View, titulo);
+                        var viewEdit = Dalnovio.Framework.Yoda.YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new Dalnovio.Feature.Financeiro.TituloViewEdit(), Dalnovio.Framework.Yoda.YodaViewLayoutMode.Web, titulo);
                         viewEdit.ShowModal();
                     }
                 }

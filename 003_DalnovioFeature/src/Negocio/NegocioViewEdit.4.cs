@@ -532,7 +532,7 @@ namespace Dalnovio.Feature.Negocio
                 // are refreshed only after that save request.
                 this.GetCurrent().SetPropertyValue("desconto_total", negocio.desconto_total);
                 this.SetCurrent(negocio);
-                this.ForceRequestAction(YodaViewAutoSaveRule.Connected);
+                this.ForceRequestAction(YodaViewAutoSaveRule.Update);
                 
                 this.ItemViewDetail.Refresh();
                 this.AtualizaTotalizadorDePedido(GetCurrent());

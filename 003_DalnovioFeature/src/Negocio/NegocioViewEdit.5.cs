@@ -46,7 +46,7 @@ namespace Dalnovio.Feature.Negocio
                  var retWithError = ValidarItensDoGrupoAntesDeSalvar();
                  if(retWithError.HasError()) return retWithError;
                  return ValidarEmailObrigatorioAntesDeSalvar();
-             }), YodaViewAutoSaveRule.OnBeforeSave);
+             }), YodaViewAutoSaveRule.BeforeUpdate);
 
             //actions
             base.RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) => {
@@ -83,7 +83,7 @@ namespace Dalnovio.Feature.Negocio
                 RefreshResumo(a_sender as NegocioEntity);
 
                 return ret;
-            }), YodaViewAutoSaveRule.OnInsert);
+            }), YodaViewAutoSaveRule.Insert);
             base.RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) => {
                 // After a document load only numero and numero_contrato are copied from the stored
                 // record. Every other field on screen stays as it is.
@@ -120,7 +120,7 @@ namespace Dalnovio.Feature.Negocio
                 }
 
                 return new APIResultSet { Codigo = "OK" };
-            }), YodaViewAutoSaveRule.OnLoadDocumento);
+            }), YodaViewAutoSaveRule.AfterInsert);
             base.RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) => {
                 // While the summary is being refreshed, the update returns an empty result and is
                 // skipped, so a refresh cannot trigger another save.
@@ -161,7 +161,7 @@ namespace Dalnovio.Feature.Negocio
                 RefreshResumo(negocio);
 
                 return ret;
-            }), YodaViewAutoSaveRule.OnUpdate);
+            }), YodaViewAutoSaveRule.Update);
             base.RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) => {
                 //Update
                 var ret = Controller.RetriveByID(GetCurrent());
@@ -190,10 +190,10 @@ namespace Dalnovio.Feature.Negocio
                 }
 
                 return new APIResultSet { Codigo = "OK" };
-            }), YodaViewAutoSaveRule.OnUpdateAfterInsert);
+            }), YodaViewAutoSaveRule.AfterUpdate);
             base.RegisterRequestEvent(new YodaViewAutoSaveAction((a_sender) => {
                 return Controller.Delete(a_sender as NegocioEntity);
-            }), YodaViewAutoSaveRule.OnDelete);
+            }), YodaViewAutoSaveRule.Delete);
         }
 
         #endregion
@@ -247,7 +247,7 @@ namespace Dalnovio.Feature.Negocio
             //Validador base
             YodaValidator<NegocioEntity> ret = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Only when the field is still 0 does the start day default to the business area's
                 // value, and only for fixed-value deals whose area uses a reference start day.
@@ -313,8 +313,8 @@ namespace Dalnovio.Feature.Negocio
                 var acessoPerfilUsuario = new AcessoPerfilUsuarioController();
                 // The last argument is passed as false. It is a parameter of TemPermissao and its
                 // meaning is not shown here.
-                var t_pode_datainicio_menor_entrega = acessoPerfilUsuario.TemPermissao(ModuloAcessoPerfilUsuario.LOC,
-                                                                  OperacaoAcessoPerfilUsuario.DataInicioContratoMenorQueEntrega, false);
+                var t_pode_datainicio_menor_entrega = acessoPerfilUsuario.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos,
+                                                                  OperacaoAcessoPerfilUsuario.DataInicioMenorDataEntrega, false);
 
                 // The rule fires when the delivery date is after the deal date and the user lacks
                 // the permission. So delivery later than contract start is what needs the right.
@@ -364,7 +364,7 @@ namespace Dalnovio.Feature.Negocio
             EmailViewDetail.AddAfterRefreshAction(AtualizaCaptionEmails, true);
             EmailViewDetail.AfterChange = (rule) =>
             {
-                if (rule == YodaViewAutoSaveRule.OnDelete)
+                if (rule == YodaViewAutoSaveRule.Delete)
                 {
                     //Delete é assíncrono, então dá um refresh diferente
                     AtualizaCaptionEmailsAsync();

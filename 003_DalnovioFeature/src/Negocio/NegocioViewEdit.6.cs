@@ -292,14 +292,14 @@ namespace Dalnovio.Feature.Negocio
 					comando.Start();
 				}
 				else
-					VisualizarContratoProposta(ModulosIntegracao.Prisma);
+					VisualizarContratoProposta(ModulosIntegracao.Ficha);
 			}
 		}
 		private void VisualizarContrato(object sender, ItemClickEventArgs e)
 		{
             if (ValidarPreenchimentoProposta())
             {
-                VisualizarContratoProposta(ModulosIntegracao.Printer);
+                VisualizarContratoProposta(ModulosIntegracao.Contrato);
             }
 		}
 
@@ -314,7 +314,7 @@ namespace Dalnovio.Feature.Negocio
 					return;
 				}
                 using (var command = new AreaNegocioController())
-                    command.VisualizarPropostaCRM(ModulosIntegracao.DynamicReport, GetCurrent().Proposta.propostaopcao, GetCurrent().AreaNegocio.layout_impressao_folha_rosto);
+                    command.VisualizarPropostaCRM(ModulosIntegracao.FolhaRosto, GetCurrent().Proposta.propostaopcao, GetCurrent().AreaNegocio.layout_impressao_folha_rosto);
 			}
 		}
 	}

@@ -97,7 +97,7 @@ namespace Dalnovio.Feature.Negocio
 
                 // Authorization applies only to the standard form of authorization, and never to
                 // transfer operations.
-                bool utilizaAutorizacao = a_entity.formaautorizacao == FormaAutorizacao.Padrao && !NegocioSrv.OperacaoDeTransferencia(a_entity);
+                bool utilizaAutorizacao = a_entity.formaautorizacao == FormaAutorizacao.NãoDefinido && !NegocioSrv.OperacaoDeTransferencia(a_entity);
                 ShowHideControl(ck_autorizacao_pendente, !utilizaAutorizacao);
 
                 //Apenas para ficar invisível a configuração de inicio de referência para aqueles que utilizam por parcela

@@ -104,7 +104,7 @@ namespace Dalnovio.Feature.Negocio
                 YodaLayoutViewDesigner.ShowBrowserModalSelect<ClienteViewBrowser>(Cliente, sender_ =>
                 {
                     return true;
-                }, YodaViewLayoutMode.View, cb);
+                }, YodaViewLayoutMode.Web, cb);
 
             }
             catch (Exception ex)
@@ -150,7 +150,7 @@ namespace Dalnovio.Feature.Negocio
                 le_cliente.EditValue = Cliente.pessoa;
                 te_cliente.Text = Cliente.nomefantasia;
 
-                ForceRequestAction(YodaViewAutoSaveRule.SkipDialog);
+                ForceRequestAction(YodaViewAutoSaveRule.Update);
                 EventCliente_Sugere_OnChanged(Cliente);
 
 
@@ -165,7 +165,7 @@ namespace Dalnovio.Feature.Negocio
             YodaLayoutViewDesigner.ShowBrowserModalSelect<PessoaFisicaViewBrowser>(Paciente, sender_ =>
             {
                 return true;
-            }, YodaViewLayoutMode.View);
+            }, YodaViewLayoutMode.Web);
 
             if (Paciente.pessoafisica != Guid.Empty)
             {
@@ -196,7 +196,7 @@ namespace Dalnovio.Feature.Negocio
             YodaLayoutViewDesigner.ShowBrowserModalSelect<ProjetoViewBrowser>(Projeto, sender_ =>
             {
                 return true;
-            }, YodaViewLayoutMode.View);
+            }, YodaViewLayoutMode.Web);
 
             if (Projeto.projeto != Guid.Empty)
             {
@@ -255,7 +255,7 @@ namespace Dalnovio.Feature.Negocio
 
                 propostaitemofertaViewEdit.SetCurrent<PropostaItemEntity>(novoPropostaItem);
 
-                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(propostaitemofertaViewEdit, YodaViewLayoutMode.Edition, novoPropostaItem)
+                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(propostaitemofertaViewEdit, YodaViewLayoutMode.Web, novoPropostaItem)
                     .ShowModal();
 
                 RefreshResumo(GetCurrent());
@@ -291,7 +291,7 @@ namespace Dalnovio.Feature.Negocio
                 YodaLayoutViewDesigner.ShowBrowserModalSelect<CategoriaProdutoAtivoViewBrowser>(cp, sender_ =>
                 {
                     return true;
-                }, YodaViewLayoutMode.Edition, browser);
+                }, YodaViewLayoutMode.Web, browser);
 
                 if ((cp.oferta == null) || (cp.oferta == Guid.Empty))
                 {
@@ -397,7 +397,7 @@ namespace Dalnovio.Feature.Negocio
                 return;
             }
 
-            ForceRequestAction(YodaViewAutoSaveRule.SkipDialog);
+            ForceRequestAction(YodaViewAutoSaveRule.Update);
 
             var img = Clipboard.GetImage();
             img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
@@ -433,7 +433,7 @@ namespace Dalnovio.Feature.Negocio
             ImagemComplementoEntity ic = new ImagemComplementoEntity();
             ImagemComplementoController ic_controler = new ImagemComplementoController();
 
-            ForceRequestAction(YodaViewAutoSaveRule.SkipDialog);
+            ForceRequestAction(YodaViewAutoSaveRule.Update);
             ic.negocio_id = GetCurrent().documento;
 
             var dr = ic_controler.Delete(ic);

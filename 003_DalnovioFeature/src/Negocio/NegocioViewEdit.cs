@@ -393,7 +393,7 @@ namespace Dalnovio.Feature.Negocio
         /// </summary>
         private bool valida()
         {
-            var validator = GetValidator(YodaViewAutoSaveRule.BeforeChange);
+            var validator = GetValidator(YodaViewAutoSaveRule.BeforeUpdate);
             var result = validator.Validate(GetCurrent(), false);
 
             if (result.Errors.Count > 0)

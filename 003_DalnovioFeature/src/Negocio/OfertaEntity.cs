@@ -10,15 +10,15 @@ namespace Dalnovio.Feature.Negocio
 	/// code unless another sort is chosen.
 	/// </summary>
 	[Table("servicoscatalogo" , Schema = "servicos")]
-	[YodaGroupMode(YodaGroupMode.Many, "produto", Conjunto = default(YodaTipoConjunto))]
-	[YodaViewOrderBy("Por Código" , new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
-	[YodaViewOrderBy("Por Descrição" , new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Default)]
+	[YodaGroupMode(YodaGroupMode.Conjunto, "produto", Conjunto = default(YodaTipoConjunto))]
+	[YodaViewOrderBy("Por Código" , new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+	[YodaViewOrderBy("Por Descrição" , new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class OfertaEntity : YodaEntity
 	{
 		[Key]
         public Guid servicocatalogo { get; set; }
 
-		[YodaViewDisplay("Código", DataType = YodaDataType.FreeCodigo)]
+		[YodaViewDisplay("Código", DataType = YodaDataType.Text)]
 		[YodaViewFiltered("")]
 		public string codigo { get; set; }
 

@@ -132,9 +132,9 @@ namespace Dalnovio.Feature.Negocio
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as OfertaEntity), YodaViewAutoSaveRule.INSERT);
-            this.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as OfertaEntity), YodaViewAutoSaveRule.UPDATE);
-            this.RegisterRequestEvent((a_sender) => this.Controller.Delete(a_sender as OfertaEntity), YodaViewAutoSaveRule.DELETE);
+            this.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as OfertaEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as OfertaEntity), YodaViewAutoSaveRule.Update);
+            this.RegisterRequestEvent((a_sender) => this.Controller.Delete(a_sender as OfertaEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<OfertaEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -142,7 +142,7 @@ namespace Dalnovio.Feature.Negocio
             var t_validator = base.GetValidator(a_autoSaveAction);
 
             // Delete skips the required-field checks, so incomplete offers can still be removed.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.DELETE)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 t_validator.Push(this.le_catalogooferta, x => x.catalogooferta == null || x.catalogooferta == System.Guid.Empty, "O catálogo é obrigatório");
                 // A code made only of whitespace passes this check.

@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Negocio
 	/// default sort is by quantity.
 	/// </summary>
 	[Table("servicoscatalogoitens" , Schema = "servicos")]
-	[YodaViewOrderBy("Por Quantidade" , new[] { "quantidade" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+	[YodaViewOrderBy("Por Quantidade" , new[] { "quantidade" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class OfertaItemFaturamentoEntity : YodaEntity
 	{
         // Both display attributes read from the one joined billing item, showing its service code
@@ -29,11 +29,11 @@ namespace Dalnovio.Feature.Negocio
 
         public Guid itemfaturamento { get; set; }
 
-		[YodaViewDisplay("Quantidade", DataType = YodaDataType.Decimal)]
+		[YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
 		[YodaViewFiltered("")]
 		public decimal quantidade { get; set; }
 
-		[YodaViewDisplay("Valor", DataType = YodaDataType.Decimal)]
+		[YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
 		[YodaViewFiltered("")]
 		public decimal valorbase { get; set; }
 
@@ -45,7 +45,7 @@ namespace Dalnovio.Feature.Negocio
         /// Armazena o valorbase * quantidade
         /// </summary>
         [NotMapped]
-        [YodaViewDisplay("Valor Total", DataType = YodaDataType.Decimal)]
+        [YodaViewDisplay("Valor Total", DataType = YodaDataType.Numeric)]
         public decimal ValorTotal
         {
             // Computed on each read and not stored; for example quantidade 2.5 and valorbase 10.00

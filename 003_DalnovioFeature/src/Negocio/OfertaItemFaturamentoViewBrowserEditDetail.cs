@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.Negocio
 						return new OfertaItemFaturamentoController().Delete(a_sender as OfertaItemFaturamentoEntity);
 					}
 				), 
-				YodaViewAutoSaveRule.remove
+				YodaViewAutoSaveRule.Delete
 			);        
         }
     }

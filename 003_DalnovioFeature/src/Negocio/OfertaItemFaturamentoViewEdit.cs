@@ -96,9 +96,9 @@ namespace Dalnovio.Feature.Negocio
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as OfertaItemFaturamentoEntity), YodaViewAutoSaveRule.INSERT);
-            this.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as OfertaItemFaturamentoEntity), YodaViewAutoSaveRule.UPDATE);
-            this.RegisterRequestEvent((a_sender) => this.Controller.Delete(a_sender as OfertaItemFaturamentoEntity), YodaViewAutoSaveRule.DELETE);
+            this.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as OfertaItemFaturamentoEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as OfertaItemFaturamentoEntity), YodaViewAutoSaveRule.Update);
+            this.RegisterRequestEvent((a_sender) => this.Controller.Delete(a_sender as OfertaItemFaturamentoEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<OfertaItemFaturamentoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -107,7 +107,7 @@ namespace Dalnovio.Feature.Negocio
 
             // Only the billing item is required. Quantity and value are not validated, so zero or
             // negative amounts are accepted.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.DELETE)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 t_validator.Push(this.le_itemfaturamento, x => x.itemfaturamento == null || x.itemfaturamento == System.Guid.Empty, "O item de faturamento é obrigatório");
             }

@@ -57,14 +57,14 @@ namespace Dalnovio.Feature.Negocio
                 AcessoController = new AcessoPerfilUsuarioController();
                 // Permissions are loaded even for unprocessed orders, although only the processed
                 // branch checks them.
-                var permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Crm);
+                var permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Contrato);
                 if (!processado)
                 {
                     return controller.ExecuteAPI(a_entity.ParserToItemMontagemNovoAPI());
                 }
                 else
                 {
-                    if (AcessoController.TemPermissao(permissoes, OperacaoAcessoPerfilUsuario.AlterarPedidoProcessado, true))
+                    if (AcessoController.TemPermissao(permissoes, OperacaoAcessoPerfilUsuario.AdicionarItemMontagem, true))
                     {
                         return controller.ExecuteAPI(a_entity.ParserToItemMontagemNovoAPI());
                     }

@@ -12,10 +12,10 @@ namespace Dalnovio.Feature.Negocio
     /// by default.
     /// </summary>
     [Table("vw_pedidos_itens_montagem" , Schema = "locacoes")]
-    [YodaGroupMode(YodaGroupMode.Single, "id_estabelecimento")]
-    [YodaViewOrderBy("Por Número" , new[] { "numero" }, YodaViewOrderByDirection.Desc, YodaDataType.Default, Default = true)]
-    [YodaViewOrderBy("Por Data", new[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Default, Default = false)]
-    [YodaViewOrderBy("Por Descrição", new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = false)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "id_estabelecimento")]
+    [YodaViewOrderBy("Por Número" , new[] { "numero" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = false)]
+    [YodaViewOrderBy("Por Descrição", new[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = false)]
 
     public class PedidoItemMontagemEntity : YodaEntity
     {
@@ -36,11 +36,11 @@ namespace Dalnovio.Feature.Negocio
 
         public Guid itemfaturamento { get; set; }
 
-        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Decimal)]
+        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public decimal quantidade { get; set; }
 
-        [YodaViewDisplay("Valor", DataType = YodaDataType.Decimal)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public decimal valor_unitario { get; set; }
 
@@ -49,7 +49,7 @@ namespace Dalnovio.Feature.Negocio
         public Boolean faturado { get; set; }
 
         // Shown in the grid as a code; it is not sent by any of the create or update parsers.
-        [YodaViewDisplay("Origem", DataType = YodaDataType.FreeCodigo)]
+        [YodaViewDisplay("Origem", DataType = YodaDataType.Text)]
         public TipoOrigemItemMontagem origem { get; set; }
 
         public Guid? documentoitem { get; set; }
@@ -60,7 +60,7 @@ namespace Dalnovio.Feature.Negocio
         /// Armazena o valor_unitario * quantidade
         /// </summary>
         [NotMapped]
-        [YodaViewDisplay("Valor Total", DataType = YodaDataType.Decimal)]
+        [YodaViewDisplay("Valor Total", DataType = YodaDataType.Numeric)]
         public decimal ValorTotal
         {
             get
@@ -77,15 +77,15 @@ namespace Dalnovio.Feature.Negocio
         [NotMapped]
         public List<Guid> itensmontagemfaturar { get; set; }
 
-        [YodaViewDisplay("Descrição", DataType = YodaDataType.Default)]
+        [YodaViewDisplay("Descrição", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String descricao { get; set; }
 
-        [YodaViewDisplay("Pedido", DataType = YodaDataType.FreeCodigo)]
+        [YodaViewDisplay("Pedido", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String numero_pedido { get; set; }
 
-        [YodaViewDisplay("Contrato", DataType = YodaDataType.FreeCodigo)]
+        [YodaViewDisplay("Contrato", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String codigo_contrato { get; set; }
 

@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Negocio
     /// item. The class is internal, so it is used only inside this assembly.
     /// </summary>
     [Table("pedidos_itens_montagem_equipamentos" , Schema = "locacoes")]
-    [YodaViewOrderBy("Número Série" , new[] { "objetoservicobase_id" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Número Série" , new[] { "objetoservicobase_id" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     internal class PedidoItemMontagemEquipamentoEntity : YodaEntity
     {
         [Key]

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Negocio
                         return new PedidoItemMontagemEquipamentoController().Delete(a_sender as PedidoItemMontagemEquipamentoEntity);
                     }
                 ),
-                YodaViewAutoSaveRule.remove
+                YodaViewAutoSaveRule.Delete
             );
         }
     }

@@ -84,9 +84,9 @@ namespace Dalnovio.Feature.Negocio
         {
             // Each request casts the posted object to the entity type. Any other type reaches the
             // controller as null.
-            RegisterRequestEvent(obj => { return this.a_controller.Insert(obj as PedidoItemMontagemEquipamentoEntity); }, YodaViewAutoSaveRule.OnInsert);
-            RegisterRequestEvent(obj => { return this.a_controller.Update(obj as PedidoItemMontagemEquipamentoEntity); }, YodaViewAutoSaveRule.OnPost);
-            RegisterRequestEvent(obj => { return this.a_controller.Delete(obj as PedidoItemMontagemEquipamentoEntity); }, YodaViewAutoSaveRule.OnDelete);
+            RegisterRequestEvent(obj => { return this.a_controller.Insert(obj as PedidoItemMontagemEquipamentoEntity); }, YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(obj => { return this.a_controller.Update(obj as PedidoItemMontagemEquipamentoEntity); }, YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(obj => { return this.a_controller.Delete(obj as PedidoItemMontagemEquipamentoEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         public override string GetCaption()

@@ -9,8 +9,8 @@ namespace Dalnovio.Feature.Negocio
     /// Read-only view of the items inside an assembly; this class offers only a delete parser.
     /// </summary>
     [Table("vw_itens_da_montagem" , Schema = "locacoes")]
-    [YodaViewOrderBy("Por Item" , new[] { "item_da_montagem" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
-    [YodaViewOrderBy("Por Número de Série" , new[] { "numero_serie" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por Item" , new[] { "item_da_montagem" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Número de Série" , new[] { "numero_serie" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     internal class PedidoItemMontagemPropostaItemContratoEntity : YodaEntity
     {
         [Key]
@@ -20,15 +20,15 @@ namespace Dalnovio.Feature.Negocio
 
         public Guid id_propostaitemcontrato { get; set; }
 
-        [YodaViewDisplay("Item" , DataType = YodaDataType.FreeCodigo)]
+        [YodaViewDisplay("Item" , DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String item_da_montagem { get; set; }
 
-        [YodaViewDisplay("Código" , DataType = YodaDataType.FreeCodigo)]
+        [YodaViewDisplay("Código" , DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String codigo { get; set; }
 
-        [YodaViewDisplay("Número de Série" , DataType = YodaDataType.FreeCodigo)]
+        [YodaViewDisplay("Número de Série" , DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String numero_serie { get; set; }
 

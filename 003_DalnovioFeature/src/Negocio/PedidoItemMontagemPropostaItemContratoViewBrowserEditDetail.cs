@@ -39,7 +39,7 @@ namespace Dalnovio.Feature.Negocio
                         return new PedidoItemMontagemPropostaItemContratoController().Delete(a_sender as PedidoItemMontagemPropostaItemContratoEntity);
                     }
                 ),
-                YodaViewAutoSaveRule.remove
+                YodaViewAutoSaveRule.Delete
             );
         }
 

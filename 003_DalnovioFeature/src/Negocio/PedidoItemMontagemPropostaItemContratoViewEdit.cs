@@ -73,7 +73,7 @@ namespace Dalnovio.Feature.Negocio
         {
             // Only the delete request is wired up. Inserts are made from the picker form, not from
             // this view.
-            RegisterRequestEvent(obj => { return this.a_controller.Delete(obj as PedidoItemMontagemPropostaItemContratoEntity); }, YodaViewAutoSaveRule.OnDelete);
+            RegisterRequestEvent(obj => { return this.a_controller.Delete(obj as PedidoItemMontagemPropostaItemContratoEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         public override string GetCaption()

@@ -31,7 +31,7 @@ namespace Dalnovio.Feature.Negocio
         {
             this.PrefWidth = MiscelaniaExtensionForm.Width_Large;
             this.PrefHeight = MiscelaniaExtensionForm.Height_Large;
-            this.SetLayoutMode(YodaViewLayoutMode.tracking_browser);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             this.LayoutView.sb_new_record.Visible = false;
             this.LayoutView.sb_alter_record.Visible = true;

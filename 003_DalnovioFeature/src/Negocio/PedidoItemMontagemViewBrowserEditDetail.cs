@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.Negocio
         /// <summary>
         /// Fetches the module permissions and checks one operation, with no alert by default.
         /// </summary>
-        bool Permissao(OperacaoAcessoPerfilUsuario operacao, bool alerta = false) => GetAcessoController().TemPermissao(GetAcessoController().ReturnPermissoes(ModuloAcessoPerfilUsuario.MontagemEquipamentos), operacao, alerta);
+        bool Permissao(OperacaoAcessoPerfilUsuario operacao, bool alerta = false) => GetAcessoController().TemPermissao(GetAcessoController().ReturnPermissoes(ModuloAcessoPerfilUsuario.Contrato), operacao, alerta);
 
         List<Tuple<Action<object>, bool>> AfterRefreshCallbacks { get; set; }
 
@@ -32,9 +32,9 @@ namespace Dalnovio.Feature.Negocio
         {
             // Permissions are read once at construction; changes take effect only on a new
             // instance.
-            this.enableCreateButton = Permissao(OperacaoAcessoPerfilUsuario.Inserir);
+            this.enableCreateButton = Permissao(OperacaoAcessoPerfilUsuario.AdicionarItemMontagem);
             this.enableEditButton = Permissao(OperacaoAcessoPerfilUsuario.Alterar);
-            this.enableDeleteButton = Permissao(OperacaoAcessoPerfilUsuario.Remover);
+            this.enableDeleteButton = Permissao(OperacaoAcessoPerfilUsuario.ExcluirItemMontagem);
         }
 
         public override string GetCaption()
@@ -60,7 +60,7 @@ namespace Dalnovio.Feature.Negocio
                         return new PedidoItemMontagemController().Delete(a_sender as PedidoItemMontagemEntity);
                     }
                 ),
-                YodaViewAutoSaveRule.remove
+                YodaViewAutoSaveRule.Delete
             );
         }
 
@@ -69,7 +69,7 @@ namespace Dalnovio.Feature.Negocio
         /// </summary>
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.no_paging;
+            return YodaPagingMode.FullScan;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Negocio
     /// Instalments of an order; they are listed by due date, earliest first.
     /// </summary>
     [Table("pedidos_itens_parcelas" , Schema = "locacoes")]
-    [YodaViewOrderBy("Por vencimento" , new[] { "vencimento" }, YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por vencimento" , new[] { "vencimento" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class PedidoItemParcelaEntity : YodaEntity
     {
         [Key]

@@ -74,9 +74,9 @@ namespace Dalnovio.Feature.Negocio
 
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PedidoItemParcelaEntity); }, YodaViewAutoSaveRule.newated);
-            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PedidoItemParcelaEntity); }, YodaViewAutoSaveRule.modified);
-            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PedidoItemParcelaEntity); }, YodaViewAutoSaveRule.deleted);
+            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PedidoItemParcelaEntity); }, YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PedidoItemParcelaEntity); }, YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PedidoItemParcelaEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace Dalnovio.Feature.Negocio
         public override YodaValidator<PedidoItemParcelaEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var Validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.deleted)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Zero and negative amounts are both rejected, so only values above 0 pass. For
                 // example, 0.00 fails and 0.01 passes.

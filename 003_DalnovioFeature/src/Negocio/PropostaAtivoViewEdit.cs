@@ -168,9 +168,9 @@ namespace Dalnovio.Feature.Negocio
 
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PropostaAtivoEntity); }, YodaViewAutoSaveRule.newated);
-            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PropostaAtivoEntity); }, YodaViewAutoSaveRule.modified);
-            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PropostaAtivoEntity); }, YodaViewAutoSaveRule.deleted);
+            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PropostaAtivoEntity); }, YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PropostaAtivoEntity); }, YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PropostaAtivoEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         public override void RegisterDetailsConstraints()
@@ -181,7 +181,7 @@ namespace Dalnovio.Feature.Negocio
         public override YodaValidator<PropostaAtivoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var Validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.deleted)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // An asset is required. Both a null id and Guid.Empty count as missing.
                 Validator.Push(le_ativo, x => (x.id_objetoservico == null || x.id_objetoservico == Guid.Empty), "O Ativo é obrigatório");

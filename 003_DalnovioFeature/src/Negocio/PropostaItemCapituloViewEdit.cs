@@ -114,9 +114,9 @@ namespace Dalnovio.Feature.Negocio
 
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PropostaItemEntity); }, YodaViewAutoSaveRule.newated);
-            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PropostaItemEntity); }, YodaViewAutoSaveRule.modified);
-            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PropostaItemEntity); }, YodaViewAutoSaveRule.deleted);
+            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PropostaItemEntity); }, YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PropostaItemEntity); }, YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PropostaItemEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Dalnovio.Feature.Negocio
         public override YodaValidator<PropostaItemEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var Validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.deleted)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 Validator.Push(le_catalogo, x => (x.catalogodeoferta == null || x.catalogodeoferta == Guid.Empty), "O catálogo é obrigatório");
                 // Only null and the empty string count as missing. A code made only of spaces

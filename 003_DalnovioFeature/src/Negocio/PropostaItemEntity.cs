@@ -35,15 +35,15 @@ namespace Dalnovio.Feature.Negocio
 		[YodaViewFilteredAttribute("")]
 		public string object_descricao { get; set; }
 
-		[YodaViewDisplayAttribute("Quantidade", DataType = YodaDataType.Decimal)]
+		[YodaViewDisplayAttribute("Quantidade", DataType = YodaDataType.Numeric)]
 		[YodaViewFilteredAttribute("")]
 		public decimal object_quantidade { get; set; }
 
-		[YodaViewDisplayAttribute("Valor Unitário", DataType = YodaDataType.Decimal)]
+		[YodaViewDisplayAttribute("Valor Unitário", DataType = YodaDataType.Numeric)]
 		[YodaViewFilteredAttribute("")]
 		public decimal object_valor_unitario { get; set; }
 
-		[YodaViewDisplayAttribute("Desconto", DataType = YodaDataType.Decimal)]
+		[YodaViewDisplayAttribute("Desconto", DataType = YodaDataType.Numeric)]
 		[YodaViewFilteredAttribute("")]
 		public decimal object_valor_desconto { get; set; }
 		public TipoItemProposta tipocapitulo { get; set; }
@@ -68,7 +68,7 @@ namespace Dalnovio.Feature.Negocio
 		public AreaNegocioEntity AreaNegocio { get; set; }
 
 		[NotMapped]
-		[YodaViewDisplayAttribute("Valor Total", DataType = YodaDataType.Decimal)]
+		[YodaViewDisplayAttribute("Valor Total", DataType = YodaDataType.Numeric)]
 		public decimal ValorTotal
 		{
 			get {
@@ -102,7 +102,7 @@ namespace Dalnovio.Feature.Negocio
 
 		}
 
-		[YodaViewDisplayAttribute("Valor Frete", DataType = YodaDataType.Decimal)]
+		[YodaViewDisplayAttribute("Valor Frete", DataType = YodaDataType.Numeric)]
 		[YodaViewFilteredAttribute("")]
 		public decimal? object_valor_frete { get; set; }
 

@@ -137,15 +137,15 @@ namespace Dalnovio.Feature.Negocio
 
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PropostaItemFaturamentoEntity); }, YodaViewAutoSaveRule.newated);
-            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PropostaItemFaturamentoEntity); }, YodaViewAutoSaveRule.modified);
-            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PropostaItemFaturamentoEntity); }, YodaViewAutoSaveRule.deleted);
+            RegisterRequestEvent(a_sender => { return Controller.Insert(a_sender as PropostaItemFaturamentoEntity); }, YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PropostaItemFaturamentoEntity); }, YodaViewAutoSaveRule.Update);
+            RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PropostaItemFaturamentoEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<PropostaItemFaturamentoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var Validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.deleted)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // An item is required. Both a null id and Guid.Empty count as missing.
                 Validator.Push(le_itemfaturamento, x => x.item_id == null || x.item_id == Guid.Empty, "O item de faturamento é obrigatório");

@@ -582,7 +582,7 @@ namespace Dalnovio.Feature.Negocio
                     OnChangedCurrent(result);
                     return new APIResultSet() { Codigo = "OK" };
                 }
-            }, YodaViewAutoSaveRule.Retrive);
+            }, YodaViewAutoSaveRule.AfterInsert);
 
             base.RegisterRequestEvent((a_sender) =>
             {
@@ -722,7 +722,7 @@ namespace Dalnovio.Feature.Negocio
                 // edited while the answer is pending, and it only returns to the discount field
                 // when permission is granted.
                 ce_quantidade.Focus();
-                podeConcederDesconto = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.MODULO_VENDAS, OperacaoAcessoPerfilUsuario.MODULO_NEGOCIO_PEDIDOVENDA_DESCONTO, true);
+                podeConcederDesconto = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Desconto, true);
 
                 if (podeConcederDesconto.Value) ce_desconto.Focus();
             }

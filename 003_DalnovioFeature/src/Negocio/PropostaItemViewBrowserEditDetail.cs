@@ -82,7 +82,7 @@ namespace Dalnovio.Feature.Negocio
 
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.OnlyPages;
+            return YodaPagingMode.InfiniteScroll;
         }
 
         public override void Prepare()

@@ -124,9 +124,9 @@ namespace Dalnovio.Feature.Negocio
         {
             // Save and delete hooks match the full editor, so both screens persist proposals the
             // same way.
-            base.RegisterRequestEvent((object a_sender) => this.Controller.Insert(a_sender as PropostaEntity), YodaViewAutoSaveRule.OnAfterAppend);
-            base.RegisterRequestEvent((object a_sender) => this.Controller.Update(a_sender as PropostaEntity), YodaViewAutoSaveRule.OnAfterEditPost);
-            base.RegisterRequestEvent((object a_sender) => this.Controller.Delete(a_sender as PropostaEntity), YodaViewAutoSaveRule.OnBeforeDelete);
+            base.RegisterRequestEvent((object a_sender) => this.Controller.Insert(a_sender as PropostaEntity), YodaViewAutoSaveRule.Insert);
+            base.RegisterRequestEvent((object a_sender) => this.Controller.Update(a_sender as PropostaEntity), YodaViewAutoSaveRule.Update);
+            base.RegisterRequestEvent((object a_sender) => this.Controller.Delete(a_sender as PropostaEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override void RegisterDetailsConstraints()

@@ -173,9 +173,9 @@ namespace Dalnovio.Feature.Negocio
         {
             // Insert runs after a row is appended, Update after an edit is posted, and Delete
             // before the row is removed.
-            base.RegisterRequestEvent((object a_sender) => this.Controller.Insert(a_sender as PropostaEntity), YodaViewAutoSaveRule.OnAfterAppend);
-            base.RegisterRequestEvent((object a_sender) => this.Controller.Update(a_sender as PropostaEntity), YodaViewAutoSaveRule.OnAfterEditPost);
-            base.RegisterRequestEvent((object a_sender) => this.Controller.Delete(a_sender as PropostaEntity), YodaViewAutoSaveRule.OnBeforeDelete);
+            base.RegisterRequestEvent((object a_sender) => this.Controller.Insert(a_sender as PropostaEntity), YodaViewAutoSaveRule.Insert);
+            base.RegisterRequestEvent((object a_sender) => this.Controller.Update(a_sender as PropostaEntity), YodaViewAutoSaveRule.Update);
+            base.RegisterRequestEvent((object a_sender) => this.Controller.Delete(a_sender as PropostaEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override void RegisterDetailsConstraints()
@@ -196,7 +196,7 @@ namespace Dalnovio.Feature.Negocio
 
             // Deletes skip the description check so a proposal with no description can still be
             // removed.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnBeforeDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // The predicate reports the error when it is true, so it lists the failing
                 // condition: null or empty.

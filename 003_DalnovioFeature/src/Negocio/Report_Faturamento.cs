@@ -228,7 +228,7 @@ namespace Dalnovio.Feature.Negocio
             string path_install = controller_config.RetornaPathInstalacao();
             // The argument order is module, user code, decoded password, database, clients,
             // layout, month_year, folder. The program being started reads them by position.
-            string parametros = " " + ModulosIntegracao.Locacao.GetEnumDescription() + " " + QuoteArgument(DataBaseSessionSingleton.GetInstance().GetSession().User.Codigo) + " " +
+            string parametros = " " + ModulosIntegracao.RelatorioFaturamento.GetEnumDescription() + " " + QuoteArgument(DataBaseSessionSingleton.GetInstance().GetSession().User.Codigo) + " " +
                QuoteArgument(MiscelaniaCriprografia.Descodificar(DataBaseConnSingleton.GetInstance().GetConn().Password)) + " " + QuoteArgument(DataBaseSessionSingleton.GetInstance().GetSession().DadosConexao.DataBase);
             parametros += ' ' + QuoteArgument(clientes) + ' ' + layout  + ' ' + mes_ano + ' ' + versao;
             path = path_install + (ApplicationTypeExe.Dalnovio).GetEnumDescription();
@@ -466,7 +466,7 @@ namespace Dalnovio.Feature.Negocio
         {
             AcessoPerfilUsuarioController controller_perfil_usuario = new AcessoPerfilUsuarioController();
 
-            bool validacao = controller_perfil_usuario.TemPermissao(ModuloAcessoPerfilUsuario.Locacoes, OperacaoAcessoPerfilUsuario.Visualizar);
+            bool validacao = controller_perfil_usuario.TemPermissao(ModuloAcessoPerfilUsuario.RelatorioFaturamento, OperacaoAcessoPerfilUsuario.Consultar);
 
             if (!validacao)
             {

@@ -720,8 +720,8 @@ WHERE
                     if ((de_dataentrega.DateTime - de_dataretirada.DateTime).Days > 7)
                     {
                         AcessoController = new AcessoPerfilUsuarioController();
-                        List<AcessoPerfilUsuarioEntity> Permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Locacoes);
-                        if (!AcessoController.TemPermissao(Permissoes, OperacaoAcessoPerfilUsuario.AlterarDataEncerramentoDezDiasAposPrazoContratoLimiteEstendido, false))
+                        List<AcessoPerfilUsuarioEntity> Permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Contrato);
+                        if (!AcessoController.TemPermissao(Permissoes, OperacaoAcessoPerfilUsuario.TrocaPrestadorAcimaSeteDias, false))
                         {
                             lc_aviso.Text = "A diferença entre as datas pode ser de até sete dias.";
                             return;

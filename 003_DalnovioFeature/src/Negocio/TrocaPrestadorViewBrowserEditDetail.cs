@@ -28,7 +28,7 @@ namespace Dalnovio.Feature.Negocio
 
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.OnlyPages;
+            return YodaPagingMode.InfiniteScroll;
         }
 
     }

@@ -9,7 +9,7 @@ namespace  Dalnovio.Feature.NotaEletronica
     /// Default ordering is by date, ascending, although the data type passed is String.
     /// </summary>
     [Table("df_logdocumentos", Schema = "ns"), YodaViewOrderBy("Por Data", new string[] { "data" }
-        , YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
+        , YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class Log_NotaEletronicaEntity: YodaEntity
     {
         [Key]

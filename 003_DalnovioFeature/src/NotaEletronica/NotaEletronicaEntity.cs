@@ -10,8 +10,8 @@ namespace Dalnovio.Feature.NotaEletronica
     // -------------------------------------------------------------------
 
     [Table("df_docfis", Schema = "ns")]
-    [YodaViewOrderBy("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
-    [YodaViewOrderBy("Por Data Emissão", new string[] { "emissao" }, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+    [YodaViewOrderBy("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Data Emissão", new string[] { "emissao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class NotaEletronicaEntity : YodaEntity
     {
         // Generated file: a hand edit here is overwritten when the file is generated again.

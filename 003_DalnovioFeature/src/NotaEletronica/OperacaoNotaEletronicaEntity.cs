@@ -10,8 +10,8 @@ namespace Dalnovio.Feature.NotaEletronica
     // -------------------------------------------------------------------
 
     [Table("operacoes", Schema = "estoque")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.String, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class OperacaoNotaEletronicaEntity : YodaEntity
     {
         // Generated file; the key column is named operacao rather than id.

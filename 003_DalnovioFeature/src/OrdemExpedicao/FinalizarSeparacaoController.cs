@@ -62,7 +62,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             // The argument order is positional: module, user code, decoded connection password,
             // database name, volume, two zeros, then the label name. Values containing spaces
             // would shift the later arguments.
-            var parametros = Enumerations.GetEnumDescription(ModulosIntegracao.Estoque) 
+            var parametros = Enumerations.GetEnumDescription(ModulosIntegracao.EtiquetaVolume) 
                 + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo 
                 + " " + SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().Password.Descodificar()
                 + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase
@@ -102,9 +102,9 @@ namespace Dalnovio.Feature.OrdemExpedicao
             // next undo without a restart.
             this.AcessoController = new AcessoPerfilUsuarioController();
 
-            var permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.ExpedicaoOrdemExpedicao);
+            var permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Expedicao);
 
-            if (AcessoController.TemPermissao(permissoes, OperacaoAcessoPerfilUsuario.ExpedicaoOrdemExpedicao_DesfazerFinalizacao))
+            if (AcessoController.TemPermissao(permissoes, OperacaoAcessoPerfilUsuario.DesfazerConfirmacao))
             {
                 OrdemExpedicaoDesprocessarAPI oe = new OrdemExpedicaoDesprocessarAPI();
                 oe.ra = a_ra;

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
     /// ordered by product by default.
     /// </summary>
     [Table("vw_ra_itens_finalizarpedido", Schema = "estoque")]
-    [YodaViewOrderBy("Por Produto", new string[] { "produto" }, YodaViewOrderByDirection.Asc, YodaDataType.Alfanumerico, Default = true)]
+    [YodaViewOrderBy("Por Produto", new string[] { "produto" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class FinalizarSeparacaoEntity : YodaEntity
     {
         /// <summary>

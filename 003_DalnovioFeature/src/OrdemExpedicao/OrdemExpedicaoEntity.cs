@@ -18,8 +18,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
     /// newest first.
     /// </summary>
     [Table("vw_ra", Schema = "estoque")]
-    [YodaGroupMode(YodaGroupMode.Name, "estabelecimento")]
-    [YodaViewOrderBy("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.Desc, YodaDataType.Alfanumerico, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "estabelecimento")]
+    [YodaViewOrderBy("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class OrdemExpedicaoEntity : YodaEntity
     {
         [Key]
@@ -39,7 +39,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             set;
         }
 
-        [YodaViewDisplay("Número", DataType = YodaDataType.Inteiro)]
+        [YodaViewDisplay("Número", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public Int64 numero
         {
@@ -47,7 +47,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             set;
         }
 
-        [YodaViewDisplay("Data", DataType = YodaDataType.DataHora)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.DateTime)]
         [YodaViewFiltered("")]
         public DateTime data
         {
@@ -119,7 +119,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         /// </summary>
         [System.ComponentModel.DataAnnotations.Schema.ForeignKey("documento")]
         [YodaViewForeignKeyDisplay("Número - OS", "numero")]
-        [YodaViewJoinType(JoinType = YodaJoinType.INNER)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
         public virtual OrdemServicoEntity OrdemServico
         {
             get;
@@ -130,7 +130,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         /// Get or Set Usuario
         /// </summary>
         [System.ComponentModel.DataAnnotations.Schema.ForeignKey("responsavel")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual UsuarioEntity Usuario
         {
             get;
@@ -141,7 +141,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         /// Get or Set Estabelecimento
         /// </summary>
         [System.ComponentModel.DataAnnotations.Schema.ForeignKey("estabelecimento")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual EstabelecimentoEntity Estabelecimento
         {
             get;
@@ -153,7 +153,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         /// Get or Set Cliente
         /// </summary>
         [System.ComponentModel.DataAnnotations.Schema.ForeignKey("cliente")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual ClienteEntity Cliente
         {
             get;

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
     /// Lists show the most recently updated history entries first by default.
     /// </summary>
     [Table("ra_historicos", Schema = "estoque")]
-    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, YodaDataType.STRING, Default = true)]
+    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class OrdemExpedicaoHistoricoEntity : YodaEntity
     {
         [Key]

@@ -12,7 +12,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Feature.OrdemExpedicao
 {
     [Table("ra_itens", Schema = "estoque")]
-    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, YodaDataType.STRING, Default = true)]
+    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class OrdemExpedicaoItemEntity : YodaEntity
     {
         [Key]
@@ -36,24 +36,24 @@ namespace Dalnovio.Feature.OrdemExpedicao
         [ForeignKey("item")]
         [YodaViewForeignKeyDisplay("Código", "item")]
         [YodaViewForeignKeyDisplay("Descrição", "especificacao")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual ItemEntity Item { get; set; }
 
         [ForeignKey("unidade")]
         [YodaViewForeignKeyDisplay("Unidade", "codigo")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual UnidadeEntity Unidade { get; set; }
         [ForeignKey("localdeestoque")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual LocalDeEstoqueEntity LocalDeEstoque { get; set; }
 
         [ForeignKey("objetoservicobase")]
         [YodaViewForeignKeyDisplay("Num. Série", "numero_serie")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual BaseAtivoEntity Ativo { get; set; }
         // The sorting item list hides this column by matching the caption "Vlr. Unitário".
         // Changing the caption here means changing it there as well.
-        [YodaViewDisplay("Vlr. Unitário", DataType = YodaDataType.CURRENCY)]
+        [YodaViewDisplay("Vlr. Unitário", DataType = YodaDataType.Numeric)]
         public double? valor_base { get; set; }
         [YodaViewDisplay("Qtd. Requisitada")]
         public double? quantidade_requisitada { get; set; }

@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Feature.OrdemExpedicao
 {
     [Table("ra_movimentos", Schema = "estoque")]
-    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, YodaDataType.STRING, Default = true)]
+    [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class OrdemExpedicaoMovimentosEntity : YodaEntity
     {
         [Key]

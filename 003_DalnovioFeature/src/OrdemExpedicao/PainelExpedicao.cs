@@ -127,7 +127,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             RedimensionarColunas = true;
             MostrarDetalhes = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.MostrarDetalhesPainelExpedicao);
             MostrarMontagem = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.MostrarMontagemPainelExpedicao);
-            Boolean UtilizaImpressaoAF = Boolean.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaImpressaoAF, "False", Aplicacoes.nsjLocacoes));
+            Boolean UtilizaImpressaoAF = Boolean.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaImpressaoAF, "False", Aplicacoes.dalvanixLocacoes));
             UtilizaEstabelecimentoSolicitante = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.UtilizaEstabelecimentoSolicitante);
 
             if (ListaRA != null && ListaRA.Count > 0) RAs = ListaRA;
@@ -254,7 +254,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             cliente.MinWidth = 180;
             cliente.MaxWidth = 230;
 
-            if (bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.nsjLocacoes)))
+            if (bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.dalvanixLocacoes)))
             {
                 paciente = LayoutControlComponentDesigner.GridView().CreateColumn(view_OrdemExpedicao, "Paciente", "paciente");
                 paciente.Visible = true;
@@ -414,7 +414,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             };
 
 
-            if (new ConfiguracoesController().getConfiguration(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, "", Aplicacoes.nsjLocacoes) != "")
+            if (new ConfiguracoesController().getConfiguration(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, "", Aplicacoes.dalvanixLocacoes) != "")
             {
                 TempoLimiteAtualizacaoExpedicao = new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, "");
             }
@@ -859,7 +859,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
                 }))
 
-                .SetJobMode(YodaWorkerJobMode.Interval, TempoLimiteAtualizacaoExpedicao)
+                .SetJobMode(YodaWorkerJobMode.Permanent, TempoLimiteAtualizacaoExpedicao)
 
                 .Build();
 
@@ -872,7 +872,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             {
                 refreshWorker.JobState = (_sender as CheckEdit).Checked
                 ? initialState
-                : YodaWorkerState.Stopped;
+                : YodaWorkerState.Stoped;
             };
         }
 
@@ -1177,7 +1177,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                                                                                  : "," + x.propostaitemcontrato_id.ToString().ToQuotedStr();
                     });
 
-                    NegocioAFController.VisualizarPropostaCRM(ModulosIntegracao.Locacoes, PropostaOpcao_id, NegocioItem.AreaNegocio.layout_impressao_af, propostaitemcontrato_id);
+                    NegocioAFController.VisualizarPropostaCRM(ModulosIntegracao.AF, PropostaOpcao_id, NegocioItem.AreaNegocio.layout_impressao_af, propostaitemcontrato_id);
                 }
             }
         }

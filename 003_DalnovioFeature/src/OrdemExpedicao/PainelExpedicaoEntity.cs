@@ -10,8 +10,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
     /// newest first, and report mode groups it by branch.
     /// </summary>
     [Table("vw_painelexpedicao_triagem", Schema = "servicos")]
-    [YodaViewOrderBy("Original", new string[] { "data", "ordemservico", "ra_item" }, YodaViewOrderByDirection.DESC, YodaDataType.STRING, Default = true)]
-    [YodaGroupMode(YodaGroupMode.REPORT, "estabelecimento")]
+    [YodaViewOrderBy("Original", new string[] { "data", "ordemservico", "ra_item" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "estabelecimento")]
     public class PainelExpedicaoEntity : YodaEntity
     {
         // There is one row per order item, so ra repeats across the rows of the same order.

@@ -325,7 +325,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             // ShowModal blocks until the editor closes, so the second read below sees whatever the
             // user saved.
             var view = new MovimentoViewEdit(incluiAlteraDataLSCeISC: true, SituacoesDeAtivoParaMovimentar: SituacoesDeAtivoParaMovimentar)
-                .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.modeViewEdit, entity: movimentoEntity)
+                .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.Web, entity: movimentoEntity)
                 .ShowModal();
 
             RefreshPanel(null, null);

@@ -125,7 +125,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         {
             UtilizaEstabelecimentoSolicitante = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.UtilizaEstabelecimentoSolicitante);
             // A missing setting defaults to the text "false", so bool.Parse sees a valid value.
-            UtilizaPaciente = bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, false.ToString(), Aplicacoes.nsjLocacoes));
+            UtilizaPaciente = bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, false.ToString(), Aplicacoes.dalvanixLocacoes));
 
             if (ListaRA != null && ListaRA.Count > 0)
                 this.RAs = ListaRA;
@@ -188,7 +188,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             
             // This reads the same setting as UtilizaPaciente, so the column and the Paciente
             // search field appear together.
-            if (bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, false.ToString(), Aplicacoes.nsjLocacoes)))
+            if (bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, false.ToString(), Aplicacoes.dalvanixLocacoes)))
             {
                 paciente = LayoutControlComponentDesigner.GridView().CreateColumn(view_resumo, "Paciente", "paciente");
                 paciente.Visible = true;
@@ -348,13 +348,13 @@ namespace Dalnovio.Feature.OrdemExpedicao
             var refreshWorker = new YodaWorkerBuilder(this)
                                      .SetMessage("Refresh de Página")
                                      .SetJob(() => RefreshPanel(Sender: null, e: null))
-                                     .SetJobMode(YodaWorkerJobMode.PROCESS_FORVER, new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, 30.ToString()))
+                                     .SetJobMode(YodaWorkerJobMode.Permanent, new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, 30.ToString()))
                                      .Build();
             SimpleSingleton<Dalnovio.Framework.Yoda.YodaWorkerManager>.GetInstance().RegisterContextAction(refreshWorker);
             // The worker's starting state is captured so that re-checking auto-refresh restores it
             // instead of a fixed state.
             var initialState = refreshWorker.JobState;
-            ce_autorefresh.CheckedChanged += (_sender, _e) => refreshWorker.JobState = (_sender as DevExpress.XtraEditors.CheckEdit).Checked ? initialState : YodaWorkerState.STOPING;
+            ce_autorefresh.CheckedChanged += (_sender, _e) => refreshWorker.JobState = (_sender as DevExpress.XtraEditors.CheckEdit).Checked ? initialState : YodaWorkerState.Stoped;
         }
 
         private void DesregistrarContextos(object sender, FormClosingEventArgs e)

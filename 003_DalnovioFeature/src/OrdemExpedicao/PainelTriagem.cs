@@ -440,7 +440,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 MovimentoAntigo = movimentoController.RetriveOne(x => x.movimento == OrdemExpedicaoItem.movimento);
             }
 
-            new MovimentoViewEdit(true, SituacoesDeAtivoParaMovimentar, true).ConfigureLayoutViewEdit(YodaViewLayoutMode.Edit, MovimentoAntigo).ShowModal();
+            new MovimentoViewEdit(true, SituacoesDeAtivoParaMovimentar, true).ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, MovimentoAntigo).ShowModal();
 
             // The panel is refreshed after the editor closes, because processing the movement can
             // take the item out of the Separado situation.

@@ -125,7 +125,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         {
             base.RegisterRequestEvent(
                 (sender) => Controller.Insert(sender as PropostaItemEntity)
-                , YodaViewAutoSaveRule.Save);
+                , YodaViewAutoSaveRule.Insert);
 
             base.RegisterRequestEvent(
                 (sender) => Controller.Update(sender as PropostaItemEntity)

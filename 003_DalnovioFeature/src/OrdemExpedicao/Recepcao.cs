@@ -370,7 +370,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                                 contrato = this.OrdemServico.contrato.Value,
                                 contrato_codigo = this.OrdemServico.contrato_codigo
                             };
-                            Form_GestaoAvaria.ConfigureLayoutViewEdit(YodaViewLayoutMode.Edit, Current).ShowModal(false);
+                            Form_GestaoAvaria.ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, Current).ShowModal(false);
                             // A null tratamento means the record was not saved, so receipt is
                             // abandoned.
                             if (Form_GestaoAvaria.GetCurrent().tratamento == null)

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
     /// and several rows can share the same viagem.
     /// </summary>
     [Table("vw_viagensobjetosservicosbase", Schema = "servicos")]
-    [YodaViewOrderBy("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, YodaDataType.STRING, Default = true)]
+    [YodaViewOrderBy("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class ViagemAtivoRomaneio : YodaEntity
     {
 

@@ -5,7 +5,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Feature.OrdemExpedicao
 {
     [Table("volumes", Schema = "estoque")]
-    [YodaViewOrderBy("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.ASC, YodaDataType.STRING, Default = true)]
+    [YodaViewOrderBy("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class VolumeEntity : YodaEntity
     {
         // The volume number itself is the key, so no two volumes can share a number.

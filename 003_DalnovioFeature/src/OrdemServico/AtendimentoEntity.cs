@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Feature.OrdemServico
 {
     [Table("atendimentos", Schema="servicos")]
-    [YodaViewOrderBy("Por Número", new string[] {"numeroprotocolo"}, YodaViewOrderByDirection.ascendant, YodaDataType.Texto, Default=true)]
+    [YodaViewOrderBy("Por Número", new string[] {"numeroprotocolo"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     public class AtendimentoEntity: YodaEntity
     {
         /// <summary>
@@ -18,7 +18,7 @@ namespace Dalnovio.Feature.OrdemServico
 
         // Stored as text but shown and sorted with the integer display type; the default order is
         // ascending by this value.
-        [YodaViewDisplay("Número", DataType = YodaDataType.Inteiro)]
+        [YodaViewDisplay("Número", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public string numeroprotocolo { get; set; }
     }

@@ -7,7 +7,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Feature.OrdemServico
 {
     [Table("ativo_atributo_manut", Schema = "servicos")]
-    [YodaViewOrderBy("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.ascendant, YodaDataType.Texto, Default = true)]
+    [YodaViewOrderBy("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class AtributoManutencaoEntity : YodaEntity
     {
         /// <summary>

@@ -29,7 +29,7 @@ namespace Dalnovio.Feature.OrdemServico
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
                 {
                     return new AtributoManutencaoController().Delete(a_sender as AtributoManutencaoEntity);
-                }), YodaViewAutoSaveRule.OnKeyActionDelete);
+                }), YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -11,8 +11,8 @@ namespace Dalnovio.Feature.OrdemServico
     /// Default order is by numero, descending, sorted as text, so "9" comes before "10".
     /// </summary>
     [Table("custosoperacionais", Schema="servicos")]
-    [YodaViewOrderBy("Por Número", new string[] {"numero"}, YodaViewOrderByDirection.descendant, YodaDataType.Texto, Default=true)]
-    [YodaViewOrderBy("Por Data", new string[] {"data"}, YodaViewOrderByDirection.descendant, YodaDataType.Texto)]
+    [YodaViewOrderBy("Por Número", new string[] {"numero"}, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default=true)]
+    [YodaViewOrderBy("Por Data", new string[] {"data"}, YodaViewOrderByDirection.Desc, YodaDataType.Text)]
     public class CustoOperacionalEntity: YodaEntity
     {
         /// <summary>
@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.OrdemServico
         /// <summary>
         /// Representa a propriedade numero da entidade custooperacional
         /// </summary>
-        [YodaViewDisplay("Número", DataType=YodaDataType.Inteiro)]
+        [YodaViewDisplay("Número", DataType=YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public string numero { get; set; }
 
@@ -46,7 +46,7 @@ namespace Dalnovio.Feature.OrdemServico
         /// <summary>
         /// Representa a propriedade datareferencia da entidade custooperacional
         /// </summary>
-        [YodaViewDisplay("Data Referência", DataType=YodaDataType.Data)]
+        [YodaViewDisplay("Data Referência", DataType=YodaDataType.Date)]
         [YodaViewFiltered("")]
         public DateTime datareferencia { get; set; } = DateTime.Today;
 
@@ -89,14 +89,14 @@ namespace Dalnovio.Feature.OrdemServico
         /// <summary>
         /// Representa a propriedade quantidade da entidade custooperacional
         /// </summary>
-        [YodaViewDisplay("Quantidade", DataType=YodaDataType.Decimal)]
+        [YodaViewDisplay("Quantidade", DataType=YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public decimal quantidade { get; set; } = 1;
 
         /// <summary>
         /// Representa a propriedade valor da entidade custooperacional
         /// </summary>
-        [YodaViewDisplay("Valor", DataType=YodaDataType.Decimal)]
+        [YodaViewDisplay("Valor", DataType=YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public double valor { get; set; }
 

@@ -28,7 +28,7 @@ namespace Dalnovio.Feature.OrdemServico
         public override void Prepare()
         {
             // Layout mode has to be set before base.Prepare builds the layout.
-            SetLayoutMode(YodaViewLayoutMode.MOVE_NORMAL);
+            SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
 
             // The buttons are shown after base.Prepare; the permission check may still change
@@ -47,7 +47,7 @@ namespace Dalnovio.Feature.OrdemServico
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
             {
                 return new CustoOperacionalController().Delete(a_sender as CustoOperacionalEntity);
-            }), YodaViewAutoSaveRule.OnKeyActionDelete);
+            }), YodaViewAutoSaveRule.Delete);
 
             // Runs after the delete handler is registered, so the Manutencao profile permissions
             // are applied to the finished layout.
@@ -59,7 +59,7 @@ namespace Dalnovio.Feature.OrdemServico
         {
             AcessoPerfilUsuarioController acessoController = new AcessoPerfilUsuarioController();
 
-            acessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Manutencao, LayoutView);
+            acessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, LayoutView);
         }
     }
 }

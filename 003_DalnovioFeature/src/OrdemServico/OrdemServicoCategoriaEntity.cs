@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Feature.OrdemServico
 {
     [Table("ordensservicos_categorias", Schema="servicos")]
-    [YodaViewOrderBy("Por Tipo", new string[] {"tipo"}, YodaViewOrderByDirection.descendant, YodaDataType.Texto, Default=true)]
+    [YodaViewOrderBy("Por Tipo", new string[] {"tipo"}, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default=true)]
     public class OrdemServicoCategoriaEntity: YodaEntity
     {
         /// <summary>

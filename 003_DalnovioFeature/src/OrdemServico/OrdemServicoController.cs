@@ -640,7 +640,7 @@ namespace Dalnovio.Feature.OrdemServico
                 }
             }
             OrdemServicoViewEdit viewEdit = new OrdemServicoViewEdit(true);
-            viewEdit.ConfigureLayoutViewEdit(YodaViewLayoutMode.Create, OS)
+            viewEdit.ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, OS)
                    .ShowModalLarge();
 
             // When the user discards the OS in the edit screen, the caller gets null instead of
@@ -734,7 +734,7 @@ namespace Dalnovio.Feature.OrdemServico
                         // All of these flows save the OS and its items before opening the edit
                         // screen, and delete the OS if adding the item fails.
                         new OrdemServicoViewEdit(true?true:false)
-                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Create, OS)
+                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, OS)
                        .ShowModal();
                     }
                 }
@@ -795,7 +795,7 @@ namespace Dalnovio.Feature.OrdemServico
                 else
                 {
                     new OrdemServicoViewEdit(false)
-                   .ConfigureLayoutViewEdit(YodaViewLayoutMode.Create, OS)
+                   .ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, OS)
                    .ShowModal();
                 }
             }
@@ -851,7 +851,7 @@ namespace Dalnovio.Feature.OrdemServico
                 else
                 {
                     new OrdemServicoViewEdit(false)
-                   .ConfigureLayoutViewEdit(YodaViewLayoutMode.Create, OS)
+                   .ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, OS)
                    .ShowModal();
                 }
             }
@@ -916,7 +916,7 @@ namespace Dalnovio.Feature.OrdemServico
                     else
                     {
                         new OrdemServicoViewEdit(true)
-                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Create, OS)
+                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, OS)
                        .ShowModal();
                     }
                 }
@@ -991,7 +991,7 @@ namespace Dalnovio.Feature.OrdemServico
                     else
                     {
                         new OrdemServicoViewEdit(true?true:false)
-                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Create, OS)
+                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, OS)
                        .ShowModal();
                     }
                 }
@@ -1158,7 +1158,7 @@ namespace Dalnovio.Feature.OrdemServico
                     else
                     {
                         new OrdemServicoViewEdit(true?true:false)
-                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Create, OS)
+                       .ConfigureLayoutViewEdit(YodaViewLayoutMode.Web, OS)
                        .ShowModal();
                     }
                 }
@@ -1357,7 +1357,7 @@ namespace Dalnovio.Feature.OrdemServico
 
             // For delivery, swap and transfer orders, an asset may fill an item of the same
             // product that has no asset yet, or the item already holding it.
-            if (OS.OrdemServicoCategoria.tipo == OrdemServicoCategoria.EntregaLocacao
+            if (OS.OrdemServicoCategoria.tipo == OrdemServicoCategoria.Entrega
             || OS.OrdemServicoCategoria.tipo == OrdemServicoCategoria.EntregaTroca ||
             OS.OrdemServicoCategoria.tipo == OrdemServicoCategoria.TransferenciaEntrega)
             {

@@ -12,10 +12,10 @@ namespace Dalnovio.Feature.OrdemServico
     /// The default list order sorts "numero" as varchar, so "9" sorts after "10"; changing the data
     /// type here changes the order users see.
     /// </summary>
-    [YodaViewOrderByAttribute("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.DESC, YodaDataType.varchar, Default = true)]
-    [YodaViewOrderByAttribute("Por Data (Desc)", new string[] { "data_criacao" }, YodaViewOrderByDirection.DESC, YodaDataType.varchar, Default = false)]
-    [YodaViewOrderByAttribute("Por Data (Asc)", new string[] { "data_criacao" }, YodaViewOrderByDirection.ASC, YodaDataType.varchar, Default = false)]
-    [YodaGroupMode(YodaGroupMode.Session, "estabelecimento_id")]
+    [YodaViewOrderByAttribute("Por Número", new string[] { "numero" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderByAttribute("Por Data (Desc)", new string[] { "data_criacao" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = false)]
+    [YodaViewOrderByAttribute("Por Data (Asc)", new string[] { "data_criacao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = false)]
+    [YodaGroupMode(YodaGroupMode.Estabelecimento, "estabelecimento_id")]
     [Table("vw_ordensservicos_locacao_v2", Schema = "servicos")]
     public class OrdemServicoEntity : YodaBaseEntity
     {
@@ -26,12 +26,12 @@ namespace Dalnovio.Feature.OrdemServico
         public virtual EstabelecimentoLeanEntity Estabelecimento { get; set; }
         [ForeignKey("estabelecimentosolicitante")]
         [YodaViewForeignKeyDisplayAttribute("Estabel. Solic.", "codigo")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         public virtual EstabelecimentoLeanEntity EstabelecimentoSolicitante { get; set; }
-        [YodaViewDisplay("Número", DataType = YodaDataType.integer)]
+        [YodaViewDisplay("Número", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public string numero { get; set; }
-        [YodaViewDisplay("Data", DataType = YodaDataType.bigint)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public DateTime data_criacao { get; set; }
         // The enum value is sent as an int in the payloads, so renumbering its members changes
@@ -76,25 +76,25 @@ namespace Dalnovio.Feature.OrdemServico
         [YodaViewForeignKeyDisplayAttribute("Cliente - Nome", "nome")]
         [YodaViewForeignKeyRetriveAttribute("pessoa")]
         [YodaViewForeignKeyRetriveAttribute("cnpj")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         public virtual Participante.ClienteSimpleEntity Cliente { get; set; }
         [ForeignKey("tipoordemservico_id")]
         public virtual OperacaoOrdemServico.TipoOrdemServicoEntity TipoOrdemServico { get; set; }
         [ForeignKey("operacaoordemservico_id")]
         public virtual OperacaoOrdemServico.OperacaoOrdemServicoEntity OperacaoOrdemServico { get; set; }
         [ForeignKey("negocio_id")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         public virtual Negocio.NegocioEntity Negocio { get; set; }
         // Not mapped, so loading from the view does not fill it; the constructor's empty instance
         // keeps the payload builders from throwing when Endereco is read.
         [NotMapped]
         public EnderecoEntity Endereco { get; set; }
         [ForeignKey("os_categoria")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         public virtual OrdemServicoCategoriaEntity OrdemServicoCategoria { get; set; }
         [ForeignKey("pessoafisica")]
         [YodaViewForeignKeyDisplayAttribute("Paciente - Nome", "nome")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         public virtual PessoaFisica.PessoaFisicaEntity Paciente { get; set; }
         [ForeignKey("id_operacao")]
         [YodaViewForeignKeyDisplayAttribute("Tipo de Negócio", "codigo")]

@@ -60,6 +60,8 @@ namespace Dalnovio.Feature.OrdemServico
 		Pedido,
 		[Description("Atendimento")]
 		Atendimento ,
+		[Description("Automática")]
+		Automatica,
 	}
 
     /// <summary>

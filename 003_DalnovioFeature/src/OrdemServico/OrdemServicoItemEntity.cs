@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.OrdemServico
     /// <summary>
     /// Items are listed newest first by lastupdate.
     /// </summary>
-    [YodaViewOrderByAttribute("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, YodaDataType.varchar, Default = true)]
+    [YodaViewOrderByAttribute("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     [Table("ordensservicositens", Schema = "servicos")]
     public class OrdemServicoItemEntity : YodaEntity
     {
@@ -21,7 +21,7 @@ namespace Dalnovio.Feature.OrdemServico
         public DateTime lastupdate { get; set; }
 
         [ForeignKey("servicotecnico")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         [YodaViewForeignKeyDisplayAttribute("Código", "codigo")]
         [YodaViewForeignKeyDisplayAttribute("Descrição", "descricao")]
         public ServicoTecnicoEntity ServicoTecnico { get; set; }

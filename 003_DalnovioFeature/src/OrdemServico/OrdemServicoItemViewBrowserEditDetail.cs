@@ -26,7 +26,7 @@ namespace Dalnovio.Feature.OrdemServico
                 {
                     return new OrdemServicoItemController().Delete(a_sender as OrdemServicoItemEntity);
                 })
-                , YodaViewAutoSaveRule.OnKeyActionDelete);
+                , YodaViewAutoSaveRule.Delete);
         }
     }
 }

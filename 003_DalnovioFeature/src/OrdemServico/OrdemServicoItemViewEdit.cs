@@ -67,7 +67,7 @@ namespace Dalnovio.Feature.OrdemServico
         {
             // Each save action casts the sender to the entity; a sender of another type reaches
             // the controller as null.
-            RegisterRequestEvent(delegate(Object a_sender) { return Controller.Insert(a_sender as OrdemServicoItemEntity); }, YodaViewAutoSaveRule.Create);
+            RegisterRequestEvent(delegate(Object a_sender) { return Controller.Insert(a_sender as OrdemServicoItemEntity); }, YodaViewAutoSaveRule.Insert);
             RegisterRequestEvent(delegate(Object a_sender) { return Controller.Update(a_sender as OrdemServicoItemEntity); }, YodaViewAutoSaveRule.Update);
             RegisterRequestEvent(delegate(Object a_sender) { return Controller.Delete(a_sender as OrdemServicoItemEntity); }, YodaViewAutoSaveRule.Delete);
         }

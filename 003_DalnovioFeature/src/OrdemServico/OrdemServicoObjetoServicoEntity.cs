@@ -7,8 +7,8 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Dalnovio.Feature.OrdemServico
 {
-    [YodaViewOrderByAttribute("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, YodaDataType.varchar, Default = true)]
-    [YodaViewOrderByAttribute("Por Frete", new string[] { "valor_frete" }, Framework.Yoda.YodaViewOrderByDirection.ASC, Framework.Yoda.YodaDataType.varchar, DataType = Framework.Yoda.YodaDataType.numeric)]
+    [YodaViewOrderByAttribute("Por Criação", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderByAttribute("Por Frete", new string[] { "valor_frete" }, Framework.Yoda.YodaViewOrderByDirection.Asc, Framework.Yoda.YodaDataType.Text, DataType = Framework.Yoda.YodaDataType.Numeric)]
     [Table("ordensservicosobjetosservicos", Schema = "servicos")]
     public class OrdemServicoObjetoServicoEntity : YodaEntity
     {
@@ -24,36 +24,36 @@ namespace Dalnovio.Feature.OrdemServico
         public string ordemexpedicao { get; set; }
 
         [ForeignKey("produto_id")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         [YodaViewForeignKeyDisplayAttribute("Código", "codigo")]
         [YodaViewForeignKeyDisplayAttribute("Descrição", "especificacao")]
         public ProdutoEntity Produto { get; set; }
 
         [ForeignKey("objetoservicobase_id")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         [YodaViewForeignKeyDisplayAttribute("Equipamento", "codigo")]
         [YodaViewForeignKeyDisplayAttribute("Série", "numero_serie")]
         public virtual BaseAtivoEntity Ativo { get; set; }
 
         [ForeignKey("objetoservicobasearetirar_id")]
-        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         public virtual BaseAtivoEntity AtivoARetirar { get; set; }
 
         // New rows start as NaoInformado, set in the constructor.
         [YodaViewDisplay("Realizado?")]
         public SituacaoViagemAtivoBase situacao_entregaretirada { get; set; }
 
-        [YodaViewDisplay("Valor Frete", DataType = Framework.Yoda.YodaDataType.numeric)]
+        [YodaViewDisplay("Valor Frete", DataType = Framework.Yoda.YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public Decimal? valor_frete { get; set; }
 
-        [YodaViewDisplay("Complementado?", DataType = Framework.Yoda.YodaDataType.@bool)]
+        [YodaViewDisplay("Complementado?", DataType = Framework.Yoda.YodaDataType.Boolean)]
         public Boolean complementado { get; set; }
 
-        [YodaViewDisplay("Observação",DataType = Framework.Yoda.YodaDataType.varchar)]
+        [YodaViewDisplay("Observação",DataType = Framework.Yoda.YodaDataType.Text)]
         public String observacao { get; set; }
 
-        [YodaViewDisplay("Cobrar viagem perdida",DataType = Framework.Yoda.YodaDataType.@bool)]
+        [YodaViewDisplay("Cobrar viagem perdida",DataType = Framework.Yoda.YodaDataType.Boolean)]
         public Boolean? cobrar_reenvio { get; set; }
 
         [ForeignKey("ordemservico_id")]

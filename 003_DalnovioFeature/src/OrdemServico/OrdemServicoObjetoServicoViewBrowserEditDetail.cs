@@ -65,24 +65,24 @@ namespace Dalnovio.Feature.OrdemServico
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
             {
                   return new OrdemServicoObjetoServicoController().Delete(a_sender as OrdemServicoObjetoServicoEntity);
-            }), YodaViewAutoSaveRule.OnKeyActionDelete);
+            }), YodaViewAutoSaveRule.Delete);
 
             // atualizadetails must be assigned before any add, alter or remove happens, or these
             // calls throw NullReferenceException.
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
             {
                 return this.atualizadetails();
-            }), YodaViewAutoSaveRule.OnDataControlAdd);
+            }), YodaViewAutoSaveRule.AfterInsert);
 
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
             {
                 return this.atualizadetails();
-            }), YodaViewAutoSaveRule.OnDataControlAlter);
+            }), YodaViewAutoSaveRule.AfterUpdate);
 
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
             {
                 return this.atualizadetails();
-            }), YodaViewAutoSaveRule.OnDataControlRemove);
+            }), YodaViewAutoSaveRule.AfterDelete);
         }
 
         public void EnableEditButton(bool a_enabled = true)

@@ -52,7 +52,7 @@ namespace Dalnovio.Feature.OrdemServico
             this.PrefWidth = MiscelaniaExtensionForm.Width_Large;
             this.PrefHeight = MiscelaniaExtensionForm.Height_Large;
 
-            SetLayoutMode(YodaViewLayoutMode.MOVE_NORMAL);
+            SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
 
             this.LayoutView.sb_new_record.Visible = false;
@@ -102,11 +102,11 @@ namespace Dalnovio.Feature.OrdemServico
 
                 // AcessoController is set in RegisterRequestsActions, so that must run before this
                 // button is clicked.
-                List<AcessoPerfilUsuarioEntity> Permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Locacoes_NovoLancamento);
+                List<AcessoPerfilUsuarioEntity> Permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.OrdemServico);
 
                 // The undo is permitted by the return-rental operation of the
                 // Locacoes_NovoLancamento module.
-                if (AcessoController.TemPermissao(Permissoes, OperacaoAcessoPerfilUsuario.LocacoesNovaLocacao_DevolverRetornada, true))
+                if (AcessoController.TemPermissao(Permissoes, OperacaoAcessoPerfilUsuario.DesfazerEncerramento, true))
                 {
                     APIResultSet resultSet = new OrdemServicoController().DesfazerBaixa(item);
 
@@ -136,7 +136,7 @@ namespace Dalnovio.Feature.OrdemServico
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
             {
                 return new OrdemServicoController().Delete(a_sender as OrdemServicoEntity);
-            }), YodaViewAutoSaveRule.OnKeyActionDelete);
+            }), YodaViewAutoSaveRule.Delete);
 
             GerenciaPermissoes();
         }
@@ -145,7 +145,7 @@ namespace Dalnovio.Feature.OrdemServico
         {
             AcessoController = new AcessoPerfilUsuarioController();
 
-            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Locacoes_NovoLancamento, this.LayoutView);
+            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.OrdemServico, this.LayoutView);
         }
 
         public override void RegisterConditions(OrdemServicoEntity a_entity)

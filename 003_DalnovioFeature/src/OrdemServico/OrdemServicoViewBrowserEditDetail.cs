@@ -34,7 +34,7 @@ namespace Dalnovio.Feature.OrdemServico
             this.RegisterRequestEvent(new YodaViewAutoSaveAction((object a_sender) =>
             {
                 return new OrdemServicoController().Delete(a_sender as OrdemServicoEntity);
-            }), YodaViewAutoSaveRule.OnKeyActionDelete);
+            }), YodaViewAutoSaveRule.Delete);
 
             GerenciaPermissoes();
         }
@@ -43,7 +43,7 @@ namespace Dalnovio.Feature.OrdemServico
         {
             AcessoController = new AcessoPerfilUsuarioController();
 
-            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Locacoes_NovoLancamento, this.LayoutView);
+            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.OrdemServico, this.LayoutView);
         }
 
         public override void Prepare()

@@ -434,7 +434,7 @@ namespace Dalnovio.Feature.OrdemServico
                         };
                         // The dialog edits a shallow copy, so the result is read back through
                         // GetCurrent() on the dialog instead of from the entity built here.
-                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(t_DevolucaoAntecipada_ViewEdit, YodaViewLayoutMode.New, t_DevolucaoAntecipada_Entity.ShallowCopyEntity()).
+                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(t_DevolucaoAntecipada_ViewEdit, YodaViewLayoutMode.Web, t_DevolucaoAntecipada_Entity.ShallowCopyEntity()).
                             ShowModal();
 
                         t_resultado = t_DevolucaoAntecipada_ViewEdit.GetCurrent();
@@ -482,7 +482,7 @@ namespace Dalnovio.Feature.OrdemServico
                             contrato = (Guid)OS.contrato, // Devido à validação feita apenas neste caso, não é possível haver "contrato = null"
                             contrato_codigo = OS.contrato_codigo
                         };
-                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(t_gestaoAvaria_ViewEdit, YodaViewLayoutMode.New, t_gestaoAvaria_Entity)
+                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(t_gestaoAvaria_ViewEdit, YodaViewLayoutMode.Web, t_gestaoAvaria_Entity)
                             .ShowModal();
 
                         bool t_GestaoPreenchida = t_gestaoAvaria_ViewEdit.GetCurrent().tratamento != null;
@@ -790,7 +790,7 @@ namespace Dalnovio.Feature.OrdemServico
                                             && existe.Count() <= 0 && (Categoria.tipo != OrdemServicoCategoria.Retirada || a_entity.os_virtual == false);
 
                     le_os_categoria.Enabled = false;
-                    le_cliente.Enabled = (a_entity.origem == OrigemOrdemServico.Propria && bycontrato == false);
+                    le_cliente.Enabled = (a_entity.origem == OrigemOrdemServico.Manual && bycontrato == false);
                     // The panel buttons are added at most once. They are skipped for virtual OS,
                     // except for a pickup for a transfer between branches.
                     if (this.AdicionouBotoesPaineis == false && (a_entity.os_virtual == false || this.OSdeRetiradaTransferenciaFiliais()))
@@ -885,7 +885,7 @@ namespace Dalnovio.Feature.OrdemServico
             // Sync is offered only on self-originated delivery OS that are still Preliminar or
             // Agendada.
             btSincronizar.Enabled = categoria.tipo == OrdemServicoCategoria.Entrega &&
-                                    a_entity.origem == OrigemOrdemServico.Propria &&
+                                    a_entity.origem == OrigemOrdemServico.Manual &&
                                     (a_entity.situacao == SituacaoOrdemServico.Preliminar ||
                                      a_entity.situacao == SituacaoOrdemServico.Agendada);
         }
@@ -1157,7 +1157,7 @@ namespace Dalnovio.Feature.OrdemServico
                 if(resultado)
                 {
                     var selectEmitente = new SelectEmitenteViewEdit();
-                    Framework.Yoda.YodaLayoutViewDesigner.ConfigureLayoutViewEdit(selectEmitente, YodaViewLayoutMode.New, new EstabelecimentoLeanEntity { estabelecimento = OS.estabelecimento_id }).ShowModal();
+                    Framework.Yoda.YodaLayoutViewDesigner.ConfigureLayoutViewEdit(selectEmitente, YodaViewLayoutMode.Web, new EstabelecimentoLeanEntity { estabelecimento = OS.estabelecimento_id }).ShowModal();
                     if (selectEmitente.EmitenteId == null || selectEmitente.EmitenteId == Guid.Empty)
                     {
                         GUI.AlertMessage("Emitente não foi selecionado");
@@ -2351,7 +2351,7 @@ namespace Dalnovio.Feature.OrdemServico
         public override void RegisterRequestsActions()
         {
             //On Default
-            RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as OrdemServicoEntity), YodaViewAutoSaveRule.OnGetNewInstance);
+            RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as OrdemServicoEntity), YodaViewAutoSaveRule.Insert);
 
             //On Change Values
             RegisterRequestEvent((a_sender) =>
@@ -2372,7 +2372,7 @@ namespace Dalnovio.Feature.OrdemServico
 
                 result.Codigo = "OK";
                 return result;
-            }, YodaViewAutoSaveRule.OnChangingCurrentValue);
+            }, YodaViewAutoSaveRule.AfterInsert);
 
             //On Save
             RegisterRequestEvent((a_sender) =>
@@ -2399,7 +2399,7 @@ namespace Dalnovio.Feature.OrdemServico
                 }
 
                 return Controller.Update(a_sender as OrdemServicoEntity);
-            }, YodaViewAutoSaveRule.OnSave);
+            }, YodaViewAutoSaveRule.Update);
 
             //On Undo, nada a fazer
 
@@ -2408,7 +2408,7 @@ namespace Dalnovio.Feature.OrdemServico
                 {
                     Controller.RetriveByID(GetCurrent());
                     return new APIResultSet() { Codigo = "OK" };
-                }, YodaViewAutoSaveRule.OnRefreshEdit);
+                }, YodaViewAutoSaveRule.AfterUpdate);
 
             //On Delete
             RegisterRequestEvent((a_sender) => 
@@ -2420,7 +2420,7 @@ namespace Dalnovio.Feature.OrdemServico
                         OrdemServicoDescartada = true;
                     }
                     return t_EXCLUIR;
-                }, YodaViewAutoSaveRule.OnDelete);
+                }, YodaViewAutoSaveRule.Delete);
         }
         #endregion Registrar Dependentes e Constraints
 
@@ -2428,7 +2428,7 @@ namespace Dalnovio.Feature.OrdemServico
         public override YodaValidator<OrdemServicoEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             var validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 validator.Push(le_estabelecimento, x => x.estabelecimento_id == null || x.estabelecimento_id == Guid.Empty, "O Estabelecimento é obrigatório");
                 validator.Push(le_cliente, x => x.cliente_id == null || x.cliente_id == Guid.Empty, "O Responsável Financeiro é obrigatório");

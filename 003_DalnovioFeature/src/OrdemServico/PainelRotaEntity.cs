@@ -8,14 +8,14 @@ namespace Dalnovio.Feature.OrdemServico
     /// <summary>
     /// Read-only panel over the route view, newest first by date.
     /// </summary>
-    [YodaViewOrderByAttribute("Por Criação", new string[] { "data" }, YodaViewOrderByDirection.DESC, YodaDataType.varchar, Default = true)]
+    [YodaViewOrderByAttribute("Por Criação", new string[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     [Table("vw_painelrota", Schema = "servicos")]
     public class PainelRotaEntity : YodaEntity
     {
         [Key]
         public Guid id { get; set; }
 
-        [YodaViewDisplay("Data e Hora", DataType = YodaDataType.datetime)]
+        [YodaViewDisplay("Data e Hora", DataType = YodaDataType.DateTime)]
         [YodaViewFiltered("")]
         public DateTime? data { get; set; }
 

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.OrdemServico
     /// <summary>
     /// Summary rows of an order, sorted by the generated document as text.
     /// </summary>
-    [YodaViewOrderByAttribute("Por Documento", new string[] { "documentogerado" }, YodaViewOrderByDirection.ASC, YodaDataType.varchar, Default = true)]
+    [YodaViewOrderByAttribute("Por Documento", new string[] { "documentogerado" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     [Table("vw_resumo_os", Schema = "servicos")]
     public class ResumoOSEntity : YodaEntity
     {

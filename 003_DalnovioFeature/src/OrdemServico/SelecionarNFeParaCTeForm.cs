@@ -407,7 +407,7 @@ namespace Dalnovio.Feature.OrdemServico
         private void AlterarEmitenteClick(object sender, EventArgs e)
         {
             SelectEmitenteViewEdit viewEdit = new SelectEmitenteViewEdit();
-            YodaLayoutViewDesigner.ConfigureLayoutViewEdit(viewEdit, YodaViewLayoutMode.YodaViewLayoutEdit, Emitente)
+            YodaLayoutViewDesigner.ConfigureLayoutViewEdit(viewEdit, YodaViewLayoutMode.Web, Emitente)
                 .ShowModal();
             // A cancelled or empty selection keeps the current emitente.
             if (viewEdit.EmitenteId != null && viewEdit.EmitenteId != Guid.Empty)

@@ -12,14 +12,14 @@ namespace Dalnovio.Feature.OrdemServico
     /// sort choices, with "Por Código" as the default.
     /// </summary>
     [Table("servicostecnicos", Schema = "servicos")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.ASC, YodaDataType.Text, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.ASC, YodaDataType.Text)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class ServicoTecnicoEntity : YodaEntity
     {
         [Key]
         public Guid servicotecnico { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.Number)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 
@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.OrdemServico
         [YodaViewFiltered("")]
         public string descricao { get; set; }
 
-        [YodaViewDisplay("Valor", DataType = YodaDataType.Currency)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
         public Double valor { get; set; }
 
         public Guid? tiposervico { get; set; }

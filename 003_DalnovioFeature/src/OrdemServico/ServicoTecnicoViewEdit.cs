@@ -114,18 +114,18 @@ namespace Dalnovio.Feature.OrdemServico
             this.RegisterRequestEvent(a_sender =>
             {
                 return Controller.Insert(a_sender as ServicoTecnicoEntity);
-            }, YodaViewAutoSaveRule.OnInsert);
+            }, YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent(a_sender =>
             {
                 return Controller.Update(a_sender as ServicoTecnicoEntity);
             },
-                YodaViewAutoSaveRule.OnUpdate);
+                YodaViewAutoSaveRule.Update);
 
             this.RegisterRequestEvent(a_sender =>
             {
                 return Controller.Delete(a_sender as ServicoTecnicoEntity);
-            }, YodaViewAutoSaveRule.OnDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace Dalnovio.Feature.OrdemServico
 
             switch (a_autoSaveAction)
             {
-                case YodaViewAutoSaveRule.OnDelete:
+                case YodaViewAutoSaveRule.Delete:
                     break;
                 default:
                     // The predicate returns true for the failing case: a null or empty code raises

@@ -9,14 +9,14 @@ namespace Dalnovio.Feature.OrdemServico
     /// Entity mapped to servicos.tiposservicos, sorted by code by default in the browser.
     /// </summary>
     [Table("tiposservicos", Schema = "servicos")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.ASC, YodaDataType.Text, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.ASC, YodaDataType.Text)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class TipoServicoEntity : YodaEntity
     {
         [Key]
         public Guid tiposervico { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.Number)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

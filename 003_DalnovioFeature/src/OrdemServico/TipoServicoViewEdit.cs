@@ -84,18 +84,18 @@ namespace Dalnovio.Feature.OrdemServico
                 this.RegisterRequestEvent(a_sender =>
                 {
                     return Controller.Insert(a_sender as TipoServicoEntity);
-                }, YodaViewAutoSaveRule.OnInsert);
+                }, YodaViewAutoSaveRule.Insert);
 
                 this.RegisterRequestEvent(a_sender =>
                 {
                     return Controller.Update(a_sender as TipoServicoEntity);
                 },
-                    YodaViewAutoSaveRule.OnUpdate);
+                    YodaViewAutoSaveRule.Update);
 
                 this.RegisterRequestEvent(a_sender =>
                 {
                     return Controller.Delete(a_sender as TipoServicoEntity);
-                }, YodaViewAutoSaveRule.OnDelete);
+                }, YodaViewAutoSaveRule.Delete);
             }
 
             /// <summary>
@@ -107,7 +107,7 @@ namespace Dalnovio.Feature.OrdemServico
 
                 switch (a_autoSaveAction)
                 {
-                    case YodaViewAutoSaveRule.OnDelete:
+                    case YodaViewAutoSaveRule.Delete:
                         break;
                     default:
                         // The predicate marks the invalid state, so true means the message is

@@ -80,7 +80,7 @@ namespace Dalnovio.Feature.Participante
         public APIResultSet Update(ClienteEntity a_entity)
         {
             var acessoPerfilUsuarioController = new Dalnovio.Framework.CoreApplication.AcessoPerfilUsuarioController();
-            var permissao = acessoPerfilUsuarioController.TemPermissao(Dalnovio.Framework.CoreApplication.ModuloAcessoPerfilUsuario.Empresa, Dalnovio.Framework.CoreApplication.OperacaoAcessoPerfilUsuario.Edicao, false);
+            var permissao = acessoPerfilUsuarioController.TemPermissao(Dalnovio.Framework.CoreApplication.ModuloAcessoPerfilUsuario.Parceiros, Dalnovio.Framework.CoreApplication.OperacaoAcessoPerfilUsuario.Alterar, false);
             if (!permissao)
             {
                 return Dalnovio.Framework.CoreApplication.AcessoPerfilUsuarioController.MensagemEdicaoAPI();

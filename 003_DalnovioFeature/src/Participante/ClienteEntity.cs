@@ -15,8 +15,8 @@ namespace Dalnovio.Feature.Participante
     /// each entity lists.
     /// </summary>
     [Table("pessoas", Schema = "ns")]
-    [YodaGroupMode(YodaGroupMode.ONLY_CHILDREN, "id", Conjunto = YodaTipoConjunto.PARTICIPANTES)]
-    [YodaViewOrderBy("Por Código", "pessoa", YodaViewOrderByDirection.Ascending, YodaDataType.Text, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "id", Conjunto = YodaTipoConjunto.Cliente)]
+    [YodaViewOrderBy("Por Código", new[] { "pessoa" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ClienteEntity : YodaEntity
     {
 

@@ -9,8 +9,8 @@ namespace Dalnovio.Feature.Participante
     /// Lighter read model over a view for rental screens; it has no writes or payload builders.
     /// </summary>
     [Table("vw_pessoas_locacoes", Schema = "ns")]
-    [YodaGroupMode(YodaGroupMode.ONLY_CHILDREN, "id", Conjunto = YodaTipoConjunto.PARTICIPANTES)]
-    [YodaViewOrderBy("Por Código", "pessoa", YodaViewOrderByDirection.Ascending, YodaDataType.Text, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "id", Conjunto = YodaTipoConjunto.Cliente)]
+    [YodaViewOrderBy("Por Código", new[] { "pessoa" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ClienteSimpleEntity : YodaEntity
     {
         [Key]

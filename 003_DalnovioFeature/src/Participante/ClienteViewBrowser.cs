@@ -23,14 +23,14 @@ namespace Dalnovio.Feature.Participante
 
         protected override void GerenciaPermissoes()
         {
-            var permissoes = (new AcessoPerfilUsuarioController()).ReturnPermissoes(ModuloAcessoPerfilUsuario.PESSOA, LayoutView);
+            var permissoes = (new AcessoPerfilUsuarioController()).ReturnPermissoes(ModuloAcessoPerfilUsuario.Parceiros, LayoutView);
         }
 
         protected override void RegisterSpecificEvents()
         {
             // Deletion goes through the controller, and an insert or delete is not saved
             // automatically.
-            RegisterRequestEvent(a_sender => new ClienteController().Delete(a_sender as ClienteEntity), YodaViewAutoSaveRule.NO_AUTO_SAVE_INSERT_OR_DELETE);
+            RegisterRequestEvent(a_sender => new ClienteController().Delete(a_sender as ClienteEntity), YodaViewAutoSaveRule.Delete);
         }
     }
 }

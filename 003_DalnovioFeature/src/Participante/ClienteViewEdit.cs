@@ -556,7 +556,7 @@ namespace Dalnovio.Feature.Participante
         {
             // Insert runs on the Render rule. Update runs on BeforeOrAfterInsert and delete runs
             // on RollBackFocus.
-            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as ClienteEntity), YodaViewAutoSaveRule.Render);
+            RegisterRequestEvent(a_sender => Controller.Insert(a_sender as ClienteEntity), YodaViewAutoSaveRule.Insert);
 
             RegisterRequestEvent(a_sender =>
             {
@@ -575,11 +575,11 @@ namespace Dalnovio.Feature.Participante
                     }));
                 
                 return new Dalnovio.API.APIResultSet { Codigo = "OK" };
-            }, YodaViewAutoSaveRule.RenderAfterCreate);
+            }, YodaViewAutoSaveRule.AfterInsert);
 
-            RegisterRequestEvent(a_sender => Controller.Update(a_sender as ClienteEntity), YodaViewAutoSaveRule.BeforeOrAfterInsert);
+            RegisterRequestEvent(a_sender => Controller.Update(a_sender as ClienteEntity), YodaViewAutoSaveRule.Update);
 
-            RegisterRequestEvent(a_sender => Controller.Delete(a_sender as ClienteEntity), YodaViewAutoSaveRule.RollBackFocus);
+            RegisterRequestEvent(a_sender => Controller.Delete(a_sender as ClienteEntity), YodaViewAutoSaveRule.Delete);
         }
 
         #endregion
@@ -591,7 +591,7 @@ namespace Dalnovio.Feature.Participante
             var validator = base.GetValidator(a_autoSaveAction);
             // Deletion (RollBackFocus) skips all field checks, so a record can be removed even if
             // its data would not pass validation.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.RollBackFocus)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Null and empty are both rejected. Whitespace-only text passes this check.
                 validator.Push(this.te_razao_social, p => (p.nome == null) || (p.nome == string.Empty), "A razão social é obrigatória");

@@ -12,8 +12,8 @@ namespace Dalnovio.Feature.Participante
     /// Same table as ClienteEntity, filtered to the technicians set by the group attribute.
     /// </summary>
     [Table("pessoas", Schema = "ns")]
-    [YodaGroupMode(YodaGroupMode.ONLY_CHILDREN, "id", Conjunto = YodaTipoConjunto.TECNICOS)]
-    [YodaViewOrderBy("Por Código", "pessoa", YodaViewOrderByDirection.Ascending, YodaDataType.Text, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "id", Conjunto = YodaTipoConjunto.Tecnico)]
+    [YodaViewOrderBy("Por Código", new[] { "pessoa" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class TecnicoEntity : YodaEntity
     {
 

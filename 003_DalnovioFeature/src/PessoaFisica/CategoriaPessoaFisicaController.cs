@@ -18,7 +18,7 @@ namespace Dalnovio.Feature.PessoaFisica
         public APIResultSet Update(CategoriaPessoaFisicaEntity a_entity)
         {
             var acessoporcategoriaController = new AcessoPerfilUsuarioController();
-            var podeRealizarOperacao = acessoporcategoriaController.TemPermissao(ModuloAcessoPerfilUsuario.CategoriaPessoaFisica, OperacaoAcessoPerfilUsuario.Editar, false);
+            var podeRealizarOperacao = acessoporcategoriaController.TemPermissao(ModuloAcessoPerfilUsuario.Parceiros, OperacaoAcessoPerfilUsuario.Alterar, false);
 
             if (!podeRealizarOperacao)
             {

@@ -69,16 +69,16 @@ namespace Dalnovio.Feature.PessoaFisica
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.OnInsert);
-            this.RegisterRequestEvent((a_sender) => Controller.Update(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.OnUpdate);
-            this.RegisterRequestEvent((a_sender) => Controller.Delete(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.OnRemove);
+            this.RegisterRequestEvent((a_sender) => Controller.Insert(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent((a_sender) => Controller.Update(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.Update);
+            this.RegisterRequestEvent((a_sender) => Controller.Delete(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<CategoriaPessoaFisicaEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             YodaValidator<CategoriaPessoaFisicaEntity> _validator = base.GetValidator(a_autoSaveAction);
             // Removal skips field checks so a record with blank fields can still be deleted.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnRemove)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // The predicate is true on failure: null or empty code is rejected; whitespace
                 // alone passes.

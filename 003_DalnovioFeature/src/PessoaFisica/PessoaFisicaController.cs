@@ -62,7 +62,7 @@ namespace Dalnovio.Feature.PessoaFisica
         public APIResultSet Update(PessoaFisicaEntity a_entity)
         {
             AcessoPerfilUsuarioController _perfilControler = new AcessoPerfilUsuarioController();
-            bool _ret = _perfilControler.TemPermissao(ModuloAcessoPerfilUsuario.Cadastros, OperacaoAcessoPerfilUsuario.AlteracaoRegistro, false);
+            bool _ret = _perfilControler.TemPermissao(ModuloAcessoPerfilUsuario.Parceiros, OperacaoAcessoPerfilUsuario.Alterar, false);
             if (!_ret) return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
 
             using (APIController _controller = new APIController())

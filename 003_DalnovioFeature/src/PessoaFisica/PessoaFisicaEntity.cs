@@ -12,14 +12,14 @@ namespace Dalnovio.Feature.PessoaFisica
     /// Categories are grouped by id_grupoempresarial and listed by codigo ascending by default.
     /// </summary>
     [Table("categoriaspessoasfisicas", Schema = "ns")]
-    [YodaGroupMode(YodaGroupMode.Simple, "id_grupoempresarial")]
-    [YodaViewOrderBy("Por Código", "codigo", YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaGroupMode(YodaGroupMode.GrupoEmpresarial, "id_grupoempresarial")]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class CategoriaPessoaFisicaEntity : YodaEntity
     {
         [Key]
         public Guid categoriapessoafisica { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String codigo { get; set; }
 
@@ -68,14 +68,14 @@ namespace Dalnovio.Feature.PessoaFisica
     /// Persons are grouped on their own key and listed by codigo ascending by default.
     /// </summary>
     [Table("pessoasfisicas", Schema = "ns")]
-    [YodaGroupMode(YodaGroupMode.Group, "pessoafisica", Conjunto = YodaTipoConjunto.Manchete)]
-    [YodaViewOrderBy("Por Código", "codigo", YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "pessoafisica", Conjunto = YodaTipoConjunto.PessoaFisica)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class PessoaFisicaEntity : YodaEntity
     {
         [Key]
         public Guid pessoafisica { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String codigo { get; set; }
 

@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.PessoaFisica
     /// Read-only listing of id, code and name from the view, ordered by codigo.
     /// </summary>
     [Table("vw_pessoasfisicas_locacoes", Schema = "ns")]
-    [YodaViewOrderBy("Por Código", "codigo", YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class PessoaFisicaSimpleEntity : YodaEntity
     {
         [Key]

@@ -24,12 +24,12 @@ namespace Dalnovio.Feature.PessoaFisica
         /// <summary>
         /// Browser actions are enabled according to the user's Cadastros permissions.
         /// </summary>
-        protected override void GerenciaPermissoes() => new AcessoPerfilUsuarioController().ReturnPermissoes(ModuloAcessoPerfilUsuario.Cadastros, LayoutView);
+        protected override void GerenciaPermissoes() => new AcessoPerfilUsuarioController().ReturnPermissoes(ModuloAcessoPerfilUsuario.Parceiros, LayoutView);
         
         protected override void RegisterSpecificEvents()
         {
             // Removal from the list goes straight through the controller's Delete.
-            this.RegisterRequestEvent((a_sender) => new CategoriaPessoaFisicaController().Delete(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.OnRemove);
+            this.RegisterRequestEvent((a_sender) => new CategoriaPessoaFisicaController().Delete(a_sender as CategoriaPessoaFisicaEntity), YodaViewAutoSaveRule.Delete);
         }
 
     }
@@ -45,7 +45,7 @@ namespace Dalnovio.Feature.PessoaFisica
 
         public override IYodaViewEdit GetViewEdit(YodaEntity a_entity) => new PessoaFisicaViewEdit(Titulo);
 
-        protected override void GerenciaPermissoes() => new AcessoPerfilUsuarioController().ReturnPermissoes(ModuloAcessoPerfilUsuario.Cadastros, LayoutView);
+        protected override void GerenciaPermissoes() => new AcessoPerfilUsuarioController().ReturnPermissoes(ModuloAcessoPerfilUsuario.Parceiros, LayoutView);
         
         /// <summary>
         /// Removing a row calls the service Delete; no Cadastros permission check is made here,
@@ -53,7 +53,7 @@ namespace Dalnovio.Feature.PessoaFisica
         /// </summary>
         protected override void RegisterSpecificEvents()
         {
-            this.RegisterRequestEvent((a_sender) => new PessoaFisicaController().Delete(a_sender as PessoaFisicaEntity), YodaViewAutoSaveRule.OnRemove);
+            this.RegisterRequestEvent((a_sender) => new PessoaFisicaController().Delete(a_sender as PessoaFisicaEntity), YodaViewAutoSaveRule.Delete);
         }
 
     }

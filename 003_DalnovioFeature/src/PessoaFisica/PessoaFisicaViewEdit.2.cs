@@ -489,7 +489,7 @@ namespace Dalnovio.Feature.PessoaFisica
                 te_codigo.Invoke(new MethodInvoker(delegate () { this.ParserFrom(te_codigo); }));
 
                 return new APIResultSet() { Codigo = "OK" };
-            }, YodaViewAutoSaveRule.IsValidCalcCode);
+            }, YodaViewAutoSaveRule.AfterInsert);
 
             base.RegisterRequestEvent(a_sender => { return Controller.Update(a_sender as PessoaFisicaEntity); }, YodaViewAutoSaveRule.Update);
             base.RegisterRequestEvent(a_sender => { return Controller.Delete(a_sender as PessoaFisicaEntity); }, YodaViewAutoSaveRule.Delete);

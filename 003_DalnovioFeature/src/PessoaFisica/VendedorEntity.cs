@@ -11,17 +11,17 @@ namespace Dalnovio.Feature.PessoaFisica
     /// codigo.
     /// </summary>
     [Table("vw_vendedores", Schema = "locacoes")]
-    [YodaGroupMode(YodaGroupMode.Group, "id", Conjunto = YodaTipoConjunto.Prioritario)]
-    [YodaViewOrderBy("Por Código", "codigo", YodaViewOrderByDirection.Asc, YodaDataType.Default, Default = true)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "id", Conjunto = YodaTipoConjunto.Vendedor)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class VendedorEntity : YodaEntity
     {
         [Key]
         public Guid id { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         public String codigo { get; set; }
 
-        [YodaViewDisplay("Nome", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Nome", DataType = YodaDataType.Text)]
         public String nome { get; set; }
     }
 }

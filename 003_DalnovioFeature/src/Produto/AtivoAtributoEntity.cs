@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
      /// update, oldest first.
      /// </summary>
      [Table("ativos_atributos", Schema = "estoque")]
-     [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.ASC, default(YodaDataType), Default = true)]
+     [YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class AtivoAtributoEntity : YodaEntity
     {
         [Key]
@@ -29,11 +29,11 @@ namespace Dalnovio.Feature.Produto
 
         // A left join keeps rows with no component in lists instead of dropping them.
         [ForeignKey("id_componente")]
-        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.Left)]
         public virtual ComponenteEntity Componente { get; set; }
 
         [ForeignKey("id_atributo")]
-        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.Left)]
         public virtual AtributoEntity Atributo { get; set; }
 
         // A null id_componente turns into an empty string here, while the non-nullable ids always

@@ -15,10 +15,10 @@ namespace Dalnovio.Feature.Produto
     /// Asset stored in servicos.objetosservicos and scoped per company through grupoempresarial_id.
     /// </summary>
     [Table("objetosservicos", Schema = "servicos")]
-    [YodaGroupMode(YodaGroupMode.Company, "grupoempresarial_id")]
-    [YodaViewOrderBy("Por Data", new[] { "data_cadastro" }, YodaViewOrderByDirection.descending, Default = true)]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.ascending)]
-    [YodaViewOrderBy("Por Número de Série", new[] { "numero_serie", "codigo" }, YodaViewOrderByDirection.ascending)]
+    [YodaGroupMode(YodaGroupMode.GrupoEmpresarial, "grupoempresarial_id")]
+    [YodaViewOrderBy("Por Data", new[] { "data_cadastro" }, YodaViewOrderByDirection.Desc, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc)]
+    [YodaViewOrderBy("Por Número de Série", new[] { "numero_serie", "codigo" }, YodaViewOrderByDirection.Asc)]
     public class AtivoEntity : YodaEntity
     {
 
@@ -69,13 +69,13 @@ namespace Dalnovio.Feature.Produto
         [YodaViewDisplay("Situação")]
         public SituacaoHistoricoAtivo situacao { get; set; }
         [ForeignKey("detentor_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.InnerJoin)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
         [YodaViewForeignKeyDisplay("Cliente", "nome")]
         public virtual ClienteEntity Cliente { get; set; }
         // Inner join on a nullable key, so assets without a patient drop out of joined listings.
         // The detentor join behaves the same way.
         [ForeignKey("pessoafisica_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.InnerJoin)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
         [YodaViewForeignKeyDisplay("Paciente", "nome")]
         public virtual PessoaFisicaEntity Paciente { get; set; }
         [ForeignKey("endereco_id")]

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
 	/// Component history row for an asset offer, in the crm schema.
 	/// </summary>
 	[Table("objetosservicoshistoricoscomponentes", Schema = "crm")]
-	[YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.descending, Default = true)]
+	[YodaViewOrderBy("Por Data", new[] { "data" }, YodaViewOrderByDirection.Desc, Default = true)]
 	public class AtivoHistoricoOfertaComponenteEntity : YodaEntity
     {
 		#region DADOS
@@ -31,12 +31,12 @@ namespace Dalnovio.Feature.Produto
         public DateTime data { get; set; }
 
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Number)]
+        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
 		public decimal quantidade { get; set; }
 
         // The boolean is displayed as a list filter labelled Equipamento.
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Equipamento", DataType = YodaDataType.List)]
+        [YodaViewDisplay("Equipamento", DataType = YodaDataType.Boolean)]
 		public bool ativa { get; set; }
         #endregion
 

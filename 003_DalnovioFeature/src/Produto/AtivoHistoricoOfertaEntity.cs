@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
      /// newest first.
      /// </summary>
      [Table("objetosservicoshistoricosofertas", Schema="crm")]
-     [YodaViewOrderBy("Por Data", new string[] { "data" }, YodaViewOrderByDirection.DESC, default(YodaDataType), Default = true)]
+     [YodaViewOrderBy("Por Data", new string[] { "data" }, YodaViewOrderByDirection.Desc, default(YodaDataType), Default = true)]
     public class AtivoHistoricoOfertaEntity : YodaEntity
     {
         

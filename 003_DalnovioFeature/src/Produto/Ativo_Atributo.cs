@@ -144,7 +144,7 @@ namespace Dalnovio.Feature.Produto
                     // Whenever afirmacao is not true (false or null), the combo starts on No, so a
                     // yes/no field always has a value.
                     DevExpress.XtraEditors.ImageComboBoxEdit ric = LayoutControlComponentDesigner.ComboBox().Create<Afirmacao>(false, true);
-                    ric.EditValue = Atributo.Atributo.afirmacao == true ? Afirmacao.Yes : Afirmacao.No;
+                    ric.EditValue = Atributo.Atributo.afirmacao == true ? Afirmacao.Sim : Afirmacao.Nao;
                     ric.Name = Atributo.ativoatributo.ToString();
                     ric.EditValueChanged += ValidaObrigatoriedade;
                     return ric;
@@ -207,7 +207,7 @@ namespace Dalnovio.Feature.Produto
                     // leaving afirmacao unchanged.
                     if ((c_control.EditValue != null) && (c_control.EditValue.GetType().Name == "Afirmacao"))
                     {
-                        Atributo.afirmacao = ((Afirmacao)c_control.EditValue) == Afirmacao.Yes ? true : false;
+                        Atributo.afirmacao = ((Afirmacao)c_control.EditValue) == Afirmacao.Sim ? true : false;
                     }
                 }
             }

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
      /// and lists sort them by description.
      /// </summary>
      [Table("atributos", Schema ="estoque")]
-     [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.ASC, default(YodaDataType), Default = true)]
+     [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class AtributoEntity : YodaEntity
     {
         [Key]
@@ -18,7 +18,7 @@ namespace Dalnovio.Feature.Produto
         // This is nullable, so an attribute can exist with no component group.
         public Guid? id_grupocomponente { get; set; }
 
-        [YodaViewDisplayAttribute("Descrição", DataType = YodaDataType.String)]
+        [YodaViewDisplayAttribute("Descrição", DataType = YodaDataType.Text)]
         public string descricao { get; set; }
 
         public Guid id_produto { get; set; }
@@ -33,11 +33,11 @@ namespace Dalnovio.Feature.Produto
         // Both links use left joins, so lists still show an attribute whose product or group row
         // is missing.
         [ForeignKey("id_produto")]
-        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.Left)]
         public virtual ProdutoEntity Produto { get; set; }
 
         [ForeignKey("id_grupocomponente")]
-        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.Left)]
         public virtual GrupoComponenteEntity GrupoComponente { get; set; }
 
         // Nullable ids become empty strings when they have no value, and the create and update

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Produto
             {
                 AtributoController t_controller = new AtributoController();
                 return t_controller.Delete(a_sender as AtributoEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -13,9 +13,9 @@ using Dalnovio.Feature.PessoaFisica;
 namespace Dalnovio.Feature.Produto
 {
     [Table("vw_objetosservicosbase", Schema="servicos")]
-    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.Composite, "estabelecimento")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
-    [YodaViewOrderBy("Por Número de Série", new string[] {"numero_serie","codigo"}, YodaViewOrderByDirection.Ascending)]
+    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.Estabelecimento, "estabelecimento")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Número de Série", new string[] {"numero_serie","codigo"}, YodaViewOrderByDirection.Asc)]
     public partial class BaseAtivoEntity: YodaEntity
     {
         // Maps a view, so writes go through the conversion methods and services rather than
@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.Produto
         [NotMapped]
         public LocacoesAtivoEntity VersaoAtivoAtual { get; set; }
 
-        [YodaViewDisplay("Código", DataType=YodaDataType.StringMemo)]
+        [YodaViewDisplay("Código", DataType=YodaDataType.Text)]
         public string codigo { get; set; }
 
         [ForeignKey("produto")]

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Produto
 			base.Prepare();
 			// Parse throws if the stored setting is not "True" or "False"; the default "False"
 			// keeps the column hidden when nothing is configured.
-			var utilizaPaciente = Boolean.Parse(new ConfiguracoesController().getConfiguration(Configuracoes.LocacoesConfig.UtilizaPaciente, "False", Configuracoes.Aplicacoes.nsjLocacoes));
+			var utilizaPaciente = Boolean.Parse(new ConfiguracoesController().getConfiguration(Configuracoes.LocacoesConfig.UtilizaPaciente, "False", Configuracoes.Aplicacoes.dalvanixLocacoes));
 			base.LayoutView.ControlWrapper.ChangeVisibilityColumn("Paciente", utilizaPaciente);
 		}
 	}

@@ -14,7 +14,7 @@ namespace Dalnovio.Feature.Produto
     /// newest shown first.
     /// </summary>
     [Table("lancamentomultiploativos", Schema = "locacoes")]
-    [YodaViewOrderBy("Data", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Data", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, default(YodaDataType), Default = true)]
     public class BaseAtivoMultiploEntity : YodaEntity
     {
         [Key]
@@ -67,7 +67,7 @@ namespace Dalnovio.Feature.Produto
         public virtual GrupoEmpresarialEntity GrupoEmpresarial { get; set; }
 
         [ForeignKey("localdeestoque")]
-        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.Left)]
         public virtual LocalDeEstoqueEntity LocalDeEstoque { get; set; }
 
         // Every instance, including rows loaded from the database, takes the business group of the

@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Produto
     /// The serial numbers belong to one multiple-entry batch and are listed in ascending order.
     /// </summary>
     [Table("lancamentomultiploativositens", Schema = "locacoes")]
-    [YodaViewOrderByAttribute("Número de Série", new string[] { "numero_serie" }, YodaViewOrderByDirection.ASC, default(YodaDataType), Default = true)]
+    [YodaViewOrderByAttribute("Número de Série", new string[] { "numero_serie" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class BaseAtivoMultiploItemEntity : YodaEntity
     {
         [Key]

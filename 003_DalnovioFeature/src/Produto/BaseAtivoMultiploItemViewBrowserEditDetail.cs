@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Produto
             {
                 BaseAtivoMultiploItemController t_controller = new BaseAtivoMultiploItemController();
                 return t_controller.Delete(a_sender as BaseAtivoMultiploItemEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -102,14 +102,14 @@ namespace Dalnovio.Feature.Produto
             {
                 return this.Controller.Update(a_sender as BaseAtivoMultiploItemEntity);
             },
-            YodaViewAutoSaveRule.UpdateAndViewHide
+            YodaViewAutoSaveRule.Update
             );
 
             base.RegisterRequestEvent(a_sender =>
             {
                 return this.Controller.Delete(a_sender as BaseAtivoMultiploItemEntity);
             },
-             YodaViewAutoSaveRule.Remove
+             YodaViewAutoSaveRule.Delete
              );
         }
 
@@ -119,7 +119,7 @@ namespace Dalnovio.Feature.Produto
 
             // Removal skips the serial checks, so a record can be deleted even when its serial is
             // empty or short.
-            if(a_autoSaveAction != YodaViewAutoSaveRule.Remove)
+            if(a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 v_validator.Push(this.te_numeroserie, x => x.numero_serie == null, "O número de série é obrigatório");
                 // The null guard keeps this rule from throwing; a null value is already reported

@@ -48,7 +48,7 @@ namespace Dalnovio.Feature.Produto
 
 		public override void Prepare()
 		{
-			base.SetLayoutMode(YodaViewLayoutMode.Tabular);
+			base.SetLayoutMode(YodaViewLayoutMode.Desktop);
 
 			// Define os botões de ação.
 			base.Prepare();
@@ -108,7 +108,7 @@ namespace Dalnovio.Feature.Produto
 		private void GerenciaPermissoes()
 		{
 			var ctrl = new AcessoPerfilUsuarioController();
-			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.app, this.LayoutView);
+			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
 		}
 	}
 }

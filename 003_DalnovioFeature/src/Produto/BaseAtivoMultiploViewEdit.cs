@@ -340,9 +340,9 @@ namespace Dalnovio.Feature.Produto
 
         public override void RegisterRequestsActions()
         {
-            base.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as BaseAtivoMultiploEntity), YodaViewAutoSaveRule.INSERT);
-            base.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as BaseAtivoMultiploEntity), YodaViewAutoSaveRule.UPDATE);
-            base.RegisterRequestEvent((a_sender) => this.Controller.Delete(a_sender as BaseAtivoMultiploEntity), YodaViewAutoSaveRule.DELETE);
+            base.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as BaseAtivoMultiploEntity), YodaViewAutoSaveRule.Insert);
+            base.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as BaseAtivoMultiploEntity), YodaViewAutoSaveRule.Update);
+            base.RegisterRequestEvent((a_sender) => this.Controller.Delete(a_sender as BaseAtivoMultiploEntity), YodaViewAutoSaveRule.Delete);
 
         }
 
@@ -350,7 +350,7 @@ namespace Dalnovio.Feature.Produto
         {
             var t_validate = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.DELETE)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Delete skips all these checks so an incomplete record can still be removed.
                 t_validate.Push(this.le_grupoempresarial, x => x.grupoempresarial_id == null || x.grupoempresarial_id == Guid.Empty, @"O Grupo Empresarial é obrigatório");

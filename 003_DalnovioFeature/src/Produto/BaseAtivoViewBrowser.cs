@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.Produto
 		{
 			// The layout mode must be set before base.Prepare for the tabular layout to take
 			// effect.
-			this.SetLayoutMode(Framework.Yoda.YodaViewLayoutMode.Tabular);
+			this.SetLayoutMode(Framework.Yoda.YodaViewLayoutMode.Desktop);
 
 			// Define os botões de ação.
 			base.Prepare();
@@ -46,7 +46,7 @@ namespace Dalnovio.Feature.Produto
 			}, null));
 			// Parse throws unless the setting reads "True" or "False"; the default "False" hides
 			// the Paciente column.
-			var utilizaPaciente = Boolean.Parse(new ConfiguracoesController().getConfiguration(Configuracoes.LocacoesConfig.UtilizaPaciente, "False", Configuracoes.Aplicacoes.nsjLocacoes));
+			var utilizaPaciente = Boolean.Parse(new ConfiguracoesController().getConfiguration(Configuracoes.LocacoesConfig.UtilizaPaciente, "False", Configuracoes.Aplicacoes.dalvanixLocacoes));
 			base.LayoutView.ControlWrapper.ChangeVisibilityColumn("Paciente", utilizaPaciente);
 		}
 
@@ -71,7 +71,7 @@ namespace Dalnovio.Feature.Produto
 		private void GerenciaPermissoes()
 		{
 			var ctrl = new AcessoPerfilUsuarioController();
-			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.app, this.LayoutView);
+			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
 		}
 
 		/// <summary>

@@ -86,12 +86,12 @@ namespace Dalnovio.Feature.Produto
                 {
                     le_produto.UpdateUI(() =>
                     {
-                        le_produto.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Equipamentos, OperacaoAcessoPerfilUsuario.AlterarEquipamento_Produto, false);
+                        le_produto.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.AlterarProdutoEquipamento, false);
                     });
 
                     te_numeroserie.UpdateUI(() =>
                     {
-                        te_numeroserie.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Equipamentos, OperacaoAcessoPerfilUsuario.AlterarEquipamento_NumeroSerie, false);
+                        te_numeroserie.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.AlterarNumeroSerieEquipamento, false);
                     });
 
                 }
@@ -126,7 +126,7 @@ namespace Dalnovio.Feature.Produto
                     {
                         te_prefixo_numeroserie.UpdateUI(() =>
                         {
-                            te_prefixo_numeroserie.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Equipamentos, OperacaoAcessoPerfilUsuario.AlterarEquipamento_PrefixoNumeroSerie, false);
+                            te_prefixo_numeroserie.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.AlterarPrefixoNumeroSerie, false);
                         });
                     }
                 }
@@ -290,7 +290,7 @@ namespace Dalnovio.Feature.Produto
             bool permissao;
             using (var AcessoController = new AcessoPerfilUsuarioController())
             {
-                permissao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Equipamentos, OperacaoAcessoPerfilUsuario.InativarEquipamento, false) || manualmenteIndisponibilizado;
+                permissao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.InativarEquipamento, false) || manualmenteIndisponibilizado;
             }
 
             if (manualmenteIndisponibilizado)
@@ -506,7 +506,7 @@ namespace Dalnovio.Feature.Produto
                 // Always reports success; reload failures are not reported back through this
                 // result.
                 return new APIResultSet() { Codigo = "OK" };
-            }, YodaViewAutoSaveRule.AfterRefresh);
+            }, YodaViewAutoSaveRule.AfterInsert);
 
             RegisterRequestEvent((a_sender) =>
             {

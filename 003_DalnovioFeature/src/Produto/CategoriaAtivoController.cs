@@ -26,8 +26,8 @@ namespace Dalnovio.Feature.Produto
         {
             var l_acessoPerfilUsuarioController = new AcessoPerfilUsuarioController();
             var l_temPermissao = l_acessoPerfilUsuarioController.TemPermissao(
-                ModuloAcessoPerfilUsuario.Produto,
-                OperacaoAcessoPerfilUsuario.Editar,
+                ModuloAcessoPerfilUsuario.Produtos,
+                OperacaoAcessoPerfilUsuario.Alterar,
                 false);
 
             // Without permission, the standard edit-denied result is returned and the service is

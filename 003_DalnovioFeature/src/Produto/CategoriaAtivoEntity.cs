@@ -7,14 +7,14 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.Produto
 {
     [Table("tiposobjetosservicos", Schema="servicos")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class CategoriaAtivoEntity: YodaEntity
     {
         // The key is sent to the services as idcategoriaativo.
         [Key]
         public Guid tipoobjetoservico { get; set; }
 
-        [YodaViewDisplay("Código", DataType=YodaDataType.StringMemo)]
+        [YodaViewDisplay("Código", DataType=YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

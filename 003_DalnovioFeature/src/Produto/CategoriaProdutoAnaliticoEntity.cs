@@ -7,7 +7,7 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.Produto
 {
     [Table("vw_categoriasdeprodutos", Schema="locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class CategoriaProdutoAnaliticoEntity: CategoriaProdutoEntity
     {
     }

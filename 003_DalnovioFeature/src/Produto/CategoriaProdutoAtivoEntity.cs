@@ -7,7 +7,7 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.Produto
 {
     [Table("retorna_saldo_disponivel_ativo( PARAM1, PARAM2 )", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class CategoriaProdutoAtivoEntity: YodaEntity
     {
         // Maps a database function; PARAM1 and PARAM2 are placeholders that must be replaced with
@@ -15,7 +15,7 @@ namespace Dalnovio.Feature.Produto
         [Key]
         public Guid categoriadeproduto { get; set; }
 
-        [YodaViewDisplay("Código", DataType=YodaDataType.StringMemo)]
+        [YodaViewDisplay("Código", DataType=YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 
@@ -24,10 +24,10 @@ namespace Dalnovio.Feature.Produto
         public string descricao { get; set; }
 
         // Available quantity as returned by the function for the given parameters.
-        [YodaViewDisplay("Quantidade disponível", DataType=YodaDataType.Int)]
+        [YodaViewDisplay("Quantidade disponível", DataType=YodaDataType.Integer)]
         public int quantidade { get; set; }
 
-        [YodaViewDisplay("Valor", DataType=YodaDataType.Money)]
+        [YodaViewDisplay("Valor", DataType=YodaDataType.Numeric)]
         public decimal valor { get; set; }
 
         // Parent link for the tree view; null marks a root.

@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Produto
 
 		public override YodaPagingMode GetPagingMode()
 		{
-			return Framework.Yoda.YodaPagingMode.RelayPaging;
+			return Framework.Yoda.YodaPagingMode.InfiniteScroll;
 		}
 
 		public override YodaViewGridMode GetViewGridMode()
@@ -95,7 +95,7 @@ namespace Dalnovio.Feature.Produto
 		private void GerenciaPermissoes()
 		{
 			var ctrl = new AcessoPerfilUsuarioController();
-			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.app, this.LayoutView);
+			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
 		}
 	}
 }

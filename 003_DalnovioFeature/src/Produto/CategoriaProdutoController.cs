@@ -64,8 +64,8 @@ namespace Dalnovio.Feature.Produto
         {
             var l_acessoPerfilUsuarioController = new AcessoPerfilUsuarioController();
             var l_temPermissao = l_acessoPerfilUsuarioController.TemPermissao(
-                ModuloAcessoPerfilUsuario.Produto,
-                OperacaoAcessoPerfilUsuario.Editar,
+                ModuloAcessoPerfilUsuario.Produtos,
+                OperacaoAcessoPerfilUsuario.Alterar,
                 false);
 
             if (!l_temPermissao)

@@ -8,15 +8,15 @@ using Dalnovio.Feature.Negocio;
 namespace Dalnovio.Feature.Produto
 {
     [Table("categoriasdeprodutos", Schema="estoque")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
-    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.UnionAll, "id_grupo_empresarial")]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.GrupoEmpresarial, "id_grupo_empresarial")]
     public partial class CategoriaProdutoEntity: YodaEntity
     {
         // UnionAll grouping on id_grupo_empresarial lists categories across the business groups.
         [Key]
         public Guid categoriadeproduto { get; set; }
 
-        [YodaViewDisplay("Código", DataType=YodaDataType.StringMemo)]
+        [YodaViewDisplay("Código", DataType=YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

@@ -21,12 +21,12 @@ namespace Dalnovio.Feature.Produto
 
 		public override YodaPagingMode GetPagingMode()
 		{
-			return Framework.Yoda.YodaPagingMode.RelayPaging;
+			return Framework.Yoda.YodaPagingMode.InfiniteScroll;
 		}
 
 		public override YodaViewGridMode GetViewGridMode()
 		{
-			return Framework.Yoda.YodaViewGridMode.TreeList;
+			return Framework.Yoda.YodaViewGridMode.TreeHide;
 		}
 
 		public override void RegisterRequestsActions()
@@ -49,7 +49,7 @@ namespace Dalnovio.Feature.Produto
 		private void GerenciaPermissoes()
 		{
 			var ctrl = new AcessoPerfilUsuarioController();
-			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.app, this.LayoutView);
+			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
 		}
 	}
 }

@@ -8,7 +8,7 @@ using Dalnovio.Feature.CatalogoOferta;
 namespace Dalnovio.Feature.Produto
 {
     [Table("componentes", Schema = "servicos")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class ComponenteEntity : YodaEntity
     {
         // Saving takes id_grupoempresarial from the session, not from this property.
@@ -19,7 +19,7 @@ namespace Dalnovio.Feature.Produto
         public Guid? catalogooferta{ get; set; }
         public Guid? id_item { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.StringMemo)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Produto
 		{
 			// The layout mode is set in the constructor, so it is in place before Prepare builds
 			// the view.
-			this.SetLayoutMode(Framework.Yoda.YodaViewLayoutMode.Tabular);
+			this.SetLayoutMode(Framework.Yoda.YodaViewLayoutMode.Desktop);
 		}
 
 		public override string GetCaption()
@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Produto
 
 		public override YodaPagingMode GetPagingMode()
 		{
-			return Framework.Yoda.YodaPagingMode.RelayPaging;
+			return Framework.Yoda.YodaPagingMode.InfiniteScroll;
 		}
 
 		public override YodaViewGridMode GetViewGridMode()
@@ -39,7 +39,7 @@ namespace Dalnovio.Feature.Produto
 		private void GerenciaPermissoes()
 		{
 			var ctrl = new AcessoPerfilUsuarioController();
-			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.app, this.LayoutView);
+			ctrl.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
 		}
 	}
 }

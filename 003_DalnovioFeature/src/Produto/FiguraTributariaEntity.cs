@@ -7,8 +7,8 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.Produto
 {
     [Table("figurastributarias", Schema="estoque")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc)]
     public partial class FiguraTributariaEntity: YodaEntity
     {
         // Read-only lookup with no conversion methods for the services.
@@ -16,7 +16,7 @@ namespace Dalnovio.Feature.Produto
         public Guid figuratributaria { get; set; }
 
         // Listed by code by default, or by description.
-        [YodaViewDisplay("Código", DataType=YodaDataType.StringMemo)]
+        [YodaViewDisplay("Código", DataType=YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

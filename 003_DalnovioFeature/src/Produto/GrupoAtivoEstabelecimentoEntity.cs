@@ -9,7 +9,7 @@ namespace Dalnovio.Feature.Produto
     /// Groups of establishments are listed by code, highest first.
     /// </summary>
     [Table("grupo_ativos_estabelecimentos", Schema = "locacoes")]
-    [YodaViewOrderByAttribute("Código", new string[] { "codigo" }, YodaViewOrderByDirection.DESC, default(YodaDataType), Default = true)]
+    [YodaViewOrderByAttribute("Código", new string[] { "codigo" }, YodaViewOrderByDirection.Desc, default(YodaDataType), Default = true)]
     public class GrupoAtivoEstabelecimentoEntity : YodaEntity
     {
         [Key]

@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Produto
     /// first.
     /// </summary>
     [Table("grupo_ativos_estabelecimentos_itens", Schema = "locacoes")]
-    [YodaViewOrderByAttribute("Data", new string[] { "lastupdate" }, YodaViewOrderByDirection.DESC, default(YodaDataType), Default = true)]
+    [YodaViewOrderByAttribute("Data", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, default(YodaDataType), Default = true)]
     public class GrupoAtivoEstabelecimentoItemEntity : YodaEntity
     {
         [Key]
@@ -26,7 +26,7 @@ namespace Dalnovio.Feature.Produto
         // A left join keeps the item listed even when the establishment row is missing, and lists
         // show its code.
         [ForeignKey("estabelecimento")]
-        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinTypeAttribute(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplayAttribute("Estabelecimento", "codigo")]
         public virtual EstabelecimentoSimpleEntity Estabelecimento { get; set; }
 

@@ -31,7 +31,7 @@ namespace Dalnovio.Feature.Produto
             {
                 GrupoAtivoEstabelecimentoItemController t_controller = new GrupoAtivoEstabelecimentoItemController();
                 return t_controller.Delete(a_sender as GrupoAtivoEstabelecimentoItemEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.Produto
 		public override void Prepare()
 		{
 			// The layout mode is set before base.Prepare so the base builds the tabular layout.
-			this.SetLayoutMode(Framework.Yoda.YodaViewLayoutMode.Tabular);
+			this.SetLayoutMode(Framework.Yoda.YodaViewLayoutMode.Desktop);
 
 			// Define os botões de ação.
 			base.Prepare();

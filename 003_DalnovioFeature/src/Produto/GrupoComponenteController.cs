@@ -25,8 +25,8 @@ namespace Dalnovio.Feature.Produto
         {
             var l_acessoPerfilUsuarioController = new AcessoPerfilUsuarioController();
             var l_temPermissao = l_acessoPerfilUsuarioController.TemPermissao(
-                ModuloAcessoPerfilUsuario.Produto,
-                OperacaoAcessoPerfilUsuario.Editar,
+                ModuloAcessoPerfilUsuario.Produtos,
+                OperacaoAcessoPerfilUsuario.Alterar,
                 false);
 
             // When the permission is missing, the edit-denied message is returned and the service

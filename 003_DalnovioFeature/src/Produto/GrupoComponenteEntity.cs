@@ -8,14 +8,14 @@ using Dalnovio.Feature.CatalogoOferta;
 namespace Dalnovio.Feature.Produto
 {
     [Table("gruposdecomponentes", Schema = "servicos")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class GrupoComponenteEntity : YodaEntity
     {
         // Referenced by ComponenteEntity.grupodecomponente.
         [Key]
         public Guid grupodecomponente { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.StringMemo)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.Produto
             // Only Update checks the profile permission; Insert and Delete go straight to the API.
             using (Dalnovio.Framework.CoreApplication.AcessoPerfilUsuarioController t_controller = new Dalnovio.Framework.CoreApplication.AcessoPerfilUsuarioController())
             {
-                bool t_permitido = t_controller.TemPermissao(Dalnovio.Framework.CoreApplication.ModuloAcessoPerfilUsuario.LOCACAO, Dalnovio.Framework.CoreApplication.OperacaoAcessoPerfilUsuario.LimitarGruposLocacoes);
+                bool t_permitido = t_controller.TemPermissao(Dalnovio.Framework.CoreApplication.ModuloAcessoPerfilUsuario.Produtos, Dalnovio.Framework.CoreApplication.OperacaoAcessoPerfilUsuario.CriarAlterarGruposDeEstoques);
                 // Refused updates return an ERRO result set instead of throwing, so callers must
                 // check Codigo.
                 if (!t_permitido)

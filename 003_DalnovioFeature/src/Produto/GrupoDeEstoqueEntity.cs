@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
     /// payloads that APIController executes.
     /// </summary>
     [Table("gruposdeestoques", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.ascending, Default = true)]
+    [YodaViewOrderBy("Por Código", new[] { "codigo" }, YodaViewOrderByDirection.Asc, Default = true)]
     public class GrupoDeEstoqueEntity : YodaEntity
     {
         #region DADOS

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
      /// Only the link fields go into the API payloads.
      /// </summary>
      [Table("vw_gruposdeestoqueslocaisdeestoques", Schema = "locacoes")]
-     [YodaViewOrderBy("Por Local de Estoque", new[] { "codigo" }, YodaViewOrderByDirection.ascending, Default = true)]
+     [YodaViewOrderBy("Por Local de Estoque", new[] { "codigo" }, YodaViewOrderByDirection.Asc, Default = true)]
     public class GrupoDeEstoqueLocalDeEstoqueEntity : YodaEntity
      {
         #region DADOS

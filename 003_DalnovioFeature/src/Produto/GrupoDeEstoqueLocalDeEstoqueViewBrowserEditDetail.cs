@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.Produto
             {
                 GrupoDeEstoqueLocalDeEstoqueController t_controller = new GrupoDeEstoqueLocalDeEstoqueController();
                 return t_controller.Delete(a_sender as GrupoDeEstoqueLocalDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Dalnovio.Feature.Produto
             base.Init();            
             using (AcessoPerfilUsuarioController t_acessoPerfilUsuarioController = new AcessoPerfilUsuarioController())
             {
-                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.ISM, OperacaoAcessoPerfilUsuario.Mov, false);
+                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.CriarAlterarGruposDeEstoques, false);
                 LayoutView.sb_new_record.Enabled = t_permite_insert;
                 // Removing is gated by the same movement permission as inserting; there is no
                 // separate delete check.

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
     /// methods.
     /// </summary>
     [Table("vw_locaisdeestoques", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Nome", new[] { "nome_estoque" }, YodaViewOrderByDirection.ascending, Default = true)]
+    [YodaViewOrderBy("Por Nome", new[] { "nome_estoque" }, YodaViewOrderByDirection.Asc, Default = true)]
     public class GrupoDeEstoqueLocalEstoqueEntity : YodaEntity
     {
         #region DADOS

@@ -44,7 +44,7 @@ namespace Dalnovio.Feature.Produto
         public override void Prepare()
         {
           // The layout mode is set before base.Prepare so the base builds the grid panel layout.
-          this.SetLayoutMode(YodaViewLayoutMode.GridPanelMode);
+          this.SetLayoutMode(YodaViewLayoutMode.Desktop);
           base.Prepare();
             // Buttons are made visible here, but Init later enables them only for users with
             // movement permission.
@@ -61,7 +61,7 @@ namespace Dalnovio.Feature.Produto
             {
                 // One movement permission in the ISM module governs create, alter and remove
                 // alike.
-                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.ISM, OperacaoAcessoPerfilUsuario.Mov, false);
+                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.CriarAlterarGruposDeEstoques, false);
                 LayoutView.sb_new_record.Enabled = t_permite_insert;
                 LayoutView.sb_alter_record.Enabled = t_permite_insert;
                 LayoutView.sb_remove_record.Enabled = t_permite_insert;
@@ -77,7 +77,7 @@ namespace Dalnovio.Feature.Produto
             {
                 GrupoDeEstoqueController t_controller = new GrupoDeEstoqueController();
                 return t_controller.Delete(a_sender as GrupoDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);  
+            }, YodaViewAutoSaveRule.Delete);  
         }
     }
 }

@@ -113,17 +113,17 @@ namespace Dalnovio.Feature.Produto
             base.RegisterRequestEvent(delegate(object a_sender)
             {
                 return Controller.Insert(a_sender as GrupoDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.OnInsert);
+            }, YodaViewAutoSaveRule.Insert);
 
             base.RegisterRequestEvent(delegate(object a_sender)
             {
                 return Controller.Update(a_sender as GrupoDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.OnUpdate);
+            }, YodaViewAutoSaveRule.Update);
 
             base.RegisterRequestEvent(delegate(object a_sender)
             {
                 return Controller.Delete(a_sender as GrupoDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.OnDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<GrupoDeEstoqueEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
@@ -132,7 +132,7 @@ namespace Dalnovio.Feature.Produto
 
             // Required-field checks are skipped on delete, so a record with blank fields can still
             // be removed.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // The predicate returns true when the value is invalid; null and the empty string
                 // both fail, but whitespace-only text passes.

@@ -9,9 +9,9 @@ namespace Dalnovio.Feature.Produto
     /// objects. Code order is the default sort.
     /// </summary>
     [YodaViewOrderByAttribute("Por Código", new string[] {
-                "item"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+                "item"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     [YodaViewOrderByAttribute("Por Descrição", new string[] {
-                "especificacao"}, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+                "especificacao"}, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     [Table("vw_itens_locacao", Schema="estoque")]
     public class ItemEntity : YodaEntity
     {
@@ -19,7 +19,7 @@ namespace Dalnovio.Feature.Produto
         public System.Guid id { get; set; }
 
         // Shown bold and searchable in list views.
-        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.LabelStrong)]
+        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.Text)]
         [YodaViewFilteredAttribute("")]
         public string item { get; set; }
 

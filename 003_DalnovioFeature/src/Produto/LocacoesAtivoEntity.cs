@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Produto
     /// Rented asset linked to a client and, optionally, a patient.
     /// </summary>
     [Table("locacoesativos", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new[] { "data_cadastro" }, YodaViewOrderByDirection.descending, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data_cadastro" }, YodaViewOrderByDirection.Desc, Default = true)]
     public class LocacoesAtivoEntity : YodaEntity
     {
         #region DADOS
@@ -29,7 +29,7 @@ namespace Dalnovio.Feature.Produto
 
         public Guid? contrato_id { get; set; }
 
-        [YodaViewDisplay("Data Cadastro", DataType = YodaDataType.DateAndHour)]
+        [YodaViewDisplay("Data Cadastro", DataType = YodaDataType.DateTime)]
         public DateTime data_cadastro { get; set; }
 
         [YodaViewDisplay("Situação")]
@@ -40,13 +40,13 @@ namespace Dalnovio.Feature.Produto
         #region Relacionamentos
 
         [ForeignKey("cliente_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.InnerJoin)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
         [YodaViewForeignKeyDisplay("Cliente", "nome")]
         public virtual ClienteEntity Cliente { get; set; }
         // The inner join on a nullable patient key means listings built from these attributes
         // would hide rentals that have no patient.
         [ForeignKey("pessoafisica_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.InnerJoin)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
         [YodaViewForeignKeyDisplay("Paciente", "nome")]
         public virtual PessoaFisicaEntity Paciente { get; set; }
 

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
     /// Stock locations are listed by code unless the user picks another order.
     /// </summary>
     [YodaViewOrderByAttribute("Por Código", new string[] {
-                "codigo"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+                "codigo"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     [Table("locaisdeestoques", Schema="estoque")]
     public class LocalDeEstoqueEntity : YodaEntity
     {
@@ -18,7 +18,7 @@ namespace Dalnovio.Feature.Produto
         public System.Guid localdeestoque { get; set; }
 
         // Code and name are the only searchable columns.
-        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.LabelStrong)]
+        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.Text)]
         [YodaViewFilteredAttribute("")]
         public string codigo { get; set; }
 

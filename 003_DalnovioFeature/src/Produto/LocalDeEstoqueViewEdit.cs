@@ -126,12 +126,12 @@ namespace Dalnovio.Feature.Produto
                 // the site lookup at once.
                 OnChangedCurrent(a_sender as LocalDeEstoqueEntity);
                 return retorno;
-            }, YodaViewAutoSaveRule.OnInsert);
+            }, YodaViewAutoSaveRule.Insert);
 
             base.RegisterRequestEvent(delegate(object a_sender)
             {
                 return Controller.Update(a_sender as LocalDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.OnUpdate);
+            }, YodaViewAutoSaveRule.Update);
 
             base.RegisterRequestEvent(delegate(object a_sender)
             {
@@ -143,14 +143,14 @@ namespace Dalnovio.Feature.Produto
                     Dalnovio.Common.Utils.GUI.ErrorMessage(retorno.Mensagem);
 
                 return retorno;
-            }, YodaViewAutoSaveRule.OnDelete); 
+            }, YodaViewAutoSaveRule.Delete); 
         }
 
         public override YodaValidator<LocalDeEstoqueEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             YodaValidator<LocalDeEstoqueEntity> validator = base.GetValidator(a_autoSaveAction);
             
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // The site is also rejected when it holds Guid.Empty, not only when it is null.
                 validator.Push(this.le_estabelecimento, x => x.estabelecimento == null || x.estabelecimento == Guid.Empty, "O estabelecimento é obrigatório");                

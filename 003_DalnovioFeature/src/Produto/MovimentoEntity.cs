@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.Produto
     /// </summary>
     [YodaViewOrderByAttribute("Por Data", new string[] {
                 "datahora_criacao",
-                "codigo"}, YodaViewOrderByDirection.Desc, YodaDataType.String, Default=true)]
+                "codigo"}, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default=true)]
     [Table("movimentos", Schema="servicos")]
     public class MovimentoEntity : YodaEntity
     {
@@ -18,7 +18,7 @@ namespace Dalnovio.Feature.Produto
         [Key()]
         public System.Guid movimento { get; set; }
 
-        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.LabelStrong)]
+        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.Text)]
         [YodaViewFilteredAttribute("")]
         public string codigo { get; set; }
 

@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.Produto
     /// Latest changed items first.
     /// </summary>
     [YodaViewOrderByAttribute("Por Criação", new string[] {
-                "lastupdate"}, YodaViewOrderByDirection.Desc, YodaDataType.String, Default=true)]
+                "lastupdate"}, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default=true)]
     [Table("movimentositens", Schema="servicos")]
     public class MovimentoItemEntity : YodaEntity
     {

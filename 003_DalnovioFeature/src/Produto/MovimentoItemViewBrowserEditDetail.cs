@@ -16,7 +16,7 @@ namespace Dalnovio.Feature.Produto
             base.RegisterRequestsActions();
             // Deletion runs through the controller and, per AfterQuestion, only after the user
             // confirms.
-            this.RegisterRequestEvent(sender => new MovimentoItemController().Delete(sender as MovimentoItemEntity), YodaViewAutoSaveRule.AfterQuestion);
+            this.RegisterRequestEvent(sender => new MovimentoItemController().Delete(sender as MovimentoItemEntity), YodaViewAutoSaveRule.Delete);
         }
 
 

@@ -88,24 +88,24 @@ namespace Dalnovio.Feature.Produto
             base.RegisterRequestEvent(delegate(object a_sender)
             {
                 return Controller.Insert(a_sender as MovimentoItemEntity);
-            }, YodaViewAutoSaveRule.OnInsert);
+            }, YodaViewAutoSaveRule.Insert);
 
             base.RegisterRequestEvent(delegate(object a_sender)
             {
                 return Controller.Update(a_sender as MovimentoItemEntity);
-            }, YodaViewAutoSaveRule.OnUpdate);
+            }, YodaViewAutoSaveRule.Update);
 
             base.RegisterRequestEvent(delegate(object a_sender)
             {
                 return Controller.Delete(a_sender as MovimentoItemEntity);
-            }, YodaViewAutoSaveRule.OnDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
 
         public override YodaValidator<MovimentoItemEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             YodaValidator<MovimentoItemEntity> validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 validator.Push(this.le_produto, x => x.produto == null || x.produto.Equals(Guid.Empty), "O Produto é obrigatório");
                 // The equipment is checked through objetoservicobase, the field the Ativo lookup

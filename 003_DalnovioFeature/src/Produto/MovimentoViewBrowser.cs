@@ -20,7 +20,7 @@ namespace Dalnovio.Feature.Produto
             var permissoes = new AcessoPerfilUsuarioController();
             // The buttons of this browser are enabled or hidden according to the user's profile
             // permissions for the Migracoes module.
-            permissoes.ReturnPermissoes(ModuloAcessoPerfilUsuario.Migracoes, this.LayoutView);
+            permissoes.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
 
         }
 

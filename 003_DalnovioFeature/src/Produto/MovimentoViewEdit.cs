@@ -518,15 +518,15 @@ namespace Dalnovio.Feature.Produto
 
         public override void RegisterRequestsActions()
         {
-            base.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as MovimentoEntity), YodaViewAutoSaveRule.Create);
+            base.RegisterRequestEvent((a_sender) => this.Controller.Insert(a_sender as MovimentoEntity), YodaViewAutoSaveRule.Insert);
             // Adding a child item saves nothing on the movement; it only refreshes the screen
             // state and reports success.
             base.RegisterRequestEvent((a_sender) =>
             {
                 this.OnChangedCurrent(this.GetCurrent());
                 return new APIResultSet() { Codigo = "OK" };
-            }, YodaViewAutoSaveRule.AddChild);
-            base.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as MovimentoEntity), YodaViewAutoSaveRule.Edit);
+            }, YodaViewAutoSaveRule.AfterInsert);
+            base.RegisterRequestEvent((a_sender) => this.Controller.Update(a_sender as MovimentoEntity), YodaViewAutoSaveRule.Update);
             base.RegisterRequestEvent((a_sender) => this.Controller.Delete(a_sender as MovimentoEntity), YodaViewAutoSaveRule.Delete);
         }
 

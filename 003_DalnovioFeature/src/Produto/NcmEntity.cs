@@ -8,14 +8,14 @@ namespace Dalnovio.Feature.Produto
     /// Tax classification codes, sorted by code by default.
     /// </summary>
     [YodaViewOrderByAttribute("Por Código", new string[] {
-                "ncm"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+                "ncm"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     [YodaViewOrderByAttribute("Por Descrição", new string[] {
-                "descricao"}, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+                "descricao"}, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     [Table("tipi", Schema="ns")]
     public class NcmEntity : YodaEntity
     {
         // Key is the code string itself. Products reference it through their tipi column.
-        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.LabelStrong)]
+        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.Text)]
         [YodaViewFilteredAttribute("")]
         [Key()]
         public string ncm { get; set; }

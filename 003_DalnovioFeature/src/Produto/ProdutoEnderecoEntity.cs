@@ -8,7 +8,7 @@ namespace Dalnovio.Feature.Produto
     /// Oldest address first, so addresses keep their insertion order.
     /// </summary>
     [YodaViewOrderByAttribute("Por Criação", new string[] {
-                "lastupdate"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+                "lastupdate"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     [Table("produtosenderecos", Schema="estoque")]
     public class ProdutoEnderecoEntity : YodaEntity
     {

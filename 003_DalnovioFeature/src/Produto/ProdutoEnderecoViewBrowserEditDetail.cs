@@ -14,7 +14,7 @@ namespace Dalnovio.Feature.Produto
             base.RegisterRequestsActions();
             // Removing a storage place goes through the controller and only after the user
             // confirms.
-            this.RegisterRequestEvent(sender => new ProdutoEnderecoController().Delete(sender as ProdutoEnderecoEntity), YodaViewAutoSaveRule.AfterQuestion);
+            this.RegisterRequestEvent(sender => new ProdutoEnderecoController().Delete(sender as ProdutoEnderecoEntity), YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -8,18 +8,18 @@ namespace Dalnovio.Feature.Produto
     /// <summary>
     /// Products are grouped by the produto key in union mode for interaction sets.
     /// </summary>
-    [YodaGroupMode(YodaGroupMode.Union, "produto", Conjunto=YodaTipoConjunto.Interacao)]
+    [YodaGroupMode(YodaGroupMode.Conjunto, "produto", Conjunto=YodaTipoConjunto.Produto)]
     [YodaViewOrderByAttribute("Por Código", new string[] {
-                "codigo"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+                "codigo"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     [YodaViewOrderByAttribute("Por Descrição", new string[] {
-                "especificacao"}, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+                "especificacao"}, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     [Table("produtos", Schema="estoque")]
     public class ProdutoEntity : YodaEntity
     {
         [Key()]
         public System.Guid produto { get; set; }
 
-        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.LabelStrong)]
+        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.Text)]
         [YodaViewFilteredAttribute("")]
         public string codigo { get; set; }
 

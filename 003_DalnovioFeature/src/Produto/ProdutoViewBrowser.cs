@@ -16,7 +16,7 @@ namespace Dalnovio.Feature.Produto
         public override void Prepare()
         {
             // Layout mode is set before base.Prepare so the base builds the horizontal layout.
-            this.SetLayoutMode(YodaViewLayoutMode.Horizontal);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             // These buttons are forced visible after base.Prepare, since no separate edit view is
             // used (NeedViewEdit is false).
@@ -39,7 +39,7 @@ namespace Dalnovio.Feature.Produto
         private void GerenciaPermissoes()
         {
             var permissoes = new AcessoPerfilUsuarioController();
-            permissoes.ReturnPermissoes(ModuloAcessoPerfilUsuario.Migracoes, this.LayoutView);
+            permissoes.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
 
         }
 

@@ -199,7 +199,7 @@ namespace Dalnovio.Feature.Produto
                     {
                         // Last argument false is passed to the permission check; category editing
                         // on an existing product depends on this profile permission.
-                        this.le_categoria.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.cad_Produto, OperacaoAcessoPerfilUsuario.Produto_EditarCategoria, false);
+                        this.le_categoria.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.AlterarCategoriaProduto, false);
                     });
                 }
             }

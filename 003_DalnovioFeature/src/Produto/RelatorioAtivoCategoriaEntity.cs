@@ -10,8 +10,8 @@ namespace Dalnovio.Feature.Produto
     /// names its view column.
     /// </summary>
     [Table("vw_AtivoPorCategoria_locacoes", Schema = "nsview")]
-   [YodaViewOrderBy("Por Categoria", new string[] { "categoria" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer, Default = true)]
-   [YodaViewOrderBy("Por Estabelecimento", new string[] { "estabelecimento" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer)]
+   [YodaViewOrderBy("Por Categoria", new string[] { "categoria" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer, Default = true)]
+   [YodaViewOrderBy("Por Estabelecimento", new string[] { "estabelecimento" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer)]
     public class RelatorioAtivoCategoriaEntity : YodaEntity
     {
         // Key that Entity Framework needs for the view rows.
@@ -43,7 +43,7 @@ namespace Dalnovio.Feature.Produto
         /// Qtd
         /// </summary>
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Quantidade", DataType = YodaDataType.BigDecimal)]
+        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
         public Decimal qtd { get; set; }
 
     }

@@ -10,9 +10,9 @@ namespace Dalnovio.Feature.Produto
     /// establishment as alternatives. Column names must match the view.
     /// </summary>
     [Table("vw_AtivoPorNumeroSerie_locacoes", Schema = "nsview")]
-    [YodaViewOrderBy("Por Produto", new string[] { "produto" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer, Default = true)]
-    [YodaViewOrderBy("Por Categoria", new string[] { "categoria" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer)]
-    [YodaViewOrderBy("Por Estabelecimento", new string[] { "estabelecimento" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer)]
+    [YodaViewOrderBy("Por Produto", new string[] { "produto" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer, Default = true)]
+    [YodaViewOrderBy("Por Categoria", new string[] { "categoria" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer)]
+    [YodaViewOrderBy("Por Estabelecimento", new string[] { "estabelecimento" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer)]
     public class RelatorioAtivoEntity : YodaEntity
     {
         // Key that Entity Framework needs for the view rows.

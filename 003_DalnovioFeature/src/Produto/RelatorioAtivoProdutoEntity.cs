@@ -10,9 +10,9 @@ namespace Dalnovio.Feature.Produto
     /// must exist in the view.
     /// </summary>
     [Table("vw_ativoporproduto_locacoes", Schema = "nsview")]
-    [YodaViewOrderBy("Por Produto", new string[] { "produto" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer, Default = true)]
-    [YodaViewOrderBy("Por Categoria", new string[] { "categoria" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer)]
-    [YodaViewOrderBy("Por Estabelecimento", new string[] { "estabelecimento" }, YodaViewOrderByDirection.Ascendent, YodaDataType.Integer)]
+    [YodaViewOrderBy("Por Produto", new string[] { "produto" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer, Default = true)]
+    [YodaViewOrderBy("Por Categoria", new string[] { "categoria" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer)]
+    [YodaViewOrderBy("Por Estabelecimento", new string[] { "estabelecimento" }, YodaViewOrderByDirection.Asc, YodaDataType.Integer)]
     public class RelatorioAtivoProdutoEntity : YodaEntity
     {
         // Key that Entity Framework needs for the view rows.
@@ -51,7 +51,7 @@ namespace Dalnovio.Feature.Produto
         /// Qtd
         /// </summary>
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Quantidade", DataType = YodaDataType.BigDecimal)]
+        [YodaViewDisplay("Quantidade", DataType = YodaDataType.Numeric)]
         public Decimal qtd { get; set; }
 
     }

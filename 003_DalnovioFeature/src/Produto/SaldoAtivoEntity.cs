@@ -10,12 +10,12 @@ namespace Dalnovio.Feature.Produto
     /// different levels share one key column.
     /// </summary>
     [Table("retorna_saldo_ativo( PARAM1 )", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.ASC, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class SaldoAtivoEntity : YodaEntity
     {
         [Key]
         public string id { get; set; }
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered()]
         public string codigo { get; set; }
         [YodaViewDisplay("Descrição")]

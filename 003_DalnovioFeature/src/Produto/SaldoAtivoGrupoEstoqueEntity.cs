@@ -10,13 +10,13 @@ namespace Dalnovio.Feature.Produto
     /// record cannot be saved, only read.
     /// </summary>
     [Table("retorna_saldo_ativo_grupodeestoque_agrupado( PARAM1 )", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.ASC, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class SaldoAtivoGrupoEstoqueEntity : YodaEntity
     {
         [Key]
         public string id { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered()]
         public string codigo { get; set; }
 

@@ -10,13 +10,13 @@ namespace Dalnovio.Feature.Produto
     /// read-only balances.
     /// </summary>
     [Table("retorna_saldo_ativo_localdeestoque( PARAM1 )", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.ASC, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class SaldoAtivoLocalEstoqueEntity : YodaEntity
     {
         [Key]
         public string id { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered()]
         public string codigo { get; set; }
 

@@ -29,12 +29,12 @@ namespace Dalnovio.Feature.Produto
 
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.BigStructure;
+            return YodaPagingMode.FullScan;
         }
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.NONE;
+            return YodaViewGridMode.TreeHide;
         }
 
         public override void RegisterConstraints(SaldoAtivoEntity a_entity)
@@ -65,7 +65,7 @@ namespace Dalnovio.Feature.Produto
         private void GerenciaPermissoes()
         {
             AcessoPerfilUsuarioController t_controller = new AcessoPerfilUsuarioController();
-            t_controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.ISM, this.LayoutView);
+            t_controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
         }
     }
 }

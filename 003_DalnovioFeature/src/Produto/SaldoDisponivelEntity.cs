@@ -10,12 +10,12 @@ namespace Dalnovio.Feature.Produto
     /// category appears only once.
     /// </summary>
     [Table("retorna_saldo_disponivel_ativo_v2( PARAM1 )", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.ASC, default(YodaDataType), Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class SaldoDisponivelEntity : YodaEntity
     {
         [Key]
         public Guid categoriadeproduto { get; set; }
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered()]
         public string codigo { get; set; }
         [YodaViewDisplay("Descrição")]

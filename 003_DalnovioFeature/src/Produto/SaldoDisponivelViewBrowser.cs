@@ -30,12 +30,12 @@ namespace Dalnovio.Feature.Produto
 
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.BigStructure;                
+            return YodaPagingMode.FullScan;                
         }
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.NONE;
+            return YodaViewGridMode.TreeHide;
         }
         
         public override void RegisterConstraints(SaldoDisponivelEntity a_entity)
@@ -85,7 +85,7 @@ namespace Dalnovio.Feature.Produto
         private void GerenciaPermissoes()
         {
             AcessoPerfilUsuarioController t_controller = new AcessoPerfilUsuarioController();
-            t_controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.ISM, this.LayoutView);
+            t_controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
         }
     }
 }

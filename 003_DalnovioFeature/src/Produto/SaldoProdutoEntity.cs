@@ -8,9 +8,9 @@ namespace Dalnovio.Feature.Produto
     /// Read-only balance view, grouped by establishment name.
     /// </summary>
     [YodaViewOrderByAttribute("Por Estabelecimento", new string[] {
-                "estabelecimento"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+                "estabelecimento"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     [YodaViewOrderByAttribute("Por Local de Estoque", new string[] {
-                "localdeestoque"}, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+                "localdeestoque"}, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     [Table("vw_saldo_produtos_locacoes", Schema="locacoes")]
     public class SaldoProdutoEntity : YodaEntity
     {
@@ -38,7 +38,7 @@ namespace Dalnovio.Feature.Produto
         public string estabelecimento_nome { get; set; }
 
         // Whole units only, since the balance is an int.
-        [YodaViewDisplayAttribute("Quantidade", DataType=YodaDataType.LeftAlign)]
+        [YodaViewDisplayAttribute("Quantidade", DataType=YodaDataType.Integer)]
         public int saldo { get; set; }
 
         // Flags balances held outside own locations, per the view.

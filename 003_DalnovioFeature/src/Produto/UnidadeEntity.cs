@@ -8,16 +8,16 @@ namespace Dalnovio.Feature.Produto
     /// Units of measure, sorted by code by default.
     /// </summary>
     [YodaViewOrderByAttribute("Por Código", new string[] {
-                "codigo"}, YodaViewOrderByDirection.Asc, YodaDataType.String, Default=true)]
+                "codigo"}, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default=true)]
     [YodaViewOrderByAttribute("Por Descrição", new string[] {
-                "descricao"}, YodaViewOrderByDirection.Asc, YodaDataType.String)]
+                "descricao"}, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     [Table("unidades", Schema="estoque")]
     public class UnidadeEntity : YodaEntity
     {
         [Key()]
         public System.Guid unidade { get; set; }
 
-        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.LabelStrong)]
+        [YodaViewDisplayAttribute("Código", DataType=YodaDataType.Text)]
         [YodaViewFilteredAttribute("")]
         public string codigo { get; set; }
 

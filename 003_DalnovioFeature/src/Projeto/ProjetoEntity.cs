@@ -9,7 +9,7 @@ using System.ComponentModel.DataAnnotations;
 namespace Dalnovio.Feature.Projeto
 {
     [Table("projetos", Schema = "financas")]
-    [YodaViewOrderByAttribute("Por Nome", new string[] { "nome" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderByAttribute("Por Nome", new string[] { "nome" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ProjetoEntity : YodaEntity
     {
 
@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.Projeto
         [YodaViewTreeParent("projeto")]
         public Nullable<System.Guid> projetopai { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.Number)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 
@@ -40,7 +40,7 @@ namespace Dalnovio.Feature.Projeto
         [YodaViewForeignKeyDisplay("Estabelecimento", "nomefantasia")]
         public virtual EstabelecimentoEntity Estabelecimento { get; set; }
         [ForeignKey("projetopai")]
-        [YodaViewJoinType(JoinType = YodaJoinType.OneToOne)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual ProjetoEntity ProjetoPai { get; set; }
         [ForeignKey("cliente_id")]
         [YodaViewForeignKeyDisplay("Responsável Financeiro", "nomefantasia")]

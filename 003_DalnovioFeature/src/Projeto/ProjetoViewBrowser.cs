@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.Projeto
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.Tree;
+            return YodaViewGridMode.TreeHide;
         }
 
         public override void RegisterRequestsActions()
@@ -65,7 +65,7 @@ namespace Dalnovio.Feature.Projeto
         {
             PrefWidth = MiscelaniaExtensionForm.Width_Large;
             PrefHeight = MiscelaniaExtensionForm.Height_Large;
-            SetLayoutMode(YodaViewLayoutMode.Master_Only);
+            SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
 
             LayoutView.sb_new_record.Visible = true;

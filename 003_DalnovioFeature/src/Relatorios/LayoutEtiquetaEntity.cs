@@ -25,7 +25,7 @@ namespace Dalnovio.Feature.Relatorios
        public int id_relatorio { get; set; }
 
        [ForeignKey("id_relatorio")]
-       [YodaViewJoinType(JoinType = YodaJoinType.LeftOuter)]
+       [YodaViewJoinType(JoinType = YodaJoinType.Left)]
        public virtual Layout_ImpressaoEntity Layout { get; set; }
 
        public APIModel ParserToLayoutEtiquetaNovoAPI()

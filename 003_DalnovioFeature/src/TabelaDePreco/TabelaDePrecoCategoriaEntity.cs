@@ -12,13 +12,13 @@ namespace Dalnovio.Feature.TabelaDePreco
     /// </summary>
     [Table("tabelasdeprecoscategoria", Schema = "crm"), 
     YodaViewOrderBy("Por Código", new string[] { "codigo" }, Default = true),
-    YodaGroupMode(YodaGroupMode.Individual, "id_grupoempresarial")]
+    YodaGroupMode(YodaGroupMode.GrupoEmpresarial, "id_grupoempresarial")]
     public class TabelaDePrecoCategoriaEntity : YodaEntity
     {
         [Key]
         public Guid tabeladepreco { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String),
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text),
         YodaViewFiltered("")]
         public string codigo { get; set; }
         

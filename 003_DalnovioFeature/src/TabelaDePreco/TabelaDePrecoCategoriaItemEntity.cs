@@ -13,7 +13,7 @@ namespace Dalnovio.Feature.TabelaDePreco
     /// Rental price of one product category inside a category price list.
     /// </summary>
     [Table("tabelasdeprecoscategoriaitens", Schema = "crm"), 
-    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Descending, Default = true)]
+    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, Default = true)]
     public class TabelaDePrecoCategoriaItemEntity : YodaEntity
     {
         [Key]
@@ -21,7 +21,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         public Guid id_tabeladeprecocategoria { get; set; }
         public Guid id_categoriaproduto { get; set; }
 
-        [YodaViewDisplay("Valor de Locação", DataType=YodaDataType.Currency)]
+        [YodaViewDisplay("Valor de Locação", DataType=YodaDataType.Numeric)]
         public double valor { get; set; }
 
         [ForeignKey("id_categoriaproduto")]

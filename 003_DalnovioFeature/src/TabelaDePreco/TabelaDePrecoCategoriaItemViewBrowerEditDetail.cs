@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             // Pressing delete on a grid row removes that item through the category controller's
             // item-specific delete.
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => new TabelaDePrecoCategoriaController().DeleteItem((a_sender as TabelaDePrecoCategoriaItemEntity)))
-                                  , YodaViewAutoSaveRule.OnClickButtonDelete);
+                                  , YodaViewAutoSaveRule.Delete);
         }
     }
 }

@@ -101,10 +101,10 @@ namespace Dalnovio.Feature.TabelaDePreco
         public override void RegisterRequestsActions()
         {
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.InsertItem((a_sender as TabelaDePrecoCategoriaItemEntity)))
-                                                , YodaViewAutoSaveRule.OnClickButtonNewRecord);
+                                                , YodaViewAutoSaveRule.Insert);
 
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.UpdateItem((a_sender as TabelaDePrecoCategoriaItemEntity)))
-                                                , YodaViewAutoSaveRule.OnClickButtonSave);
+                                                , YodaViewAutoSaveRule.Update);
         }
         
         public override void OnChangedCurrent(TabelaDePrecoCategoriaItemEntity a_entity)
@@ -122,7 +122,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             var validator = base.GetValidator(a_autoSaveAction);
 
             // Delete skips these checks, so incomplete rows can still be removed.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnClickButtonDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Both null and Guid.Empty count as no category chosen.
                 validator.Push(le_categoria, x => x.Categoria.categoriadeproduto == null || x.Categoria.categoriadeproduto == Guid.Empty, "A categoria é obrigatória");

@@ -128,13 +128,13 @@ namespace Dalnovio.Feature.TabelaDePreco
         public override void RegisterRequestsActions()
         {
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Insert((a_sender as TabelaDePrecoCategoriaEntity)))
-                                                , YodaViewAutoSaveRule.OnClickButtonNewRecord);
+                                                , YodaViewAutoSaveRule.Insert);
 
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Update((a_sender as TabelaDePrecoCategoriaEntity)))
-                                                , YodaViewAutoSaveRule.OnClickButtonSave);
+                                                , YodaViewAutoSaveRule.Update);
 
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Delete((a_sender as TabelaDePrecoCategoriaEntity)))
-                                  , YodaViewAutoSaveRule.OnClickButtonDelete);
+                                  , YodaViewAutoSaveRule.Delete);
         }
         
         /// <summary>
@@ -144,7 +144,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         {
             var validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnClickButtonDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Checks null and empty only. A code of spaces passes.
                 validator.Push(te_codigo, x => x.codigo == null || x.codigo == string.Empty, "O código é obrigatório");

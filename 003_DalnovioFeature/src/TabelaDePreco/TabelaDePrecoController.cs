@@ -34,7 +34,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             // The permission is checked before any API call. A refusal returns the standard edit
             // message as a result rather than throwing.
             AcessoPerfilUsuarioController acessoControl = new AcessoPerfilUsuarioController();
-            bool result = acessoControl.TemPermissao(ModuloAcessoPerfilUsuario.tabelasDePreco, OperacaoAcessoPerfilUsuario.edicao);
+            bool result = acessoControl.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Alterar);
             if (!result)
             {
                 return AcessoPerfilUsuarioController.MensagemEdicaoAPI();

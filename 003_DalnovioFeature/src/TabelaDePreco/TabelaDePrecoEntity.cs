@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         public TipoTabelaDePreco tipo { get; set; }
         
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String),
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text),
         YodaViewFiltered("")]
         public string codigo { get; set; }
 

@@ -15,7 +15,7 @@ namespace Dalnovio.Feature.TabelaDePreco
     /// API commands, not through this table.
     /// </summary>
     [Table("vw_tabelas_de_precos_itens_versao_atual", Schema = "locacoes"),
-    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Descending, Default = true)]
+    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, Default = true)]
     public class TabelaDePrecoItemEntity : YodaEntity
     {
         [Key]
@@ -45,7 +45,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         [YodaViewForeignKeyDisplay("Descrição", "descricao")]
         public virtual ItemFaturamentoEntity ItemDeFaturamento { get; set; }
 
-        [YodaViewDisplay("Valor de Locação", DataType = YodaDataType.Currency)]
+        [YodaViewDisplay("Valor de Locação", DataType = YodaDataType.Numeric)]
         public decimal valor_locacao { get; set; }
         public decimal valor_venda { get; set; }
 

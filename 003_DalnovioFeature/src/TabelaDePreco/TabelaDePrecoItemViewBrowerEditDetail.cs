@@ -31,7 +31,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
             // Row deletion goes through the item controller, not the parent table's controller.
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => new TabelaDePrecoItemController().Delete((a_sender as TabelaDePrecoItemEntity)))
-                                  , YodaViewAutoSaveRule.OnClickButtonDelete);
+                                  , YodaViewAutoSaveRule.Delete);
         }        
     }
 }

@@ -116,13 +116,13 @@ namespace Dalnovio.Feature.TabelaDePreco
             // Each request hands the bound entity to the controller; the auto-save rule picks
             // which of the three handlers a save runs.
             this.RegisterRequestEvent(a_sender => this.Controller.Insert(a_sender as TabelaDePrecoItemEntity)
-                                        , YodaViewAutoSaveRule.AutoSaveOnInsertAction);
+                                        , YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent(a_sender => this.Controller.Update(a_sender as TabelaDePrecoItemEntity)
-                                        , YodaViewAutoSaveRule.AutoSaveOnUpdateAction);
+                                        , YodaViewAutoSaveRule.Update);
 
             this.RegisterRequestEvent(a_sender => this.Controller.Delete(a_sender as TabelaDePrecoItemEntity)
-                                        , YodaViewAutoSaveRule.AutoSaveOnDeleteAction);
+                                        , YodaViewAutoSaveRule.Delete);
         }
 
         #endregion
@@ -144,7 +144,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
             // Deleting skips the product and price checks, so an incomplete record can still be
             // removed.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.AutoSaveOnDeleteAction)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 validator.Push(this.le_item_faturamento
                             , x => x.id_item_de_faturamento == null || x.id_item_de_faturamento == Guid.Empty

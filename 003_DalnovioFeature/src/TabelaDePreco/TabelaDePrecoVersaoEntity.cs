@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.TabelaDePreco
     /// lists the newest start date first.
     /// </summary>
     [Table("tabelas_de_precos_versoes", Schema = "locacoes"),
-    YodaViewOrderBy("Por Vigência", new string[] { "vigencia" }, YodaViewOrderByDirection.Descending, Default = true)]
+    YodaViewOrderBy("Por Vigência", new string[] { "vigencia" }, YodaViewOrderByDirection.Desc, Default = true)]
     class TabelaDePrecoVersaoEntity: YodaEntity
     {
         [Key]
@@ -29,7 +29,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         public decimal aumento { get; set; }
 
         [NotMapped]
-        [YodaViewDisplay("Aumento percentual", DataType = YodaDataType.Currency)]
+        [YodaViewDisplay("Aumento percentual", DataType = YodaDataType.Numeric)]
         public decimal aumentoPercentual {
             // Percentage view of aumento for screens, for example 0.05 is shown as 5 and typing
             // 12.5 stores 0.125. The Currency display type is used only for formatting.
@@ -43,7 +43,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             }            
         }
 
-        [YodaViewDisplay("Reajustar contratos existentes?", DataType = YodaDataType.Bool),
+        [YodaViewDisplay("Reajustar contratos existentes?", DataType = YodaDataType.Boolean),
         YodaViewFiltered("")]
         public bool reajustar_existentes { get; set; }
 

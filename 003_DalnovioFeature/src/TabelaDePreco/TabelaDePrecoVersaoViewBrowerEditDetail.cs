@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
             // Pressing delete removes the selected adjustment version.
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => new TabelaDePrecoVersaoController().Delete((a_sender as TabelaDePrecoVersaoEntity)))
-                                  , YodaViewAutoSaveRule.OnClickButtonDelete);
+                                  , YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>

@@ -194,7 +194,7 @@ namespace Dalnovio.Feature.TabelaDePreco
                     Codigo = "OK", 
                     Mensagem = "OK"
                 };
-            }, YodaViewAutoSaveRule.AutoSaveOnLoadAction);
+            }, YodaViewAutoSaveRule.BeforeInsert);
 
             this.RegisterRequestEvent(a_sender =>
             {
@@ -224,10 +224,10 @@ namespace Dalnovio.Feature.TabelaDePreco
                 }
                 else
                     return this.Controller.Insert(v);
-            }, YodaViewAutoSaveRule.AutoSaveOnInsertAction);
+            }, YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent(a_sender => this.Controller.Delete(a_sender as TabelaDePrecoVersaoEntity)
-                                        , YodaViewAutoSaveRule.AutoSaveOnDeleteAction);
+                                        , YodaViewAutoSaveRule.Delete);
         }
 
         #endregion
@@ -238,7 +238,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         {
             YodaValidator<TabelaDePrecoVersaoEntity> validator = base.GetValidator(a_autoSaveAction);
 
-            if (a_autoSaveAction != YodaViewAutoSaveRule.AutoSaveOnDeleteAction)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Allowed range is strictly between -100% and 1000%, with zero rejected; -100%
                 // would reduce every price to zero.

@@ -55,7 +55,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         {
             var AcessoController = new AcessoPerfilUsuarioController();
             // Applies the user's profile rights for the price table module to this view's buttons.
-            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.TabelaDePreco, LayoutView);
+            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, LayoutView);
         }
     }
 }

@@ -143,8 +143,8 @@ namespace Dalnovio.Feature.TabelaDePreco
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent(a_sender => this.Controller.Insert(a_sender as TabelaDePrecoEntity), YodaViewAutoSaveRule.Add);
-            this.RegisterRequestEvent(a_sender => this.Controller.Update(a_sender as TabelaDePrecoEntity), YodaViewAutoSaveRule.Edit);
+            this.RegisterRequestEvent(a_sender => this.Controller.Insert(a_sender as TabelaDePrecoEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent(a_sender => this.Controller.Update(a_sender as TabelaDePrecoEntity), YodaViewAutoSaveRule.Update);
             this.RegisterRequestEvent(a_sender => this.Controller.Delete(a_sender as TabelaDePrecoEntity), YodaViewAutoSaveRule.Delete);
         }
 
@@ -187,7 +187,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         {
             // The customer editor is enabled only for Normal; for any other type it is disabled
             // and its value cleared.
-            this.le_cliente.Enabled = (TipoTabelaDePreco)this.cb_tipotabela.EditValue == TipoTabelaDePreco.Normal;
+            this.le_cliente.Enabled = (TipoTabelaDePreco)this.cb_tipotabela.EditValue == TipoTabelaDePreco.Cliente;
             if (!this.le_cliente.Enabled)
             {
                 // Clearing the editor also clears the bound customer, so a stale customer is not

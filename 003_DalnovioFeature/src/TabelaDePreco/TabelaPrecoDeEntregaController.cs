@@ -27,7 +27,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         {
             // The check uses the price-table module, so delivery tables share that permission.
             AcessoPerfilUsuarioController acessoControl = new AcessoPerfilUsuarioController();
-            bool result = acessoControl.TemPermissao(ModuloAcessoPerfilUsuario.tabelasDePreco, OperacaoAcessoPerfilUsuario.edicao);
+            bool result = acessoControl.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Alterar);
             if (!result)
             {
                 return AcessoPerfilUsuarioController.MensagemEdicaoAPI();

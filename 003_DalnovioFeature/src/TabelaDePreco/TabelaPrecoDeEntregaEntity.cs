@@ -19,7 +19,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         public Guid id { get; set; }
         public Guid id_grupoempresarial { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String),
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text),
         YodaViewFiltered("")]
         public string codigo { get; set; }
 

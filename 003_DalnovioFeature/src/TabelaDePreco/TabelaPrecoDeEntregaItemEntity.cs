@@ -13,7 +13,7 @@ namespace Dalnovio.Feature.TabelaDePreco
     /// controller lookup, where the lowest range wins.
     /// </summary>
     [Table("tabelas_precos_de_entregas_itens",Schema ="ns"),
-    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Descending, Default = true)]
+    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, Default = true)]
 
     public class TabelaPrecoDeEntregaItemEntity : YodaEntity
     {
@@ -34,7 +34,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
         public DateTime lastupdate { get; set; }
 
-        [YodaViewDisplay("Valor", DataType = YodaDataType.Currency)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
         public decimal valor { get; set; }
 
         public TabelaPrecoDeEntregaItemEntity()

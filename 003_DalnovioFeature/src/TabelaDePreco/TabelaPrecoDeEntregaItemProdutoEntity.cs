@@ -14,7 +14,7 @@ namespace Dalnovio.Feature.TabelaDePreco
     /// while its parent range lives in ns.
     /// </summary>
     [Table("tabelas_de_precos_itens_produtos",Schema = "locacoes"),
-    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Descending, Default = true)]
+    YodaViewOrderBy("Por Atualização", new string[] { "lastupdate" }, YodaViewOrderByDirection.Desc, Default = true)]
     public class TabelaPrecoDeEntregaItemProdutoEntity : YodaEntity
     {
         [Key]
@@ -42,7 +42,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         [YodaViewForeignKeyDisplay("Descrição", "descricao")]
         public virtual ItemFaturamentoEntity ItemDeFaturamento { get; set; }
 
-        [YodaViewDisplay("Valor", DataType = YodaDataType.Currency)]
+        [YodaViewDisplay("Valor", DataType = YodaDataType.Numeric)]
         public decimal valor_frete { get; set; }
 
         public TabelaPrecoDeEntregaItemProdutoEntity()

@@ -33,7 +33,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             // Pressing delete on a row removes that per-product freight entry through its own
             // controller.
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => new TabelaPrecoDeEntregaItemProdutoController().Delete((a_sender as TabelaPrecoDeEntregaItemProdutoEntity)))
-                                  , YodaViewAutoSaveRule.OnClickButtonDelete);
+                                  , YodaViewAutoSaveRule.Delete);
         }
     }
 }

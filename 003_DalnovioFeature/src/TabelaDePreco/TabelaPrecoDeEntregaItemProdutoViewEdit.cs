@@ -104,13 +104,13 @@ namespace Dalnovio.Feature.TabelaDePreco
         public override void RegisterRequestsActions()
         {
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Insert((a_sender as TabelaPrecoDeEntregaItemProdutoEntity)))
-                                                , YodaViewAutoSaveRule.OnClickButtonNewRecord);
+                                                , YodaViewAutoSaveRule.Insert);
 
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Update((a_sender as TabelaPrecoDeEntregaItemProdutoEntity)))
-                                                , YodaViewAutoSaveRule.OnClickButtonSave);
+                                                , YodaViewAutoSaveRule.Update);
 
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Delete((a_sender as TabelaPrecoDeEntregaItemProdutoEntity)))
-                                  , YodaViewAutoSaveRule.OnClickButtonDelete);
+                                  , YodaViewAutoSaveRule.Delete);
         }
 
         public override void OnChangedCurrent(TabelaPrecoDeEntregaItemProdutoEntity a_entity)
@@ -125,7 +125,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             var validator = base.GetValidator(a_autoSaveAction);
 
             // No validation runs on delete.
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnClickButtonDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // The product counts as missing when the ID is null or Guid.Empty.
                 validator.Push(le_item_faturamento, x => x.id_item_de_faturamento == null || x.id_item_de_faturamento == Guid.Empty, "O produto é obrigatório");

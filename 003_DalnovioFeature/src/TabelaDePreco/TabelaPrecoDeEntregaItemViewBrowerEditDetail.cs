@@ -29,7 +29,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             base.RegisterRequestsActions();
 
             base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => new TabelaPrecoDeEntregaItemProdutoController().Delete((a_sender as TabelaPrecoDeEntregaItemProdutoEntity)))
-                                  , YodaViewAutoSaveRule.OnClickButtonDelete);
+                                  , YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
             // The setting defaults to "False" when absent. bool.Parse throws on any stored text
             // other than true or false.
-            bool utilizaTabelaDePrecoPorProduto = bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaTabelaDePrecoPorProduto, "False", Aplicacoes.nsjLocacoes));
+            bool utilizaTabelaDePrecoPorProduto = bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaTabelaDePrecoPorProduto, "False", Aplicacoes.dalvanixLocacoes));
 
             // When prices come per product, the flat value column is hidden.
             this.LayoutView.ControlWrapper.ChangeVisibilityColumn("Valor", !utilizaTabelaDePrecoPorProduto);

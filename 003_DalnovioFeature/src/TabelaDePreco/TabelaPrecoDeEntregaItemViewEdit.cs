@@ -44,7 +44,7 @@ namespace Dalnovio.Feature.TabelaDePreco
                                                                 .getConfiguration(
                                                                     LocacoesConfig.UtilizaTabelaDePrecoPorProduto,
                                                                     false.ToString(),
-                                                                    Aplicacoes.nsjLocacoes)
+                                                                    Aplicacoes.dalvanixLocacoes)
                                                                 );
 
             // This can run before CreateComponents has built the editor, so a null editor is
@@ -134,8 +134,8 @@ namespace Dalnovio.Feature.TabelaDePreco
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent(a_sender => this.Controller.Insert(a_sender as TabelaPrecoDeEntregaItemEntity), YodaViewAutoSaveRule.Add);
-            this.RegisterRequestEvent(a_sender => this.Controller.Update(a_sender as TabelaPrecoDeEntregaItemEntity), YodaViewAutoSaveRule.Edit);
+            this.RegisterRequestEvent(a_sender => this.Controller.Insert(a_sender as TabelaPrecoDeEntregaItemEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent(a_sender => this.Controller.Update(a_sender as TabelaPrecoDeEntregaItemEntity), YodaViewAutoSaveRule.Update);
             this.RegisterRequestEvent(a_sender => this.Controller.Delete(a_sender as TabelaPrecoDeEntregaItemEntity), YodaViewAutoSaveRule.Delete);
         }
 

@@ -44,7 +44,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             var AcessoController = new AcessoPerfilUsuarioController();
             // Uses the price table module's permissions. This screen has no module entry of its
             // own.
-            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.TabelaDePreco, LayoutView);
+            AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.Pedidos, LayoutView);
         }
     }
 }

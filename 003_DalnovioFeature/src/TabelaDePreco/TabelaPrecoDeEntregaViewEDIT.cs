@@ -133,8 +133,8 @@ namespace Dalnovio.Feature.TabelaDePreco
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent(a_sender => this.Controller.Insert(a_sender as TabelaPrecoDeEntregaEntity), YodaViewAutoSaveRule.Add);
-            this.RegisterRequestEvent(a_sender => this.Controller.Update(a_sender as TabelaPrecoDeEntregaEntity), YodaViewAutoSaveRule.Edit);
+            this.RegisterRequestEvent(a_sender => this.Controller.Insert(a_sender as TabelaPrecoDeEntregaEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent(a_sender => this.Controller.Update(a_sender as TabelaPrecoDeEntregaEntity), YodaViewAutoSaveRule.Update);
             this.RegisterRequestEvent(a_sender => this.Controller.Delete(a_sender as TabelaPrecoDeEntregaEntity), YodaViewAutoSaveRule.Delete);
         }
 
@@ -160,7 +160,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         private void EventTipoOnChanged(object sender, EventArgs e)
         {
             // Only Normal leaves the customer editable; other types clear it.
-            this.le_cliente.Enabled = (TipoTabelaDePreco)this.cb_tipotabela.EditValue == TipoTabelaDePreco.Normal;
+            this.le_cliente.Enabled = (TipoTabelaDePreco)this.cb_tipotabela.EditValue == TipoTabelaDePreco.Cliente;
             if (!this.le_cliente.Enabled)
             {
                 this.le_cliente.EditValue = null;

@@ -9,12 +9,12 @@ namespace Dalnovio.Feature.TabelaPadrao
     /// chosen instead.
     /// </summary>
     [Table("cnaes", Schema = "ns")]
-    [YodaViewOrderBy("Por CNAE", new string[] { "cnae" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default, Default = true)]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default)]
+    [YodaViewOrderBy("Por CNAE", new string[] { "cnae" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text)]
     public class CNAEEntity : YodaEntity
     {
         [Key]
-        [YodaViewDisplay("CNAE", DataType = YodaDataType.String)]
+        [YodaViewDisplay("CNAE", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string cnae { get; set; }
 

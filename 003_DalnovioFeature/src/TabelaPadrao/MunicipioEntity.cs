@@ -8,11 +8,11 @@ namespace Dalnovio.Feature.TabelaPadrao
     /// The IBGE code is the key and is stored as a string, and lists are ordered by it.
     /// </summary>
     [Table("municipios", Schema = "ns")]
-    [YodaViewOrderBy("Por IBGE", new string[] { "ibge" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por IBGE", new string[] { "ibge" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class MunicipioEntity : YodaEntity
     {
         [Key]
-        [YodaViewDisplay("IBGE", DataType = YodaDataType.String)]
+        [YodaViewDisplay("IBGE", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string ibge { get; set; }
 

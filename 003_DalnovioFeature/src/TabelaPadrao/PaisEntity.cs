@@ -8,11 +8,11 @@ namespace Dalnovio.Feature.TabelaPadrao
     /// Keyed by the pais code, but lists are ordered by name rather than by the key.
     /// </summary>
     [Table("paises", Schema = "ns")]
-    [YodaViewOrderBy("Por Nome", new string[] { "nome" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por Nome", new string[] { "nome" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class PaisEntity : YodaEntity
     {
         [Key]
-        [YodaViewDisplay("País", DataType = YodaDataType.String)]
+        [YodaViewDisplay("País", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string pais { get; set; }
 

@@ -8,11 +8,11 @@ namespace Dalnovio.Feature.TabelaPadrao
     /// Keyed by the tipologradouro code, but lists are ordered by description.
     /// </summary>
     [Table("tiposlogradouros", Schema = "ns")]
-    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class TipoLogradouroEntity : YodaEntity
     {
         [Key]
-        [YodaViewDisplay("Tipo Logradouro", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Tipo Logradouro", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string tipologradouro { get; set; }
 

@@ -11,13 +11,13 @@ namespace Dalnovio.Feature.Usuario
     /// Users live in the ns schema and are listed by login, ascending, by default.
     /// </summary>
     [Table("usuarios", Schema="ns")]
-    [YodaViewOrderBy("Por Login", new string[] { "login" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por Login", new string[] { "login" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class UsuarioEntity : YodaEntity
     {
         [Key]
         public System.Guid usuario { get; set; }
 
-        [YodaViewDisplay("Login", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Login", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string login { get; set; }
 

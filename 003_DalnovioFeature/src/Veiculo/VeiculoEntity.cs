@@ -13,13 +13,13 @@ namespace Dalnovio.Feature.Veiculo
     /// unless the user picks another order.
     /// </summary>
     [Table("veiculos", Schema="estoque")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.Default, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class VeiculoEntity : YodaEntity
     {
         [Key]
         public System.Guid veiculo { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

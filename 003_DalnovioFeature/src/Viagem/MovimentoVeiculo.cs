@@ -89,7 +89,7 @@ namespace Dalnovio.Feature.Viagem
                    {
                        // The two branches run the same steps in the same order: attach the layout,
                        // then Prepare, RegisterEvents, RegisterWorkers, Init.
-                       this.tp_movimentoveiculo.Controls.Add(YodaLayoutViewDesigner.ConfigureLayoutViewBrowserDetail(this.MovimentoVeiculoViewBrowser, YodaViewLayoutMode.YodaViewLayoutExplorerMode).Layout);
+                       this.tp_movimentoveiculo.Controls.Add(YodaLayoutViewDesigner.ConfigureLayoutViewBrowserDetail(this.MovimentoVeiculoViewBrowser, YodaViewLayoutMode.Desktop).Layout);
                        this.MovimentoVeiculoViewBrowser.Prepare();
                        this.MovimentoVeiculoViewBrowser.RegisterEvents();
                        this.MovimentoVeiculoViewBrowser.RegisterWorkers();
@@ -99,7 +99,7 @@ namespace Dalnovio.Feature.Viagem
             else
                 tp_movimentoveiculo.UpdateUI(() =>
                 {                   
-                    this.tp_movimentoveiculo.Controls.Add(YodaLayoutViewDesigner.ConfigureLayoutViewBrowserDetail(this.MovimentoVeiculoViewBrowser, YodaViewLayoutMode.YodaViewLayoutExplorerMode).Layout);
+                    this.tp_movimentoveiculo.Controls.Add(YodaLayoutViewDesigner.ConfigureLayoutViewBrowserDetail(this.MovimentoVeiculoViewBrowser, YodaViewLayoutMode.Desktop).Layout);
                     this.MovimentoVeiculoViewBrowser.Prepare();
                     this.MovimentoVeiculoViewBrowser.RegisterEvents();
                     this.MovimentoVeiculoViewBrowser.RegisterWorkers();

@@ -14,7 +14,7 @@ namespace Dalnovio.Feature.Viagem
     /// first by default.
     /// </summary>
     [Table("movimentosveiculos", Schema = "servicos")]
-    [YodaViewOrderBy("Por Data", new string[] { "data" }, YodaViewOrderByDirection.DESC, YodaDataType.STRING, Default = true)]
+    [YodaViewOrderBy("Por Data", new string[] { "data" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
     public class MovimentoVeiculoEntity : YodaEntity
     {
         [Key]
@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Viagem
 
         public Guid veiculo { get; set; }
 
-        [YodaViewDisplay("Data", DataType = YodaDataType.DATE)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.Date)]
         [YodaViewFiltered("")]
         public DateTime data { get; set; }
 
@@ -39,7 +39,7 @@ namespace Dalnovio.Feature.Viagem
         public virtual VeiculoEntity Veiculo { get; set; }
 
         [ForeignKey("viagem")]
-        [YodaViewJoinType(JoinType = YodaJoinType.LEFT)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplay("Viagem", "codigo")]
         public virtual ViagemEntity Viagem { get; set; }
 

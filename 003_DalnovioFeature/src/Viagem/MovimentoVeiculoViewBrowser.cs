@@ -30,7 +30,7 @@ namespace Dalnovio.Feature.Viagem
             {
                 MovimentoVeiculoController c = new MovimentoVeiculoController();
                 return c.Delete(a_sender as MovimentoVeiculoEntity);
-            }, YodaViewAutoSaveRule.RowDeleted);
+            }, YodaViewAutoSaveRule.Delete);
         }
         
         /// <summary>

@@ -230,7 +230,7 @@ namespace Dalnovio.Feature.Viagem
 
                 // An entry must match a trip that is in progress, and an exit must match an open
                 // one. This ties entry and exit to the trip's state.
-                SituacaoViagem situacao = sinal == SinalMovimentoVeiculo.Entrada ? SituacaoViagem.EmAndamento : SituacaoViagem.Aberto;
+                SituacaoViagem situacao = sinal == SinalMovimentoVeiculo.Entrada ? SituacaoViagem.EmAndamento : SituacaoViagem.Preliminar;
                 try
                 {
                     // Any exception from the lookup, which includes more than one matching trip,

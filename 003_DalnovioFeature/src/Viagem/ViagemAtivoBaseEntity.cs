@@ -13,7 +13,7 @@ namespace Dalnovio.Feature.Viagem
     /// of the two grids a row belongs to.
     /// </summary>
     [Table("viagensobjetosservicosbase", Schema = "servicos")]
-    [YodaViewOrderBy("Por Criação", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Guid, Default = true)]
+    [YodaViewOrderBy("Por Criação", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ViagemAtivoBaseEntity:YodaEntity
     {
         [Key]

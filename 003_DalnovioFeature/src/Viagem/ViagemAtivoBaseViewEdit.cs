@@ -109,8 +109,8 @@ namespace Dalnovio.Feature.Viagem
 
         public override void RegisterRequestsActions()
         {
-            this.RegisterRequestEvent((object a_sender) => this.Controller.Insert(a_sender as ViagemAtivoBaseEntity), YodaViewAutoSaveRule.Store);
-            this.RegisterRequestEvent((object a_sender) => { return this.Controller.Update(a_sender as ViagemAtivoBaseEntity); }, YodaViewAutoSaveRule.Shallow);
+            this.RegisterRequestEvent((object a_sender) => this.Controller.Insert(a_sender as ViagemAtivoBaseEntity), YodaViewAutoSaveRule.Insert);
+            this.RegisterRequestEvent((object a_sender) => { return this.Controller.Update(a_sender as ViagemAtivoBaseEntity); }, YodaViewAutoSaveRule.Update);
             this.RegisterRequestEvent((object a_sender) => { return this.Controller.Delete(a_sender as ViagemAtivoBaseEntity); }, YodaViewAutoSaveRule.Delete);
         }
 

@@ -11,7 +11,7 @@ namespace Dalnovio.Feature.Viagem
     /// It is keyed by id, and rows are ordered by lastupdate.
     /// </summary>
     [Table("vw_viagensobjetosservicosbase", Schema = "servicos")]
-    [YodaViewOrderBy("Por Criação", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Guid, Default = true)]
+    [YodaViewOrderBy("Por Criação", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ViagemAtivoRomaneio:YodaEntity
     {
         [Key]

@@ -13,13 +13,13 @@ namespace Dalnovio.Feature.Viagem
     /// codes are aggregated strings that only the view provides.
     /// </summary>
     [Table("vw_viagens", Schema = "servicos")]
-    [YodaViewOrderBy("Por Data", new String[] { "data", "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Guid, Default = true)]
+    [YodaViewOrderBy("Por Data", new String[] { "data", "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ViagemEntity:YodaEntity
     {
         [Key]
         public Guid viagem { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public String codigo { get; set; }
 

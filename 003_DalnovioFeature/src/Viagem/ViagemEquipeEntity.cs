@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Viagem
     /// One row per crew member on a trip. The motorista flag marks the driver.
     /// </summary>
     [Table("viagensequipe", Schema = "servicos")]
-    [YodaViewOrderBy("Por Atualização", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Guid, Default = true)]
+    [YodaViewOrderBy("Por Atualização", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ViagemEquipeEntity:YodaEntity
     {
         [Key]

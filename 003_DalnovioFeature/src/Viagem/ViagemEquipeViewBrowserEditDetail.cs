@@ -35,7 +35,7 @@ namespace Dalnovio.Feature.Viagem
             {
                 return new ViagemEquipeController().Delete(a_sender as ViagemEquipeEntity);
             },
-            YodaViewAutoSaveRule.RowDeleted);
+            YodaViewAutoSaveRule.Delete);
         }
     }
 }

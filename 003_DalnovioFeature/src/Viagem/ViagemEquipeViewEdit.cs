@@ -75,7 +75,7 @@ namespace Dalnovio.Feature.Viagem
             this.RegisterRequestEvent(
                 (object a_sender) => {
                     return this.Controller.Insert(a_sender as ViagemEquipeEntity);
-                }, YodaViewAutoSaveRule.Store
+                }, YodaViewAutoSaveRule.Insert
             );
             this.RegisterRequestEvent(
                 (object a_sender) => {
@@ -100,12 +100,12 @@ namespace Dalnovio.Feature.Viagem
                     // Always returns an empty result, so the Detail step reports no error whether
                     // or not a notification was sent.
                     return new API.APIResultSet();
-                }, YodaViewAutoSaveRule.Detail
+                }, YodaViewAutoSaveRule.AfterInsert
             );
 
             this.RegisterRequestEvent((object a_sender) => {
                 return this.Controller.Update(a_sender as ViagemEquipeEntity);
-            }, YodaViewAutoSaveRule.Shallow);
+            }, YodaViewAutoSaveRule.Update);
 
             this.RegisterRequestEvent((object a_sender) => {
                 return this.Controller.Delete(a_sender as ViagemEquipeEntity);

@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Viagem
     /// Link table between a trip and a service order.
     /// </summary>
     [Table("viagensordensservicos", Schema = "servicos")]
-    [YodaViewOrderBy("Por Atualização", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Guid, Default = true)]
+    [YodaViewOrderBy("Por Atualização", new String[] { "lastupdate" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class ViagemOrdemServicoEntity:YodaEntity
     {
         [Key]

@@ -44,14 +44,14 @@ namespace Dalnovio.Feature.Viagem
             {
                 return new ViagemOrdemServicoController().Delete(a_sender as ViagemOrdemServicoEntity);
             },
-            YodaViewAutoSaveRule.RowDeleted);
+            YodaViewAutoSaveRule.Delete);
             // On insert, the grid's result is whatever afterinsert returns. The host must assign
             // afterinsert before any row is inserted, or the call throws NullReferenceException.
             this.RegisterRequestEvent(delegate(Object a_sender)
             {
                 return afterinsert();
             },
-            YodaViewAutoSaveRule.RowInserted);
+            YodaViewAutoSaveRule.AfterInsert);
         }
     }
 }

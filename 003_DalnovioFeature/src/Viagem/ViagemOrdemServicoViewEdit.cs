@@ -62,7 +62,7 @@ namespace Dalnovio.Feature.Viagem
             this.RegisterRequestEvent(
                 (object a_sender) => {
                     return this.Controller.Insert(a_sender as ViagemOrdemServicoEntity);
-                }, YodaViewAutoSaveRule.Store
+                }, YodaViewAutoSaveRule.Insert
             );
             this.RegisterRequestEvent(
                 (object a_sender) => {
@@ -84,12 +84,12 @@ namespace Dalnovio.Feature.Viagem
                     }
                     // Returns an empty result whether or not a notification was sent.
                     return new API.APIResultSet();
-                }, YodaViewAutoSaveRule.Detail
+                }, YodaViewAutoSaveRule.AfterInsert
             );
 
             this.RegisterRequestEvent((object a_sender) => {
                 return this.Controller.Update(a_sender as ViagemOrdemServicoEntity);
-            }, YodaViewAutoSaveRule.Shallow);
+            }, YodaViewAutoSaveRule.Update);
 
             this.RegisterRequestEvent((object a_sender) => {
                 return this.Controller.Delete(a_sender as ViagemOrdemServicoEntity);

@@ -38,7 +38,7 @@ namespace Dalnovio.Feature.Viagem
         {
             PrefWidth = MiscelaniaExtensionForm.Width_Large;
             PrefHeight = MiscelaniaExtensionForm.Height_Large;
-            SetLayoutMode(YodaViewLayoutMode.YodaViewLayoutExplorerMode);
+            SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             LayoutView.sb_new_record.Visible = true;
             LayoutView.sb_alter_record.Visible = true;
@@ -50,7 +50,7 @@ namespace Dalnovio.Feature.Viagem
         {
             base.RegisterRequestsActions();
             
-            RegisterRequestEvent((sender) => new ViagemController().Delete(sender as ViagemEntity), YodaViewAutoSaveRule.AutoSaveDeleteRule);
+            RegisterRequestEvent((sender) => new ViagemController().Delete(sender as ViagemEntity), YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>

@@ -241,7 +241,7 @@ namespace Dalnovio.Feature.Viagem
                 {
                     // Uses the insert rules for validation. When any error is reported, nothing is
                     // saved and no form opens.
-                    var validatorResult = this.GetValidator(YodaViewAutoSaveRule.OnInsert).Validate(this.GetCurrent(), false);
+                    var validatorResult = this.GetValidator(YodaViewAutoSaveRule.Insert).Validate(this.GetCurrent(), false);
                     if (validatorResult.Errors.Count == 0)
                     {
                         // The trip is saved before the generator opens, so the generator works
@@ -301,9 +301,9 @@ namespace Dalnovio.Feature.Viagem
         {
             // Insert, update and delete each go through the controller. The sender is cast to the
             // trip entity.
-            base.RegisterRequestEvent((sender) => { return this.Controller.Insert(sender as ViagemEntity); }, YodaViewAutoSaveRule.OnInsert);
-            base.RegisterRequestEvent((sender) => { return this.Controller.Update(sender as ViagemEntity); }, YodaViewAutoSaveRule.OnUpdate);
-            base.RegisterRequestEvent((sender) => { return this.Controller.Delete(sender as ViagemEntity); }, YodaViewAutoSaveRule.OnDelete);
+            base.RegisterRequestEvent((sender) => { return this.Controller.Insert(sender as ViagemEntity); }, YodaViewAutoSaveRule.Insert);
+            base.RegisterRequestEvent((sender) => { return this.Controller.Update(sender as ViagemEntity); }, YodaViewAutoSaveRule.Update);
+            base.RegisterRequestEvent((sender) => { return this.Controller.Delete(sender as ViagemEntity); }, YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace Dalnovio.Feature.Viagem
         public override YodaValidator<ViagemEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {
             YodaValidator<ViagemEntity> validator = base.GetValidator(a_autoSaveAction);
-            if (a_autoSaveAction != YodaViewAutoSaveRule.OnDelete)
+            if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // The vehicle requirement depends on a system setting. It is only checked when a
                 // trip type has been chosen.
@@ -415,7 +415,7 @@ namespace Dalnovio.Feature.Viagem
         /// </summary>
         private void EventVeiculoLookup_OnChanged(VeiculoEntity a_entity)
         {
-            base.ForceRequestAction(YodaViewAutoSaveRule.OnUpdate);
+            base.ForceRequestAction(YodaViewAutoSaveRule.Update);
         }
 
         public override string GetCaption()
