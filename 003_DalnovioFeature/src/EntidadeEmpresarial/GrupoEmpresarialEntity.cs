@@ -17,7 +17,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
 
         // The code is stored as a string but shown and filtered as a decimal, so it should hold
         // only numeric text.
-        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric), YodaViewFiltered("")]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text), YodaViewFiltered("")]
         public string codigo { get; set; }
 
         [YodaViewDisplay("Descrição"), YodaViewFiltered("")]

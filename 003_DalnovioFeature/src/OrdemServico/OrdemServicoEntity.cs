@@ -31,7 +31,7 @@ namespace Dalnovio.Feature.OrdemServico
         [YodaViewDisplay("Número", DataType = YodaDataType.Integer)]
         [YodaViewFiltered("")]
         public string numero { get; set; }
-        [YodaViewDisplay("Data", DataType = YodaDataType.Integer)]
+        [YodaViewDisplay("Data", DataType = YodaDataType.DateTime)]
         [YodaViewFiltered("")]
         public DateTime data_criacao { get; set; }
         // The enum value is sent as an int in the payloads, so renumbering its members changes

@@ -19,7 +19,7 @@ namespace Dalnovio.Feature.OrdemServico
         [Key]
         public Guid servicotecnico { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

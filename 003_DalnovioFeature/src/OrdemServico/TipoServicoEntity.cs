@@ -16,7 +16,7 @@ namespace Dalnovio.Feature.OrdemServico
         [Key]
         public Guid tiposervico { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 

@@ -24,7 +24,7 @@ namespace Dalnovio.Feature.Projeto
         [YodaViewTreeParent("projeto")]
         public Nullable<System.Guid> projetopai { get; set; }
 
-        [YodaViewDisplay("Código", DataType = YodaDataType.Numeric)]
+        [YodaViewDisplay("Código", DataType = YodaDataType.Text)]
         [YodaViewFiltered("")]
         public string codigo { get; set; }
 
