@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Resources;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -20,7 +19,7 @@ namespace Dalnovio.Feature.CatalogoOferta
 		[Key()]
 		public Guid catalogodeoferta { get; set; }
 
-		[YodaViewDisplayAttribute("Código", DataType = YodaDataType.String)]
+		[YodaViewDisplayAttribute("Código", DataType = YodaDataType.Text)]
 		[YodaViewFiltered("")]
 		public string codigo { get; set; }
 

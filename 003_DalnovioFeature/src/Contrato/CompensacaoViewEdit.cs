@@ -1,6 +1,5 @@
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using DevExpress.XtraEditors.DXErrorProvider;
 using Dalnovio.Feature.Produto;
 
 namespace Dalnovio.Feature.Contrato
@@ -131,7 +130,7 @@ namespace Dalnovio.Feature.Contrato
         {
             // The request runs only when a new record is inserted, so an existing swap is never
             // re-sent from this screen.
-            RegisterRequestEvent(a_sender => Controller.InsertCompensacao(a_sender as CompensacaoEntity), YodaViewAutoSaveRule.ONLY_NEW_INSERT);
+            RegisterRequestEvent(a_sender => Controller.InsertCompensacao(a_sender as CompensacaoEntity), YodaViewAutoSaveRule.Insert);
         }
 
         public override void CreateComponents()

@@ -3,7 +3,6 @@ using Dalnovio.API;
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.View;
 using System.Windows.Forms;
 using System.Linq.Expressions;
 
@@ -42,7 +41,7 @@ namespace Dalnovio.Feature.Contrato
         public override void Prepare()
         {
             // The layout mode has to be set before base.Prepare builds the layout.
-            base.SetLayoutMode(YodaViewLayoutMode.YVLMBrowser);
+            base.SetLayoutMode(YodaViewLayoutMode.Desktop);
 
             base.Prepare();
 

@@ -1,15 +1,12 @@
 namespace Dalnovio.Feature.Contrato
 {
     using Configuracoes;
-    using EquipamentoLocado;
-    using KitPadrao;
     using Dalnovio.API;
     using Dalnovio.Common.Database;
     using Dalnovio.Common.Utils;
     using Dalnovio.Framework.Yoda;
     using Dalnovio.Feature.OrdemServico;
     using Newtonsoft.Json.Linq;
-    using Dalnovio.Feature.EstoqueUnidadeDeMedida;
     using Dalnovio.Feature.Negocio;
     using Newtonsoft.Json;
     using Npgsql;

@@ -6,7 +6,6 @@ using Dalnovio.Framework.Yoda;
 using Dalnovio.API;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Common.Database;
-using Dalnovio.Common.Helpers;
 using Dalnovio.Common.Utils;
 using Newtonsoft.Json.Linq;
 
@@ -42,7 +41,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
             APIResultSet resultado = null;
 
             AcessoPerfilUsuarioController controllerpermissao = new AcessoPerfilUsuarioController();
-            bool tem_permissao = controllerpermissao.TemPermissao(ModuloAcessoPerfilUsuario.Empresa, OperacaoAcessoPerfilUsuario.Editar, false);
+            bool tem_permissao = controllerpermissao.TemPermissao(ModuloAcessoPerfilUsuario.Sistema, OperacaoAcessoPerfilUsuario.Alterar, false);
             if (!tem_permissao)
             {
                 return AcessoPerfilUsuarioController.MensagemEdicaoAPI();

@@ -11,7 +11,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTab;
 using Dalnovio.API;
@@ -493,7 +492,7 @@ namespace Dalnovio.Feature.GestaoAvaria
                     GUI.AlertMessage(String.IsNullOrEmpty(result.Mensagem) ? "Não foi possível gravar a Gestão de Avaria." : result.Mensagem);
                 }
                 return result;
-            }, YodaViewAutoSaveRule.SaveToCreate);
+            }, YodaViewAutoSaveRule.Insert);
 
             this.RegisterRequestEvent((object a_sender) =>
             {
@@ -503,7 +502,7 @@ namespace Dalnovio.Feature.GestaoAvaria
                     GUI.AlertMessage(String.IsNullOrEmpty(result.Mensagem) ? "Não foi possível gravar a Gestão de Avaria." : result.Mensagem);
                 }
                 return result;
-            }, YodaViewAutoSaveRule.SaveSecondTime);
+            }, YodaViewAutoSaveRule.Update);
         }
 
         public override void RegisterDetails(GestaoAvariaEntity a_entity)
@@ -516,7 +515,7 @@ namespace Dalnovio.Feature.GestaoAvaria
         {
             YodaValidator<GestaoAvariaEntity> _validator = base.GetValidator(a_autoSaveAction);
 
-            if (!(a_autoSaveAction == YodaViewAutoSaveRule.ReadOnlyViewMode))
+            if (!(a_autoSaveAction == YodaViewAutoSaveRule.Delete))
             {
                 // An exempted fee needs a written note; empty and null notes both fail.
                 _validator.Push(this.me_observacao, x => (int?)x.tratamento == (int?)TipoTratamentoCobranca.TaxaLiberada && (x.observacao == null || x.observacao.Length == 0), "A observação é obrigatória quando há liberação da taxa.");

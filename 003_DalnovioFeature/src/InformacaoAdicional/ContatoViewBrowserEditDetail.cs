@@ -1,7 +1,5 @@
 using DevExpress.XtraGrid.Views.Grid;
 using Dalnovio.API;
-using Dalnovio.Feature.Controllers;
-using Dalnovio.Feature.Entities;
 using Dalnovio.Framework.Yoda;
 
 namespace Dalnovio.Feature.InformacaoAdicional
@@ -33,7 +31,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
         {
             base.RegisterRequestsActions();
             // Registered after the base actions so REMOVE reaches the controller.
-            base.RegisterRequestEvent(x => new ContatoController().Delete(x as ContatoEntity), Framework.Yoda.YodaViewAutoSaveRule.REMOVE);
+            base.RegisterRequestEvent(x => new ContatoController().Delete(x as ContatoEntity), Framework.Yoda.YodaViewAutoSaveRule.Delete);
         }
     }
 

@@ -8,12 +8,9 @@ using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.Windows.Forms;
-using Dalnovio.Framework.Yoda.Localization;
-using DevExpress.XtraEditors.DXErrorProvider;
 using Dalnovio.Common.Utils;
 using System.Linq.Expressions;
 using Dalnovio.API;
-using Dalnovio.Framework.Yoda.Helpers;
 
 namespace Dalnovio.Feature.InformacaoAdicional
 {    
@@ -267,7 +264,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
             // so on OnSave and OnCreate the save is registered twice.
             RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate);
             RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate | YodaViewAutoSaveRule.OnSaveStored | YodaViewAutoSaveRule.OnDelete);
-            RegisterRequestEvent((sender) => Controller.Delete(sender as EnderecoEntity), YodaViewAutoSaveRule.OnDelete);
+            RegisterRequestEvent((sender) => Controller.Delete(sender as EnderecoEntity), YodaViewAutoSaveRule.Delete);
         }
 
         public override string GetCaption()

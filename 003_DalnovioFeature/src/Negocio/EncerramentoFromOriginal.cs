@@ -4,7 +4,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Scrolling;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Resource;
@@ -96,7 +95,7 @@ namespace Dalnovio.Feature.Negocio
                     // If no generated order is found, the form still closes, just without opening
                     // the order.
                     if (negocioGerado != null)
-                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new EncerramentoViewEdit(), YodaViewLayoutMode.ViewItem, negocioGerado).ShowModal();
+                        YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new EncerramentoViewEdit(), YodaViewLayoutMode.Web, negocioGerado).ShowModal();
 
                     Close();
                 };

@@ -4,17 +4,14 @@ using DevExpress.XtraTab;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.Layout;
 using Dalnovio.Common.Utils.Reports;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.ConfiguracaoEmail;
 using Dalnovio.Feature.Followup;
 using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Feature.Relatorios;
-using Dalnovio.Framework.Gui;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.WebAPI.Client.Component;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -31,7 +28,7 @@ namespace Dalnovio.Feature.Negocio
     {
         private void EnviarPropostaEmail(object sender, EventArgs e)
         {
-            EnviarPropostaContrato(ModulosIntegracao.envioEmailProposta);
+            EnviarPropostaContrato(ModulosIntegracao.Ficha);
         }
 
         private void cb_tipovalor_Changed(object sender, EventArgs e)
@@ -80,7 +77,7 @@ namespace Dalnovio.Feature.Negocio
 
         private void EnviarContratoEmail(object sender, EventArgs e)
         {
-            EnviarPropostaContrato(ModulosIntegracao.envioEmailContrato);
+            EnviarPropostaContrato(ModulosIntegracao.Contrato);
         }
 
         private void EnviarPropostaContrato(ModulosIntegracao a_modulo)
@@ -119,7 +116,7 @@ namespace Dalnovio.Feature.Negocio
                 }
 
                 // The string is built here but not passed to any later call in this method.
-                var parametros = Enumerations.GetEnumDescription(ModulosIntegracao.envioEmailProposta) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo
+                var parametros = Enumerations.GetEnumDescription(ModulosIntegracao.Ficha) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo
                 + " " + MiscelaniaCriprografia.Descodificar(SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().Password)
                 + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase
                 + " " + base.GetCurrent().Proposta.propostaopcao.ToString();

@@ -5,7 +5,6 @@ using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Feature.InformacaoAdicional;
-using Dalnovio.Feature.ParametrosAutomacaoFinanceira;
 using Dalnovio.Feature.Participante;
 using Dalnovio.Feature.PessoaFisica;
 using Dalnovio.Feature.TabelaDePreco;
@@ -19,7 +18,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Dalnovio.Common.Resource;
 using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraGrid.Views.Layout.ViewInfo;
 using DevExpress.XtraGrid.Columns;
 using Microsoft.Reporting.WinForms;
 
@@ -248,7 +246,7 @@ namespace Dalnovio.Feature.Negocio
 
             // Forcing this request action applies the suggested values without opening extra
             // windows.
-            ForceRequestAction(YodaViewAutoSaveRule.RequestActionCancelShowWindows);
+            ForceRequestAction(YodaViewAutoSaveRule.Update);
         }
 
         private void EventAreaNegocio_SugereAntecipaParcela_OnChanged(AreaNegocioEntity a_entity)
@@ -399,7 +397,7 @@ namespace Dalnovio.Feature.Negocio
                     DateTime dataEntrega = Convert.ToDateTime(this.de_datadeentrega.EditValue);
 
                     var usuario = new AcessoPerfilUsuarioController();
-                    bool temPermissao = usuario.TemPermissao(ModuloAcessoPerfilUsuario.EP, OperacaoAcessoPerfilUsuario.AplicarDataRegressaoSuperior, false);
+                    bool temPermissao = usuario.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.DataInicioMenorDataEntrega, false);
 
 
                     // A contract start date earlier than the delivery date is allowed only for

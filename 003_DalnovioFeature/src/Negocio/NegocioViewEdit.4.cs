@@ -2,26 +2,12 @@ using DevExpress.Data;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid;
-using Dalnovio.AjudaFeature;
 using Dalnovio.Common.Database;
-using Dalnovio.Common.Supporting;
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.AreaNegocio;
-using Dalnovio.Feature.EstoqueFeature;
-using Dalnovio.Feature.Feature.Negocio;
 using Dalnovio.Feature.InformacaoAdicional;
-using Dalnovio.Feature.Integracao;
-using Dalnovio.Feature.Negocio.Report;
-using Dalnovio.Feature.Negocio.Reports;
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Framework.TableLayoutControl;
-using Dalnovio.OCxf.OCxf;
-using Dalnovio.Report;
-using Dalnovio.Report.Instrumentation;
-using Dalnovio.Report.Local;
-using Dalnovio.SCORE;
-using Dalnovio.SCORE.Controller;
-using Dalnovio.SCORE.VisualController;
 using Npgsql;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -546,7 +532,7 @@ namespace Dalnovio.Feature.Negocio
                 // are refreshed only after that save request.
                 this.GetCurrent().SetPropertyValue("desconto_total", negocio.desconto_total);
                 this.SetCurrent(negocio);
-                this.ForceRequestAction(YodaViewAutoSaveRule.Connected);
+                this.ForceRequestAction(YodaViewAutoSaveRule.Update);
                 
                 this.ItemViewDetail.Refresh();
                 this.AtualizaTotalizadorDePedido(GetCurrent());

@@ -5,11 +5,7 @@ using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Feature.Participante;
 using Dalnovio.Feature.PessoaFisica;
 using Dalnovio.Feature.TabelaDePreco;
-using Dalnovio.Framework.ControlList.Table;
-using Dalnovio.Framework.ControlList.Test;
-using Dalnovio.Framework.ServiceClient;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Utils.GUI;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -21,7 +17,6 @@ using Dalnovio.API;
 using System.IO;
 using System.Diagnostics;
 using Dalnovio.Common.Resource;
-using Dalnovio.Common.Station;
 
 
 namespace Dalnovio.Feature.Negocio
@@ -297,14 +292,14 @@ namespace Dalnovio.Feature.Negocio
 					comando.Start();
 				}
 				else
-					VisualizarContratoProposta(ModulosIntegracao.Prisma);
+					VisualizarContratoProposta(ModulosIntegracao.Ficha);
 			}
 		}
 		private void VisualizarContrato(object sender, ItemClickEventArgs e)
 		{
             if (ValidarPreenchimentoProposta())
             {
-                VisualizarContratoProposta(ModulosIntegracao.Printer);
+                VisualizarContratoProposta(ModulosIntegracao.Contrato);
             }
 		}
 
@@ -319,7 +314,7 @@ namespace Dalnovio.Feature.Negocio
 					return;
 				}
                 using (var command = new AreaNegocioController())
-                    command.VisualizarPropostaCRM(ModulosIntegracao.DynamicReport, GetCurrent().Proposta.propostaopcao, GetCurrent().AreaNegocio.layout_impressao_folha_rosto);
+                    command.VisualizarPropostaCRM(ModulosIntegracao.FolhaRosto, GetCurrent().Proposta.propostaopcao, GetCurrent().AreaNegocio.layout_impressao_folha_rosto);
 			}
 		}
 	}

@@ -8,18 +8,13 @@ using System.Data.Entity.Spatial;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using Dalnovio.Feature.FichaInformacao;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using Dalnovio.Feature.Negocio.MenuPopUp;
-using Dalnovio.Feature.Negocio.MenuPopUp.VersaoDois;
-using Dalnovio.Feature.Negocio.Estados;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.PessoaFisica;
 using DevExpress.XtraGrid.Views.Grid;
 using Dalnovio.Feature.InformacaoAdicional;
-using Dalnovio.Framework.Yoda.ViewBase;
 
 namespace Dalnovio.Feature.Negocio
 {
@@ -102,7 +97,7 @@ namespace Dalnovio.Feature.Negocio
 
                 // Authorization applies only to the standard form of authorization, and never to
                 // transfer operations.
-                bool utilizaAutorizacao = a_entity.formaautorizacao == FormaAutorizacao.Padrao && !NegocioSrv.OperacaoDeTransferencia(a_entity);
+                bool utilizaAutorizacao = a_entity.formaautorizacao == FormaAutorizacao.NãoDefinido && !NegocioSrv.OperacaoDeTransferencia(a_entity);
                 ShowHideControl(ck_autorizacao_pendente, !utilizaAutorizacao);
 
                 //Apenas para ficar invisível a configuração de inicio de referência para aqueles que utilizam por parcela

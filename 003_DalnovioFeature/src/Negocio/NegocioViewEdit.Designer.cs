@@ -7,63 +7,26 @@ using System.IO;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Feature.Participante;
-using Dalnovio.Feature.Interesse;
-using Dalnovio.Feature.QualificacaoInteresse;
 using Dalnovio.Feature.Projeto;
 using Dalnovio.Feature.Followup;
-using Dalnovio.Feature.ProdutoServico;
 using Dalnovio.Feature.Produto;
-using Dalnovio.Feature.PrioridadeFollowup;
 using Dalnovio.Feature.TabelaDePreco;
-using Dalnovio.Feature.Etapa;
 using Dalnovio.Feature.PessoaFisica;
 using DevExpress.XtraEditors.Repository;
-using Dalnovio.Feature.ReservaDeProduto;
-using Dalnovio.Feature.NecessidadeCliente;
-using Dalnovio.Feature.PontoDeVenda;
-using Dalnovio.Feature.MaisDadosDaProposta;
-using DevExpress.XtraEditors.DXErrorProvider;
 using Dalnovio.Common.Utils;
-using Dalnovio.Feature.Stactivity;
-using Dalnovio.Feature.Pedido;
 using Dalnovio.Feature.InformacaoAdicional;
-using Dalnovio.Feature.TipoDePropriedade;
-using Dalnovio.Feature.MeioDeContato;
-using Dalnovio.Feature.Workflow;
-using Dalnovio.Feature.RegraObrigatoriedadeData;
 using DevExpress.Utils;
 using Dalnovio.Feature.Configuracoes;
-using Dalnovio.Feature.Flow;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.ClienteAreaNegocio;
-using Dalnovio.Feature.Revisao.LOV;
-using Dalnovio.Feature.Esquematico;
 using Dalnovio.Feature.OrdemServico;
 using System.Windows.Forms;
-using Dalnovio.Feature.Configuracoes.GUI;
-using Dalnovio.Feature.Contatos;
-using Dalnovio.Feature.PontoDeExecucao;
-using Dalnovio.Feature.Relacionado;
-using Dalnovio.Feature.UF;
-using Dalnovio.Feature.Visita;
 using Dalnovio.API;
 using System.Data.Entity.Validation;
-using Dalnovio.Mvc.Validations;
-using Dalnovio.Feature.RevisaoPonto.LOV;
 using System.ComponentModel.DataAnnotations;
-using Dalnovio.Feature.TipoLocalEntrega;
-using Dalnovio.Feature.TipoLocalCobranca;
-using Dalnovio.Feature.ProgramacaoMontagem;
 using Dalnovio.Feature.Financeiro;
-using Dalnovio.Feature.Engenharia;
-using Dalnovio.Feature.Locacoes;
-using Dalnovio.Feature.Orcamento;
-using Dalnovio.Feature.Paciente;
 
-using Dalnovio.Feature.Faturamento;
-using Dalnovio.Feature.PropostaLocacao;
 
-using Dalnovio.Feature.ItemServico;
 
 namespace Dalnovio.Feature.Negocio
 {
@@ -141,7 +104,7 @@ namespace Dalnovio.Feature.Negocio
                 YodaLayoutViewDesigner.ShowBrowserModalSelect<ClienteViewBrowser>(Cliente, sender_ =>
                 {
                     return true;
-                }, YodaViewLayoutMode.View, cb);
+                }, YodaViewLayoutMode.Web, cb);
 
             }
             catch (Exception ex)
@@ -187,7 +150,7 @@ namespace Dalnovio.Feature.Negocio
                 le_cliente.EditValue = Cliente.pessoa;
                 te_cliente.Text = Cliente.nomefantasia;
 
-                ForceRequestAction(YodaViewAutoSaveRule.SkipDialog);
+                ForceRequestAction(YodaViewAutoSaveRule.Update);
                 EventCliente_Sugere_OnChanged(Cliente);
 
 
@@ -202,7 +165,7 @@ namespace Dalnovio.Feature.Negocio
             YodaLayoutViewDesigner.ShowBrowserModalSelect<PessoaFisicaViewBrowser>(Paciente, sender_ =>
             {
                 return true;
-            }, YodaViewLayoutMode.View);
+            }, YodaViewLayoutMode.Web);
 
             if (Paciente.pessoafisica != Guid.Empty)
             {
@@ -233,7 +196,7 @@ namespace Dalnovio.Feature.Negocio
             YodaLayoutViewDesigner.ShowBrowserModalSelect<ProjetoViewBrowser>(Projeto, sender_ =>
             {
                 return true;
-            }, YodaViewLayoutMode.View);
+            }, YodaViewLayoutMode.Web);
 
             if (Projeto.projeto != Guid.Empty)
             {
@@ -292,7 +255,7 @@ namespace Dalnovio.Feature.Negocio
 
                 propostaitemofertaViewEdit.SetCurrent<PropostaItemEntity>(novoPropostaItem);
 
-                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(propostaitemofertaViewEdit, YodaViewLayoutMode.Edition, novoPropostaItem)
+                YodaLayoutViewDesigner.ConfigureLayoutViewEdit(propostaitemofertaViewEdit, YodaViewLayoutMode.Web, novoPropostaItem)
                     .ShowModal();
 
                 RefreshResumo(GetCurrent());
@@ -328,7 +291,7 @@ namespace Dalnovio.Feature.Negocio
                 YodaLayoutViewDesigner.ShowBrowserModalSelect<CategoriaProdutoAtivoViewBrowser>(cp, sender_ =>
                 {
                     return true;
-                }, YodaViewLayoutMode.Edition, browser);
+                }, YodaViewLayoutMode.Web, browser);
 
                 if ((cp.oferta == null) || (cp.oferta == Guid.Empty))
                 {
@@ -434,7 +397,7 @@ namespace Dalnovio.Feature.Negocio
                 return;
             }
 
-            ForceRequestAction(YodaViewAutoSaveRule.SkipDialog);
+            ForceRequestAction(YodaViewAutoSaveRule.Update);
 
             var img = Clipboard.GetImage();
             img.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
@@ -470,7 +433,7 @@ namespace Dalnovio.Feature.Negocio
             ImagemComplementoEntity ic = new ImagemComplementoEntity();
             ImagemComplementoController ic_controler = new ImagemComplementoController();
 
-            ForceRequestAction(YodaViewAutoSaveRule.SkipDialog);
+            ForceRequestAction(YodaViewAutoSaveRule.Update);
             ic.negocio_id = GetCurrent().documento;
 
             var dr = ic_controler.Delete(ic);

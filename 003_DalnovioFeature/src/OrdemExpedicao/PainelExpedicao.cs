@@ -10,27 +10,16 @@ using DevExpress.XtraTab;
 using Dalnovio.API;
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.DB.Filtro;
-using Dalnovio.Feature.Agenda.AgendaOperador;
-using Dalnovio.Feature.Apresentacao;
-using Dalnovio.Feature.Areanegocio;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Feature.EntidadeEmpresarial;
-using Dalnovio.Feature.Localizacao;
-using Dalnovio.Feature.Operador;
-using Dalnovio.Feature.Operador.Habilidades;
 using Dalnovio.Feature.Viagem;
 using Dalnovio.Feature.Negocio;
 using Dalnovio.Feature.OrdemServico;
-using Dalnovio.Feature.PropostaItemContrato;
-using Dalnovio.Feature.Roteirizador;
 using Dalnovio.Feature.Veiculo;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Controllers;
-using Dalnovio.Framework.Yoda.WorkerManagerServices;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -138,7 +127,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             RedimensionarColunas = true;
             MostrarDetalhes = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.MostrarDetalhesPainelExpedicao);
             MostrarMontagem = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.MostrarMontagemPainelExpedicao);
-            Boolean UtilizaImpressaoAF = Boolean.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaImpressaoAF, "False", Aplicacoes.nsjLocacoes));
+            Boolean UtilizaImpressaoAF = Boolean.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaImpressaoAF, "False", Aplicacoes.dalvanixLocacoes));
             UtilizaEstabelecimentoSolicitante = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.UtilizaEstabelecimentoSolicitante);
 
             if (ListaRA != null && ListaRA.Count > 0) RAs = ListaRA;
@@ -265,7 +254,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             cliente.MinWidth = 180;
             cliente.MaxWidth = 230;
 
-            if (bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.nsjLocacoes)))
+            if (bool.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.dalvanixLocacoes)))
             {
                 paciente = LayoutControlComponentDesigner.GridView().CreateColumn(view_OrdemExpedicao, "Paciente", "paciente");
                 paciente.Visible = true;
@@ -425,7 +414,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             };
 
 
-            if (new ConfiguracoesController().getConfiguration(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, "", Aplicacoes.nsjLocacoes) != "")
+            if (new ConfiguracoesController().getConfiguration(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, "", Aplicacoes.dalvanixLocacoes) != "")
             {
                 TempoLimiteAtualizacaoExpedicao = new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, "");
             }
@@ -870,7 +859,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
                 }))
 
-                .SetJobMode(YodaWorkerJobMode.Interval, TempoLimiteAtualizacaoExpedicao)
+                .SetJobMode(YodaWorkerJobMode.Permanent, TempoLimiteAtualizacaoExpedicao)
 
                 .Build();
 
@@ -883,7 +872,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             {
                 refreshWorker.JobState = (_sender as CheckEdit).Checked
                 ? initialState
-                : YodaWorkerState.Stopped;
+                : YodaWorkerState.Stoped;
             };
         }
 
@@ -1188,7 +1177,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                                                                                  : "," + x.propostaitemcontrato_id.ToString().ToQuotedStr();
                     });
 
-                    NegocioAFController.VisualizarPropostaCRM(ModulosIntegracao.Locacoes, PropostaOpcao_id, NegocioItem.AreaNegocio.layout_impressao_af, propostaitemcontrato_id);
+                    NegocioAFController.VisualizarPropostaCRM(ModulosIntegracao.AF, PropostaOpcao_id, NegocioItem.AreaNegocio.layout_impressao_af, propostaitemcontrato_id);
                 }
             }
         }

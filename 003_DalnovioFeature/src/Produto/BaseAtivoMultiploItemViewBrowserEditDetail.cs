@@ -1,10 +1,7 @@
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Data.Providers;
-using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
-using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
 using Dalnovio.Framework.Yoda;
 
 namespace Dalnovio.Feature.Produto
@@ -33,7 +30,7 @@ namespace Dalnovio.Feature.Produto
             {
                 BaseAtivoMultiploItemController t_controller = new BaseAtivoMultiploItemController();
                 return t_controller.Delete(a_sender as BaseAtivoMultiploItemEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
     }
 }

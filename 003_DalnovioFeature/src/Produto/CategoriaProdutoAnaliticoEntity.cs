@@ -3,14 +3,11 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.UI;
-using Dalnovio.Framework.Yoda.UI.Extensions;
-using Dalnovio.Operation;
 
 namespace Dalnovio.Feature.Produto
 {
     [Table("vw_categoriasdeprodutos", Schema="locacoes")]
-    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Ascending, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class CategoriaProdutoAnaliticoEntity: CategoriaProdutoEntity
     {
     }

@@ -1,10 +1,7 @@
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Data.Providers;
-using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
-using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
 using Dalnovio.Framework.Yoda;
 
 namespace Dalnovio.Feature.Produto
@@ -35,7 +32,7 @@ namespace Dalnovio.Feature.Produto
             {
                 GrupoDeEstoqueLocalDeEstoqueController t_controller = new GrupoDeEstoqueLocalDeEstoqueController();
                 return t_controller.Delete(a_sender as GrupoDeEstoqueLocalDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);
+            }, YodaViewAutoSaveRule.Delete);
         }
 
         /// <summary>
@@ -46,7 +43,7 @@ namespace Dalnovio.Feature.Produto
             base.Init();            
             using (AcessoPerfilUsuarioController t_acessoPerfilUsuarioController = new AcessoPerfilUsuarioController())
             {
-                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.ISM, OperacaoAcessoPerfilUsuario.Mov, false);
+                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.CriarAlterarGruposDeEstoques, false);
                 LayoutView.sb_new_record.Enabled = t_permite_insert;
                 // Removing is gated by the same movement permission as inserting; there is no
                 // separate delete check.

@@ -1,37 +1,19 @@
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Data.Providers;
-using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Core;
 using System.Windows.Forms;
-using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
 using Dalnovio.Common.Database;
 using System.ComponentModel.DataAnnotations;
-using Dalnovio.Framework.CoreApplication.Utils;
 using DevExpress.XtraEditors;
 using System.Data.Common;
 using Dalnovio.Framework.TableLayoutControl;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Registrator;
-using DevExpress.XtraGrid.Views.Layout.ViewInfo;
-using DevExpress.XtraGrid.Views.Layout.Drawing;
-using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraBars;
-using DevExpress.XtraGrid.Repository;
 using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Tile;
-using DevExpress.XtraGrid.Views.Tile.Drawing;
-using DevExpress.XtraGrid.Views.Tile.ViewInfo;
 using DevExpress.Skins;
 using DevExpress.LookAndFeel;
-using DevExpress.XtraEditors.ViewInfo;
-using DevExpress.XtraBars.Docking;
-using DevExpress.XtraBars.Helpers;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraBars.Docking2010;
-using DevExpress.XtraBars.Docking2010.Views.WindowsUI;
 using Dalnovio.Common.Resource;
 
 namespace Dalnovio.Feature.Produto
@@ -62,7 +44,7 @@ namespace Dalnovio.Feature.Produto
         public override void Prepare()
         {
           // The layout mode is set before base.Prepare so the base builds the grid panel layout.
-          this.SetLayoutMode(YodaViewLayoutMode.GridPanelMode);
+          this.SetLayoutMode(YodaViewLayoutMode.Desktop);
           base.Prepare();
             // Buttons are made visible here, but Init later enables them only for users with
             // movement permission.
@@ -79,7 +61,7 @@ namespace Dalnovio.Feature.Produto
             {
                 // One movement permission in the ISM module governs create, alter and remove
                 // alike.
-                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.ISM, OperacaoAcessoPerfilUsuario.Mov, false);
+                bool t_permite_insert = t_acessoPerfilUsuarioController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.CriarAlterarGruposDeEstoques, false);
                 LayoutView.sb_new_record.Enabled = t_permite_insert;
                 LayoutView.sb_alter_record.Enabled = t_permite_insert;
                 LayoutView.sb_remove_record.Enabled = t_permite_insert;
@@ -95,7 +77,7 @@ namespace Dalnovio.Feature.Produto
             {
                 GrupoDeEstoqueController t_controller = new GrupoDeEstoqueController();
                 return t_controller.Delete(a_sender as GrupoDeEstoqueEntity);
-            }, YodaViewAutoSaveRule.cbvalDelete);  
+            }, YodaViewAutoSaveRule.Delete);  
         }
     }
 }

@@ -1,6 +1,5 @@
 namespace Dalnovio.Feature.Produto
 {
-    using Dalnovio.Feature.Locacoes;
     using Dalnovio.Framework.Yoda;
     using System;
     using System.ComponentModel.DataAnnotations;
@@ -9,7 +8,7 @@ namespace Dalnovio.Feature.Produto
     /// Latest changed items first.
     /// </summary>
     [YodaViewOrderByAttribute("Por Criação", new string[] {
-                "lastupdate"}, YodaViewOrderByDirection.Desc, YodaDataType.String, Default=true)]
+                "lastupdate"}, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default=true)]
     [Table("movimentositens", Schema="servicos")]
     public class MovimentoItemEntity : YodaEntity
     {

@@ -1,26 +1,18 @@
 using System;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Core;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.CoreApplication.Data.Providers;
-using Dalnovio.Framework.CoreApplication.Utils;
-using Dalnovio.Framework.CoreApplication.Data.Providers.SQLServer;
 using DevExpress.XtraEditors;
 using System.Data.Common;
-using Dalnovio.Framework.CoreApplication.Data.Providers.PostgreSQL;
 using Dalnovio.Common.Database;
 using DevExpress.XtraBars;
 using System.Reflection.Emit;
-using Dalnovio.Framework.CoreApplication.Data.Providers.Feature;
 using System.ComponentModel.DataAnnotations;
 using System.Drawing;
 using System.Resources;
 using DevExpress.XtraTreeList;
-using Dalnovio.Common.Utils.GUI;
+using static Dalnovio.Common.Utils.GUI;
 using System.Windows.Forms;
-using Dalnovio.Common.Log;
-using Dalnovio.Common.Setting;
 using DevExpress.XtraGrid.Columns;
 using Npgsql;
 
@@ -38,12 +30,12 @@ namespace Dalnovio.Feature.Produto
 
         public override YodaPagingMode GetPagingMode()
         {
-            return YodaPagingMode.BigStructure;                
+            return YodaPagingMode.FullScan;                
         }
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.NONE;
+            return YodaViewGridMode.TreeHide;
         }
         
         public override void RegisterConstraints(SaldoDisponivelEntity a_entity)
@@ -93,7 +85,7 @@ namespace Dalnovio.Feature.Produto
         private void GerenciaPermissoes()
         {
             AcessoPerfilUsuarioController t_controller = new AcessoPerfilUsuarioController();
-            t_controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.ISM, this.LayoutView);
+            t_controller.ReturnPermissoes(ModuloAcessoPerfilUsuario.Produtos, this.LayoutView);
         }
     }
 }

@@ -1,8 +1,6 @@
 using Dalnovio.Common.Utils;
 using System.Windows.Forms;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Common.Utils.Dalnovio.Framework.TableLayoutControl;
-using Dalnovio.Feature.Persistencia;
 using System.Linq.Expressions;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using static Dalnovio.Framework.CoreApplication.CoreApplicationAuthenticationController;
@@ -29,7 +27,7 @@ namespace Dalnovio.Feature.Projeto
 
         public override YodaViewGridMode GetViewGridMode()
         {
-            return YodaViewGridMode.Tree;
+            return YodaViewGridMode.TreeHide;
         }
 
         public override void RegisterRequestsActions()
@@ -67,7 +65,7 @@ namespace Dalnovio.Feature.Projeto
         {
             PrefWidth = MiscelaniaExtensionForm.Width_Large;
             PrefHeight = MiscelaniaExtensionForm.Height_Large;
-            SetLayoutMode(YodaViewLayoutMode.Master_Only);
+            SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
 
             LayoutView.sb_new_record.Visible = true;

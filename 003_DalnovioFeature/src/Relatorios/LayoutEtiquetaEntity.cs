@@ -1,5 +1,4 @@
 using Dalnovio.API;
-using Dalnovio.Common.ResourceManager;
 using Dalnovio.Framework.Yoda;
 using System;
 using System.ComponentModel.DataAnnotations;
@@ -26,7 +25,7 @@ namespace Dalnovio.Feature.Relatorios
        public int id_relatorio { get; set; }
 
        [ForeignKey("id_relatorio")]
-       [YodaViewJoinType(JoinType = YodaJoinType.LeftOuter)]
+       [YodaViewJoinType(JoinType = YodaJoinType.Left)]
        public virtual Layout_ImpressaoEntity Layout { get; set; }
 
        public APIModel ParserToLayoutEtiquetaNovoAPI()

@@ -3,7 +3,6 @@ using System;
 using DevExpress.XtraGrid.Views.Grid;
 
 using Dalnovio.Common.Utils;
-using Dalnovio.Framework.CoreApplication.Layout.EdtBrowser;
 using Dalnovio.Framework.Yoda;
 using System.Windows.Forms;
 using System.Drawing;
@@ -31,7 +30,7 @@ namespace Dalnovio.Feature.Viagem
             {
                 MovimentoVeiculoController c = new MovimentoVeiculoController();
                 return c.Delete(a_sender as MovimentoVeiculoEntity);
-            }, YodaViewAutoSaveRule.RowDeleted);
+            }, YodaViewAutoSaveRule.Delete);
         }
         
         /// <summary>

@@ -4,8 +4,6 @@ using DevExpress.XtraGrid.Views.Grid;
 
 
 using Dalnovio.Common.Utils;
-using Dalnovio.Framework.CoreApplication.Layout.EdtBrowser;
-using Dalnovio.Framework.CoreApplication.Layout.EdtView;
 using Dalnovio.Framework.Yoda;
 
 
@@ -37,7 +35,7 @@ namespace Dalnovio.Feature.Viagem
             {
                 return new ViagemEquipeController().Delete(a_sender as ViagemEquipeEntity);
             },
-            YodaViewAutoSaveRule.RowDeleted);
+            YodaViewAutoSaveRule.Delete);
         }
     }
 }
