@@ -15,7 +15,6 @@ namespace cybeTia
             //----------------------------------------------------
             Campo_NumeroSerie = "NumeroSerie",
             Campo_Authorization_Basic = "Authorization_Basic",
-            Campo_Senha_Certificado = "Senha_Certificado",
             //----------------------------------------------------
             Campo_Authorization_Bearer = "Authorization_Bearer",
             Campo_ObterToken = "ObterToken",
@@ -36,7 +35,6 @@ namespace cybeTia
         static string
             Param_NumeroSerie,
             Param_Authorization_Basic,
-            Param_Senha_Certificado,
             //------------------------------------------------
             Param_Authorization_Bearer,
             Param_JWT_Token,
@@ -97,9 +95,6 @@ namespace cybeTia
                     case Campo_Authorization_Basic:
                         Param_Authorization_Basic = Valor;
                         break;
-                    case Campo_Senha_Certificado:
-                        Param_Senha_Certificado = Valor;
-                        break;
                     case Campo_Authorization_Bearer:
                         Param_Authorization_Bearer = Valor;
                         break;
@@ -118,7 +113,7 @@ namespace cybeTia
                 }
                 // Credential values are masked in the log; any new secret field must be added to
                 // this check.
-                if (p == Campo_Authorization_Basic || p == Campo_Authorization_Bearer || p == Campo_JWT_Token || p == Campo_Senha_Certificado)
+                if (p == Campo_Authorization_Basic || p == Campo_Authorization_Bearer || p == Campo_JWT_Token)
                     GravaLog(p + "=***");
                 else
                     GravaLog(p + "=" + Valor);
@@ -141,7 +136,6 @@ namespace cybeTia
             // headers if left unset.
             Param_NumeroSerie = Vazio;
             Param_Authorization_Basic = Vazio;
-            Param_Senha_Certificado = "";
             Param_Authorization_Bearer = Vazio;
             Param_JWT_Token = Vazio;
 
@@ -177,10 +171,7 @@ namespace cybeTia
 
             // Takes the first match from the current user's personal store; an empty result throws
             // here before any request is built.
-            // Under Mono a certificate read from the store has no private key: NumeroSerie may instead
-            // name a PFX file, opened with Senha_Certificado.
-            Certificado = File.Exists(Param_NumeroSerie) ? new X509Certificate2(Param_NumeroSerie, Param_Senha_Certificado)
-                : Store.Certificates.Find(X509FindType.FindBySerialNumber, Param_NumeroSerie, false)[0];
+            Certificado = Store.Certificates.Find(X509FindType.FindBySerialNumber, Param_NumeroSerie, false)[0];
             GravaLog("Leu Certificado");
         }
         public static async Task Conectar()

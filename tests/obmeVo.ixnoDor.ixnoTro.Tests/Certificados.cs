@@ -24,13 +24,17 @@ namespace CertificateTools.Tests
             Openssl("req -x509 -newkey rsa:2048 -nodes -keyout ca.key -out ca.crt -days 2 -subj /CN=AC-Teste");
             Openssl("req -newkey rsa:2048 -nodes -keyout srv.key -out srv.csr -subj /CN=localhost");
             Openssl("x509 -req -in srv.csr -CA ca.crt -CAkey ca.key -CAcreateserial -out srv.crt -days 2 -extfile srv.ext");
-            Openssl("req -newkey rsa:2048 -nodes -keyout cli.key -out cli.csr -subj \"/C=BR/O=ICP-Brasil/OU=Certificado PJ A1/CN=EMPRESA TESTE LTDA:" + Cnpj + "\"");
-            Openssl("x509 -req -in cli.csr -CA ca.crt -CAkey ca.key -CAcreateserial -out ecnpj.crt -days 2 -extfile ecnpj.ext");
-            // Mono's HttpClient offers only a client certificate without extensions (README).
-            Openssl("x509 -req -in cli.csr -CA ca.crt -CAkey ca.key -CAcreateserial -out cliente.crt -days 2");
-            // Mono 6.8 reads PKCS#12 with the older 3DES/SHA-1 protection only.
-            foreach (var (crt, chave, saida, senha) in new[] { ("ecnpj.crt", "cli.key", "ecnpj.pfx", Senha), ("cliente.crt", "cli.key", "cliente.pfx", Senha), ("srv.crt", "srv.key", "srv.pfx", "srv") })
-                Openssl($"pkcs12 -export -in {crt} -inkey {chave} -out {saida} -passout pass:{senha} -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+            // cliente.pfx goes into Mono's store (obmeVoTests): its key is drawn again until the store keeps it.
+            do
+            {
+                Openssl("req -newkey rsa:2048 -nodes -keyout cli.key -out cli.csr -subj \"/C=BR/O=ICP-Brasil/OU=Certificado PJ A1/CN=EMPRESA TESTE LTDA:" + Cnpj + "\"");
+                Openssl("x509 -req -in cli.csr -CA ca.crt -CAkey ca.key -CAcreateserial -out ecnpj.crt -days 2 -extfile ecnpj.ext");
+                // Mono's HttpClient offers only a client certificate without extensions (README).
+                Openssl("x509 -req -in cli.csr -CA ca.crt -CAkey ca.key -CAcreateserial -out cliente.crt -days 2");
+                // Mono 6.8 reads PKCS#12 with the older 3DES/SHA-1 protection only.
+                foreach (var (crt, chave, saida, senha) in new[] { ("ecnpj.crt", "cli.key", "ecnpj.pfx", Senha), ("cliente.crt", "cli.key", "cliente.pfx", Senha), ("srv.crt", "srv.key", "srv.pfx", "srv") })
+                    Openssl($"pkcs12 -export -in {crt} -inkey {chave} -out {saida} -passout pass:{senha} -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+            } while (!TestSupport.MonoStore.KeepsKey(Path.Combine(Pasta, "cliente.pfx"), Senha));
             return Path.Combine(Pasta, "ecnpj.pfx");
         }
 
