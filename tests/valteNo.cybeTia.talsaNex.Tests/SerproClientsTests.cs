@@ -43,7 +43,7 @@ namespace SerproClients.Tests
         [Fact]
         public void CybeTia_gets_a_token_then_calls_the_service_from_two_ini_files()
         {
-            var certificate = "NumeroSerie=" + f.ClientPfx + "\nSenha_Certificado=" + SerproFixture.Password + "\n";
+            var certificate = "NumeroSerie=" + f.ClientSerial + "\n";
             f.Write("c-token.txt", "grant_type=client_credentials");
             var tokenIni = f.Write("c-token.ini", "ObterToken=S\n" + certificate
                 + "Authorization_Basic=" + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(SerproFixture.Key + ":" + SerproFixture.Secret))
@@ -65,7 +65,7 @@ namespace SerproClients.Tests
         [Fact]
         public void CybeTia_stops_when_the_ini_lacks_Arquivo_Envio()
         {
-            var ini = f.Write("c-falta.ini", "ObterToken=S\nNumeroSerie=" + f.ClientPfx + "\nURL_Servico=https://autenticacao.sapi.serpro.gov.br/authenticate\nArquivo_Retorno=c-falta.json\n");
+            var ini = f.Write("c-falta.ini", "ObterToken=S\nNumeroSerie=" + f.ClientSerial + "\nURL_Servico=https://autenticacao.sapi.serpro.gov.br/authenticate\nArquivo_Retorno=c-falta.json\n");
             var run = f.Mono("cybeTia.exe", ini);
             Assert.NotEqual(0, run.ExitCode);
             Assert.Contains("FileNotFoundException", run.Err);

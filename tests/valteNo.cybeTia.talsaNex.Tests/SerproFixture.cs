@@ -12,7 +12,8 @@ namespace SerproClients.Tests
 {
     /// <summary>
     /// Certificates made with openssl (a test CA, the stand-in's server certificate for the SERPRO
-    /// host names, a client PFX), the CA trusted through Mono's cert-sync in a HOME of the run's own,
+    /// host names, a client PFX, also put in CurrentUser\My with certmgr for 014), the CA trusted
+    /// through Mono's cert-sync in a HOME of the run's own,
     /// the SERPRO stand-in on port 443 of a free loopback address and the two host names mapped to
     /// it in /etc/hosts (the programs name them in code).
     /// </summary>
@@ -22,6 +23,7 @@ namespace SerproClients.Tests
         public const string Key = "chave-teste", Secret = "segredo-teste", Password = "senha-teste";
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "serpro-" + Guid.NewGuid().ToString("N"));
         public string ClientPfx => Path.Combine(Dir, "cliente.pfx");
+        public readonly string ClientSerial;
         readonly SerproGateway.Gateway gateway;
 
         public SerproFixture()
@@ -32,12 +34,20 @@ namespace SerproClients.Tests
             // Mono's HttpClient presents only a client certificate without extensions.
             foreach (var name in new[] { "srv", "cliente" })
             {
-                OpenSsl("req -newkey rsa:2048 -nodes -keyout " + name + ".key -out " + name + ".csr -subj /CN=" + name);
-                OpenSsl("x509 -req -in " + name + ".csr -CA ca.crt -CAkey ca.key -CAcreateserial -days 2 -out " + name + ".crt" + (name == "srv" ? " -extfile srv.ext" : ""));
-                OpenSsl("pkcs12 -export -in " + name + ".crt -inkey " + name + ".key -out " + name + ".pfx -passout pass:" + Password
-                    + " -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+                // The client key is drawn again until Mono's store keeps it (TestSupport/MonoStore.cs).
+                do
+                {
+                    OpenSsl("req -newkey rsa:2048 -nodes -keyout " + name + ".key -out " + name + ".csr -subj /CN=" + name);
+                    OpenSsl("x509 -req -in " + name + ".csr -CA ca.crt -CAkey ca.key -CAcreateserial -days 2 -out " + name + ".crt" + (name == "srv" ? " -extfile srv.ext" : ""));
+                    OpenSsl("pkcs12 -export -in " + name + ".crt -inkey " + name + ".key -out " + name + ".pfx -passout pass:" + Password
+                        + " -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+                } while (name == "cliente" && !TestSupport.MonoStore.KeepsKey(ClientPfx, Password));
             }
             Assert.Equal(0, Run("cert-sync", "--user", Path.Combine(Dir, "ca.crt")).ExitCode);
+            // 014 takes the client certificate from CurrentUser\My by its serial, imported as a user does.
+            Assert.Equal(0, Run("certmgr", "-importKey", "-c", "-p", Password, "My", ClientPfx).ExitCode);
+            Assert.Equal(0, Run("certmgr", "-add", "-c", "My", Path.Combine(Dir, "cliente.crt")).ExitCode);
+            ClientSerial = new X509Certificate2(Path.Combine(Dir, "cliente.crt")).SerialNumber;
 
             var random = new Random();
             for (var attempt = 0; gateway == null; attempt++)
@@ -77,6 +87,7 @@ namespace SerproClients.Tests
                 UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Dir
             };
             start.EnvironmentVariables["HOME"] = Path.Combine(Dir, "home");
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Dir, "home", ".config");
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (var process = Process.Start(start))
             {
