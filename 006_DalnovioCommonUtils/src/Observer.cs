@@ -76,7 +76,7 @@ namespace Dalnovio.Common.Utils
         /// </summary>
         /// <param name="a_action"></param>
         /// <param name="a_sender"></param>
-        public void NotifyChange(int a_action, Object a_sender)
+        public void NotifyChange(int a_action, Object a_sender = null)
         {
             // Callbacks run while the lock is held, so a callback that waits on another thread
             // which needs this observer will deadlock; the same thread can re-enter.

@@ -7,6 +7,7 @@ namespace Dalnovio.Framework.Yoda
     {
         Initializing,
         InCache,
-        InDataBase
+        InDataBase,
+        Failing
     }
 }

@@ -7,7 +7,6 @@ using Dalnovio.Framework.TableLayoutControl;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors.Repository;
 using System.Drawing;
-using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraGrid;
 using System.Data;

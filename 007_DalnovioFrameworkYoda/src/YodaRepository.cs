@@ -1,5 +1,6 @@
 using DevExpress.XtraEditors;
 using LinqKit;
+using LinqKit.Core;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
 using System;

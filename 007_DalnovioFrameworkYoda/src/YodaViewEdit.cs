@@ -526,7 +526,7 @@ namespace Dalnovio.Framework.Yoda
 
         public void SetModal(bool a_modal)
         {
-            (RequestControlManager as YodaViewEditManagerRequest<Entity>).SetViewState(a_modal ? YodaViewState.Modal : YodaViewState.Free);
+            (RequestControlManager as YodaViewEditManagerRequest<Entity>).SetViewState(a_modal ? YodaViewState.Modal : YodaViewState.Child);
         }
 
         public void SetCloseAfterInsert()

@@ -338,7 +338,7 @@ namespace Dalnovio.Framework.Yoda
                         {
                             if (cf.tipo == YodaCustomFieldDataType.TextEdit.GetEnumDescription())
                             {
-                                TextEdit addControl = (TextEdit)LayoutControlComponentDesigner.TextEdit().Create(intanceStatic: true);
+                                TextEdit addControl = (TextEdit)LayoutControlComponentDesigner.TextEdit().Create(a_enabled: true);
                                 // Dictionary.Add throws on a duplicate key. A new control is
                                 // created each time, so calling this twice adds the same fields
                                 // again instead of failing.
@@ -356,7 +356,7 @@ namespace Dalnovio.Framework.Yoda
                         {
                             if (cf.tipo == YodaCustomFieldDataType.TextEdit.GetEnumDescription())
                             {
-                                TextEdit addControl = (TextEdit)LayoutControlComponentDesigner.TextEdit().Create(intanceStatic: true);
+                                TextEdit addControl = (TextEdit)LayoutControlComponentDesigner.TextEdit().Create(a_enabled: true);
                                 CustomFields.Add(addControl, "custom_field_dynamic." + cf.id);
 
                                 LayoutViewEdit.GetRow().NewItem(addControl, 1, true).SetItemText(cf.descricao, true/*Traduzir*/, false).BackToRow().BackToLayoutControl();

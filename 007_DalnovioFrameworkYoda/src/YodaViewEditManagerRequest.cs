@@ -77,9 +77,9 @@ namespace Dalnovio.Framework.Yoda
             this.ViewState = YodaViewState.Child;
 
             Watcher.RegisterContext(this);
-            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.ReceivedStateCurrent, EventSendCurrentState);
-            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.ReceivedStateOld, EventSendOldState);
-            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.Changed, ChangedCurrent);
+            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.SendCurrentState, EventSendCurrentState);
+            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.SendOldState, EventSendOldState);
+            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.ChangedCurrent, ChangedCurrent);
             Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.Deleted, DeleteCurrent);
             Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.EditValueChanged, EditValueChanged);
 
@@ -127,7 +127,7 @@ namespace Dalnovio.Framework.Yoda
             // Pumps pending UI messages so edits still in flight reach CurrentState before
             // validation reads it.
             Application.DoEvents();
-            this.Watcher.NotifyChange((int)YodaViewEditObserverAction.Idle, null);
+            this.Watcher.NotifyChange((int)YodaViewEditObserverAction.ParserTo, null);
 
             var validator = this.ValidatorAction(a_rule).Validate(this.CurrentState, false);
             if (validator.Valid == false)

@@ -106,6 +106,15 @@ namespace Dalnovio.Framework.Yoda {
         /// <summary>
         /// Atualizar camada de apresentação.
         /// </summary>
-        RefreshBrowser = 21
+        RefreshBrowser = 21,
+
+        /// <summary>
+        /// Status notices after a save or a delete, and the lookups after they were filled.
+        /// </summary>
+        ChangeClearStatus = 22,
+
+        ChangeDeleteStatus = 23,
+
+        UpdateLookup = 24
     }
 }

@@ -15,6 +15,11 @@ namespace DevExpress.XtraBars
 
         public BarManagerItems Items { get; }
 
+        /// <summary>Menus of this manager show an item's hint as its tool tip.</summary>
+        public bool ShowScreenTipsInMenus { get; set; }
+        /// <summary>Tool tips name the item's shortcut too.</summary>
+        public bool ShowShortcutInScreenTips { get; set; }
+
         /// <summary>The editor of a bar edit item that is open now (none here: bars show no editors).</summary>
         public BaseEdit ActiveEditor => null;
 

@@ -28,20 +28,22 @@ namespace DevExpress.XtraBars
         private void Build()
         {
             strip?.Dispose();
-            strip = new ContextMenuStrip();
-            Fill(strip.Items, ItemLinks);
+            strip = new ContextMenuStrip { ShowItemToolTips = Manager?.ShowScreenTipsInMenus ?? false };
+            Fill(strip.Items, ItemLinks, Manager?.ShowShortcutInScreenTips ?? false);
         }
 
-        private static void Fill(ToolStripItemCollection target, BarItemLinkCollection links)
+        private static void Fill(ToolStripItemCollection target, BarItemLinkCollection links, bool shortcutInTips)
         {
             foreach (var link in links)
             {
                 var item = link.Item;
                 if (!link.Visible || item.Visibility == BarItemVisibility.Never) continue;
                 if (link.BeginGroup && target.Count > 0) target.Add(new ToolStripSeparator());
-                var entry = new ToolStripMenuItem(item.Caption, item.Glyph) { Enabled = item.Enabled, ToolTipText = item.Hint, Name = item.Name };
+                var entry = new ToolStripMenuItem(item.Caption, item.Glyph) { Enabled = item.Enabled, Name = item.Name };
+                var key = item.ItemShortcut?.Key ?? Keys.None;
+                entry.ToolTipText = shortcutInTips && key != Keys.None ? $"{item.Hint} ({key})" : item.Hint;
                 if (item is BarButtonItem b && (b.ButtonStyle == BarButtonStyle.Check || b.ButtonStyle == BarButtonStyle.CheckDropDown)) entry.Checked = b.Down;
-                if (item is BarSubItem sub) Fill(entry.DropDownItems, sub.ItemLinks);
+                if (item is BarSubItem sub) Fill(entry.DropDownItems, sub.ItemLinks, shortcutInTips);
                 else { var current = link; entry.Click += (s, e) => current.Item.PerformClick(current); }
                 target.Add(entry);
             }

@@ -61,6 +61,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int GroupCount => Columns.Count(c => c.GroupIndex >= 0);
         public bool IsGroupRow(int rowHandle) => rowHandle < 0 && rowHandle != InvalidRowHandle;
 
+        /// <summary>The area of the grid control the view draws in (its client rectangle).</summary>
+        public Rectangle ViewRect => Grid != null ? Grid.ClientRectangle : Rectangle.Empty;
+
         /// <summary>Index (among the rows shown) of the first row in sight.</summary>
         public int TopRowIndex
         {
