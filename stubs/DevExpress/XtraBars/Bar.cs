@@ -3,12 +3,7 @@ namespace DevExpress.XtraBars
 {
     public class Bar
     {
-        public Bar() { }
-        public Bar(BarManager manager) { Manager = manager; }
-        public Bar(BarManager manager, string name) { Manager = manager; BarName = name; }
-
         public BarManager Manager { get; set; }
-        public string BarName { get; set; }
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
 
         public BarItemLink AddItem(BarItem item) { Manager?.Items.Add(item); return ItemLinks.Add(item); }

@@ -5,8 +5,6 @@ namespace DevExpress.XtraBars
     public class BarButtonItem : BarItem
     {
         public BarButtonItem() { }
-        public BarButtonItem(BarManager manager, string caption) : this(manager, caption, -1) { }
-        public BarButtonItem(BarManager manager, string caption, int imageIndex) : this(manager, caption, imageIndex, BarShortcut.Empty) { }
         public BarButtonItem(BarManager manager, string caption, int imageIndex, BarShortcut shortcut)
         {
             Caption = caption;

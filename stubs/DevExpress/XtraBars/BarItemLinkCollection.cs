@@ -13,9 +13,8 @@ namespace DevExpress.XtraBars
 
         public BarItemLink Add(BarItem item) => Insert(links.Count, item);
         public BarItemLink Add(BarItem item, bool beginGroup) { var link = Add(item); link.BeginGroup = beginGroup; return link; }
-        public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
         public BarItemLink Insert(int index, BarItem item) { var link = new BarItemLink(item); links.Insert(index, link); return link; }
-        public void Remove(BarItemLink link) => links.Remove(link);
+        public void RemoveAt(int index) => links.RemoveAt(index);
         public void Clear() => links.Clear();
 
         public IEnumerator<BarItemLink> GetEnumerator() => links.GetEnumerator();

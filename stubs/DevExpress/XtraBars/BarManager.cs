@@ -11,7 +11,6 @@ namespace DevExpress.XtraBars
         private Form form;
 
         public BarManager() { Items = new BarManagerItems(this); }
-        public BarManager(System.ComponentModel.IContainer container) : this() { container?.Add(this); }
 
         public BarManagerItems Items { get; }
 

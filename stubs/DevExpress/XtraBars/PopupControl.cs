@@ -16,6 +16,5 @@ namespace DevExpress.XtraBars
 
         /// <summary>Opens at a point of the screen.</summary>
         public abstract void ShowPopup(Point screenPoint);
-        public void HidePopup() => Hide();
     }
 }

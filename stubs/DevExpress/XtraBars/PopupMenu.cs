@@ -10,14 +10,11 @@ namespace DevExpress.XtraBars
         private ContextMenuStrip strip;
 
         public PopupMenu() { }
-        public PopupMenu(BarManager manager) { Manager = manager; }
         public PopupMenu(System.ComponentModel.IContainer container) { container?.Add(this); }
 
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
 
         public BarItemLink AddItem(BarItem item) { Manager?.Items.Add(item); return ItemLinks.Add(item); }
-        public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
-        public void ClearLinks() => ItemLinks.Clear();
 
         public override bool Visible => strip != null && strip.Visible;
 

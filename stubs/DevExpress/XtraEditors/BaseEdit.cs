@@ -51,7 +51,6 @@ namespace DevExpress.XtraEditors
         public bool IsModified { get; set; }
         public bool EnterMoveNextControl { get; set; }
         public bool ReadOnly { get => Properties.ReadOnly; set => Properties.ReadOnly = value; }
-        public string ErrorText { get; set; }
 
         /// <summary>The inner control has the focus (the editor itself never keeps it).</summary>
         public new bool Focused => ContainsFocus;
@@ -96,8 +95,6 @@ namespace DevExpress.XtraEditors
             ShowValue();
         }
 
-        /// <summary>Checks the value; the editor keeps no rules of its own, so it is valid.</summary>
-        public virtual bool DoValidate() => true;
 
         public virtual void Reset() { EditValue = null; IsModified = false; }
 

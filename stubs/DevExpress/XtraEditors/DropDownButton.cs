@@ -26,7 +26,6 @@ namespace DevExpress.XtraEditors
             DropDownControl?.Show(this, new Point(0, Height));
         }
 
-        public void HideDropDown() => DropDownControl?.Hide();
 
         private bool onArrow;
 

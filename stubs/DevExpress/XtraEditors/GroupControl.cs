@@ -12,7 +12,6 @@ namespace DevExpress.XtraEditors
 
         public GroupControl() { SetStyle(ControlStyles.ResizeRedraw, true); UpdateCaptionSpace(); }
 
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
 
         public bool ShowCaption { get => showCaption; set { showCaption = value; UpdateCaptionSpace(); } }
 

@@ -21,7 +21,6 @@ namespace DevExpress.XtraEditors
         bool ISupportLookAndFeel.IgnoreChildren => true;
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool AutoSizeInLayoutControl { get; set; }
-        public bool AllowHtmlString { get; set; }
 
         public LabelAutoSizeMode AutoSizeMode
         {

@@ -51,8 +51,6 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        public BaseView DefaultView => mainView;
-        public BaseView FocusedView => mainView;
 
         public object DataSource
         {
@@ -73,7 +71,6 @@ namespace DevExpress.XtraGrid
         public void RefreshDataSource() => mainView?.RefreshData();
         public void BeginUpdate() => (mainView as ColumnView)?.BeginUpdate();
         public void EndUpdate() => (mainView as ColumnView)?.EndUpdate();
-        public void ForceInitialize() { }
         public void BeginInit() { }
         public void EndInit() { }
     }

@@ -30,7 +30,6 @@ namespace DevExpress.XtraLayout
 
         public string Name { get; set; }
         public string Text { get => text; set { text = value ?? ""; OnChanged(); } }
-        public string CustomizationFormText { get; set; }
         public bool TextVisible { get => textVisible; set { textVisible = value; OnChanged(); } }
         public Locations TextLocation { get => textLocation; set { textLocation = value; OnChanged(); } }
         public LayoutVisibility Visibility { get => visibility; set { visibility = value; OnChanged(); } }

@@ -2,7 +2,8 @@
 // Its Root group in Table mode places each item in the cells of the column and row definitions;
 // items in other modes are stacked one per row. The item's caption is drawn beside (or above)
 // its control; hidden items take no room, so AutoSize rows holding only hidden items collapse.
-// Rows that do not fit scroll.
+// Height left over goes to the rows of items that can grow (grids, panels, memos); rows that do
+// not fit scroll.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -19,6 +20,7 @@ namespace DevExpress.XtraLayout
         private int updating;
         private bool arranging;
         private readonly Dictionary<LayoutControlItem, Rectangle> captions = new Dictionary<LayoutControlItem, Rectangle>();
+        private readonly Dictionary<LayoutControlItem, int> preferredHeights = new Dictionary<LayoutControlItem, int>();
         private readonly System.Windows.Forms.ToolTip toolTip = new System.Windows.Forms.ToolTip();
 
         public LayoutControl()
@@ -38,7 +40,10 @@ namespace DevExpress.XtraLayout
             item.Text = text;
             Root.Items.Add(item);
             control.Dock = DockStyle.None;
-            control.SizeChanged += (s, e) => { if (!arranging) ItemChanged(item); };
+            // The layout places the control itself; a WinForms margin would only widen the scroll area.
+            control.Margin = System.Windows.Forms.Padding.Empty;
+            preferredHeights[item] = control.Height;
+            control.SizeChanged += (s, e) => { if (!arranging) { preferredHeights[item] = control.Height; ItemChanged(item); } };
             Controls.Add(control);
             ItemChanged(item);
             return item;
@@ -72,9 +77,11 @@ namespace DevExpress.XtraLayout
         private static bool FixedHeight(Control c)
             => c is DevExpress.XtraEditors.BaseEdit e ? e.Properties.AutoHeight : c is ButtonBase || c is Label;
 
+        /// <summary>The height an item's control asks for: its own (editors), or the height it had
+        /// when it was put in the layout or was last given by code (controls that can grow).</summary>
         private int ControlHeight(LayoutControlItem item)
         {
-            int h = item.Control.Height;
+            int h = FixedHeight(item.Control) || !preferredHeights.TryGetValue(item, out var preferred) ? item.Control.Height : preferred;
             if (item.SizeConstraintsType == SizeConstraintsType.Custom)
             {
                 if (item.MinSize.Height > 0) h = Math.Max(h, item.MinSize.Height);
@@ -91,7 +98,9 @@ namespace DevExpress.XtraLayout
             return h + item.Spacing.Top + item.Spacing.Bottom + item.Padding.Top + item.Padding.Bottom;
         }
 
-        private static bool Stretches(LayoutControlItem item) => item.SizeConstraintsType == SizeConstraintsType.Custom && item.MaxSize.Height == 0;
+        /// <summary>Items that can grow: controls that do not keep their own height, with no maximum set.</summary>
+        private static bool Stretches(LayoutControlItem item)
+            => !FixedHeight(item.Control) && !(item.SizeConstraintsType == SizeConstraintsType.Custom && item.MaxSize.Height > 0);
 
         /// <summary>Computes the cells and places every control; hides the controls of hidden items.</summary>
         private void Arrange()
@@ -114,7 +123,7 @@ namespace DevExpress.XtraLayout
                 while (rowDefs.Count < rowCount) rowDefs.Add(new RowDefinition());
 
                 int indent = Indent;
-                int width = Math.Max(0, ClientSize.Width - Padding.Horizontal - 2 * indent - (VerticalScroll.Visible ? SystemInformation.VerticalScrollBarWidth : 0));
+                int width = Math.Max(0, ClientSize.Width - Padding.Horizontal - 2 * indent);
                 int height = Math.Max(0, ClientSize.Height - Padding.Vertical - 2 * indent);
 
                 // Columns: absolute widths first, the rest shared by the percent columns.
@@ -146,7 +155,7 @@ namespace DevExpress.XtraLayout
                 }
                 else if (rest > 0)
                 {
-                    // Items without a maximum height take the height left over.
+                    // Rows holding items that can grow share the height left over.
                     var stretching = Enumerable.Range(0, rowDefs.Count).Where(r => rowDefs[r].SizeType == SizeType.AutoSize && visible.Any(i => cell(i).row == r && Stretches(i))).ToList();
                     foreach (int r in stretching) rowH[r] += rest / stretching.Count;
                 }
@@ -175,7 +184,8 @@ namespace DevExpress.XtraLayout
                         Math.Max(0, area.Width - item.Spacing.Width - item.Padding.Width), Math.Max(0, area.Height - item.Spacing.Height - item.Padding.Height));
                     Place(item, area);
                 }
-                if (AutoScroll) AutoScrollMinSize = new Size(0, rowY[rowDefs.Count] + Padding.Vertical + 2 * indent);
+                int needed = rowY[rowDefs.Count] + Padding.Vertical + 2 * indent;
+                if (AutoScroll) AutoScrollMinSize = needed > ClientSize.Height ? new Size(0, needed) : Size.Empty;
             }
             finally { arranging = false; }
             Invalidate();

@@ -18,7 +18,6 @@ namespace DevExpress.XtraLayout
 
         public LayoutMode LayoutMode { get => layoutMode; set { layoutMode = value; OnChanged(); } }
         public DefaultBoolean EnableIndentsWithoutBorders { get => enableIndentsWithoutBorders; set { enableIndentsWithoutBorders = value; OnChanged(); } }
-        public bool GroupBordersVisible { get; set; }
         public OptionsTableLayoutGroup OptionsTableLayoutGroup { get; } = new OptionsTableLayoutGroup();
         public List<BaseLayoutItem> Items { get; } = new List<BaseLayoutItem>();
     }

@@ -23,12 +23,6 @@ namespace DevExpress.XtraTab
             set { if (value != null && value.PageVisible) SelectedTab = value; }
         }
 
-        public int SelectedTabPageIndex
-        {
-            get => SelectedTabPage == null ? -1 : TabPages.IndexOf(SelectedTabPage);
-            set { if (value >= 0 && value < TabPages.Count) SelectedTabPage = TabPages[value]; }
-        }
-
         /// <summary>Shows the visible pages, in the collection's order.</summary>
         internal void SyncPages()
         {

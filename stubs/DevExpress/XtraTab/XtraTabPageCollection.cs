@@ -15,12 +15,7 @@ namespace DevExpress.XtraTab
 
         public XtraTabPage Add(string text) { var page = new XtraTabPage { Text = text }; Add(page); return page; }
         public void Add(XtraTabPage page) => Insert(pages.Count, page);
-        public void AddRange(XtraTabPage[] items) { foreach (var p in items) Add(p); }
         public void Insert(int index, XtraTabPage page) { page.Owner = owner; pages.Insert(index, page); owner.SyncPages(); }
-        public void Remove(XtraTabPage page) { if (pages.Remove(page)) { page.Owner = null; owner.SyncPages(); } }
-        public void Clear() { pages.Clear(); owner.SyncPages(); }
-        public int IndexOf(XtraTabPage page) => pages.IndexOf(page);
-        public bool Contains(XtraTabPage page) => pages.Contains(page);
 
         public IEnumerator<XtraTabPage> GetEnumerator() => pages.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -174,8 +174,6 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
-            => (parentNode?.Nodes ?? Nodes).Add(nodeData as object[] ?? new[] { nodeData });
 
         public void ClearNodes() => Nodes.Clear();
         public void BeginUnboundLoad() => BeginUpdate();
@@ -235,7 +233,6 @@ namespace DevExpress.XtraTreeList
         /// <summary>Index of a node among its parent's children (or among the roots).</summary>
         public int GetNodeIndex(TreeListNode node) => node == null ? -1 : (node.ParentNode?.Nodes ?? Nodes).IndexOf(node);
         public TreeListNode GetNodeByVisibleIndex(int visibleIndex) => visibleIndex >= 0 && visibleIndex < shown.Count ? shown[visibleIndex] : null;
-        public int GetVisibleIndexByNode(TreeListNode node) => shown.IndexOf(node);
 
         public void RefreshNode(TreeListNode node) => NodeChanged(node);
         public void ExpandAll() { BeginUpdate(); try { foreach (var n in AllNodes(Nodes)) n.ExpandedSilently(); } finally { EndUpdate(); } }

@@ -3,8 +3,6 @@ namespace DevExpress.XtraEditors.Controls
 {
     public class ComboBoxItem
     {
-        public ComboBoxItem() { }
-        public ComboBoxItem(object value) { Value = value; }
         public object Value { get; set; }
         public override string ToString() => Value?.ToString() ?? "";
     }

@@ -9,8 +9,6 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal event EventHandler Changed;
 
-        public void AddRange(object[] items) { foreach (var i in items) Add(i); }
-
         protected override void InsertItem(int index, object item) { base.InsertItem(index, item); OnChanged(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); OnChanged(); }
         protected override void ClearItems() { base.ClearItems(); OnChanged(); }

@@ -8,8 +8,6 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal event EventHandler Changed;
 
-        public void AddRange(RadioGroupItem[] items) { foreach (var i in items) Add(i); }
-
         protected override void InsertItem(int index, RadioGroupItem item) { base.InsertItem(index, item); OnChanged(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); OnChanged(); }
         protected override void ClearItems() { base.ClearItems(); OnChanged(); }

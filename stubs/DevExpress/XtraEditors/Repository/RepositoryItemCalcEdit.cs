@@ -5,7 +5,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public RepositoryItemCalcEdit() { Buttons.Clear(); }
 
-        public int Precision { get; set; } = 6;
         public bool IsFloatValue { get; set; } = true;
     }
 }

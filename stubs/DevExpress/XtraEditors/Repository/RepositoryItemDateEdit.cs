@@ -15,6 +15,5 @@ namespace DevExpress.XtraEditors.Repository
 
         public DateTime MinValue { get; set; } = DateTime.MinValue;
         public DateTime MaxValue { get; set; } = DateTime.MinValue;
-        public object NullDate { get; set; }
     }
 }

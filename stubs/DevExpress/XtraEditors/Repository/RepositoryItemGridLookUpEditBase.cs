@@ -35,7 +35,6 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>Index (in the data source) of the row whose key field holds the value; -1 if none.</summary>
         public int GetIndexByKeyValue(object keyValue) => IndexOf(KeyMember.Length > 0 ? KeyMember : ValueMember, keyValue);
 
-        public object GetRowByKeyValue(object keyValue) { int i = GetIndexByKeyValue(keyValue); return i >= 0 ? Rows[i] : null; }
 
         internal int IndexOf(string field, object value)
         {

@@ -6,6 +6,5 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemPictureEdit() { AutoHeight = false; }
 
         public DevExpress.XtraEditors.Controls.PictureSizeMode SizeMode { get; set; }
-        public bool ShowMenu { get; set; } = true;
     }
 }

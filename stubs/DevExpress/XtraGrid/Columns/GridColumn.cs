@@ -48,7 +48,6 @@ namespace DevExpress.XtraGrid.Columns
         public int Width { get => width; set { width = value; Changed(); } }
         public int MinWidth { get; set; } = 20;
         public RepositoryItem ColumnEdit { get => columnEdit; set { columnEdit = value; Changed(); } }
-        public RepositoryItem RealColumnEdit => columnEdit;
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();

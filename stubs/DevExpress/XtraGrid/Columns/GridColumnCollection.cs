@@ -17,7 +17,6 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumn this[string fieldName] => ColumnByFieldName(fieldName);
 
         public GridColumn ColumnByFieldName(string fieldName) => columns.FirstOrDefault(c => c.FieldName == fieldName);
-        public GridColumn ColumnByName(string name) => columns.FirstOrDefault(c => c.Name == name);
 
         public int Add(GridColumn column)
         {
@@ -47,8 +46,6 @@ namespace DevExpress.XtraGrid.Columns
             return column;
         }
 
-        public void AddRange(GridColumn[] list) { foreach (var c in list) Add(c); }
-
         public void Remove(GridColumn column)
         {
             if (!columns.Contains(column)) return;
@@ -65,7 +62,6 @@ namespace DevExpress.XtraGrid.Columns
             view.OnColumnsChanged();
         }
 
-        public int IndexOf(GridColumn column) => columns.IndexOf(column);
         public bool Contains(GridColumn column) => columns.Contains(column);
 
         public IEnumerator<GridColumn> GetEnumerator() => columns.GetEnumerator();

@@ -54,7 +54,6 @@ namespace DevExpress.XtraTreeList.Columns
             owner.ColumnsChanged();
         }
 
-        public int IndexOf(TreeListColumn column) => columns.IndexOf(column);
 
         public IEnumerator<TreeListColumn> GetEnumerator() => columns.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

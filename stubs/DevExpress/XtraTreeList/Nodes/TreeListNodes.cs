@@ -15,7 +15,6 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public int Count => nodes.Count;
         public TreeListNode this[int index] => nodes[index];
-        public TreeListNode FirstNode => nodes.Count > 0 ? nodes[0] : null;
         public TreeListNode LastNode => nodes.Count > 0 ? nodes[nodes.Count - 1] : null;
         public TreeListNode ParentNode => parent;
 
@@ -34,7 +33,6 @@ namespace DevExpress.XtraTreeList.Nodes
 
         internal void Attach(TreeListNode node) { node.ParentNode = parent; nodes.Add(node); }
 
-        public void Remove(TreeListNode node) { if (nodes.Remove(node)) owner.NodesChanged(); }
         public void Clear() { nodes.Clear(); owner.NodesChanged(); }
         internal void ClearSilently() => nodes.Clear();
         public int IndexOf(TreeListNode node) => nodes.IndexOf(node);

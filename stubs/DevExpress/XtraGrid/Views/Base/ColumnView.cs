@@ -30,7 +30,6 @@ namespace DevExpress.XtraGrid.Views.Base
         protected ColumnView() { Columns = new GridColumnCollection(this); }
 
         public GridColumnCollection Columns { get; }
-        public IList<GridColumn> VisibleColumns => visibleColumns.AsReadOnly();
         public bool ActiveFilterEnabled { get; set; } = true;
         public GridColumn FocusedColumn { get; set; }
 
@@ -72,20 +71,17 @@ namespace DevExpress.XtraGrid.Views.Base
         public virtual int RowCount => order.Count;
 
         public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < order.Count;
-        public bool IsDataRow(int rowHandle) => IsValidRowHandle(rowHandle);
 
         public int GetDataSourceRowIndex(int rowHandle) => IsValidRowHandle(rowHandle) ? order[rowHandle] : -1;
         public int GetRowHandle(int dataSourceIndex) { int h = order.IndexOf(dataSourceIndex); return h >= 0 ? h : InvalidRowHandle; }
 
         public object GetRow(int rowHandle) => IsValidRowHandle(rowHandle) ? list[order[rowHandle]] : null;
         public object GetFocusedRow() => GetRow(focusedRowHandle);
-        public DataRow GetDataRow(int rowHandle) => (GetRow(rowHandle) as DataRowView)?.Row;
 
         public object GetRowCellValue(int rowHandle, GridColumn column) => column == null ? null : GetRowCellValue(rowHandle, column.FieldName);
         public object GetRowCellValue(int rowHandle, string fieldName) => ReadField(GetRow(rowHandle), fieldName);
         public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(focusedRowHandle, fieldName);
         public object GetFocusedRowCellValue(GridColumn column) => GetRowCellValue(focusedRowHandle, column);
-        public string GetRowCellDisplayText(int rowHandle, GridColumn column) => column.GetDisplayText(GetRowCellValue(rowHandle, column));
 
         public void SetRowCellValue(int rowHandle, GridColumn column, object value) => SetRowCellValue(rowHandle, column.FieldName, value);
         public void SetRowCellValue(int rowHandle, string fieldName, object value)
@@ -147,8 +143,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void SelectRow(int rowHandle) { if (IsValidRowHandle(rowHandle) && selected.Add(rowHandle)) OnSelectionChanged(); }
         public void UnselectRow(int rowHandle) { if (selected.Remove(rowHandle)) OnSelectionChanged(); }
-        public void ClearSelection() { if (selected.Count > 0) { selected.Clear(); OnSelectionChanged(); } }
-        public bool IsRowSelected(int rowHandle) => selected.Contains(rowHandle);
 
         /// <summary>The selected rows; with nothing selected, the focused row.</summary>
         public int[] GetSelectedRows()
@@ -158,7 +152,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         /// <summary>Keeps only the rows whose shown text (any visible column) holds the text.</summary>
         public void ApplyFindFilter(string text) { findText = text ?? ""; RefreshData(); }
-        public string FindFilterText => findText;
 
         public void BeginSort() => sortLock++;
         public void EndSort() { if (--sortLock <= 0) { sortLock = 0; RefreshData(); } }

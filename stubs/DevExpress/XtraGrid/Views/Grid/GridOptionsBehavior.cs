@@ -12,7 +12,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool Editable { get => editable; set { editable = value; view.ApplyOptions(); } }
         public bool ReadOnly { get; set; }
         public bool AllowAddRows { get; set; }
-        public bool AllowDeleteRows { get; set; }
         public bool KeepGroupExpandedOnSorting { get; set; } = true;
         public DefaultBoolean AllowFixedGroups { get; set; }
         public EditorShowMode EditorShowMode { get; set; }

@@ -3,7 +3,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     public class GridOptionsMenu
     {
-        public bool EnableColumnMenu { get; set; } = true;
         public bool ShowGroupSortSummaryItems { get; set; } = true;
     }
 }

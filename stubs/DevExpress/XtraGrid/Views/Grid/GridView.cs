@@ -35,8 +35,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 a.Changed += (s, e) => ApplyOptions();
         }
 
-        public GridView(GridControl gridControl) : this() { GridControl = gridControl; }
-
         public GridOptionsView OptionsView { get; }
         public GridOptionsBehavior OptionsBehavior { get; }
         public GridOptionsSelection OptionsSelection { get; }
@@ -58,8 +56,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         /// <summary>Rows shown, group rows included.</summary>
         public override int RowCount => display.Count;
-        public int GroupCount => Columns.Count(c => c.GroupIndex >= 0);
-        public bool IsGroupRow(int rowHandle) => rowHandle < 0 && rowHandle != InvalidRowHandle;
 
         /// <summary>The area of the grid control the view draws in (its client rectangle).</summary>
         public Rectangle ViewRect => Grid != null ? Grid.ClientRectangle : Rectangle.Empty;
@@ -71,17 +67,14 @@ namespace DevExpress.XtraGrid.Views.Grid
             set { if (Grid != null && Grid.RowCount > 0) try { Grid.FirstDisplayedScrollingRowIndex = Math.Max(0, Math.Min(value, Grid.RowCount - 1)); } catch (InvalidOperationException) { } }
         }
 
-        public int GetVisibleRowHandle(int visibleIndex) => visibleIndex >= 0 && visibleIndex < display.Count ? display[visibleIndex].Handle : InvalidRowHandle;
         public int GetVisibleIndex(int rowHandle) => display.FindIndex(r => r.Handle == rowHandle);
 
         public void ClearGrouping() { BeginSort(); try { foreach (var c in Columns) c.GroupIndex = -1; } finally { EndSort(); } }
         public void ExpandAllGroups() { expandedByDefault = true; toggled.Clear(); OnDataRefreshed(); }
-        public void CollapseAllGroups() { expandedByDefault = false; toggled.Clear(); OnDataRefreshed(); }
 
         /// <summary>Writes the value being edited in a cell into the row.</summary>
         public void PostEditor() { if (Grid != null && Grid.IsCurrentCellInEditMode) Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); }
         public bool UpdateCurrentRow() { PostEditor(); Grid?.EndEdit(); return true; }
-        public void CloseEditor() => UpdateCurrentRow();
 
         public override void RefreshRow(int rowHandle)
         {
@@ -334,6 +327,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             grid.MultiSelect = OptionsSelection.MultiSelect && !CheckBoxSelect;
             grid.AllowUserToResizeColumns = OptionsCustomization.AllowColumnResizing;
             grid.AutoSizeRowsMode = OptionsView.RowAutoHeight ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None;
+            grid.DefaultCellStyle.WrapMode = OptionsView.RowAutoHeight ? DataGridViewTriState.True : DataGridViewTriState.NotSet;
             bool h = OptionsView.ShowHorizontalLines != DefaultBoolean.False, v = OptionsView.ShowVerticalLines != DefaultBoolean.False;
             grid.CellBorderStyle = h && v ? DataGridViewCellBorderStyle.Single : h ? DataGridViewCellBorderStyle.SingleHorizontal : v ? DataGridViewCellBorderStyle.SingleVertical : DataGridViewCellBorderStyle.None;
             if (rowHeight > 0) grid.RowTemplate.Height = rowHeight;
