@@ -25,6 +25,9 @@ namespace DevExpress.XtraEditors
         public bool AllowFocus { get => allowFocus; set { allowFocus = value; SetStyle(ControlStyles.Selectable, value); TabStop = value; } }
         public bool AutoWidthInLayoutControl { get; set; }
 
+        /// <summary>Clicks the button even when it takes no focus (WinForms' own click needs a selectable button).</summary>
+        public new void PerformClick() { if (Enabled && Visible) OnClick(System.EventArgs.Empty); }
+
         public ImageLocation ImageLocation { get => imageLocation; set { imageLocation = value; Place(); } }
         public ImageAlignToText ImageToTextAlignment { get => imageToTextAlignment; set { imageToTextAlignment = value; Place(); } }
 

@@ -1,7 +1,8 @@
 // Stand-in for DevExpress (not served): the table view of a GridControl, drawn by a WinForms
 // DataGridView in virtual mode: the view hands it the cells (formatted by each column's editor
 // settings or display format), group rows ("Caption: value", click to open or close), the
-// RowStyle / RowCellStyle looks, and follows its current row, selection and scrolling.
+// RowStyle / RowCellStyle looks, rows as high as their lines with RowAutoHeight, and follows its
+// current row, selection and scrolling.
 // ExportToXlsx writes the shown columns and rows to an .xlsx workbook.
 using System;
 using System.Collections.Generic;
@@ -170,10 +171,23 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 int count = grid.Columns.Count == 0 ? 0 : display.Count;
                 if (grid.RowCount != count) { grid.RowCount = 0; grid.RowCount = count; }
+                if (OptionsView.RowAutoHeight) FitRowHeights(grid);
                 grid.Invalidate();
             }
             finally { moving = false; }
             OnFocusedRowMoved();
+        }
+
+        /// <summary>Rows as high as their text of most lines (the grid sizes no rows itself in virtual mode).</summary>
+        private void FitRowHeights(DataGridView grid)
+        {
+            int line = (Appearance.Row.Options.UseFont && Appearance.Row.Font != null ? Appearance.Row.Font : grid.Font).Height;
+            for (int i = 0; i < display.Count && i < grid.RowCount; i++)
+            {
+                int lines = display[i].Group ? 1 : visibleColumns.Select(c => (c.GetDisplayText(GetRowCellValue(display[i].Handle, c)) ?? "").Split('\n').Length).DefaultIfEmpty(1).Max();
+                int height = Math.Max(grid.RowTemplate.Height, lines * line + 8);
+                if (grid.Rows[i].Height != height) grid.Rows[i].Height = height;
+            }
         }
 
         protected override void OnFocusedRowMoved()
@@ -326,7 +340,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             grid.ReadOnly = !OptionsBehavior.Editable;
             grid.MultiSelect = OptionsSelection.MultiSelect && !CheckBoxSelect;
             grid.AllowUserToResizeColumns = OptionsCustomization.AllowColumnResizing;
-            grid.AutoSizeRowsMode = OptionsView.RowAutoHeight ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None;
             grid.DefaultCellStyle.WrapMode = OptionsView.RowAutoHeight ? DataGridViewTriState.True : DataGridViewTriState.NotSet;
             bool h = OptionsView.ShowHorizontalLines != DefaultBoolean.False, v = OptionsView.ShowVerticalLines != DefaultBoolean.False;
             grid.CellBorderStyle = h && v ? DataGridViewCellBorderStyle.Single : h ? DataGridViewCellBorderStyle.SingleHorizontal : v ? DataGridViewCellBorderStyle.SingleVertical : DataGridViewCellBorderStyle.None;
