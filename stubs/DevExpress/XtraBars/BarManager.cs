@@ -11,9 +11,13 @@ namespace DevExpress.XtraBars
         private Form form;
 
         public BarManager() { Items = new BarManagerItems(this); }
-        public BarManager(System.ComponentModel.IContainer container) : this() { container?.Add(this); }
 
         public BarManagerItems Items { get; }
+
+        /// <summary>Menus of this manager show an item's hint as its tool tip.</summary>
+        public bool ShowScreenTipsInMenus { get; set; }
+        /// <summary>Tool tips name the item's shortcut too.</summary>
+        public bool ShowShortcutInScreenTips { get; set; }
 
         /// <summary>The editor of a bar edit item that is open now (none here: bars show no editors).</summary>
         public BaseEdit ActiveEditor => null;
