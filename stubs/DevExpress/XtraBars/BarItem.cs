@@ -17,6 +17,8 @@ namespace DevExpress.XtraBars
         }
 
         public string Name { get; set; }
+        public int Id { get; set; }
+        public DevExpress.XtraBars.Ribbon.RibbonItemStyles RibbonStyle { get; set; }
         public string Caption { get; set; } = "";
         public string Hint { get; set; }
         public Image Glyph { get; set; }

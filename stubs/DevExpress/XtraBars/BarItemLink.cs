@@ -8,6 +8,8 @@ namespace DevExpress.XtraBars
         public BarItem Item { get; }
         public bool Visible { get; set; } = true;
         public bool BeginGroup { get; set; }
-        public string Caption => Item.Caption;
+        private string caption;
+        /// <summary>The item's caption unless this link was given its own.</summary>
+        public string Caption { get => caption ?? Item.Caption; set => caption = value; }
     }
 }

@@ -14,6 +14,7 @@ namespace DevExpress.XtraBars
         public BarManager(System.ComponentModel.IContainer container) : this() { container?.Add(this); }
 
         public BarManagerItems Items { get; }
+        internal DevExpress.XtraBars.Ribbon.RibbonControl Ribbon { get; set; }
 
         /// <summary>Menus of this manager show an item's hint as its tool tip.</summary>
         public bool ShowScreenTipsInMenus { get; set; }

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars
 {
-    public class PopupMenu : PopupControl
+    public class PopupMenu : PopupControl, System.ComponentModel.ISupportInitialize
     {
         private ContextMenuStrip strip;
 
@@ -13,7 +13,12 @@ namespace DevExpress.XtraBars
         public PopupMenu(BarManager manager) { Manager = manager; }
         public PopupMenu(System.ComponentModel.IContainer container) { container?.Add(this); }
 
+        public string Name { get; set; }
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
+        /// <summary>A ribbon's menu uses the ribbon's bar manager.</summary>
+        public DevExpress.XtraBars.Ribbon.RibbonControl Ribbon { get => Manager == null ? null : Manager.Ribbon; set => Manager = value?.Manager; }
+        public void BeginInit() { }
+        public void EndInit() { }
 
         public BarItemLink AddItem(BarItem item) { Manager?.Items.Add(item); return ItemLinks.Add(item); }
         public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
@@ -39,7 +44,7 @@ namespace DevExpress.XtraBars
                 var item = link.Item;
                 if (!link.Visible || item.Visibility == BarItemVisibility.Never) continue;
                 if (link.BeginGroup && target.Count > 0) target.Add(new ToolStripSeparator());
-                var entry = new ToolStripMenuItem(item.Caption, item.Glyph) { Enabled = item.Enabled, Name = item.Name };
+                var entry = new ToolStripMenuItem(link.Caption, item.Glyph) { Enabled = item.Enabled, Name = item.Name };
                 var key = item.ItemShortcut?.Key ?? Keys.None;
                 entry.ToolTipText = shortcutInTips && key != Keys.None ? $"{item.Hint} ({key})" : item.Hint;
                 if (item is BarButtonItem b && (b.ButtonStyle == BarButtonStyle.Check || b.ButtonStyle == BarButtonStyle.CheckDropDown)) entry.Checked = b.Down;

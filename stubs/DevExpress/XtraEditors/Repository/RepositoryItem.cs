@@ -10,7 +10,7 @@ using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Repository
 {
-    public class RepositoryItem : Component
+    public class RepositoryItem : Component, ISupportInitialize
     {
         private bool readOnly;
 
@@ -24,6 +24,9 @@ namespace DevExpress.XtraEditors.Repository
         internal BaseEdit OwnerEdit { get; set; }
 
         public string Name { get; set; }
+        public virtual string NullText { get; set; } = "";
+        public void BeginInit() { }
+        public void EndInit() { }
         public bool ReadOnly { get => readOnly; set { readOnly = value; OnPropertiesChanged(); } }
         public bool AutoHeight { get; set; } = true;
         public bool AllowFocused { get; set; } = true;

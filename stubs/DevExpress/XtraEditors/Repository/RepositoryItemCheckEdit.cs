@@ -2,9 +2,8 @@
 // that stand for checked and unchecked. In a grid column it shows a check box.
 namespace DevExpress.XtraEditors.Repository
 {
-    public class RepositoryItemCheckEdit : RepositoryItem
+    public class RepositoryItemCheckEdit : BaseRepositoryItemCheckEdit
     {
-        public string Caption { get; set; } = "";
         public object ValueChecked { get; set; } = true;
         public object ValueUnchecked { get; set; } = false;
 

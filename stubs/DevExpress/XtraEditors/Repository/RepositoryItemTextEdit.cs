@@ -21,7 +21,7 @@ namespace DevExpress.XtraEditors.Repository
         public char PasswordChar { get => passwordChar; set { passwordChar = value; OnPropertiesChanged(); } }
         public CharacterCasing CharacterCasing { get => characterCasing; set { characterCasing = value; OnPropertiesChanged(); } }
         public bool UseSystemPasswordChar { get; set; }
-        public string NullText { get => nullText; set { nullText = value ?? ""; OnPropertiesChanged(); } }
+        public override string NullText { get => nullText; set { nullText = value ?? ""; OnPropertiesChanged(); } }
         public string NullValuePrompt { get => nullValuePrompt; set { nullValuePrompt = value ?? ""; OnPropertiesChanged(); } }
         public bool NullValuePromptShowForEmptyValue { get => nullValuePromptShowForEmptyValue; set { nullValuePromptShowForEmptyValue = value; OnPropertiesChanged(); } }
         public bool ShowNullValuePromptWhenFocused { get => showNullValuePromptWhenFocused; set { showNullValuePromptWhenFocused = value; OnPropertiesChanged(); } }
