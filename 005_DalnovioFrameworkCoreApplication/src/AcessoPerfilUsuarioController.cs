@@ -14,7 +14,7 @@ namespace Dalnovio.Framework.CoreApplication
         public const String UsuarioSemPermissao = "Usuário sem Permissão para Acessar esta Funcionalidade!";
         public int retornaQuantidadeAcessos(Guid perfil)
         {//Função para saber a quantidade de acessos que um perfil tem.
-            return this.RetriveAll(x => x.perfilusuario == perfil && x.sistema == 29, null, false).Count;
+            return this.RetriveAll(x => x.perfilusuario == perfil && x.sistema == 29, a_desc: false).Count;
         }
 
         public Boolean TemPermissao(List<AcessoPerfilUsuarioEntity> Permissoes, OperacaoAcessoPerfilUsuario a_operacao, Boolean a_mostrarMensagem = false)
@@ -94,7 +94,7 @@ namespace Dalnovio.Framework.CoreApplication
             return this.RetriveAll(x => x.sistema == sistema
                     && x.perfilusuario == perfil
                     && x.modulo == modulo,
-                    null, false);
+                    a_desc: false);
         }
 
         public Boolean TemPermissao(ModuloAcessoPerfilUsuario a_modulo, OperacaoAcessoPerfilUsuario a_acesso, Guid perfilusuario, Boolean a_mostrarMensagem = false)
@@ -103,7 +103,7 @@ namespace Dalnovio.Framework.CoreApplication
             int modulo = (int)a_modulo;
             int acesso = (int)a_acesso;
             Guid perfil = perfilusuario;
-            Boolean tem = this.RetriveAll(x => x.sistema == sistema && x.perfilusuario == perfil && x.modulo == modulo && x.acesso == acesso, null, false).FirstOrDefault().ativado;
+            Boolean tem = this.RetriveAll(x => x.sistema == sistema && x.perfilusuario == perfil && x.modulo == modulo && x.acesso == acesso, a_desc: false).FirstOrDefault().ativado;
             if (!tem && a_mostrarMensagem)
             {
                 Dalnovio.Common.Utils.GUI.AlertMessage(UsuarioSemPermissao);
@@ -116,7 +116,7 @@ namespace Dalnovio.Framework.CoreApplication
             if ( listagemAcessoPerfilUsuario.Count != Modulos_Operacoes.quantidadeTotal )
             {
                 this.AtualizaAcessosPerfisDeAcesso(perfil);
-                return this.RetriveAll(x => x.perfilusuario == perfil && x.sistema == 29, null, false);
+                return this.RetriveAll(x => x.perfilusuario == perfil && x.sistema == 29, a_desc: false);
             }
             return listagemAcessoPerfilUsuario;
         }

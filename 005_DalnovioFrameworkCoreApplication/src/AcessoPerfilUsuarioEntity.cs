@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Framework.CoreApplication
 {
     [Table("acessosperfisusuarios", Schema = "ns")]
-    [YodaViewOrderBy("Por Nome", new String[] { "nome" }, YodaViewOrderByDirection.asc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Nome", new String[] { "nome" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class AcessoPerfilUsuarioEntity : YodaEntity
     {
         [Key]

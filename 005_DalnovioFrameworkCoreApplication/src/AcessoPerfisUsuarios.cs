@@ -93,7 +93,7 @@ namespace Dalnovio.Framework.CoreApplication
 
         private void PreencheGrid()
         {
-            ListagemAcessoPerfilUsuario = AcessoPerfisUsuariosController.RetriveAll(x => x.sistema == 29 && x.perfilusuario == perfilusuario, null, false);
+            ListagemAcessoPerfilUsuario = AcessoPerfisUsuariosController.RetriveAll(x => x.sistema == 29 && x.perfilusuario == perfilusuario, a_desc: false);
             ListagemAcessoPerfilUsuario = AcessoPerfisUsuariosController.VerificaSePrecisaAtualizar(ListagemAcessoPerfilUsuario, perfilusuario); //Apenas se for diferente da quantidade existente nos módulos>operações da classe Modulos_Operacoes.
             ListagemAcessoPerfilUsuario.ForEach(x =>
             {

@@ -16,7 +16,6 @@ namespace Dalnovio.Framework.CoreApplication
     using Dalnovio.Framework.Yoda;
     using System.Collections.Generic;
     using DevExpress.XtraBars;
-    using DevExpress.XtraBars.Ribbon.ViewInfo;
 
     public class CoreApplicationMain : YodaAsyncable
     {

@@ -1,4 +1,3 @@
-using Dalnovio.Common.Resource.ResourceImage.Controller;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

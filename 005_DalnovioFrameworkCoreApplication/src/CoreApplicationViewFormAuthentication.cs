@@ -65,7 +65,7 @@ namespace Dalnovio.Framework.CoreApplication
             }
             catch (Exception exception)
             {
-                Utils.GUI.ErrorMessage(exception.Message);
+                Common.Utils.GUI.ErrorMessage(exception.Message);
 
                 te_user.Focus();
 

@@ -1,6 +1,5 @@
 using Dalnovio.API;
 using Dalnovio.Framework.Yoda;
-using Dalnovio.Framework.Yoda.Controller;
 
 namespace Dalnovio.Framework.CoreApplication
 {

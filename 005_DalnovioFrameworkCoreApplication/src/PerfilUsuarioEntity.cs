@@ -7,14 +7,14 @@ using System.ComponentModel.DataAnnotations.Schema;
 namespace Dalnovio.Framework.CoreApplication
 {
 	[Table("perfisusuario", Schema = "ns")]
-    [YodaViewOrderBy("Por Nome", new String[] { "nome" }, YodaViewOrderByDirection.asc, YodaDataType.String, Default = true)]
+    [YodaViewOrderBy("Por Nome", new String[] { "nome" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public class PerfilUsuarioEntity : YodaEntity
     {
         [Key]
         public Guid perfilusuario { get; set; }
 
         [YodaViewFiltered("")]
-        [YodaViewDisplay("Nome", DataType = YodaDataType.String)]
+        [YodaViewDisplay("Nome", DataType = YodaDataType.Text)]
         public string nome { get; set; }
 
         [YodaViewDisplay("Descrição")]

@@ -25,7 +25,7 @@ namespace Dalnovio.Framework.CoreApplication
 		public override void Prepare()
 		{         
 			//Retirar no caso de precisar de mais de uma linha no gridview
-			this.SetLayoutMode(YodaViewLayoutMode.Single);
+			this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             this.NotSetDoubleClick = true; /*Retira o duplo clique*/
 
 			base.Prepare();
