@@ -1,8 +1,7 @@
-// Stand-in for DevExpress (not served): a navigation pane drawn on a WinForms control: groups
-// with their links (see NavBarViewInfo for the layout), hot-tracking under the mouse, LinkClicked
-// on a left click of a link, a click on a group caption opens or closes the group, and the
-// header button collapses the pane to a strip or opens it again. CustomDrawLink lets the owner
-// draw under (or instead of) a link's caption.
+// Stand-in for DevExpress (not served): a nav bar drawn on a WinForms control as an explorer bar:
+// groups with their links (see NavBarViewInfo for the layout), hot-tracking under the mouse,
+// LinkClicked on a left click of a link, a click on a group caption opens or closes the group.
+// CustomDrawLink lets the owner draw under (or instead of) a link's caption.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -22,14 +21,13 @@ namespace DevExpress.XtraNavBar
         {
             viewInfo = new NavBarViewInfo(this);
             Groups = new NavBarGroupCollection(this);
-            OptionsNavPane = new NavPaneOptions(this);
             DoubleBuffered = true;
             BackColor = SystemColors.Window;
         }
 
         public NavBarGroupCollection Groups { get; }
         public NavBarGroup ActiveGroup { get; set; }
-        public NavPaneOptions OptionsNavPane { get; }
+        public NavPaneOptions OptionsNavPane { get; } = new NavPaneOptions();
 
         public event CustomDrawNavBarElementEventHandler CustomDrawLink;
 
@@ -47,12 +45,6 @@ namespace DevExpress.XtraNavBar
             Invalidate();
         }
 
-        internal void ApplyPaneState()
-        {
-            Width = OptionsNavPane.NavPaneState == NavPaneState.Collapsed ? viewInfo.HeaderHeight + 8 : OptionsNavPane.ExpandedWidth;
-            LayoutChanged();
-        }
-
         internal Font LinkFont(NavBarItemLink link, ObjectState state)
         {
             var look = state == ObjectState.Pressed ? link.Item.AppearancePressed : state == ObjectState.Hot ? link.Item.AppearanceHotTracked : link.Item.Appearance;
@@ -65,12 +57,6 @@ namespace DevExpress.XtraNavBar
         {
             base.OnPaint(e);
             var g = e.Graphics;
-            bool collapsed = OptionsNavPane.NavPaneState == NavPaneState.Collapsed;
-            if (!viewInfo.ExpandButton.IsEmpty)
-            {
-                g.FillRectangle(SystemBrushes.Control, viewInfo.ExpandButton);
-                TextRenderer.DrawText(g, collapsed ? "»" : "«", Font, viewInfo.ExpandButton, ForeColor, collapsed ? TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter : TextFormatFlags.Right | TextFormatFlags.VerticalCenter);
-            }
             foreach (var pair in viewInfo.Groups)
             {
                 var r = pair.Value;
@@ -124,8 +110,6 @@ namespace DevExpress.XtraNavBar
                 Invalidate();
                 if (hit.Link == link) link.Item.RaiseLinkClicked(link);
             }
-            else if (hit.InExpandButton)
-                OptionsNavPane.NavPaneState = OptionsNavPane.NavPaneState == NavPaneState.Collapsed ? NavPaneState.Expanded : NavPaneState.Collapsed;
             else if (hit.InGroupCaption) hit.Group.Expanded = !hit.Group.Expanded;
         }
     }

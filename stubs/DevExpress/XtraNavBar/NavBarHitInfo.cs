@@ -1,5 +1,5 @@
 // Stand-in for DevExpress (not served): what lies at a point of a nav bar (a group caption, a
-// link of a group, the expand button).
+// link of a group).
 namespace DevExpress.XtraNavBar
 {
     public class NavBarHitInfo
@@ -8,6 +8,5 @@ namespace DevExpress.XtraNavBar
         public NavBarItemLink Link { get; internal set; }
         public bool InLink => Link != null;
         public bool InGroupCaption { get; internal set; }
-        internal bool InExpandButton { get; set; }
     }
 }

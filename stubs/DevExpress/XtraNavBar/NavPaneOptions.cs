@@ -1,17 +1,12 @@
-// Stand-in for DevExpress (not served): the navigation pane settings of a NavBarControl: open
-// (ExpandedWidth wide) or collapsed to a narrow strip, and whether its header has the button
-// that switches between the two.
+// Stand-in for DevExpress (not served): the settings of a nav bar's navigation-pane view (its
+// width when open, open or collapsed, the collapse button). The stand-in draws the explorer-bar
+// view (the nav bar's default), in which these settings take no part.
 namespace DevExpress.XtraNavBar
 {
     public class NavPaneOptions
     {
-        private readonly NavBarControl owner;
-        private NavPaneState state;
-        private int expandedWidth = 200;
-        internal NavPaneOptions(NavBarControl owner) { this.owner = owner; }
-
-        public int ExpandedWidth { get => expandedWidth; set { expandedWidth = value; owner.ApplyPaneState(); } }
-        public NavPaneState NavPaneState { get => state; set { state = value; owner.ApplyPaneState(); } }
+        public int ExpandedWidth { get; set; } = 200;
+        public NavPaneState NavPaneState { get; set; }
         public bool ShowExpandButton { get; set; } = true;
     }
 }

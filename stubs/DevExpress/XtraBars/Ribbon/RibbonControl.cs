@@ -2,7 +2,8 @@
 // on it one ToolStrip per group with the group's caption under it. Pages, groups and items are
 // kept here and in the bar items; whenever the program is idle the tabs follow them (built again
 // when pages, groups or links changed, else captions, images and states brought up to date).
-// Fonts and the large image size come from BarAndDockingController.Default.
+// Fonts and the large image size come from BarAndDockingController.Default; the ribbon takes the
+// height they need.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -24,9 +25,25 @@ namespace DevExpress.XtraBars.Ribbon
             Manager = new BarManager { Ribbon = this };
             ExpandCollapseItem = new BarButtonItem { Manager = Manager, Visibility = BarItemVisibility.Never };
             Dock = DockStyle.Top;
-            Height = 120;
             Controls.Add(tabs);
         }
+
+        private static int FontHeight(AppearanceObject look, System.Drawing.Font font) => (look.Options.UseFont && look.Font != null ? look.Font : font).Height;
+
+        /// <summary>Tab headers, a large button (image over caption) and the group captions.</summary>
+        private int RibbonHeight
+        {
+            get
+            {
+                var look = BarAndDockingController.Default;
+                var fonts = look.AppearancesRibbon;
+                return FontHeight(fonts.PageHeader, Font) + 10 + look.PropertiesBar.DefaultLargeGlyphSize.Height + FontHeight(fonts.Item, Font) + 14
+                    + FontHeight(fonts.PageGroupCaption, Font) + 16;
+            }
+        }
+
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+            => base.SetBoundsCore(x, y, width, RibbonHeight, specified);
 
         internal BarManager Manager { get; }
         public BarManagerItems Items => Manager.Items;
@@ -76,6 +93,7 @@ namespace DevExpress.XtraBars.Ribbon
             var look = BarAndDockingController.Default;
             var fonts = look.AppearancesRibbon;
             var selected = tabs.SelectedIndex;
+            Height = RibbonHeight;
             tabs.SuspendLayout();
             foreach (TabPage old in tabs.TabPages.Cast<TabPage>().ToList()) old.Dispose();
             tabs.TabPages.Clear();
@@ -89,7 +107,7 @@ namespace DevExpress.XtraBars.Ribbon
                 var row = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
                 foreach (var group in page.Groups.Where(g => g.Visible))
                 {
-                    var box = new Panel { Height = Height - tabs.ItemSize.Height - 12, Margin = new Padding(2, 0, 2, 0), BorderStyle = BorderStyle.FixedSingle };
+                    var box = new Panel { Height = Height - FontHeight(fonts.PageHeader, Font) - 22, Margin = new Padding(2, 0, 2, 0), BorderStyle = BorderStyle.FixedSingle };
                     var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, CanOverflow = false, Dock = DockStyle.Fill, ImageScalingSize = look.PropertiesBar.DefaultLargeGlyphSize };
                     if (fonts.Item.Options.UseFont && fonts.Item.Font != null) strip.Font = fonts.Item.Font;
                     var caption = new Label { Text = group.Text, Dock = DockStyle.Bottom, AutoSize = false, TextAlign = System.Drawing.ContentAlignment.MiddleCenter };

@@ -1,5 +1,5 @@
-// Stand-in for DevExpress (not served): the layout of a nav bar: the expand button row, then each
-// group's caption row and, for an expanded group, one row per link.
+// Stand-in for DevExpress (not served): the layout of a nav bar: each group's caption row and, for
+// an expanded group, one row per link.
 using System.Collections.Generic;
 using System.Drawing;
 
@@ -10,7 +10,6 @@ namespace DevExpress.XtraNavBar.ViewInfo
         private readonly NavBarControl owner;
         internal readonly Dictionary<NavBarGroup, Rectangle> Groups = new Dictionary<NavBarGroup, Rectangle>();
         internal readonly Dictionary<NavBarItemLink, Rectangle> Links = new Dictionary<NavBarItemLink, Rectangle>();
-        internal Rectangle ExpandButton;
 
         internal NavBarViewInfo(NavBarControl owner) { this.owner = owner; }
 
@@ -21,9 +20,6 @@ namespace DevExpress.XtraNavBar.ViewInfo
             Groups.Clear();
             Links.Clear();
             int width = owner.ClientSize.Width, y = 0;
-            ExpandButton = owner.OptionsNavPane.ShowExpandButton ? new Rectangle(0, 0, width, HeaderHeight) : Rectangle.Empty;
-            y = ExpandButton.Bottom;
-            if (owner.OptionsNavPane.NavPaneState == NavPaneState.Collapsed) return;
             foreach (var group in owner.Groups)
             {
                 Groups[group] = new Rectangle(0, y, width, HeaderHeight);
@@ -42,7 +38,7 @@ namespace DevExpress.XtraNavBar.ViewInfo
 
         internal NavBarHitInfo CalcHitInfo(Point point)
         {
-            var hit = new NavBarHitInfo { InExpandButton = ExpandButton.Contains(point) };
+            var hit = new NavBarHitInfo();
             foreach (var pair in Groups)
                 if (pair.Value.Contains(point)) { hit.Group = pair.Key; hit.InGroupCaption = true; }
             foreach (var pair in Links)
