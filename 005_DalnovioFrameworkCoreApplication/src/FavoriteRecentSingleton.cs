@@ -302,6 +302,7 @@ namespace Dalnovio.Framework.CoreApplication
             else
             {                
                 Recent = new RecentEntity();
+                Recent.id = Guid.NewGuid();
                 Recent.id_group = SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().GrupoFavorito;
                 Recent.id_route = a_route.Id;
                 Recent.lastupdate = DateTime.Now;
@@ -341,6 +342,7 @@ namespace Dalnovio.Framework.CoreApplication
             else
             {
                 Favorite = new FavoriteEntity();
+                Favorite.id = Guid.NewGuid();
                 Favorite.id_group = SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().GrupoFavorito;
                 Favorite.id_route = a_route.Id;
                 Favorite.lastupdate = DateTime.Now;
