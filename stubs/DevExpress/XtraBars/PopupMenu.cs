@@ -10,7 +10,6 @@ namespace DevExpress.XtraBars
         private ContextMenuStrip strip;
 
         public PopupMenu() { }
-        public PopupMenu(BarManager manager) { Manager = manager; }
         public PopupMenu(System.ComponentModel.IContainer container) { container?.Add(this); }
 
         public string Name { get; set; }
@@ -21,8 +20,6 @@ namespace DevExpress.XtraBars
         public void EndInit() { }
 
         public BarItemLink AddItem(BarItem item) { Manager?.Items.Add(item); return ItemLinks.Add(item); }
-        public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
-        public void ClearLinks() => ItemLinks.Clear();
 
         public override bool Visible => strip != null && strip.Visible;
 
