@@ -209,8 +209,8 @@ namespace Dalnovio.Framework.CoreApplication.Tests
             view.bi_favorito_remover.PerformClick();
             RightClick(view.navBarGroupRecente, "Clientes");
             view.bi_recente_remover.PerformClick();
-            view.pm_recentes.HidePopup();
-            view.pm_favoritos.HidePopup();
+            view.pm_recentes.Hide();
+            view.pm_favoritos.Hide();
             Assert.Equal(0L, Sql("select count(*) from ns.favoritos where " + clientes));
             Assert.Equal(0L, Sql("select count(*) from ns.recentes where " + clientes));
             Assert.Empty(view.navBarGroupFavorito.ItemLinks);

@@ -39,7 +39,7 @@ namespace DevExpress.XtraBars
                 if (entry.Enabled != item.Enabled) entry.Enabled = item.Enabled;
                 if (entry.Text != link.Caption) entry.Text = link.Caption;
                 if (entry.ToolTipText != item.Hint) entry.ToolTipText = item.Hint;
-                bool large = (item.RibbonStyle & RibbonItemStyles.Large) != 0;
+                bool large = item.RibbonStyle == RibbonItemStyles.Large;
                 var image = item.PaintStyle == BarItemPaintStyle.Caption ? null : large ? item.LargeGlyph ?? item.Glyph : item.Glyph;
                 if (entry.Image != image) entry.Image = image;
                 var style = image == null ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.ImageAndText;

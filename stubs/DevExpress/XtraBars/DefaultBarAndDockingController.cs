@@ -6,7 +6,6 @@ namespace DevExpress.XtraBars
 {
     public class DefaultBarAndDockingController : Component
     {
-        public DefaultBarAndDockingController() { }
         public DefaultBarAndDockingController(IContainer container) { container?.Add(this); }
 
         public BarAndDockingController Controller => BarAndDockingController.Default;

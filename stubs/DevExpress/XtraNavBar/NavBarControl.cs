@@ -62,7 +62,7 @@ namespace DevExpress.XtraNavBar
                 var r = pair.Value;
                 g.FillRectangle(SystemBrushes.ControlLight, r);
                 int x = 4;
-                var image = pair.Key.SmallImage ?? pair.Key.LargeImage;
+                var image = pair.Key.LargeImage;
                 if (image != null) { g.DrawImage(image, new Rectangle(x, r.Y + 2, r.Height - 4, r.Height - 4)); x += r.Height; }
                 using (var bold = new Font(Font, FontStyle.Bold))
                     TextRenderer.DrawText(g, pair.Key.Caption, bold, new Rectangle(x, r.Y, r.Width - x, r.Height), ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);

@@ -12,7 +12,6 @@ namespace DevExpress.XtraNavBar
         public string Name { get; set; }
         public string Caption { get; set; } = "";
         public Image LargeImage { get; set; }
-        public Image SmallImage { get; set; }
         public bool Expanded { get => expanded; set { expanded = value; NavBar?.LayoutChanged(); } }
         public NavBarItemLinkCollection ItemLinks { get; }
         public NavBarControl NavBar { get; internal set; }

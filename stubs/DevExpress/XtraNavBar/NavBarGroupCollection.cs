@@ -11,6 +11,5 @@ namespace DevExpress.XtraNavBar
         public void AddRange(NavBarGroup[] groups) { foreach (var g in groups) Add(g); }
 
         protected override void InsertItem(int index, NavBarGroup item) { base.InsertItem(index, item); item.NavBar = owner; owner.LayoutChanged(); }
-        protected override void RemoveItem(int index) { this[index].NavBar = null; base.RemoveItem(index); owner.LayoutChanged(); }
     }
 }

@@ -11,9 +11,6 @@ namespace DevExpress.XtraNavBar
         private readonly NavBarGroup group;
         internal NavBarItemLinkCollection(NavBarGroup group) { this.group = group; }
 
-        public int Count => links.Count;
-        public NavBarItemLink this[int index] => links[index];
-
         public NavBarItemLink Add(NavBarItem item) { var link = new NavBarItemLink(group, item); links.Add(link); group.NavBar?.LayoutChanged(); return link; }
         public void Clear() { links.Clear(); group.NavBar?.LayoutChanged(); }
 

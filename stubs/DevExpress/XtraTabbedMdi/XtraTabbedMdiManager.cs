@@ -13,15 +13,14 @@ namespace DevExpress.XtraTabbedMdi
         private readonly TabControl tabs = new TabControl { Dock = DockStyle.Top, Height = 24, Visible = false };
         private Form mdiParent;
 
-        public XtraTabbedMdiManager()
+        public XtraTabbedMdiManager(IContainer container)
         {
+            container?.Add(this);
             tabs.SelectedIndexChanged += (s, e) =>
             {
                 if (tabs.SelectedTab?.Tag is Form child && mdiParent?.ActiveMdiChild != child) child.Activate();
             };
         }
-
-        public XtraTabbedMdiManager(IContainer container) : this() { container?.Add(this); }
 
         public Form MdiParent
         {

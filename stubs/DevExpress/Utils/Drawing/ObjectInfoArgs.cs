@@ -1,4 +1,4 @@
-// Stand-in for DevExpress (not served): where an element of a control is drawn and in what state.
+// Stand-in for DevExpress (not served): where an element of a control is drawn.
 using System.Drawing;
 
 namespace DevExpress.Utils.Drawing
@@ -6,6 +6,5 @@ namespace DevExpress.Utils.Drawing
     public class ObjectInfoArgs
     {
         public Rectangle Bounds { get; set; }
-        public ObjectState State { get; set; }
     }
 }

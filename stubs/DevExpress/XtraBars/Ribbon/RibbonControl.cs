@@ -73,10 +73,10 @@ namespace DevExpress.XtraBars.Ribbon
         private object[] Structure()
         {
             var parts = new List<object>();
-            foreach (var page in Pages.Where(p => p.Visible))
+            foreach (var page in Pages)
             {
                 parts.Add(page); parts.Add(page.Text); parts.Add(page.Image);
-                foreach (var group in page.Groups.Where(g => g.Visible)) { parts.Add(group); parts.Add(group.Text); parts.AddRange(group.ItemLinks); }
+                foreach (var group in page.Groups) { parts.Add(group); parts.Add(group.Text); parts.AddRange(group.ItemLinks); }
             }
             return parts.ToArray();
         }
@@ -100,12 +100,12 @@ namespace DevExpress.XtraBars.Ribbon
             strips.Clear();
             tabs.ImageList = new ImageList { ImageSize = look.PropertiesBar.DefaultGlyphSize, ColorDepth = ColorDepth.Depth32Bit };
             if (fonts.PageHeader.Options.UseFont && fonts.PageHeader.Font != null) tabs.Font = fonts.PageHeader.Font;
-            foreach (var page in Pages.Where(p => p.Visible))
+            foreach (var page in Pages)
             {
                 var tab = new TabPage(page.Text);
                 if (page.Image != null) { tabs.ImageList.Images.Add(page.Image); tab.ImageIndex = tabs.ImageList.Images.Count - 1; }
                 var row = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
-                foreach (var group in page.Groups.Where(g => g.Visible))
+                foreach (var group in page.Groups)
                 {
                     var box = new Panel { Height = Height - FontHeight(fonts.PageHeader, Font) - 22, Margin = new Padding(2, 0, 2, 0), BorderStyle = BorderStyle.FixedSingle };
                     var strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, CanOverflow = false, Dock = DockStyle.Fill, ImageScalingSize = look.PropertiesBar.DefaultLargeGlyphSize };

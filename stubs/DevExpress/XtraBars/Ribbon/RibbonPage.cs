@@ -7,7 +7,6 @@ namespace DevExpress.XtraBars.Ribbon
     {
         public string Text { get; set; } = "";
         public Image Image { get; set; }
-        public bool Visible { get; set; } = true;
         public RibbonPageGroupCollection Groups { get; } = new RibbonPageGroupCollection();
     }
 }

@@ -6,7 +6,6 @@ namespace DevExpress.XtraBars.Ribbon
         public string Text { get; set; } = "";
         public bool ShowCaptionButton { get; set; } = true;
         public bool AllowTextClipping { get; set; } = true;
-        public bool Visible { get; set; } = true;
         public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
     }
 }

@@ -6,7 +6,7 @@ namespace DevExpress.XtraNavBar.ViewInfo
 {
     public class NavLinkInfoArgs : ObjectInfoArgs
     {
-        public NavLinkInfoArgs(NavBarItemLink link, Rectangle bounds) { Link = link; Bounds = bounds; State = link.State; }
+        public NavLinkInfoArgs(NavBarItemLink link, Rectangle bounds) { Link = link; Bounds = bounds; }
         public NavBarItemLink Link { get; }
     }
 }
