@@ -92,8 +92,8 @@ namespace Dalnovio.Framework.CoreApplication.Tests
             var seen = Dialogs.Run(() => form.ShowDialog(), f =>
             {
                 if (f != form) return true;
-                if (step == 0) { step = 1; form.BeginInvoke(new Action(() => { form.te_user.Text = "ADMIN"; form.te_password.Text = "errada"; Click(form.sb_confirm); step = 2; })); }
-                else if (step == 2) { step = 3; form.BeginInvoke(new Action(() => { form.te_password.Text = "admin"; Click(form.sb_confirm); })); }
+                if (step == 0) { step = 1; form.BeginInvoke(new Action(() => { form.te_user.Text = "ADMIN"; form.te_password.Text = "errada"; form.sb_confirm.PerformClick(); step = 2; })); }
+                else if (step == 2) { step = 3; form.BeginInvoke(new Action(() => { form.te_password.Text = "admin"; form.sb_confirm.PerformClick(); })); }
                 return false;
             });
 
@@ -161,16 +161,14 @@ namespace Dalnovio.Framework.CoreApplication.Tests
             try
             {
                 form.ListagemAcessoPerfilUsuario.Single(a => a.modulo == (int)ModuloAcessoPerfilUsuario.Sistema && a.acesso == (int)OperacaoAcessoPerfilUsuario.Alterar).ativado = false;
-                Click(Controls(form).OfType<SimpleButton>().Single(b => b.Text == "Gravar"));
+                form.Show();
+                Controls(form).OfType<SimpleButton>().Single(b => b.Text == "Gravar").PerformClick();
 
                 Assert.Equal(false, Sql($"select ativado from ns.acessosperfisusuarios where perfilusuario = '{Perfil}' and modulo = 0 and acesso = 2"));
                 Assert.False(new AcessoPerfilUsuarioController().TemPermissao(ModuloAcessoPerfilUsuario.Sistema, OperacaoAcessoPerfilUsuario.Alterar));
             }
             finally { Sql($"update ns.acessosperfisusuarios set ativado = true where perfilusuario = '{Perfil}'"); }
         }
-
-        // A mouse click (the shell's buttons take no focus, so PerformClick does nothing).
-        static void Click(Control button) => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
 
         static System.Collections.Generic.IEnumerable<Control> Controls(Control root) => root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
