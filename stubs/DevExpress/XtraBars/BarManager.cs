@@ -13,6 +13,7 @@ namespace DevExpress.XtraBars
         public BarManager() { Items = new BarManagerItems(this); }
 
         public BarManagerItems Items { get; }
+        internal DevExpress.XtraBars.Ribbon.RibbonControl Ribbon { get; set; }
 
         /// <summary>Menus of this manager show an item's hint as its tool tip.</summary>
         public bool ShowScreenTipsInMenus { get; set; }

@@ -1,0 +1,10 @@
+// Stand-in for DevExpress (not served): where an element of a control is drawn.
+using System.Drawing;
+
+namespace DevExpress.Utils.Drawing
+{
+    public class ObjectInfoArgs
+    {
+        public Rectangle Bounds { get; set; }
+    }
+}

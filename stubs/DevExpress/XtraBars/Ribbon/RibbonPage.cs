@@ -1,0 +1,12 @@
+// Stand-in for DevExpress (not served): a page (tab) of the ribbon and its groups.
+using System.Drawing;
+
+namespace DevExpress.XtraBars.Ribbon
+{
+    public class RibbonPage
+    {
+        public string Text { get; set; } = "";
+        public Image Image { get; set; }
+        public RibbonPageGroupCollection Groups { get; } = new RibbonPageGroupCollection();
+    }
+}
