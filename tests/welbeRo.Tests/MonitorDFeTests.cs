@@ -91,7 +91,7 @@ namespace welbeRo.Tests
         public MonitorDFeTests(Certificados certificados)
         {
             this.certificados = certificados;
-            Sql("insert into ns.estabelecimentos (estabelecimento, codigo, descricao, raizcnpj, ordemcnpj, ibge) values (@p0, 'T', 'EMPRESA TESTE', '12345678', '000195', '3304557')", estabelecimento);
+            Sql("insert into ns.estabelecimentos (estabelecimento, codigo, descricao, empresa, raizcnpj, ordemcnpj, ibge) values (@p0, 'T', 'EMPRESA TESTE', gen_random_uuid(), '12345678', '000195', '3304557')", estabelecimento);
         }
 
         public void Dispose()
