@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Produto
         /// </summary>
         public override void Prepare()
         {
-            this.SetLayoutMode(YodaViewLayoutMode.Web);
+            this.SetLayoutMode(YodaViewLayoutMode.Desktop);
             base.Prepare();
             this.LayoutView.sb_new_record.Visible = false;
             this.LayoutView.sb_alter_record.Visible = false;
