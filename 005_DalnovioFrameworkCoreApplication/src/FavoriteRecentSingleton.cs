@@ -1,3 +1,4 @@
+using DevExpress.Utils.Drawing;
 using DevExpress.XtraBars;
 using DevExpress.XtraNavBar;
 using DevExpress.XtraNavBar.ViewInfo;
