@@ -6,7 +6,6 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
-using Devart.Data.PostgreSql;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using Dalnovio.Feature.Relatorios;

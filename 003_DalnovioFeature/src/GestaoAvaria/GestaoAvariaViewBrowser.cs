@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Devart.Data.PostgreSql;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Contrato;

@@ -4,7 +4,6 @@ using DevExpress.XtraTab;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
-using Dalnovio.Common.Utils.Reports;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Feature.ConfiguracaoEmail;
 using Dalnovio.Feature.Followup;

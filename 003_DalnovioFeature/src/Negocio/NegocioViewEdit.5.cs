@@ -28,8 +28,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.InteropServices;
-using ArrayUtils=Dalnovio.Common.Utils.ArrayUtils;
-using DataView=DevExpress.XtraGrid.Views.Grid.DataView;
 
 namespace Dalnovio.Feature.Negocio
 {

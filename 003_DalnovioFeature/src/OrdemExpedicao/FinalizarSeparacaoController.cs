@@ -1,4 +1,3 @@
-using Devart.Data.PostgreSql;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;

@@ -1,4 +1,3 @@
-using Devart.Data.PostgreSql;
 using Dalnovio.API;
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.EntidadeEmpresarial;

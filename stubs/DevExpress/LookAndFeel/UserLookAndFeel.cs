@@ -7,6 +7,7 @@ namespace DevExpress.LookAndFeel
     public class UserLookAndFeel
     {
         public bool UseDefaultLookAndFeel { get; set; } = true;
+        public LookAndFeelStyle Style { get; set; }
         public string SkinName { get; set; } = "";
         public Color SkinMaskColor { get; set; }
 

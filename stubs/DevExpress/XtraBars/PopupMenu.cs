@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars
 {
-    public class PopupMenu : PopupControl, System.ComponentModel.ISupportInitialize
+    public class PopupMenu : PopupMenuBase, System.ComponentModel.ISupportInitialize
     {
         private ContextMenuStrip strip;
 
@@ -13,7 +13,6 @@ namespace DevExpress.XtraBars
         public PopupMenu(System.ComponentModel.IContainer container) { container?.Add(this); }
 
         public string Name { get; set; }
-        public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
         /// <summary>A ribbon's menu uses the ribbon's bar manager.</summary>
         public DevExpress.XtraBars.Ribbon.RibbonControl Ribbon { get => Manager == null ? null : Manager.Ribbon; set => Manager = value?.Manager; }
         public void BeginInit() { }

@@ -7,7 +7,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors
 {
-    public class SimpleButton : Button, ISupportLookAndFeel
+    public class SimpleButton : BaseButton, ISupportLookAndFeel
     {
         private bool allowFocus = true;
         private ImageLocation imageLocation;

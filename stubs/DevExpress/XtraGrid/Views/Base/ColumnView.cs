@@ -9,6 +9,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data;
+using DevExpress.Data.Filtering;
 using DevExpress.XtraGrid.Columns;
 
 namespace DevExpress.XtraGrid.Views.Base
@@ -30,7 +31,11 @@ namespace DevExpress.XtraGrid.Views.Base
         protected ColumnView() { Columns = new GridColumnCollection(this); }
 
         public GridColumnCollection Columns { get; }
-        public bool ActiveFilterEnabled { get; set; } = true;
+        private bool activeFilterEnabled = true;
+        private CriteriaOperator activeFilter;
+        /// <summary>The filter rows must fit to be shown (while enabled).</summary>
+        public bool ActiveFilterEnabled { get => activeFilterEnabled; set { activeFilterEnabled = value; RefreshData(); } }
+        public CriteriaOperator ActiveFilterCriteria { get => activeFilter; set { activeFilter = value; RefreshData(); } }
         public GridColumn FocusedColumn { get; set; }
 
         public event FocusedRowChangedEventHandler FocusedRowChanged;
@@ -161,12 +166,13 @@ namespace DevExpress.XtraGrid.Views.Base
         /// <summary>Grouping or sorting changed.</summary>
         internal void OnDataShapeChanged() { if (sortLock == 0) RefreshData(); }
 
-        /// <summary>Orders the rows: the find filter, then the grouping columns, then the sorted columns.</summary>
+        /// <summary>Orders the rows: the active filter, the find filter, then the grouping columns, then the sorted columns.</summary>
         public override void RefreshData()
         {
             if (sortLock > 0) return;
             var focusedIndex = GetDataSourceRowIndex(focusedRowHandle);
             var rows = Enumerable.Range(0, list?.Count ?? 0);
+            if (activeFilterEnabled && activeFilter != null) rows = rows.Where(i => activeFilter.Fit(f => ReadField(list[i], f)));
             if (findText.Length > 0)
                 rows = rows.Where(i => visibleColumns.Any(c => (c.GetDisplayText(ReadField(list[i], c.FieldName)) ?? "").IndexOf(findText, StringComparison.CurrentCultureIgnoreCase) >= 0));
             var keys = SortColumns();

@@ -49,6 +49,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event RowCellStyleEventHandler RowCellStyle;
         public event EventHandler TopRowChanged;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
+        public event RowCellClickEventHandler RowCellClick;
 
         private DataGridView Grid => GridControl?.MainView == this ? GridControl.Grid : null;
 
@@ -442,6 +443,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 if (selected.Contains(row.Handle)) UnselectRow(row.Handle); else SelectRow(row.Handle);
             }
+            else if (e.ColumnIndex >= 0 && ((DataGridView)sender).Columns[e.ColumnIndex].Tag is GridColumn column)
+                RowCellClick?.Invoke(this, new RowCellClickEventArgs(row.Handle, column, GetRowCellValue(row.Handle, column)));
         }
 
         private void OnGridMouseDown(object sender, MouseEventArgs e)

@@ -1,0 +1,10 @@
+// Stand-in for ReportViewer's ZoomMode (not served; a renderer).
+namespace Microsoft.Reporting.WinForms
+{
+    public enum ZoomMode
+    {
+        FullPage,
+        PageWidth,
+        Percent
+    }
+}
