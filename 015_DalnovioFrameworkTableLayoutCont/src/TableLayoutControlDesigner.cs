@@ -124,7 +124,7 @@ namespace Dalnovio.Framework.TableLayoutControl
         /// <summary>
         /// Adiciona uma linha nova ao layout
         /// </summary>
-        public void AddRows(int a_rows)
+        public TableLayoutControlDesigner AddRows(int a_rows)
         {
             // Each new row appends its own RowDefinition to the layout. A value of zero or less
             // adds nothing.
@@ -132,6 +132,7 @@ namespace Dalnovio.Framework.TableLayoutControl
             {
                 Rows.Add(new TableLayoutControlRow(this));
             }
+            return this;
         }
 
         /// <summary>

@@ -81,6 +81,14 @@ namespace Dalnovio.Framework.TableLayoutControl
         }
 
         /// <summary>
+        /// Cria um novo item de TableLayoutGroup que ocupa uma linha
+        /// </summary>
+        public TableLayoutControlRowItem NewItem(Control a_component, int a_columnIndex, int a_columnSpan)
+        {
+            return NewItem(a_component, a_columnIndex, a_columnSpan, 1);
+        }
+
+        /// <summary>
         /// Cria um novo item de TableLayoutGroup
         /// </summary>
         /// <param name="a_component">Componente a ser insidido</param>
