@@ -601,7 +601,7 @@ namespace Dalnovio.Framework.Yoda
     * Registra as restrições para realizar as buscas.
     *
     */
-        public YodaViewLookup<Entity> PushConstraint(string a_field, YodaViewGetCurrentValue a_value, bool a_required)
+        public YodaViewLookup<Entity> PushConstraint(string a_field, YodaViewGetCurrentValue a_value, bool a_required = true)
         {
             Constraints.Add(new Tuple<string, YodaViewGetCurrentValue, bool>(a_field, a_value, a_required));
             // Before Init the data source does not exist yet, so a constraint pushed then is only

@@ -11,6 +11,7 @@ namespace Dalnovio.Framework.Yoda
     {
         String GetSQLForBrowserPage<Entity>(YodaViewDTO<Entity> a_entity, int a_pageSize) where Entity : YodaEntity, new();
         String GetSQLForBrowserPageFulLScanCount<Entity>(YodaViewDTO<Entity> a_entity) where Entity : YodaEntity, new();
-        List<List<Tuple<String, Object>>> ExecSQL(String a_sql, Object[] a_parameters = null);
+        List<List<Tuple<String, Object>>> ExecSQL(String a_sql, params Object[] a_parameters);
+        String ReturnSelectPadrao<Entity>(YodaViewDTO<Entity> a_entity) where Entity : YodaEntity, new();
     }
 }

@@ -39,11 +39,8 @@ namespace Dalnovio.Framework.Yoda
 		public virtual List<Entity> RetriveAll(Expression<Func<Entity, bool>> a_where = null, Expression<Func<Entity, string>> a_orderBy = null, bool a_desc = false)
 		{ return GetRepository().RetriveAll(a_where, a_orderBy, a_desc); }
 
-		public virtual List<Entity> RetriveAll(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, DateTime>> a_orderBy, bool a_desc = false)
+		public virtual List<Entity> RetriveAll<TKey>(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, TKey>> a_orderBy, bool a_desc = false)
 		{ return GetRepository().RetriveAll(a_where, a_orderBy, a_desc); }
-
-		public virtual List<Entity> RetriveAll(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, int>> a_orderByAsc, bool a_desc = false)
-		{ return GetRepository().RetriveAll(a_where, a_orderByAsc, a_desc); }
 
 		public YodaConnResultSet<Entity> RetrivePage(YodaViewDTO<Entity> a_dto)
 		{ return GetRepository().RetrivePage(a_dto, a_dto.PagingMode == YodaPagingMode.InfiniteScroll ? 200 : 0); }

@@ -116,7 +116,7 @@ namespace Dalnovio.Framework.Yoda
 
             return b;
         }
-        private IQueryable<Entity> GetBaseSQL(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, DateTime>> a_orderBy, bool a_desc = false)
+        private IQueryable<Entity> GetBaseSQL<TKey>(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, TKey>> a_orderBy, bool a_desc = false)
         {
             IQueryable<Entity> b = (GetBaseSQL().AsQueryable());
 
@@ -311,12 +311,10 @@ namespace Dalnovio.Framework.Yoda
             return (GetBaseSQL(a_where, a_orderBy, a_desc).ToList());
         }
 
-        public virtual List<Entity> RetriveAll(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, DateTime>> a_orderBy, bool a_desc = false)
-        {
-            return (GetBaseSQL(a_where, a_orderBy, a_desc).ToList());
-        }
-
-        public virtual List<Entity> RetriveAll(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, int>> a_orderBy, bool a_desc = false)
+        /// <summary>
+        /// Any other key type (DateTime, int ...); a null key picks the string overload above.
+        /// </summary>
+        public virtual List<Entity> RetriveAll<TKey>(Expression<Func<Entity, bool>> a_where, Expression<Func<Entity, TKey>> a_orderBy, bool a_desc = false)
         {
             return (GetBaseSQL(a_where, a_orderBy, a_desc).ToList());
         }

@@ -49,7 +49,7 @@ namespace Dalnovio.Framework.Yoda
         /// <param name="a_sql">Consulta sql</param>
         /// <param name="a_parameters">Parametros da consulta</param>
         /// <returns></returns>
-        public List<List<Tuple<String, object>>> ExecSQL(string a_sql, object[] a_parameters = null)
+        public List<List<Tuple<String, object>>> ExecSQL(string a_sql, params object[] a_parameters)
         {
             return SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().OpenDynamicSQL(a_sql, a_parameters);
         }

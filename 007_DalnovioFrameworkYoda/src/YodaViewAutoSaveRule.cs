@@ -1,30 +1,31 @@
 using System.ComponentModel;
 namespace Dalnovio.Framework.Yoda {
     /// <summary>
-    /// Save steps grouped by operation, each as before, during and after. Values are implicit from
-    /// zero, so reordering members changes their integers.
+    /// Save steps grouped by operation, each as before, during and after. One bit each, so a view
+    /// can register one action for several steps (Insert | Update).
     /// </summary>
+    [System.Flags]
     public enum YodaViewAutoSaveRule : int
     {
         [Description("Antes de Inserir")]
-        BeforeInsert,
+        BeforeInsert = 1,
         [Description("Inserindo")]
-        Insert,
+        Insert = 2,
         [Description("Depois de Inserir")]
-        AfterInsert,
+        AfterInsert = 4,
 
         [Description("Antes de Excluir")]
-        BeforeDelete,
+        BeforeDelete = 8,
         [Description("Excluindo")]
-        Delete,
+        Delete = 16,
         [Description("Depois de Excluir")]
-        AfterDelete,
+        AfterDelete = 32,
 
         [Description("Antes de Salvar")]
-        BeforeUpdate,
+        BeforeUpdate = 64,
         [Description("Salvando")]
-        Update,
+        Update = 128,
         [Description("Depois de Salvar")]
-        AfterUpdate
+        AfterUpdate = 256
     }
 }

@@ -349,7 +349,7 @@ namespace Dalnovio.Framework.Yoda
         /// Constraint values are read through the delegate when a record is created, not when it is
         /// registered; required ones block inserts in desktop mode while empty.
         /// </summary>
-        public YodaViewBrowser<Entity> PushConstraint(string a_field, YodaViewGetCurrentValue a_value, bool a_required)
+        public YodaViewBrowser<Entity> PushConstraint(string a_field, YodaViewGetCurrentValue a_value, bool a_required = true)
         {
             Constraints.Add(new Tuple<string, YodaViewGetCurrentValue, bool>(a_field, a_value, a_required));
             return this;

@@ -511,7 +511,9 @@ namespace Dalnovio.Framework.Yoda
         #region Códigos criados devido ao uso.
         public void RegisterRequestEvent(YodaViewAutoSaveAction a_action, YodaViewAutoSaveRule a_rule)
         {
-            (RequestControlManager as YodaViewEditManagerRequest<Entity>).RegisterRequestEvent(a_action, a_rule);
+            foreach (YodaViewAutoSaveRule rule in Enumerations.GetValues<YodaViewAutoSaveRule>())
+                if (a_rule.HasFlag(rule))
+                    (RequestControlManager as YodaViewEditManagerRequest<Entity>).RegisterRequestEvent(a_action, rule);
         }
 
         public void RegisterDetail(Control a_control, IYodaViewBrowser a_detail)

@@ -53,7 +53,7 @@ namespace Dalnovio.Feature.Contrato
                 AnexoContratoEntity anexo = DataControl.DataSource.GetCurrent();
                 //Aqui eu procuro pelo documento no GED
                 //e carrego um campo BLOB que contém o arquivo em si
-                DocumentoGedEntity result = new YodaRepository<DocumentoGedEntity>(isEvenDeleted: false).RetriveOne(x => x.documentoged == anexo.documentoged);
+                DocumentoGedEntity result = new YodaRepository<DocumentoGedEntity>(a_view: false).RetriveOne(x => x.documentoged == anexo.documentoged);
 
                 byte[] documento = result.documento;
                 // Only the file name part is kept, so a stored path cannot place the file outside

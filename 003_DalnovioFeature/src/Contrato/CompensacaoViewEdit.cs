@@ -77,13 +77,13 @@ namespace Dalnovio.Feature.Contrato
         private void EventCategoriaOnChanged(CategoriaProdutoEntity a_entity)
         {
             ProdutoCompensadoLookup.ClearConstraints();
-            // The lambda reads the category from the entity passed to this handler. With overwrite
-            // set, a later change replaces the filter instead of adding a second one.
-            ProdutoCompensadoLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; }, overwrite: true);
+            // The lambda reads the category from the entity passed to this handler. The constraints
+            // are cleared first, so a later change replaces the filter instead of adding a second one.
+            ProdutoCompensadoLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; });
             ProdutoCompensadoLookup.Init();
             
             ProdutoCompensadorLookup.ClearConstraints();
-            ProdutoCompensadorLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; }, overwrite: true);
+            ProdutoCompensadorLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; });
             ProdutoCompensadorLookup.Init();
         }
 

@@ -86,7 +86,7 @@ namespace Dalnovio.Feature.Contrato
             // Insert action and this Update as well.
             this.RegisterRequestEvent(
                 new YodaViewAutoSaveAction(entity => new EmailContratoController().Update(entity as EmailContratoEntity)),
-                YodaViewAutoSaveRule.AJVASOnModified | YodaViewAutoSaveRule.AJVASOnAdding | YodaViewAutoSaveRule.AJVASOnDeleting
+                YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.Delete
             );
             
         }

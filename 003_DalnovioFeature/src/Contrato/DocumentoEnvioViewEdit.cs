@@ -232,7 +232,7 @@ namespace Dalnovio.Feature.Contrato
                         return request;
                     }
                     ),
-                YodaViewAutoSaveRule.ExecuteOnInsert | YodaViewAutoSaveRule.ExecuteOnUpdate | YodaViewAutoSaveRule.ExecuteManually);
+                YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.Update);
         }
 
         #endregion Requests Actions

@@ -260,10 +260,10 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public override void RegisterRequestsActions()
         {
-            // Two save handlers are registered. The second also runs on OnSaveStored and OnDelete,
-            // so on OnSave and OnCreate the save is registered twice.
-            RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate);
-            RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate | YodaViewAutoSaveRule.OnSaveStored | YodaViewAutoSaveRule.OnDelete);
+            // Two save handlers are registered. The second also runs on AfterUpdate and Delete,
+            // so on Update and Insert the save is registered twice.
+            RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.AfterUpdate | YodaViewAutoSaveRule.Delete);
             RegisterRequestEvent((sender) => Controller.Delete(sender as EnderecoEntity), YodaViewAutoSaveRule.Delete);
         }
 

@@ -80,7 +80,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public override void RegisterRequestsActions()
         {
-            RegisterRequestEvent((sender) => Controller.Save(sender as TelefoneEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate);
+            RegisterRequestEvent((sender) => Controller.Save(sender as TelefoneEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert);
             // After a save, when the current record has a key, announces a fresh phone entity for
             // the same person so the next number can be entered. It always returns an empty result
             // set.
@@ -95,10 +95,10 @@ namespace Dalnovio.Feature.InformacaoAdicional
                     Watcher.NotifyChange(YodaStatusView.Register, entity);
                 }
                 return new API.APIResultSet();
-            }, YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnSaveStored);
-            // Also runs on OnSaveStored and OnDelete, so the entity is saved before the delete
+            }, YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.AfterUpdate);
+            // Also runs on AfterUpdate and Delete, so the entity is saved before the delete
             // handler below runs.
-            RegisterRequestEvent((sender) => Controller.Save(sender as TelefoneEntity), YodaViewAutoSaveRule.OnSave | YodaViewAutoSaveRule.OnCreate | YodaViewAutoSaveRule.OnSaveStored | YodaViewAutoSaveRule.OnDelete);
+            RegisterRequestEvent((sender) => Controller.Save(sender as TelefoneEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.AfterUpdate | YodaViewAutoSaveRule.Delete);
             RegisterRequestEvent((sender) => Controller.Delete(sender as TelefoneEntity), YodaViewAutoSaveRule.Delete);
         }
 

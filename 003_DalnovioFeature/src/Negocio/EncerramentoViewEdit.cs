@@ -433,7 +433,7 @@ namespace Dalnovio.Feature.Negocio
                                                                         || x.tipo == TipoLinhaResumo.DocumentoFiscal
                                                                         || x.tipo == TipoLinhaResumo.OrdemDeExpedicao
                                                                         )
-                                           , descOrder: false, order: x => (int)x.tipo
+                                           , a_desc: false, a_orderBy: x => (int)x.tipo
                                            );
                 grid_resumo.UpdateUI(() =>
                 {

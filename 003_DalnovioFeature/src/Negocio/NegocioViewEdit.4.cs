@@ -215,7 +215,7 @@ namespace Dalnovio.Feature.Negocio
 
             // The version number is the count of versions already stored for this proposal's
             // documento plus one. For example, two existing versions give "3".
-            var versoes = new YodaRepository<NegocioVersaoEntity>(dbContext: false).RetriveAll(filters: x => x.documento_id == Neg.documento);
+            var versoes = new YodaRepository<NegocioVersaoEntity>(a_view: false).RetriveAll(a_where: x => x.documento_id == Neg.documento);
             te_versao.Text = ((versoes.Count() + 1)).ToString();
 
             TextEdit te_descricao = LayoutControlComponentDesigner.MemoEdit().Create();

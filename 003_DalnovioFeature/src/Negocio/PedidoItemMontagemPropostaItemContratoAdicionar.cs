@@ -181,10 +181,10 @@ namespace Dalnovio.Feature.Negocio
             {
                 contrato = pedidoItemMontagemEntity.contrato ?? Guid.Empty;
                 documento = pedidoItemMontagemEntity.documento;
-                PropostaItemRepository = new YodaRepository<NegocioPropostaItemContratoEntity>(loggedUser: false);
+                PropostaItemRepository = new YodaRepository<NegocioPropostaItemContratoEntity>(a_view: false);
                 // Ids of the items already linked to this assembly item. In the non-additive
                 // branches these are filtered out, so the same item is never offered twice.
-                List<Guid> itensAdicionados = new YodaRepository<PedidoItemMontagemPropostaItemContratoEntity>(loggedUser: false).RetriveAll(x => x.id_item_montagem == a_item_montagem).Select(x => x.id_propostaitemcontrato).ToList();
+                List<Guid> itensAdicionados = new YodaRepository<PedidoItemMontagemPropostaItemContratoEntity>(a_view: false).RetriveAll(x => x.id_item_montagem == a_item_montagem).Select(x => x.id_propostaitemcontrato).ToList();
 
                 NegocioEntity negocioEntityResult = new NegocioController().RetrieveById(documento);
                 if (negocioEntityResult != null)

@@ -16,7 +16,7 @@ namespace Dalnovio.Feature.Negocio
         YodaRepository<PedidoItemParcelaEntity> PedidoItemParcelaRepository { get; set; }
         public PedidoItemParcelaController() : base()
         {
-            this.PedidoItemParcelaRepository = new YodaRepository<PedidoItemParcelaEntity>(noTenant: false);
+            this.PedidoItemParcelaRepository = new YodaRepository<PedidoItemParcelaEntity>(a_view: false);
         }
 
         public APIResultSet Insert(PedidoItemParcelaEntity a_entity)

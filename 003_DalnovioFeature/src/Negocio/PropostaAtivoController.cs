@@ -32,7 +32,7 @@ namespace Dalnovio.Feature.Negocio
             {
                 // The address is copied under a new id and tied to the proposal, with person and
                 // service order links cleared, so the original address row is left as it was.
-                a_entity.Endereco = new YodaRepository<EnderecoEntity>(noTenant: false).RetriveOne(x => x.endereco == a_entity.Ativo.endereco_id).ShallowCopyEntity<EnderecoEntity>();
+                a_entity.Endereco = new YodaRepository<EnderecoEntity>(a_view: false).RetriveOne(x => x.endereco == a_entity.Ativo.endereco_id).ShallowCopyEntity<EnderecoEntity>();
                 a_entity.Endereco.endereco = System.Guid.NewGuid();
                 a_entity.Endereco.id_proposta = a_entity.id_proposta;
                 a_entity.Endereco.id_pessoafisica = null;
@@ -46,12 +46,12 @@ namespace Dalnovio.Feature.Negocio
                 LocacoesAtivoController controllerVersaoAtivo = new LocacoesAtivoController();
                 // Ascending by registration date, so FirstOrDefault picks the earliest version
                 // despite the name.
-                LocacoesAtivoEntity VersaoAtivoAtual = controllerVersaoAtivo.RetriveAll(x => x.objetoservicobase_id == a_entity.Ativo.objetoservicobase, x => x.data_cadastro, AscOrDesc: true).FirstOrDefault();
+                LocacoesAtivoEntity VersaoAtivoAtual = controllerVersaoAtivo.RetriveAll(x => x.objetoservicobase_id == a_entity.Ativo.objetoservicobase, x => x.data_cadastro, a_desc: true).FirstOrDefault();
                 if (VersaoAtivoAtual != null)
                 {
                     if (VersaoAtivoAtual.situacao == LocacoesAtivoSituacao.Locado)
                     {
-                        a_entity.Endereco = new YodaRepository<EnderecoEntity>(noTenant: false).RetriveOne(x => x.endereco == VersaoAtivoAtual.endereco_id).ShallowCopyEntity<EnderecoEntity>();
+                        a_entity.Endereco = new YodaRepository<EnderecoEntity>(a_view: false).RetriveOne(x => x.endereco == VersaoAtivoAtual.endereco_id).ShallowCopyEntity<EnderecoEntity>();
                         a_entity.Endereco.endereco = System.Guid.NewGuid();
                         a_entity.Endereco.id_proposta = a_entity.id_proposta;
                         a_entity.Endereco.id_pessoafisica = null;

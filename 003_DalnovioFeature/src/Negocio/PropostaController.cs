@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Negocio
 
         public PropostaController() : base()
         {
-            this.EnderecoRepository = new YodaRepository<EnderecoEntity>(noTenant: false);
+            this.EnderecoRepository = new YodaRepository<EnderecoEntity>(a_view: false);
 
         }
 

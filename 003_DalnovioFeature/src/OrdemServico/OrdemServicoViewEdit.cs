@@ -1681,7 +1681,7 @@ namespace Dalnovio.Feature.OrdemServico
             // same refresh through SelectedPageChanged.
             if (grid_resumo != null && tp_geral_resumo_pos.PageVisible == true)
             {
-                var resumoOSController = new YodaRepository<ResumoOSEntity>(retrieveAllOnLoad: true);
+                var resumoOSController = new YodaRepository<ResumoOSEntity>(a_view: true);
 
                 List<ResumoOSEntity> grid_resumo_list = resumoOSController.RetriveAll(x => x.ordemservico == ordemServicoEntity.ordemservico, x => x.documentogerado);
 

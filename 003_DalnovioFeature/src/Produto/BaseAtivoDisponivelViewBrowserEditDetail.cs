@@ -26,10 +26,9 @@ namespace Dalnovio.Feature.Produto
         {
             base.RegisterConstraints(a_entity);
 
-            // Limits the list to equipment whose situacao is 4; the flag drops the filter when its
-            // value is empty.
+            // Limits the list to equipment whose situacao is 4.
             base.PushConstraint("situacao",
-                new YodaViewGetCurrentValue(() => { return 4; }), a_excluir_quando_vazio: true);        
+                new YodaViewGetCurrentValue(() => { return 4; }));        
         }
 
         public override void Prepare()

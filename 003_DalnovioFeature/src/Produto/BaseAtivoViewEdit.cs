@@ -449,17 +449,17 @@ namespace Dalnovio.Feature.Produto
             LocacoesAtivoEntity LocacoesAtivo = new LocacoesAtivoEntity();
             // Rentals are filtered by the service object of the current asset, read each time the
             // detail refreshes.
-            this.LocacoesAtivoViewBrowserEditDetail.PushConstraint("objetoservicobase_id", new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), isRequired: true);
+            this.LocacoesAtivoViewBrowserEditDetail.PushConstraint("objetoservicobase_id", new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), a_required: true);
 
             AnexoEntity Anexo = new AnexoEntity();
             // Attachments are filtered by the asset's attachment set id together with the assets
             // module, so other modules' attachments do not show.
-            this.AnexoViewDetail.PushConstraint(Anexo.Property(x => x.id_modulodoanexo), new YodaViewGetCurrentValue(() => { return GetCurrent().id_conjunto_anexo; }), isRequired: true)
-                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return ModuloDoAnexo.ATIVOS; }), isRequired: true);
+            this.AnexoViewDetail.PushConstraint(Anexo.Property(x => x.id_modulodoanexo), new YodaViewGetCurrentValue(() => { return GetCurrent().id_conjunto_anexo; }), a_required: true)
+                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return ModuloDoAnexo.ATIVOS; }), a_required: true);
 
             RastreabilidadeEntity Rastreabilidade = new RastreabilidadeEntity();
             // Traceability uses the same service object as the rentals tab.
-            this.RastreabilidadeViewBrowserEditDetail.PushConstraint(Rastreabilidade.Property(x => x.objetoservicobase), new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), isRequired: true);
+            this.RastreabilidadeViewBrowserEditDetail.PushConstraint(Rastreabilidade.Property(x => x.objetoservicobase), new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), a_required: true);
         }
 
         public override void Bind(BaseAtivoEntity a_entity)

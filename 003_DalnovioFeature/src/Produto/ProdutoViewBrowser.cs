@@ -28,9 +28,9 @@ namespace Dalnovio.Feature.Produto
         public override void RegisterConstraints(ProdutoEntity a_entity)
         {
             base.RegisterConstraints(a_entity);
-            // The getter always returns true, so the locacao field stays disabled for every
-            // product.
-            this.PushConstraint("locacao", new YodaViewGetCurrentValue(() => { return true; }), constraintDisable: true);
+            // The getter always returns true, so only rental products are listed and new ones are
+            // rental products.
+            this.PushConstraint("locacao", new YodaViewGetCurrentValue(() => { return true; }));
 
             // Permissions are applied last, so they act on the buttons already set up.
             GerenciaPermissoes();
