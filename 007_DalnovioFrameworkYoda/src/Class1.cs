@@ -333,7 +333,7 @@ namespace Dalnovio.Framework.Yoda
 		* Preenche o Entity selecionado.
 		*
 		*/
-        public void SetCurrent(object a_entity, bool a_reloadPage)
+        public void SetCurrent(object a_entity, bool a_reloadPage = false)
         {
             try
             {

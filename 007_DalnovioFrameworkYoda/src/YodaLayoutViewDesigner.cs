@@ -188,7 +188,7 @@ namespace Dalnovio.Framework.Yoda
         /// view. The window has no icon or control box, so it has to be closed from inside the
         /// view.
         /// </summary>
-        public static YodaLayoutView ConfigureLayoutViewEdit(IYodaViewEdit a_view, YodaViewLayoutMode a_layoutMode, YodaEntity a_entity)
+        public static YodaLayoutView ConfigureLayoutViewEdit(this IYodaViewEdit a_view, YodaViewLayoutMode a_layoutMode, YodaEntity a_entity)
         {
             System.Windows.Forms.Application.DoEvents();
 

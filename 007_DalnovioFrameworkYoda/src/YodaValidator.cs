@@ -15,9 +15,10 @@ namespace Dalnovio.Framework.Yoda
         {
             Rules = new List<YodaValidatorExpression<Entity>>();
         }
-        public void Push(BaseEdit a_baseEdit, Expression<Func<Entity, bool>> a_func, string a_message)
+        public YodaValidator<Entity> Push(BaseEdit a_baseEdit, Expression<Func<Entity, bool>> a_func, string a_message)
         {
             Rules.Add(new YodaValidatorExpression<Entity>(a_baseEdit, a_func, a_message));
+            return this;
         }
         public YodaValidatorResult Validate(Entity a_entity, bool a_forceValid = false)
         {

@@ -421,7 +421,7 @@ namespace Dalnovio.Framework.Yoda
             return Async;
         }
 
-        public void EnableCheck(bool useCheck)
+        public void EnableCheck(bool useCheck = true)
         {
             LayoutView.ControlWrapper.EnableCheck(useCheck);
         }

@@ -44,6 +44,16 @@ namespace Dalnovio.Framework.Yoda
         {
             DataSource = dataSource;
         }
+
+        /// <summary>
+        /// Builds one entity per row of a query with the given parser and keeps them as the
+        /// DataSource.
+        /// </summary>
+        public List<Entity> FillDTOList(List<List<Tuple<string, object>>> a_rows, Func<List<Tuple<string, object>>, Entity> a_parser)
+        {
+            SetDataSource(a_rows.Select(a_parser).ToList());
+            return DataSource;
+        }
         #endregion
 
         #region [ Boilerplate ]

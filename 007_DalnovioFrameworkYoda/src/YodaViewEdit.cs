@@ -329,12 +329,12 @@ namespace Dalnovio.Framework.Yoda
         /// Screen tips in menus are shown only when the last added item is disabled, so its hint
         /// explains why; each call overwrites the setting for the whole menu.
         /// </summary>
-        public virtual void AddItemMenu(DevExpress.XtraBars.BarItem item, bool enable = true, string hint = "")
+        public virtual void AddItemMenu(DevExpress.XtraBars.BarItem item, bool enable = true, string hint = "", bool separator = false)
         {
             item.Enabled = enable;
             item.Hint = hint;
 
-            LayoutView.pm_action.ItemLinks.Add(item);
+            LayoutView.pm_action.ItemLinks.Add(item, separator);
 
             LayoutView.bm_manager.ShowScreenTipsInMenus = !enable;
 

@@ -19,9 +19,10 @@ namespace Dalnovio.Framework.TableLayoutControl
             return _groupControl;
         }
 
-        public void AddControl(RadioGroup a_groupControl, DevExpress.XtraEditors.Controls.RadioGroupItem a_item)
+        public LayoutControlUtilRadioGroup AddControl(RadioGroup a_groupControl, DevExpress.XtraEditors.Controls.RadioGroupItem a_item)
         {
             a_groupControl.Properties.Items.Add(a_item);
+            return this;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             base.Prepare();
             // Hides the unit price column in the sorting item list. It is found by its display
             // caption.
-            LayoutView.ControlWrapper.ChangeVisibilityColumn("Vlr. Unitário", visible: false, register: true);
+            LayoutView.ControlWrapper.ChangeVisibilityColumn("Vlr. Unitário", false);
         }
     }
 }

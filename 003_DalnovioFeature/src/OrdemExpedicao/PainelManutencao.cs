@@ -324,8 +324,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             // ShowModal blocks until the editor closes, so the second read below sees whatever the
             // user saved.
-            var view = new MovimentoViewEdit(incluiAlteraDataLSCeISC: true, SituacoesDeAtivoParaMovimentar: SituacoesDeAtivoParaMovimentar)
-                .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.Web, entity: movimentoEntity)
+            new MovimentoViewEdit(incluiAlteraDataLSCeISC: true, SituacoesDeAtivoParaMovimentar: SituacoesDeAtivoParaMovimentar)
+                .ConfigureLayoutViewEdit(a_layoutMode: YodaViewLayoutMode.Web, a_entity: movimentoEntity)
                 .ShowModal();
 
             RefreshPanel(null, null);

@@ -876,7 +876,7 @@ namespace Dalnovio.Feature.OrdemServico
             // This is a static field on the detail view, so it applies to every open instance.
             OrdemServicoObjetoServicoViewDetail.calcular_frete_retirada = t_AreaNegocio.calcular_frete_retirada;
 
-            SimpleButton btSincronizar = OrdemServicoObjetoServicoViewDetail.GetLayoutView().sb_new_record;
+            SimpleButton btSincronizar = ((YodaLayoutViewBaseBrowser)OrdemServicoObjetoServicoViewDetail.GetLayoutView()).sb_new_record;
             OrdemServicoCategoriaEntity categoria = a_entity.OrdemServicoCategoria;
             if (categoria == null)
             {

@@ -124,7 +124,7 @@ namespace Dalnovio.Feature.Participante
             // Group ids are quoted here because they are concatenated into the IN list rather than
             // passed as parameters.
             List<string> Conjuntos = (from x in SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().Conjuntos
-                                      where x.Cadastro == DataBaseSessionConjuntos.Clientes
+                                      where x.Cadastro == (int)YodaTipoConjunto.Cliente
                                       select x.Id.ToString().ToQuotedStr()).ToList();
 
             if (Conjuntos.Count == 0)

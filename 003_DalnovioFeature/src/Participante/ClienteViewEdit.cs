@@ -6,6 +6,7 @@ using Dalnovio.Feature.InformacaoAdicional;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Dalnovio.Framework.Yoda;
+using Dalnovio.API;
 using Dalnovio.Feature.AreaNegocio;
 using Dalnovio.Common.Utils.source.ConsultaCnpj;
 using Dalnovio.Common.Utils;

@@ -169,8 +169,8 @@ namespace Dalnovio.Feature.Produto
 			base.Bind(a_entity);
             // The customer is bound through ClienteLookup, which exists only after
             // ConfigureLookups.
-            this.BindTo(this.ClienteLookup, x=>x.Cliente);
-            this.BindTo(this.cb_situacao, x => x.situacao);
+            this.BindTo(this.ClienteLookup, nameof(a_entity.Cliente));
+            this.BindTo(this.cb_situacao, nameof(a_entity.situacao));
             // The address view binds its fields to the Endereco of this view's entity.
             this.EnderecoPrincipalViewLayout.Bind<AtivoEntity>(this, x => x.Endereco);
 		}

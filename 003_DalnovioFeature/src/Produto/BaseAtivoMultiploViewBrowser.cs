@@ -2,6 +2,7 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Produto;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
+using Dalnovio.API;
 using System.Linq;
 
 namespace Dalnovio.Feature.Produto

@@ -500,7 +500,7 @@ namespace Dalnovio.Feature.Produto
                         BaseAtivoEntity entity = Controller.RetriveByID(this.GetCurrent());
                         OnChangedCurrent(entity);
                         UpdateEntity();
-                        Watcher.NotifyChange(YodaViewState.AfterLoadCurrent, entity);
+                        Watcher.NotifyChange(ObserverEvent.TargetContext.ChangeCurrent, entity);
                     }
                 });
                 // Always reports success; reload failures are not reported back through this
@@ -524,7 +524,7 @@ namespace Dalnovio.Feature.Produto
         {
             BaseAtivoEntity entity = Controller.RetriveByID(this.GetCurrent());
             OnChangedCurrent(entity);
-            Watcher.NotifyChange(YodaViewState.AfterLoadCurrent, entity);
+            Watcher.NotifyChange(ObserverEvent.TargetContext.ChangeCurrent, entity);
 
         }
 

@@ -95,9 +95,9 @@ namespace Dalnovio.Feature.Relatorios
         {
 
             base.Bind(a_entity);
-            BindTo(te_codigo, () => a_entity.codigo);
-            BindTo(te_descricao, () => a_entity.descricao);
-            BindTo(Layout_ImpressaoViewLookup, () => a_entity.Layout);
+            BindTo(te_codigo, nameof(a_entity.codigo));
+            BindTo(te_descricao, nameof(a_entity.descricao));
+            BindTo(Layout_ImpressaoViewLookup, nameof(a_entity.Layout));
         }
 
         public override void RegisterRequestsActions()
@@ -140,8 +140,8 @@ namespace Dalnovio.Feature.Relatorios
 
             var a_entity = new Layout_ImpressaoEntity();
 
-            Layout_ImpressaoViewLookup.PushConstraint(() => a_entity.folderid, new YodaViewGetCurrentValue(() => { return LayoutController.GetFolderEtiqueta(); }));
-            Layout_ImpressaoViewLookup.PushConstraint(() => a_entity.sistema, new YodaViewGetCurrentValue(() => { return 4; }));
+            Layout_ImpressaoViewLookup.PushConstraint(nameof(a_entity.folderid), new YodaViewGetCurrentValue(() => { return LayoutController.GetFolderEtiqueta(); }));
+            Layout_ImpressaoViewLookup.PushConstraint(nameof(a_entity.sistema), new YodaViewGetCurrentValue(() => { return 4; }));
             
             LayoutController.Dispose();
         }

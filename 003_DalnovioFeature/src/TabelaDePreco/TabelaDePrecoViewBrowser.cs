@@ -48,7 +48,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
 
             // Filters the list to tables of the user's business group.
-            this.PushCondition(CoreApplicationAuthenticationController.ExpressionForGrupoEmpresarial<TabelaDePrecoEntity>("id_grupoempresarial", true));
+            this.PushCondition(CoreApplicationAuthenticationController.ExpressionForGrupoEmpresarial<TabelaDePrecoEntity>("id_grupoempresarial"));
         }
 
         private void GerenciaPermissoes()
