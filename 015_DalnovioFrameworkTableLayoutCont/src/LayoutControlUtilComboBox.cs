@@ -92,10 +92,12 @@ namespace Dalnovio.Framework.TableLayoutControl
         /// Each value is the member's name, since Convert.ToString of an enum gives its name. When
         /// a_valueIsDescription is true, the description is used instead.
         /// </summary>
-        public ImageComboBoxEdit CreateStringMode<T>(bool a_valueIsDescription = false)
+        public ImageComboBoxEdit CreateStringMode<T>(bool a_valueIsDescription = false, bool includeBlank = false)
         {
 
             ImageComboBoxEdit Column = Create();
+            if (includeBlank)
+                Column.Properties.Items.Add(new ImageComboBoxItem(string.Empty, null));
 
             foreach (T type in Enumerations.GetValues<T>())
             {

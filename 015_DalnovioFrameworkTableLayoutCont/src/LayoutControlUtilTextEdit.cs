@@ -16,11 +16,12 @@ namespace Dalnovio.Framework.TableLayoutControl
         /// Cria um componente que pode ser adicionado a um controle de tableLayoutControl para edição de text edit
         /// </summary>
         /// <returns>Retorna a o componente</returns>
-        public TextEdit Create(bool a_enabled = true)
+        public TextEdit Create(bool a_enabled = true, bool readOnly = false)
         {
             TextEdit Column = new TextEdit();
             Column.Font = TableLayoutControlStyle.ComponentViewEdit();
             Column.Enabled = a_enabled;
+            Column.Properties.ReadOnly = readOnly;
             return Column;
         }
 

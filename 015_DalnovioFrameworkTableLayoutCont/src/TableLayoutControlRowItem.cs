@@ -120,7 +120,7 @@ namespace Dalnovio.Framework.TableLayoutControl
             return this;
         }
 
-        public TableLayoutControlRowItem SetSpacing(int left, int rigth, int top, int bottom)
+        public TableLayoutControlRowItem SetSpacing(int left = 0, int rigth = 0, int top = 0, int bottom = 0)
         {
             Item.Spacing = new DevExpress.XtraLayout.Utils.Padding(left, rigth, top, bottom);
             return this;

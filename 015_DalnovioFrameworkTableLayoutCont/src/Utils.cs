@@ -23,7 +23,7 @@ namespace Dalnovio.Framework.TableLayoutControl
     /// </summary>
     public class LayoutControlUtilLookUpEdit
     {
-        public SearchLookUpEdit CreateSearchLookUpEdit(bool a_enable = true)
+        public SearchLookUpEdit CreateSearchLookUpEdit(bool a_enable = true, bool readOnly = false)
         {
             var form = new SearchLookUpEdit()
             {
@@ -35,10 +35,11 @@ namespace Dalnovio.Framework.TableLayoutControl
             form.Properties.AppearanceDisabled.Font = TableLayoutControlStyle.ComponentViewEdit();
             form.Properties.AppearanceReadOnly.Font = TableLayoutControlStyle.ComponentViewEdit();
             form.Enabled = a_enable;
+            form.Properties.ReadOnly = readOnly;
             return form;
         }
 
-        public GridLookUpEdit CreateGridLookUpEdit(string a_name, string a_codigo, string a_codigo_caption, IList a_datasource, string a_descricao = "", string a_descricao_caption = "")
+        public GridLookUpEdit CreateGridLookUpEdit(string a_name, string a_codigo, string a_codigo_caption, IList a_datasource = null, string a_descricao = "", string a_descricao_caption = "")
         {
 
             var form = new GridLookUpEdit();
@@ -63,7 +64,7 @@ namespace Dalnovio.Framework.TableLayoutControl
         /// The text box is hidden, so the user can only pick from the popup; the value, display and
         /// key all use the same code field, so the shown text is the stored value.
         /// </summary>
-        public SearchLookUpEdit CreateSearchLookUpEditManually(string a_name, string a_codigo, string a_codigo_caption, IList a_datasource, string a_descricao = "", string a_descricao_caption = "")
+        public SearchLookUpEdit CreateSearchLookUpEditManually(string a_name, string a_codigo, string a_codigo_caption, IList a_datasource = null, string a_descricao = "", string a_descricao_caption = "")
         {
             var form = CreateSearchLookUpEdit(true);
 
@@ -275,11 +276,11 @@ namespace Dalnovio.Framework.TableLayoutControl
             return listView;
         }
 
-        public GridColumn CreateColumn(GridView a_listView, string a_caption, string a_fieldName)
+        public GridColumn CreateColumn(GridView baseView, string caption, string fieldName)
         {
             // Columns.Add returns the index of the new column, which is then used to read it back,
             // so the caller gets the same instance that is now in the view.
-            return a_listView.Columns[a_listView.Columns.Add(GetColumn(a_caption, a_fieldName))];
+            return baseView.Columns[baseView.Columns.Add(GetColumn(caption, fieldName))];
         }
 
         public GridColumn GetColumn(string a_caption, string a_fieldName)
@@ -350,7 +351,7 @@ namespace Dalnovio.Framework.TableLayoutControl
         /// The dock style is set before the control is added, so the parent lays it out once with
         /// the final docking.
         /// </summary>
-        public void AddControl(Control a_groupControl, Control a_control, DockStyle a_dock)
+        public void AddControl(Control a_groupControl, Control a_control, DockStyle a_dock = DockStyle.Left)
         {
             a_control.Dock = a_dock;
             a_groupControl.Controls.Add(a_control);

@@ -47,8 +47,8 @@ namespace Dalnovio.Feature.ClienteAreaNegocio
             LayoutViewEdit.AddRows(2);
 
             LayoutViewEdit.GetRow()
-                .NewItem(le_areanegocio, x: 1, width: 5, height: 1, mandatory: true).SetItemText("Tipo de Negócio", true).BackToRow()
-                .NewItem(te_areanegocio, x: 6, width: 7, height: 1, mandatory: true).BackToRow()
+                .NewItem(le_areanegocio, 1, 5, 1).SetItemText("Tipo de Negócio", true).BackToRow()
+                .NewItem(te_areanegocio, 6, 7, 1).BackToRow()
                 .BackToLayoutControl();
 
             LayoutViewEdit.Build();

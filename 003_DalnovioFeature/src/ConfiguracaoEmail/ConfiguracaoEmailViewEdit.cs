@@ -89,18 +89,18 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
         {
             base.CreateComponents();
 
-            this.te_usuario = LayoutControlComponentDesigner.TextEdit().Create(mandatory: true);
+            this.te_usuario = LayoutControlComponentDesigner.TextEdit().Create();
             LayoutControlComponentDesigner.TextEdit().SetMaxLength(this.te_usuario, 100);
 
-            this.te_senha = LayoutControlComponentDesigner.TextEdit().Create(mandatory: true);
+            this.te_senha = LayoutControlComponentDesigner.TextEdit().Create();
             // Both password boxes mask input; the confirmation box is not bound to the entity and
             // is only read by the validator.
             this.te_senha.Properties.PasswordChar = '*';
 
-            this.te_confirmacaosenha = LayoutControlComponentDesigner.TextEdit().Create(mandatory: true);
+            this.te_confirmacaosenha = LayoutControlComponentDesigner.TextEdit().Create();
             this.te_confirmacaosenha.Properties.PasswordChar = '*';
 
-            this.te_servidor = LayoutControlComponentDesigner.TextEdit().Create(mandatory: true);
+            this.te_servidor = LayoutControlComponentDesigner.TextEdit().Create();
             LayoutControlComponentDesigner.TextEdit().SetMaxLength(this.te_servidor, 100);
 
             this.se_porta = LayoutControlComponentDesigner.SpinEdit().Create();
@@ -108,10 +108,10 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
             LayoutControlComponentDesigner.TextEdit().SetMaxLength(this.se_porta, 5);
             LayoutControlComponentDesigner.SpinEdit().SetAsInteger(this.se_porta);
 
-            this.te_nomeremetente = LayoutControlComponentDesigner.TextEdit().Create(mandatory: true);
+            this.te_nomeremetente = LayoutControlComponentDesigner.TextEdit().Create();
             LayoutControlComponentDesigner.TextEdit().SetMaxLength(this.te_nomeremetente, 100);
 
-            this.te_emailremetente = LayoutControlComponentDesigner.TextEdit().Create(mandatory: true);
+            this.te_emailremetente = LayoutControlComponentDesigner.TextEdit().Create();
             LayoutControlComponentDesigner.TextEdit().SetMaxLength(this.te_emailremetente, 100);
 
             this.ck_autenticacao = LayoutControlComponentDesigner.CheckEdit().Create("");
@@ -151,29 +151,29 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
             LayoutViewEdit.AddRows(5);
 
             LayoutViewEdit.GetRow()
-                .NewItem(te_servidor, x: 1, width: 9, height: 1, mandatory: true).SetItemText("Servidor SMTP", true).BackToRow()
-                .NewItem(se_porta, x: 10, width: 3, height: 1, mandatory: true).SetItemText("Porta", true).BackToRow()
+                .NewItem(te_servidor, 1, 9, 1).SetItemText("Servidor SMTP", true).BackToRow()
+                .NewItem(se_porta, 10, 3, 1).SetItemText("Porta", true).BackToRow()
                 .BackToLayoutControl();
 
             LayoutViewEdit.GetRow()
-               .NewItem(cb_esquemacriptografia, x: 1, width: 4, height: 1, mandatory: true).SetItemText("Esquema de Criptografia", true).BackToRow()
-               .NewItem(cb_versaotls, x: 5, width: 3, height: 1, mandatory: true).SetItemText("Versão TLS", true).BackToRow()
+               .NewItem(cb_esquemacriptografia, 1, 4, 1).SetItemText("Esquema de Criptografia", true).BackToRow()
+               .NewItem(cb_versaotls, 5, 3, 1).SetItemText("Versão TLS", true).BackToRow()
                .BackToLayoutControl();
 
             LayoutViewEdit.GetRow()
-               .NewItem(ck_autenticacao, x: 1, width: 6, height: 1, mandatory: true).SetItemText("Este servidor requer autenticação", true).BackToRow()
+               .NewItem(ck_autenticacao, 1, 6, 1).SetItemText("Este servidor requer autenticação", true).BackToRow()
                .BackToLayoutControl();
 
 
             LayoutViewEdit.GetRow()
-               .NewItem(te_usuario, x: 1, width: 6, height: 1, mandatory: true).SetItemText("Usuário", true).BackToRow()
-               .NewItem(te_senha, x: 7, width: 3, height: 1, mandatory: true).SetItemText("Senha", true).BackToRow()
-               .NewItem(te_confirmacaosenha, x: 10, width: 3, height: 1, mandatory: true).SetItemText("Confirmação Senha", true).BackToRow()
+               .NewItem(te_usuario, 1, 6, 1).SetItemText("Usuário", true).BackToRow()
+               .NewItem(te_senha, 7, 3, 1).SetItemText("Senha", true).BackToRow()
+               .NewItem(te_confirmacaosenha, 10, 3, 1).SetItemText("Confirmação Senha", true).BackToRow()
                .BackToLayoutControl();
 
             LayoutViewEdit.GetRow()
-                .NewItem(te_nomeremetente, x: 1, width: 6, height: 1, mandatory: true).SetItemText("Nome Remetente", true).BackToRow()
-                .NewItem(te_emailremetente, x: 7, width: 6, height: 1, mandatory: true).SetItemText("E-mail do Remetente", true).BackToRow()
+                .NewItem(te_nomeremetente, 1, 6, 1).SetItemText("Nome Remetente", true).BackToRow()
+                .NewItem(te_emailremetente, 7, 6, 1).SetItemText("E-mail do Remetente", true).BackToRow()
                 .BackToLayoutControl();
 
 

@@ -57,9 +57,9 @@ namespace Dalnovio.Feature.Contrato
             te_produto = LayoutControlComponentDesigner.TextEdit().Create();
             te_categoria = LayoutControlComponentDesigner.TextEdit().Create();
             te_unidade = LayoutControlComponentDesigner.TextEdit().Create();
-            te_nota = LayoutControlComponentDesigner.TextEdit().Create(multline: true);
+            te_nota = LayoutControlComponentDesigner.TextEdit().Create();
             ce_quantidade = LayoutControlComponentDesigner.CalcEdit().Create();
-            de_envio = LayoutControlComponentDesigner.DateEdit().Create(multline: true);
+            de_envio = LayoutControlComponentDesigner.DateEdit().Create();
             btn_envia = LayoutControlComponentDesigner.Button().CreateSimpleButton("Enviar",null);
             btn_envia.Click += new EventHandler(EventEnviaOnChange);
             btn_cancela = LayoutControlComponentDesigner.Button().CreateSimpleButton("Cancelar",null);

@@ -448,7 +448,7 @@ namespace Dalnovio.Feature.Contrato
             .NewItem(btn_aplicar_data, 10, 3)
             .BackToRow()
             .BackToLayoutControl().GetRow()
-            .NewItem(tl_itemcontrato, expanded: true)
+            .NewItem(tl_itemcontrato)
             .BackToRow()
             .BackToLayoutControl().Build();
 
@@ -478,7 +478,7 @@ namespace Dalnovio.Feature.Contrato
             .NewItem(btn_carregar_itens, 4, 3)
             .BackToRow()
             .BackToLayoutControl().GetRow()
-            .NewItem(tl_itemcontrato, expanded: true)
+            .NewItem(tl_itemcontrato)
             .BackToRow()
             .BackToLayoutControl().Build();
 

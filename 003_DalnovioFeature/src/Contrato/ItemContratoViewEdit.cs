@@ -78,7 +78,7 @@ namespace Dalnovio.Feature.Contrato
             this.ck_podeencerrar = LayoutControlComponentDesigner.CheckEdit().Create("");
             this.ck_podeencerrar.Enabled = false;
 
-            this.te_encerramento = LayoutControlComponentDesigner.TextEdit().Create(readonly_: false);
+            this.te_encerramento = LayoutControlComponentDesigner.TextEdit().Create(readOnly: false);
 
             this.me_motivo = LayoutControlComponentDesigner.MemoEdit().Create();
             this.me_motivo.Enabled = false;
@@ -256,21 +256,21 @@ namespace Dalnovio.Feature.Contrato
             base.LayoutViewEdit
                 .AddRows(4)
                 .GetRow()
-                    .NewItem(this.btn_manutencao, colSpan: 4, separator: true).BackToRow()
-                    .NewItem(this.btn_troca,colSpan: 4, separator:true).BackToRow()
-                    .NewItem(this.btn_transferenciaMesmoEquipamento, colSpan: 4, separator: true).BackToRow()
+                    .NewItem(this.btn_manutencao, 1, 4, 1, true).BackToRow()
+                    .NewItem(this.btn_troca, 5, 4, 1, true).BackToRow()
+                    .NewItem(this.btn_transferenciaMesmoEquipamento, 9, 4, 1, true).BackToRow()
                     .BackToLayoutControl()
                 .GetRow()
                     .NewItem(this.te_codigo)
                     .BackToRow()
                     .BackToLayoutControl()
                 .GetRow()
-                    .NewItem(this.ck_cancelado, colSpan: 4, separator: true).SetItemText("Cancelado?").BackToRow()
-                    .NewItem(this.ck_podeencerrar, colSpan: 4, separator: true).SetItemText("Pode encerrar?").BackToRow()
-                    .NewItem(this.me_motivo, colSpan: 8, rowSpan: 2, separator: true).SetItemText("Impedimento de encerramento").BackToRow()
+                    .NewItem(this.ck_cancelado, 1, 4, 1, true).SetItemText("Cancelado?").BackToRow()
+                    .NewItem(this.ck_podeencerrar, 5, 4, 1, true).SetItemText("Pode encerrar?").BackToRow()
+                    .NewItem(this.me_motivo, 9, 8, 2, true).SetItemText("Impedimento de encerramento").BackToRow()
                     .BackToLayoutControl()
                 .GetRow()
-                    .NewItem(this.te_encerramento, colSpan: 4, separator: true).SetItemText("Número do encerramento")
+                    .NewItem(this.te_encerramento, 1, 4, 1, true).SetItemText("Número do encerramento")
                     .BackToRow()
                     .BackToLayoutControl()
                 .Build();

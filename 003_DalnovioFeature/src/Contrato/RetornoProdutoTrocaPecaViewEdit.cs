@@ -50,7 +50,7 @@ namespace Dalnovio.Feature.Contrato
             this.ce_quantidade = LayoutControlComponentDesigner.SpinEdit().Create();
             // Quantity accepts whole numbers only.
             this.ce_quantidade.Properties.IsFloatValue = false;
-            this.le_componente = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(allowClicandoEmCodigo: true);
+            this.le_componente = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit();
 
             #endregion
         }
@@ -85,11 +85,11 @@ namespace Dalnovio.Feature.Contrato
             base.LayoutViewEdit
            .AddRows(2)
            .GetRow()
-                   .NewItem(this.te_produto, colSpan: 12).SetItemText("Produto").BackToRow()
+                   .NewItem(this.te_produto, 1, 12).SetItemText("Produto").BackToRow()
                    .BackToLayoutControl()
                .GetRow()
-                   .NewItem(this.le_componente, colSpan: 8).SetItemText("Componente").BackToRow()
-                   .NewItem(this.ce_quantidade, colSpan: 4).SetItemText("Quantidade").BackToRow()
+                   .NewItem(this.le_componente, 1, 8).SetItemText("Componente").BackToRow()
+                   .NewItem(this.ce_quantidade, 9, 4).SetItemText("Quantidade").BackToRow()
                    .BackToLayoutControl()
                .Build();
             // The base layout is called after this form's own rows are built; its result is

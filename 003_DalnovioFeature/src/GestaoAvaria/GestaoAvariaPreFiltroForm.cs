@@ -48,11 +48,11 @@ namespace Dalnovio.Feature.GestaoAvaria
             Aplicado = false;
             EstabelecimentosIds = null;
 
-            de_data_os_inicial = LayoutControlComponentDesigner.DateEdit().Create(useMaskEdit: true);
+            de_data_os_inicial = LayoutControlComponentDesigner.DateEdit().Create();
             // Defaults to the last 30 days, ending today.
             de_data_os_inicial.EditValue = DateTime.Today.AddDays(-30);
 
-            de_data_os_final = LayoutControlComponentDesigner.DateEdit().Create(useMaskEdit: true);
+            de_data_os_final = LayoutControlComponentDesigner.DateEdit().Create();
             de_data_os_final.EditValue = DateTime.Today;
 
             cb_tratamento = LayoutControlComponentDesigner.ComboBox().Create();

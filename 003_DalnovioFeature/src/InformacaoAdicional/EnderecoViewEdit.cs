@@ -143,7 +143,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
             te_cidade = LayoutControlComponentDesigner.TextEdit().Create();
             te_pais = LayoutControlComponentDesigner.TextEdit().Create();
             cb_uf = LayoutControlComponentDesigner.ComboBox().Create<UF>(true);
-            bt_consultarcep = LayoutControlComponentDesigner.Button().CreateSimpleButton(null);
+            bt_consultarcep = LayoutControlComponentDesigner.Button().CreateSimpleButton(a_image: null);
 
             // The state is read-only here and is filled only from the municipality or the postal
             // code lookup.

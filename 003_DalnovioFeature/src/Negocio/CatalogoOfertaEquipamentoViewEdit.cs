@@ -41,20 +41,20 @@ namespace Dalnovio.Feature.Negocio
             // *********** LOOKUPS ***********
             te_catalogoofertapai = LayoutControlComponentDesigner
                 .TextEdit()
-                .Create(add: true);
+                .Create(a_enabled: true);
             // The search lookup and the text box together form one parent picker: the lookup takes
             // 4 columns and the text takes 8 of the 12.
             le_catalogoofertapai = LayoutControlComponentDesigner
                 .LookUpEdit()
-                .CreateSearchLookUpEdit(add: true);
+                .CreateSearchLookUpEdit(a_enable: true);
 
             // *********** TEXTEDIT ***********
             te_codigo = LayoutControlComponentDesigner
                 .TextEdit()
-                .Create(add: true);
+                .Create(a_enabled: true);
             te_descricao = LayoutControlComponentDesigner
                 .TextEdit()
-                .Create(add: true);
+                .Create(a_enabled: true);
         }
 
         public override TableLayoutControlDesigner GetLayout()
@@ -64,19 +64,19 @@ namespace Dalnovio.Feature.Negocio
                 .AddRows(3);
             this.LayoutViewEdit
                 .GetRow()
-                    .NewItem(le_catalogoofertapai, width: 4, row: 1)
+                    .NewItem(le_catalogoofertapai, 1, 4, 1)
                         .SetItemText("Catálogo Pai")
                         .BackToRow()
-                    .NewItem(te_catalogoofertapai, width: 8, row: 1, startColumn: 5)
+                    .NewItem(te_catalogoofertapai, 5, 8, 1)
                         .BackToRow()
                     .BackToLayoutControl()
                 .GetRow()
-                    .NewItem(te_codigo, width: 12, row: 1)
+                    .NewItem(te_codigo, 1, 12, 1)
                         .SetItemText("Código")
                         .BackToRow()
                     .BackToLayoutControl()
                 .GetRow()
-                    .NewItem(te_descricao, width: 12, row: 1)
+                    .NewItem(te_descricao, 1, 12, 1)
                         .SetItemText("Descrição")
                         .BackToRow()
                     .BackToLayoutControl()

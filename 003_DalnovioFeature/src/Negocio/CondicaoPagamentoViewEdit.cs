@@ -46,14 +46,13 @@ namespace Dalnovio.Feature.Negocio
                 .CalcEdit()
                 .Create();
 
-            // The search lookup is added to the layout, while the text editor is created with add:
-            // false.
+            // The search lookup is enabled, while the text editor beside it is created disabled.
             le_forma_pagamento = LayoutControlComponentDesigner
                 .LookUpEdit()
-                .CreateSearchLookUpEdit(add: true);
+                .CreateSearchLookUpEdit(a_enable: true);
             te_forma_pagamento = LayoutControlComponentDesigner
                 .TextEdit()
-                .Create(add: false);
+                .Create(a_enabled: false);
 
             // Disabled because the value always comes from the proposal total, set in
             // OnChangedCurrent.
@@ -66,14 +65,14 @@ namespace Dalnovio.Feature.Negocio
                 .AddRows(2);
             this.LayoutViewEdit
                 .GetRow()
-                    .NewItem(le_forma_pagamento, width: 4, row: 1)
+                    .NewItem(le_forma_pagamento, 1, 4, 1)
                         .SetItemText("Forma de Pagamento")
                         .BackToRow()
-                    .NewItem(te_forma_pagamento, width: 8, row: 1, startColumn: 5)
+                    .NewItem(te_forma_pagamento, 5, 8, 1)
                         .BackToRow()
                     .BackToLayoutControl()
                 .GetRow()
-                    .NewItem(ce_valor, row: 1)
+                    .NewItem(ce_valor)
                         .SetItemText("Valor")
                         .BackToRow()
                     .BackToLayoutControl()

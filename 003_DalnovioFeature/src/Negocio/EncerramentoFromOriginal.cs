@@ -137,7 +137,7 @@ namespace Dalnovio.Feature.Negocio
             lc_aviso.ForeColor = System.Drawing.Color.Red;
             lc_aviso.Appearance.TextOptions.WordWrap = DevExpress.Utils.WordWrap.Wrap;
 
-            btn_gerar = LayoutControlComponentDesigner.Button().CreateSimpleButton(null);
+            btn_gerar = LayoutControlComponentDesigner.Button().CreateSimpleButton(a_image: null);
             btn_gerar.Text = "&Gerar";
             btn_gerar.Click += EventProcessarOnClick;
 

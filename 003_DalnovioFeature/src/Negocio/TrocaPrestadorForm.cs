@@ -322,7 +322,7 @@ namespace Dalnovio.Feature.Negocio
                 new string[] { "Quantidade", colQtd },
                 new string[] { "Valor", colValor }
             }
-            .ToList().ForEach(c => LayoutControlComponentDesigner.TreeList().CreateColumnTree(tl_itens, columnCaption: c[0], fieldName: c[1]));
+            .ToList().ForEach(c => LayoutControlComponentDesigner.TreeList().CreateColumnTree(tl_itens, c[0], c[1]));
 
             tl_itens.Columns.ToList().ForEach(col =>
             {

@@ -167,7 +167,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
 
 
-            gc_header_menu = LayoutControlComponentDesigner.GroupControl().Create(squareItemHeight: 20, squareItemWidth: 500);
+            gc_header_menu = LayoutControlComponentDesigner.GroupControl().Create(a_height: 20, a_width: 500);
             gc_header_menu.Dock = DockStyle.Top;
 
             btn_atualizar = LayoutControlComponentDesigner.Button().CreateSimpleButton(ResourceImage.GetInstance().ViewForm().Refresh());
@@ -713,10 +713,10 @@ namespace Dalnovio.Feature.OrdemExpedicao
         {
             LayoutViewEdit.AddRows(2 + (MostrarDetalhes ? 1 : 0));
             var LayoutFiltros = LayoutViewEdit
-               .GetRow().NewItem(te_filtro, squareItemSpan: 1, squareItemWidth: 3, colspan: 1, growfull: true).SetItemText("Filtro").BackToRow()
-               .NewItem(btn_filtrar, squareItemSpan: 4, squareItemWidth: 1, colspan: 1, growfull: true).BackToRow()
-               .NewItem(ce_autorefresh, squareItemSpan: 5, squareItemWidth: 3, colspan: 1, growfull: true).SetSpacing(0, 0, 20, 10).BackToRow()
-               .NewItem(gc_header_menu, squareItemSpan: 9, squareItemWidth: 4, colspan: 1, growfull: true).SetItemText(String.Empty, false).BackToRow().BackToLayoutControl();
+               .GetRow().NewItem(te_filtro, 1, 3, 1).SetItemText("Filtro").BackToRow()
+               .NewItem(btn_filtrar, 4, 1, 1).BackToRow()
+               .NewItem(ce_autorefresh, 5, 3, 1).SetSpacing(0, 0, 20, 10).BackToRow()
+               .NewItem(gc_header_menu, 9, 4, 1).SetItemText(String.Empty, false).BackToRow().BackToLayoutControl();
 
             var LayoutMain = LayoutFiltros.GetRow().NewItem(grid_OrdemExpedicao, 1, true).BackToRow().BackToLayoutControl();
 

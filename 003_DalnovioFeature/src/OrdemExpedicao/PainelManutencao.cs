@@ -105,17 +105,17 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 });
             }
 
-            this.LayoutViewEdit = new TableLayoutControlDesigner(baseBorda: 0, isRoot: true);
+            this.LayoutViewEdit = new TableLayoutControlDesigner(0, true);
 
             SimpleSingleton<ResourceImage>.GetInstance().Feature().Panel();
             this.StartPosition = FormStartPosition.CenterScreen;
             this.MaximizeBox = true;
 
-            this.btn_atualizar = LayoutControlComponentDesigner.Button().CreateSimpleButton(text: SimpleSingleton<ResourceImage>.GetInstance().ViewForm().Refresh(), withSpacing: true);
+            this.btn_atualizar = LayoutControlComponentDesigner.Button().CreateSimpleButton(SimpleSingleton<ResourceImage>.GetInstance().ViewForm().Refresh(), true);
             btn_atualizar.Click += RefreshPanel;
 
-            this.grid_resumo = LayoutControlComponentDesigner.GridControl().Create(nome: "Painel de Triagem", style: DockStyle.Fill);
-            this.view_resumo = LayoutControlComponentDesigner.GridView().Create(gridControl: this.grid_resumo, nome: "");
+            this.grid_resumo = LayoutControlComponentDesigner.GridControl().Create("Painel de Triagem", DockStyle.Fill);
+            this.view_resumo = LayoutControlComponentDesigner.GridView().Create(this.grid_resumo, "");
 
 
             view_resumo.Appearance.EvenRow.Options.UseBackColor = false;

@@ -578,7 +578,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                           .NewItem(le_equipamento, 4, 3).SetItemText("Equipamento")
                           .BackToRow()
                           .NewItem(ce_autorefresh, 7, 3)
-                          .SetSpacing(spaceBottom: 10, spaceLeft: 20)
+                          .SetSpacing(bottom: 10, left: 20)
                           .BackToRow()
                           .NewItem(btn_atualizar, 12, 1)
                           .BackToRow()

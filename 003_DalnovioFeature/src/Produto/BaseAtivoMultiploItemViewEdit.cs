@@ -37,7 +37,7 @@ namespace Dalnovio.Feature.Produto
             base.CreateComponents();
             // Created nullable so that an empty box binds as null, which the required-field rule
             // below catches.
-            this.te_numeroserie = LayoutControlComponentDesigner.TextEdit().Create(a_allow_null: true);
+            this.te_numeroserie = LayoutControlComponentDesigner.TextEdit().Create();
 
             ConfiguracoesController controladorConfiguracoes = new Configuracoes.ConfiguracoesController();
             // The maximum serial length comes from configuration and falls back to "6" when the

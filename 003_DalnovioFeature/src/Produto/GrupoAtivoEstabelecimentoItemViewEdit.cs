@@ -43,7 +43,7 @@ namespace Dalnovio.Feature.Produto
 			// This text field is not mandatory. It is handed to the branch lookup together with
 			// the search editor.
 			te_estabelecimento = LayoutControlComponentDesigner.TextEdit().Create(false);
-			le_estabelecimento = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(isMandatory: true);
+			le_estabelecimento = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit();
            
         }
         public override TableLayoutControlDesigner GetLayout()
@@ -53,10 +53,10 @@ namespace Dalnovio.Feature.Produto
 			this.LayoutViewEdit.AddRows(1);
 
 			this.LayoutViewEdit.GetRow()
-				.NewItem(le_estabelecimento,columnSpan: 4, is_mandatory: true)
+				.NewItem(le_estabelecimento, 1, 4)
 					.SetItemText("Estabelecimento")
 				.BackToRow()
-				.NewItem(te_estabelecimento, columnSpan: 4)
+				.NewItem(te_estabelecimento, 5, 4)
 				.BackToRow()
 				.BackToLayoutControl()
 				.Build();

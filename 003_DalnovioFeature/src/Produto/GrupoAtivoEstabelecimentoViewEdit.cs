@@ -48,9 +48,9 @@ namespace Dalnovio.Feature.Produto
 
 			// Code is capped at 30 characters and description at 150. The validator only rejects
 			// empty values, so these caps are the only length limit shown here.
-			te_codigo = LayoutControlComponentDesigner.TextEdit().Create(isMandatory: true);
+			te_codigo = LayoutControlComponentDesigner.TextEdit().Create();
 			LayoutControlComponentDesigner.TextEdit().SetMaxLength(te_codigo, 30);
-			te_descricao = LayoutControlComponentDesigner.TextEdit().Create(isMandatory: true);
+			te_descricao = LayoutControlComponentDesigner.TextEdit().Create();
 			LayoutControlComponentDesigner.TextEdit().SetMaxLength(te_descricao, 150);
 			tc_detalhe = LayoutControlComponentDesigner.TabControl().Create();
 			// RegisterDetails attaches the branch list to this tab, so the tab must already exist
@@ -64,10 +64,10 @@ namespace Dalnovio.Feature.Produto
             this.LayoutViewEdit.AddRows(2);
 
 			this.LayoutViewEdit.GetRow()
-				.NewItem(te_codigo, columnSpan: 4, is_mandatory: true)
+				.NewItem(te_codigo, 1, 4)
 					.SetItemText("Código")
 				.BackToRow()
-				.NewItem(te_descricao, columnSpan: 4, is_mandatory: true)
+				.NewItem(te_descricao, 5, 4)
 					.SetItemText("Descrição")
 				.BackToRow()
 				.BackToLayoutControl()

@@ -48,18 +48,18 @@ namespace Dalnovio.Feature.Projeto
         {
             base.CreateComponents();
 
-            te_codigo_projeto = LayoutControlComponentDesigner.TextEdit().Create(caption: true);
-            te_nome_projeto = LayoutControlComponentDesigner.TextEdit().Create(caption: true);
+            te_codigo_projeto = LayoutControlComponentDesigner.TextEdit().Create();
+            te_nome_projeto = LayoutControlComponentDesigner.TextEdit().Create();
             LayoutControlComponentDesigner.TextEdit().SetMaxLength(te_codigo_projeto, 30);
             LayoutControlComponentDesigner.TextEdit().SetMaxLength(te_nome_projeto, 150);
 
-            le_projeto = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(caption: true);
+            le_projeto = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit();
             te_projeto = LayoutControlComponentDesigner.TextEdit().Create(readOnly: false);
 
-            le_estab = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(caption: true);
+            le_estab = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit();
 
 
-            le_cliente = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(caption: true);
+            le_cliente = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit();
             // Pressing Enter and closing the client popup both run the address fill, so the
             // address follows the client however it is picked.
             this.le_cliente.KeyDown += new System.Windows.Forms.KeyEventHandler(this.AtualizaEndereco);
@@ -153,39 +153,39 @@ namespace Dalnovio.Feature.Projeto
             LayoutViewEdit.AddRows(6);
 
             LayoutViewEdit.GetRow()
-                            .NewItem(te_codigo_projeto, column: 1, maxLenght: 3, lenght: 1)
+                            .NewItem(te_codigo_projeto, 1, 3, 1)
                             .SetItemText("Código")
                           .BackToRow()
-                          .NewItem(te_nome_projeto, column: 4, maxLenght: 9, lenght: 1)
+                          .NewItem(te_nome_projeto, 4, 9, 1)
                            .SetItemText("Nome")
                         
                 .BackToRow()
                 .BackToLayoutControl()
 
                 .GetRow()
-                           .NewItem(le_projeto, column: 1, maxLenght: 3, lenght: 1)
+                           .NewItem(le_projeto, 1, 3, 1)
                             .SetItemText("Projeto Pai")
                          .BackToRow()
-                         .NewItem(te_projeto, column: 4, maxLenght: 9, lenght: 1)
+                         .NewItem(te_projeto, 4, 9, 1)
                            .SetItemText("Nome")
                 .BackToRow()
                 .BackToLayoutControl()
 
                 .GetRow()                
-                            .NewItem(le_cliente, column: 1, maxLenght: 6, lenght: 1)
+                            .NewItem(le_cliente, 1, 6, 1)
                              .SetItemText("Responsável Financeiro")
                           .BackToRow()
-                          .NewItem(le_estab, column: 7, maxLenght: 6, lenght: 1)
+                          .NewItem(le_estab, 7, 6, 1)
                             .SetItemText("Estabelecimento")
                 .BackToRow()
                 .BackToLayoutControl()
                 .GetRow()           
-                            .NewItem(ck_bloqueado, column: 1, maxLenght: 4, lenght: 1)
+                            .NewItem(ck_bloqueado, 1, 4, 1)
                             .SetItemText("Bloqueado")
                 .BackToRow()
                 .BackToLayoutControl()                           
                 .GetRow()               
-                            .NewItem(tc_detalhe, lenght: 1)
+                            .NewItem(tc_detalhe)
                 .BackToRow()
                 .BackToLayoutControl()
                 .Build();
