@@ -222,7 +222,7 @@ namespace Dalnovio.Common.Utils
         /// Reverses Codificar: it raises each block to NumD mod 436141, joins the digits, and turns
         /// each group of four back into a char by subtracting 1000.
         /// </summary>
-        public static String Descodificar(String a_codigo)
+        public static String Descodificar(this String a_codigo)
         {
             int _qtdLinhas;
 

@@ -231,7 +231,7 @@ namespace Dalnovio.Feature.Negocio
             string parametros = " " + ModulosIntegracao.RelatorioFaturamento.GetEnumDescription() + " " + QuoteArgument(DataBaseSessionSingleton.GetInstance().GetSession().User.Codigo) + " " +
                QuoteArgument(MiscelaniaCriprografia.Descodificar(DataBaseConnSingleton.GetInstance().GetConn().Password)) + " " + QuoteArgument(DataBaseSessionSingleton.GetInstance().GetSession().DadosConexao.DataBase);
             parametros += ' ' + QuoteArgument(clientes) + ' ' + layout  + ' ' + mes_ano + ' ' + versao;
-            path = path_install + (ApplicationTypeExe.Dalnovio).GetEnumDescription();
+            path = path_install + (ApplicationTypeExe.Financas_temporario).GetEnumDescription();
 
             // The loading window closes as soon as Start returns, so it only covers the launch.
             Carregando carregando = new Carregando();

@@ -46,10 +46,10 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             using (var ConfiguracoesController = new ConfiguracoesController())
             {
-                // The executable path is the installation path with the Wfp application type's
+                // The executable path is the installation path with the Estoque application type's
                 // description appended directly, so any separator must come from one of the two
                 // parts.
-                pathInstalacao = ConfiguracoesController.RetornaPathInstalacao() + Enumerations.GetEnumDescription(ApplicationTypeExe.Wfp);
+                pathInstalacao = ConfiguracoesController.RetornaPathInstalacao() + Enumerations.GetEnumDescription(ApplicationTypeExe.Estoque);
                 etiqueta = ConfiguracoesController.RetornaEtiquetaDeVolumePadrao();
             }
 

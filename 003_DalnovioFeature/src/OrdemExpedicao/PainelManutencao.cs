@@ -87,7 +87,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 // ids. Otherwise its existing state is used as is.
                 if (!form.sem_estabelecimento_valido && string.IsNullOrEmpty(form.array_ids))
                 {
-                    MiscelaniaExtensionForm.CallForm(form: form, modal: false, mostrarMessageBoxEmSemestabelecimento: false);
+                    MiscelaniaExtensionForm.CallForm(form: form, a_isModal: false);
                 }
                 // With no branch chosen, the constructor returns before any layout, grid or timer
                 // is built.

@@ -1271,7 +1271,7 @@ namespace Dalnovio.Feature.OrdemServico
                     // decoded password, database name, OS id, layout. Keep this order if any
                     // argument is added or removed.
                     argumento = "ORDEMSERVICO_PDF" + argumento + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + " " + OrdemServico.ordemservico.ToString() + " " + layout;
-                    var relatorioExecucao = t_CaminhoRelatorios + Enumerations.GetEnumDescription(ApplicationTypeExe.ImpressaoRelatorios);
+                    var relatorioExecucao = t_CaminhoRelatorios + Enumerations.GetEnumDescription(ApplicationTypeExe.Financas_temporario);
                     System.Diagnostics.Process.Start(relatorioExecucao, argumento);
                     // Process.Start returns without waiting for the report, so the loading form
                     // stays up for 3 seconds to cover the report program's startup.

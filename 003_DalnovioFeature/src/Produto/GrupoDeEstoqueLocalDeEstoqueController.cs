@@ -1,5 +1,6 @@
 using Dalnovio.API;
 using Dalnovio.Common.Database;
+using Dalnovio.Common.Utils;
 using Dalnovio.Framework.Yoda;
 using Npgsql;
 using System;

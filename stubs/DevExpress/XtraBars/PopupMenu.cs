@@ -1,5 +1,7 @@
 // Stand-in for DevExpress (not served): a menu of bar items, shown as a WinForms context menu
 // built from its links when it opens (hidden links and items left out, sub-items as sub-menus).
+// BeforePopup runs first and may cancel the opening.
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -22,8 +24,17 @@ namespace DevExpress.XtraBars
 
         public override bool Visible => strip != null && strip.Visible;
 
-        public override void Show(Control owner, Point location) { Build(); strip.Show(owner, location); }
-        public override void ShowPopup(Point screenPoint) { Build(); strip.Show(screenPoint); }
+        public event CancelEventHandler BeforePopup;
+
+        public override void Show(Control owner, Point location) { if (Opening()) { Build(); strip.Show(owner, location); } }
+        public override void ShowPopup(Point screenPoint) { if (Opening()) { Build(); strip.Show(screenPoint); } }
+
+        private bool Opening()
+        {
+            var e = new CancelEventArgs();
+            BeforePopup?.Invoke(this, e);
+            return !e.Cancel;
+        }
         public override void Hide() => strip?.Close();
 
         private void Build()

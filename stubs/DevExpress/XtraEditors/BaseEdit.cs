@@ -1,7 +1,8 @@
 // Stand-in for DevExpress (not served): the base of the editors. An editor is a WinForms control
 // that hosts an inner WinForms control (text box, check box, ...) and keeps a value (EditValue)
 // and its settings (Properties). Keys, mouse and focus of the inner control are raised on the
-// editor itself, as DevExpress editors raise them.
+// editor itself, as DevExpress editors raise them. With Buffered firing, EditValueChanged follows
+// the user's changes once typing pauses (or the editor loses the focus).
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -15,6 +16,8 @@ namespace DevExpress.XtraEditors
     {
         private object editValue;
         private BorderStyles borderStyle;
+        private bool userChange;
+        private Timer buffer;
 
         public BaseEdit()
         {
@@ -70,16 +73,39 @@ namespace DevExpress.XtraEditors
             if (args.Cancel) { ShowValue(); return false; }
             editValue = args.NewValue;
             if (show) ShowValue(); else IsModified = true;
+            userChange = !show;
             OnEditValueChanged();
             return true;
         }
 
         protected virtual void OnEditValueChanged()
         {
-            EditValueChanged?.Invoke(this, EventArgs.Empty);
-            Properties.RaiseEditValueChanged(this);
+            if (userChange && Properties.EditValueChangedFiringMode == EditValueChangedFiringMode.Buffered) Buffer();
+            else RaiseEditValueChanged();
             OnTextChanged(EventArgs.Empty);
         }
+
+        private void RaiseEditValueChanged()
+        {
+            EditValueChanged?.Invoke(this, EventArgs.Empty);
+            Properties.RaiseEditValueChanged(this);
+        }
+
+        private void Buffer()
+        {
+            if (buffer == null) { buffer = new Timer { Interval = 500 }; buffer.Tick += (s, e) => Flush(); }
+            buffer.Stop();
+            buffer.Start();
+        }
+
+        private void Flush()
+        {
+            if (buffer == null || !buffer.Enabled) return;
+            buffer.Stop();
+            RaiseEditValueChanged();
+        }
+
+        protected override void Dispose(bool disposing) { if (disposing) buffer?.Dispose(); base.Dispose(disposing); }
 
         /// <summary>Puts the value into the inner control.</summary>
         protected virtual void ShowValue() { }
@@ -149,7 +175,7 @@ namespace DevExpress.XtraEditors
             inner.MouseClick += (s, e) => OnMouseClick(Translate(inner, e));
             inner.MouseDoubleClick += (s, e) => OnMouseDoubleClick(Translate(inner, e));
             inner.GotFocus += (s, e) => OnGotFocus(e);
-            inner.LostFocus += (s, e) => OnLostFocus(e);
+            inner.LostFocus += (s, e) => { Flush(); OnLostFocus(e); };
         }
 
         private MouseEventArgs Translate(Control inner, MouseEventArgs e)

@@ -3,6 +3,7 @@
 // column indented by level with a +/- sign that opens and closes the node. Nodes come from the
 // data source (each row's ParentFieldName names the KeyFieldName of its parent; rows without a
 // parent are roots) or are added by code. The focused node follows a BindingSource's position.
+// Column headers show their image from ColumnsImageList beside the caption.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,6 +51,7 @@ namespace DevExpress.XtraTreeList
             grid.CellValueNeeded += OnCellValueNeeded;
             grid.CellValuePushed += OnCellValuePushed;
             grid.CellFormatting += OnCellFormatting;
+            grid.CellPainting += OnCellPainting;
             grid.CurrentCellChanged += OnCurrentCellChanged;
             grid.CellMouseClick += OnCellMouseClick;
             grid.CellMouseDoubleClick += OnCellMouseDoubleClick;
@@ -100,7 +102,7 @@ namespace DevExpress.XtraTreeList
         public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
         public event GetCustomNodeCellStyleEventHandler NodeCellStyle;
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
-        public event EventHandler CellValueChanged;
+        public event CellValueChangedEventHandler CellValueChanged;
 
         // ---- data ----
 
@@ -233,6 +235,9 @@ namespace DevExpress.XtraTreeList
         /// <summary>Index of a node among its parent's children (or among the roots).</summary>
         public int GetNodeIndex(TreeListNode node) => node == null ? -1 : (node.ParentNode?.Nodes ?? Nodes).IndexOf(node);
         public TreeListNode GetNodeByVisibleIndex(int visibleIndex) => visibleIndex >= 0 && visibleIndex < shown.Count ? shown[visibleIndex] : null;
+
+        /// <summary>The column of the current cell (before any, the first shown column).</summary>
+        public TreeListColumn FocusedColumn => grid.CurrentCell?.OwningColumn.Tag as TreeListColumn ?? visibleColumns.FirstOrDefault();
 
         public void RefreshNode(TreeListNode node) => NodeChanged(node);
         public void ExpandAll() { BeginUpdate(); try { foreach (var n in AllNodes(Nodes)) n.ExpandedSilently(); } finally { EndUpdate(); } }
@@ -372,7 +377,7 @@ namespace DevExpress.XtraTreeList
             if (column.ColumnEdit is RepositoryItemCheckEdit check) value = value is bool b && b ? check.ValueChecked : check.ValueUnchecked;
             else if (e.ColumnIndex == 0 && value is string s) value = s.TrimStart(' ', '+', '-');
             shown[e.RowIndex].SetValue(column, value);
-            CellValueChanged?.Invoke(this, EventArgs.Empty);
+            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(column));
         }
 
         private void OnCellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
@@ -388,6 +393,23 @@ namespace DevExpress.XtraTreeList
             if (look.Options.UseFont && look.Font != null) e.CellStyle.Font = look.Font;
             if (look.Options.UseForeColor) e.CellStyle.ForeColor = look.ForeColor;
             if (look.Options.UseBackColor && look.BackColor.A > 0) e.CellStyle.BackColor = look.BackColor;
+        }
+
+        /// <summary>A header with an image from ColumnsImageList: image and caption side by side, placed by ImageAlignment.</summary>
+        private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (e.RowIndex != -1 || e.ColumnIndex < 0 || !(grid.Columns[e.ColumnIndex].Tag is TreeListColumn column)) return;
+            if (!(ColumnsImageList is ImageList images) || column.ImageIndex < 0 || column.ImageIndex >= images.Images.Count) return;
+            var image = images.Images[column.ImageIndex];
+            var text = Convert.ToString(e.FormattedValue);
+            int textWidth = text.Length > 0 ? TextRenderer.MeasureText(text, e.CellStyle.Font).Width : 0;
+            var b = e.CellBounds;
+            int x = column.ImageAlignment == StringAlignment.Center ? b.X + (b.Width - image.Width - textWidth) / 2
+                : column.ImageAlignment == StringAlignment.Far ? b.Right - image.Width - textWidth - 4 : b.X + 4;
+            e.Paint(e.ClipBounds, DataGridViewPaintParts.All & ~DataGridViewPaintParts.ContentForeground);
+            e.Graphics.DrawImage(image, x, b.Y + (b.Height - image.Height) / 2);
+            if (textWidth > 0) TextRenderer.DrawText(e.Graphics, text, e.CellStyle.Font, new Rectangle(x + image.Width, b.Y, textWidth, b.Height), e.CellStyle.ForeColor, TextFormatFlags.VerticalCenter);
+            e.Handled = true;
         }
 
         /// <summary>A grid coming into sight makes its first cell current: the focused node stays.</summary>

@@ -39,6 +39,7 @@ namespace DevExpress.XtraEditors.Repository
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+        public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;

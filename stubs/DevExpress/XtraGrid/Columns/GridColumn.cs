@@ -11,9 +11,10 @@ namespace DevExpress.XtraGrid.Columns
     public class GridColumn
     {
         private string caption = "", fieldName = "";
-        private int visibleIndex = -1, width = 75, groupIndex = -1, sortIndex = -1;
+        private int visibleIndex = -1, width = 75, groupIndex = -1, sortIndex = -1, maxWidth;
         private ColumnSortOrder sortOrder;
         private RepositoryItem columnEdit;
+        private Views.Base.ShowButtonModeEnum showButtonMode;
 
         public GridColumn()
         {
@@ -47,6 +48,10 @@ namespace DevExpress.XtraGrid.Columns
 
         public int Width { get => width; set { width = value; Changed(); } }
         public int MinWidth { get; set; } = 20;
+        /// <summary>Widest the column may be (0: no limit).</summary>
+        public int MaxWidth { get => maxWidth; set { maxWidth = value; Changed(); } }
+        /// <summary>ShowAlways: a button editor's button stands in every cell, not only in the one being edited.</summary>
+        public Views.Base.ShowButtonModeEnum ShowButtonMode { get => showButtonMode; set { showButtonMode = value; Changed(); } }
         public RepositoryItem ColumnEdit { get => columnEdit; set { columnEdit = value; Changed(); } }
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();

@@ -1,5 +1,7 @@
 // Stand-in for DevExpress (not served): a column of a TreeList: the field it shows, caption,
-// place, width and the editor settings that format its cells.
+// place, width, the editor settings that format its cells and the header image (from the tree
+// list's ColumnsImageList).
+using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
 
@@ -32,6 +34,9 @@ namespace DevExpress.XtraTreeList.Columns
 
         public int Width { get => width; set { width = value; Changed(); } }
         public int MinWidth { get; set; } = 20;
+        /// <summary>The header's image in the tree list's ColumnsImageList (-1: none), and where it stands.</summary>
+        public int ImageIndex { get; set; } = -1;
+        public StringAlignment ImageAlignment { get; set; }
         public RepositoryItem ColumnEdit { get => columnEdit; set { columnEdit = value; Changed(); } }
         public FormatInfo Format { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();

@@ -98,6 +98,23 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public event CellValueChangedEventHandler CellValueChanged;
 
+        /// <summary>Adds a row that the data source makes (a binding list that allows it) and focuses it.</summary>
+        public void AddNewRow()
+        {
+            if (!(list is IBindingList source) || !source.AllowNew) return;
+            source.AddNew();
+            RefreshData();
+            FocusedRowHandle = GetRowHandle(list.Count - 1);
+        }
+
+        /// <summary>Removes the row from the data source.</summary>
+        public void DeleteRow(int rowHandle)
+        {
+            if (!IsValidRowHandle(rowHandle) || list.IsFixedSize || list.IsReadOnly) return;
+            list.RemoveAt(order[rowHandle]);
+            if (!(list is IBindingList)) RefreshData();
+        }
+
         /// <summary>A field of a row: a data column, or a property path ("Cliente.Nome") read step by step.</summary>
         internal static object ReadField(object row, string fieldName)
         {

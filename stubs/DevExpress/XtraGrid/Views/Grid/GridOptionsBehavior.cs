@@ -11,7 +11,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         private bool editable = true;
         public bool Editable { get => editable; set { editable = value; view.ApplyOptions(); } }
         public bool ReadOnly { get; set; }
-        public bool AllowAddRows { get; set; }
+        public DefaultBoolean AllowAddRows { get; set; }
         public bool KeepGroupExpandedOnSorting { get; set; } = true;
         public DefaultBoolean AllowFixedGroups { get; set; }
         public EditorShowMode EditorShowMode { get; set; }

@@ -1,8 +1,9 @@
 // Stand-in for DevExpress (not served): the table view of a GridControl, drawn by a WinForms
 // DataGridView in virtual mode: the view hands it the cells (formatted by each column's editor
 // settings or display format), group rows ("Caption: value", click to open or close), the
-// RowStyle / RowCellStyle looks, rows as high as their lines with RowAutoHeight, and follows its
-// current row, selection and scrolling.
+// RowStyle / RowCellStyle / CustomDrawCell looks, rows as high as their lines with RowAutoHeight,
+// and follows its current row, selection and scrolling. Button editors shown always are buttons in
+// the cells; check editors with Click handlers leave the click to them.
 // ExportToXlsx writes the shown columns and rows to an .xlsx workbook.
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,8 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
@@ -50,6 +53,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event EventHandler TopRowChanged;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
         public event RowCellClickEventHandler RowCellClick;
+        public event RowCellCustomDrawEventHandler CustomDrawCell;
 
         private DataGridView Grid => GridControl?.MainView == this ? GridControl.Grid : null;
 
@@ -77,6 +81,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Writes the value being edited in a cell into the row.</summary>
         public void PostEditor() { if (Grid != null && Grid.IsCurrentCellInEditMode) Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); }
         public bool UpdateCurrentRow() { PostEditor(); Grid?.EndEdit(); return true; }
+        /// <summary>Opens the editor of the focused cell.</summary>
+        public void ShowEditor() { if (Grid?.CurrentCell != null && !Grid.CurrentCell.ReadOnly) Grid.BeginEdit(true); }
 
         public override void RefreshRow(int rowHandle)
         {
@@ -115,7 +121,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         private void Fit(DataGridViewColumn c)
         {
             if (!(c.Tag is GridColumn column) || column.OptionsColumn.FixedWidth) return;
-            int width = Math.Max(column.MinWidth, c.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true));
+            int width = Math.Max(column.MinWidth, Math.Min(column.MaxWidth > 0 ? column.MaxWidth : int.MaxValue, c.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true)));
             if (c.AutoSizeMode == DataGridViewAutoSizeColumnMode.Fill) c.FillWeight = width; else c.Width = width;
         }
 
@@ -311,16 +317,17 @@ namespace DevExpress.XtraGrid.Views.Grid
                     grid.Columns.Add(new DataGridViewCheckBoxColumn { Width = OptionsSelection.CheckBoxSelectorColumnWidth, HeaderText = "", Resizable = DataGridViewTriState.False });
                 foreach (var column in visibleColumns)
                 {
-                    DataGridViewColumn c = column.ColumnEdit is RepositoryItemCheckEdit ? new DataGridViewCheckBoxColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
+                    DataGridViewColumn c = column.ColumnEdit is RepositoryItemCheckEdit ? new DataGridViewCheckBoxColumn()
+                        : ShowsButton(column) ? new DataGridViewButtonColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
                     c.Tag = column;
                     c.HeaderText = column.GetCaption();
                     c.Name = column.Name.Length > 0 ? column.Name : column.FieldName;
                     c.MinimumWidth = Math.Max(2, column.MinWidth);
-                    c.Width = Math.Max(c.MinimumWidth, column.Width);
+                    c.Width = Math.Max(c.MinimumWidth, column.MaxWidth > 0 ? Math.Min(column.Width, column.MaxWidth) : column.Width);
                     c.SortMode = DataGridViewColumnSortMode.NotSortable;
-                    c.ReadOnly = !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly;
+                    c.ReadOnly = !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly || column.ColumnEdit is RepositoryItemCheckEdit { HasClick: true };
                     c.Resizable = column.OptionsColumn.AllowSize && !column.OptionsColumn.FixedWidth ? DataGridViewTriState.True : DataGridViewTriState.False;
-                    c.AutoSizeMode = OptionsView.ColumnAutoWidth && !column.OptionsColumn.FixedWidth ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
+                    c.AutoSizeMode = OptionsView.ColumnAutoWidth && !column.OptionsColumn.FixedWidth && column.MaxWidth <= 0 ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
                     if (c.AutoSizeMode == DataGridViewAutoSizeColumnMode.Fill) c.FillWeight = Math.Max(1, column.Width);
                     if (column.AppearanceHeader.Options.UseFont) c.HeaderCell.Style.Font = column.AppearanceHeader.Font;
                     if (column.AppearanceHeader.Options.UseForeColor) c.HeaderCell.Style.ForeColor = column.AppearanceHeader.ForeColor;
@@ -331,6 +338,9 @@ namespace DevExpress.XtraGrid.Views.Grid
             finally { moving = false; }
             ShowRows();
         }
+
+        /// <summary>A button editor's column whose button shows in every cell.</summary>
+        private static bool ShowsButton(GridColumn column) => column.ColumnEdit is RepositoryItemButtonEdit && column.ShowButtonMode == ShowButtonModeEnum.ShowAlways;
 
         internal void ApplyOptions()
         {
@@ -372,6 +382,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (column == null) { e.Value = selected.Contains(row.Handle); return; }
             var value = GetRowCellValue(row.Handle, column);
             e.Value = column.ColumnEdit is RepositoryItemCheckEdit check ? (object)check.IsChecked(value) : column.GetDisplayText(value);
+            if (grid.Columns[e.ColumnIndex] is DataGridViewButtonColumn && string.IsNullOrEmpty(e.Value as string))
+                e.Value = ((RepositoryItemButtonEdit)column.ColumnEdit).Buttons.FirstOrDefault(b => b.Visible)?.Sign();
         }
 
         private void OnCellValuePushed(object sender, DataGridViewCellValueEventArgs e)
@@ -396,6 +408,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (column != null) Merge(look, column.AppearanceCell);
             RowStyle?.Invoke(this, new RowStyleEventArgs(row.Handle, look));
             if (column != null) RowCellStyle?.Invoke(this, new RowCellStyleEventArgs(row.Handle, column, GetRowCellValue(row.Handle, column), look));
+            if (column != null) CustomDrawCell?.Invoke(this, new RowCellCustomDrawEventArgs(row.Handle, new GridCellInfo(column, look)));
             if (look.Options.UseFont && look.Font != null) e.CellStyle.Font = look.Font;
             if (look.Options.UseForeColor) e.CellStyle.ForeColor = look.ForeColor;
             if (look.Options.UseBackColor && look.BackColor.A > 0) e.CellStyle.BackColor = look.BackColor;
@@ -444,7 +457,38 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (selected.Contains(row.Handle)) UnselectRow(row.Handle); else SelectRow(row.Handle);
             }
             else if (e.ColumnIndex >= 0 && ((DataGridView)sender).Columns[e.ColumnIndex].Tag is GridColumn column)
+            {
                 RowCellClick?.Invoke(this, new RowCellClickEventArgs(row.Handle, column, GetRowCellValue(row.Handle, column)));
+                if (((DataGridView)sender).Columns[e.ColumnIndex] is DataGridViewButtonColumn) ClickButton((RepositoryItemButtonEdit)column.ColumnEdit);
+                else if (column.ColumnEdit is RepositoryItemCheckEdit check && check.HasClick) ClickCheck(row.Handle, column, check);
+            }
+        }
+
+        /// <summary>A cell's button was pressed: its Click, then the editor's ButtonClick (the view is the sender).</summary>
+        private void ClickButton(RepositoryItemButtonEdit edit)
+        {
+            var button = edit.Buttons.FirstOrDefault(b => b.Visible && b.Enabled);
+            if (button == null) return;
+            button.RaiseClick(this);
+            edit.RaiseButtonClick(this, new ButtonPressedEventArgs(button));
+        }
+
+        /// <summary>A check cell whose editor has Click handlers: they get an editor holding the cell's value and the
+        /// editor's caption as its text; a value they leave changed goes into the row (unless they reloaded the rows).</summary>
+        private void ClickCheck(int rowHandle, GridColumn column, RepositoryItemCheckEdit check)
+        {
+            var row = GetRow(rowHandle);
+            using (var editor = new CheckEdit())
+            {
+                editor.Properties.ValueChecked = check.ValueChecked;
+                editor.Properties.ValueUnchecked = check.ValueUnchecked;
+                editor.Text = check.Caption;
+                editor.EditValue = GetRowCellValue(rowHandle, column);
+                var before = editor.EditValue;
+                check.RaiseClick(editor);
+                if (GetRow(rowHandle) == row && !Equals(editor.EditValue, before)) SetRowCellValue(rowHandle, column, editor.EditValue);
+            }
+            RefreshRow(rowHandle);
         }
 
         private void OnGridMouseDown(object sender, MouseEventArgs e)
