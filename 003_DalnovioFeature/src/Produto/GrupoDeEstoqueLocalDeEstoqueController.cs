@@ -1,6 +1,6 @@
 using Dalnovio.API;
-using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
+using Dalnovio.Common.Database;
 using Dalnovio.Framework.Yoda;
 using Npgsql;
 using System;
