@@ -49,14 +49,14 @@ namespace Dalnovio.Feature.Contrato
         {
             base.ConfigureLookups();
             //Produto a Ser Compensado
-            ProdutoCompensadoLookup = new ProdutoViewLookup(this, le_produto_compensado);
+            ProdutoCompensadoLookup = new ProdutoViewLookup(this, le_produto_compensado, null);
             //Executa o metodo Init() do framework para inicializacao do lookup
             ProdutoCompensadoLookup.Init();
 
             //Categoria de Produto
-            CategoriaLookup = new CategoriaProdutoViewLookup(this, le_categoria);
+            CategoriaLookup = new CategoriaProdutoViewLookup(this, le_categoria, null);
 
-            ProdutoCompensadorLookup = new ProdutoViewLookup(this, le_produto_compensador);
+            ProdutoCompensadorLookup = new ProdutoViewLookup(this, le_produto_compensador, null);
             //Executa o metodo Init() do framework para inicializacao do lookup
             ProdutoCompensadorLookup.Init();
 

@@ -74,7 +74,7 @@ namespace Dalnovio.Feature.Contrato
             this.de_previsao = Framework.TableLayoutControl.LayoutControlComponentDesigner.DateEdit().Create(true);
             this.le_estabelecimento = Framework.TableLayoutControl.LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(true);
 
-            this.EstabelecimentoLookup = new EstabelecimentoSimpleViewLookup(new Framework.Yoda.YodaViewEdit<EstabelecimentoSimpleEntity>(), this.le_estabelecimento);
+            this.EstabelecimentoLookup = new EstabelecimentoSimpleViewLookup(new Framework.Yoda.YodaViewEdit<EstabelecimentoSimpleEntity>(), this.le_estabelecimento, null);
             this.EstabelecimentoLookup.Init();
             this.le_estabelecimento.UpdateUI(() => {
                 this.EstabelecimentoLookup.Refresh();

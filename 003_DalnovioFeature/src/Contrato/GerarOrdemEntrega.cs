@@ -101,7 +101,7 @@ namespace Dalnovio.Feature.Contrato
             de_previsao = LayoutControlComponentDesigner.DateEdit().Create();
             le_contrato = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit();
 
-            ContratoLookup = new ContratoViewLookupExtended(new YodaViewEdit<ContratoEntity>(), le_contrato);
+            ContratoLookup = new ContratoViewLookupExtended(new YodaViewEdit<ContratoEntity>(), le_contrato, null);
             // The lookup only offers contracts that have items available for delivery under the
             // same recurrence and view flags used to load the items.
             ContratoLookup.PushCondition(new YodaExpConditionIn<ContratoEntity>("contrato", ContratosDisponiveisParaEntrega(a_naorecorrente, a_visao_logistica)));

@@ -403,9 +403,9 @@ WHERE (ic.contrato = @contrato)
   AND (ra_item.objetoservicobase IS NULL)
   AND NOT(ic.processado)
                 ", new NpgsqlParameter("contrato", contrato),
-                    new NpgsqlParameter("aberta", (int)SituacaoOrdemExpedicao.Aberta),
-                    new NpgsqlParameter("separando", (int)SituacaoOrdemExpedicao.Separando),
-                    new NpgsqlParameter("separado", (int)SituacaoOrdemExpedicao.Separado))
+                    new NpgsqlParameter("aberta", (object)(int)SituacaoOrdemExpedicao.Aberta),
+                    new NpgsqlParameter("separando", (object)(int)SituacaoOrdemExpedicao.Separando),
+                    new NpgsqlParameter("separado", (object)(int)SituacaoOrdemExpedicao.Separado))
                 .Select(rec  => (Guid)rec[0].Item2);
         }
 

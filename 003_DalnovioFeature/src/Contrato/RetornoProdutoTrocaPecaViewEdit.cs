@@ -38,7 +38,7 @@ namespace Dalnovio.Feature.Contrato
         public override void ConfigureLookups()
         {
             base.ConfigureLookups();
-           this.ComponenteLookup = new ComponenteViewLookup(this, le_componente);
+           this.ComponenteLookup = new ComponenteViewLookup(this, le_componente, null);
         }
 
         public override void CreateComponents()

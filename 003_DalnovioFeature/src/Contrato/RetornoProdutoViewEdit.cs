@@ -112,9 +112,9 @@ namespace Dalnovio.Feature.Contrato
         {
             base.ConfigureLookups();
 
-            ProdutoLookup = new ProdutoViewLookup(this, le_produto);
+            ProdutoLookup = new ProdutoViewLookup(this, le_produto, null);
 
-            LocalEstoqueLookup = new LocalDeEstoqueViewLookup(this, le_estoque);
+            LocalEstoqueLookup = new LocalDeEstoqueViewLookup(this, le_estoque, null);
             LocalEstoqueLookup.Init();
 
             // Stock locations that appear as localdeestoque_id in financas.projetos are left out
@@ -127,10 +127,10 @@ namespace Dalnovio.Feature.Contrato
 
             LocalEstoqueLookup.Refresh();
 
-            ItemLookup = new DocumentoItemViewLookup(this, this.le_categoria);
+            ItemLookup = new DocumentoItemViewLookup(this, this.le_categoria, null);
             ItemLookup.RegisterEventOnChanged(this.EventCategoriaOnChanged);
 
-            MotivoDanoLookup = new MotivoDanoViewLookUp(this, le_tipodano);
+            MotivoDanoLookup = new MotivoDanoViewLookUp(this, le_tipodano, null);
             MotivoDanoLookup.Init();
         }
 

@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Framework.TableLayoutControl;
+using static Dalnovio.Framework.TableLayoutControl.LayoutControlComponentDesigner;
 using DevExpress.XtraEditors;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;

@@ -6,6 +6,7 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using Dalnovio.Feature.Relatorios;

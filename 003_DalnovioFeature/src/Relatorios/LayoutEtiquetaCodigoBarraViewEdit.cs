@@ -95,8 +95,8 @@ namespace Dalnovio.Feature.Relatorios
         {
 
             base.Bind(a_entity);
-            BindTo(te_codigo, () => a_entity.codigo);
-            BindTo(te_descricao, () => a_entity.descricao);
+            BindTo(te_codigo, nameof(a_entity.codigo));
+            BindTo(te_descricao, nameof(a_entity.descricao));
             BindTo(Layout_ImpressaoViewLookup, () => a_entity.Layout);
         }
 
