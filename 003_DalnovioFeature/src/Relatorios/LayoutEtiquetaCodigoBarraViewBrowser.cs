@@ -23,7 +23,7 @@ namespace Dalnovio.Feature.Relatorios
             LayoutView.sb_alter_record.Visible = true;
 
             var analiseDinamicaEntity  = new LayoutEtiquetaEntity();
-            PushConstraint(nameof(analiseDinamicaEntity.finalidade), new YodaViewGetCurrentValue(() => { return FinalidadeLayoutEtiqueta.CodigoBarra; }));
+            PushConstraint(nameof(analiseDinamicaEntity.finalidade), new YodaViewGetCurrentValue(() => { return (int)FinalidadeLayoutEtiqueta.CodigoBarra; }));
         }
     
     }
