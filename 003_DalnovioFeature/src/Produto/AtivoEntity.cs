@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -21,6 +22,13 @@ namespace Dalnovio.Feature.Produto
     [YodaViewOrderBy("Por Número de Série", new[] { "numero_serie", "codigo" }, YodaViewOrderByDirection.Asc)]
     public class AtivoEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("numero_serie")] NumeroSerie
+        }
+
 
         #region DADOS
 

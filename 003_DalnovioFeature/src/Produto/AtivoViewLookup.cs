@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -12,8 +13,8 @@ namespace Dalnovio.Feature.Produto
         /// Search columns are code and serial number, in that order.
         /// </summary>
         public AtivoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { AtivoEntity.Field.Codigo.ToDescription(),
-                AtivoEntity.Field.NumeroSerie.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { AtivoEntity.Field.Codigo.GetEnumDescription(),
+                AtivoEntity.Field.NumeroSerie.GetEnumDescription() })
         {
             
         }

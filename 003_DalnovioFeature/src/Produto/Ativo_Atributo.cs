@@ -131,11 +131,11 @@ namespace Dalnovio.Feature.Produto
                     (res.Properties).NullValuePrompt = "Selecione...";
                     (res.Properties).ShowNullValuePromptWhenFocused = true;
                     (res.Properties).NullValuePromptShowForEmptyValue = true;
-                    // Shows the attribute's default component by looking up its code; the lookup
+                    // Shows the component chosen for this asset attribute by its code; the lookup
                     // result is dereferenced directly, so the component id is expected to exist.
-                    if (Atributo.Atributo.id_componente.HasValue && Atributo.Atributo.id_componente != Guid.Empty)
+                    if (Atributo.id_componente.HasValue && Atributo.id_componente != Guid.Empty)
                     {
-                        res.EditValue = RepositorioComponente.RetriveOne(x => x.componente == Atributo.Atributo.id_componente).codigo;
+                        res.EditValue = RepositorioComponente.RetriveOne(x => x.componente == Atributo.id_componente).codigo;
                     }
                     res.EditValueChanged += ValidaObrigatoriedade;
                     return res;
@@ -144,7 +144,7 @@ namespace Dalnovio.Feature.Produto
                     // Whenever afirmacao is not true (false or null), the combo starts on No, so a
                     // yes/no field always has a value.
                     DevExpress.XtraEditors.ImageComboBoxEdit ric = LayoutControlComponentDesigner.ComboBox().Create<Afirmacao>(false, true);
-                    ric.EditValue = Atributo.Atributo.afirmacao == true ? Afirmacao.Sim : Afirmacao.Nao;
+                    ric.EditValue = Atributo.afirmacao == true ? Afirmacao.Sim : Afirmacao.Nao;
                     ric.Name = Atributo.ativoatributo.ToString();
                     ric.EditValueChanged += ValidaObrigatoriedade;
                     return ric;

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -13,6 +14,12 @@ namespace Dalnovio.Feature.Produto
      [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class AtributoEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("descricao")] Descricao
+        }
+
         [Key]
         public Guid atributo { get; set; }
         // This is nullable, so an attribute can exist with no component group.

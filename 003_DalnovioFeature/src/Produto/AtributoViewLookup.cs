@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -12,7 +13,7 @@ namespace Dalnovio.Feature.Produto
         /// Searches on the description column only.
         /// </summary>
         public AtributoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { AtributoEntity.Field.Descricao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { AtributoEntity.Field.Descricao.GetEnumDescription() })
         {
             
         }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -18,6 +19,14 @@ namespace Dalnovio.Feature.Produto
     [YodaViewOrderBy("Por Número de Série", new string[] {"numero_serie","codigo"}, YodaViewOrderByDirection.Asc)]
     public partial class BaseAtivoEntity: YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("numero_serie")] NumeroSerie,
+            [Description("especificacao")] Especificacao
+        }
+
         // Maps a view, so writes go through the conversion methods and services rather than
         // through this table.
         [Key]

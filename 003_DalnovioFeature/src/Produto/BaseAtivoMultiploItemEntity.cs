@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -12,6 +13,12 @@ namespace Dalnovio.Feature.Produto
     [YodaViewOrderByAttribute("Número de Série", new string[] { "numero_serie" }, YodaViewOrderByDirection.Asc, default(YodaDataType), Default = true)]
     public class BaseAtivoMultiploItemEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("numero_serie")] NumeroSerie
+        }
+
         [Key]
         public Guid id { get; set; }
 

@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using Dalnovio.Framework.TableLayoutControl;
 using DevExpress.XtraEditors;
 using Dalnovio.Feature.Configuracoes;
@@ -67,7 +68,7 @@ namespace Dalnovio.Feature.Produto
         {
             base.Bind(a_entity);
 
-            this.BindTo(this.te_numeroserie, BaseAtivoMultiploItemEntity.Field.NumeroSerie.ToDescription());
+            this.BindTo(this.te_numeroserie, BaseAtivoMultiploItemEntity.Field.NumeroSerie.GetEnumDescription());
         }
 
         public override void RegisterRequestsActions()

@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -13,8 +14,8 @@ namespace Dalnovio.Feature.Produto
         /// instead of code.
         /// </summary>
         public BaseAtivoProdutoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { BaseAtivoEntity.Field.NumeroSerie.ToDescription(),
-                BaseAtivoEntity.Field.Especificacao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { BaseAtivoEntity.Field.NumeroSerie.GetEnumDescription(),
+                BaseAtivoEntity.Field.Especificacao.GetEnumDescription() })
         {
             
         }

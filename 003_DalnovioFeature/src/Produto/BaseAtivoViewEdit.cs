@@ -109,9 +109,9 @@ namespace Dalnovio.Feature.Produto
 
             if (te_prefixo_numeroserie != null)
             {
-                // True when a boolean configuration entry for the serial-number prefix application
-                // is set to the text of true.
-                var config_numero_serie = new ConfiguracoesController().RetriveAll(x => x.campo == (int)TipoCampo.booleano && x.valor == true.ToString() && x.aplicacao == (int)Aplicacao.ProdutoAtivoPrefixoNumSerie, null, false).Count > 0;
+                // True when the rentals application's serial-number prefix setting is set to the
+                // text of true.
+                var config_numero_serie = new ConfiguracoesController().RetriveAll(x => x.campo == (int)LocacoesConfig.UtilizaPrefixoNumeroSerie && x.valor == true.ToString() && x.aplicacao == (int)Aplicacoes.dalvanixLocacoes, null, false).Count > 0;
 
                 te_prefixo_numeroserie.UpdateUI(() =>
                 {
@@ -455,7 +455,7 @@ namespace Dalnovio.Feature.Produto
             // Attachments are filtered by the asset's attachment set id together with the assets
             // module, so other modules' attachments do not show.
             this.AnexoViewDetail.PushConstraint(Anexo.Property(x => x.id_modulodoanexo), new YodaViewGetCurrentValue(() => { return GetCurrent().id_conjunto_anexo; }), isRequired: true)
-                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return ModuloDoAnexo.ATIVOS; }), isRequired: true);
+                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return ModuloAnexo.mda_ObjetoServico; }), isRequired: true);
 
             RastreabilidadeEntity Rastreabilidade = new RastreabilidadeEntity();
             // Traceability uses the same service object as the rentals tab.

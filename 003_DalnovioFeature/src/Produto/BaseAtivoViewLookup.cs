@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -12,8 +13,8 @@ namespace Dalnovio.Feature.Produto
         /// Searches code and then serial number over BaseAtivoEntity.
         /// </summary>
         public BaseAtivoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { BaseAtivoEntity.Field.Codigo.ToDescription(),
-                BaseAtivoEntity.Field.NumeroSerie.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { BaseAtivoEntity.Field.Codigo.GetEnumDescription(),
+                BaseAtivoEntity.Field.NumeroSerie.GetEnumDescription() })
         {
            
         }

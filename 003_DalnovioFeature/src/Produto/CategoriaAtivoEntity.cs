@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -10,6 +11,13 @@ namespace Dalnovio.Feature.Produto
     [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class CategoriaAtivoEntity: YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("descricao")] Descricao
+        }
+
         // The key is sent to the services as idcategoriaativo.
         [Key]
         public Guid tipoobjetoservico { get; set; }

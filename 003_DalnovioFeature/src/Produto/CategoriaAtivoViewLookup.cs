@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -14,8 +15,8 @@ namespace Dalnovio.Feature.Produto
         private TipoCategoriaAtivo? Tipo { get; set; }
 
         public CategoriaAtivoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { CategoriaAtivoEntity.Field.Codigo.ToDescription(),
-                CategoriaAtivoEntity.Field.Descricao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { CategoriaAtivoEntity.Field.Codigo.GetEnumDescription(),
+                CategoriaAtivoEntity.Field.Descricao.GetEnumDescription() })
         {
             this.Tipo = null;
         }
@@ -24,8 +25,8 @@ namespace Dalnovio.Feature.Produto
         /// Overload that limits the listing to the given category type.
         /// </summary>
         public CategoriaAtivoViewLookup(TipoCategoriaAtivo a_tipo, IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { CategoriaAtivoEntity.Field.Codigo.ToDescription(),
-                CategoriaAtivoEntity.Field.Descricao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { CategoriaAtivoEntity.Field.Codigo.GetEnumDescription(),
+                CategoriaAtivoEntity.Field.Descricao.GetEnumDescription() })
         {
             this.Tipo = a_tipo;
 
@@ -40,7 +41,7 @@ namespace Dalnovio.Feature.Produto
             {
                 CategoriaAtivoEntity v_entity = new CategoriaAtivoEntity();
 
-                this.PushConstraint(v_entity.GetFieldName(x => x.tipo), new YodaViewGetCurrentValue(() =>
+                this.PushConstraint(v_entity.Property(x => x.tipo), new YodaViewGetCurrentValue(() =>
                 {
                     return (int)this.Tipo.Value;
                 }), true);

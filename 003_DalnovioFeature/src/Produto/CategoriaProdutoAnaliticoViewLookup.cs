@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -14,8 +15,8 @@ namespace Dalnovio.Feature.Produto
         /// </summary>
         public CategoriaProdutoAnaliticoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup,
             TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { CategoriaProdutoAnaliticoEntity.Field.Codigo.ToDescription(),
-                CategoriaProdutoAnaliticoEntity.Field.Descricao.ToDescription()})
+            : base(a_context, a_lookup, a_textEdit, new string[] { CategoriaProdutoAnaliticoEntity.Field.Codigo.GetEnumDescription(),
+                CategoriaProdutoAnaliticoEntity.Field.Descricao.GetEnumDescription()})
         {
         }
     }

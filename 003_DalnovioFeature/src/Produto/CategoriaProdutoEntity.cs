@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -12,6 +13,13 @@ namespace Dalnovio.Feature.Produto
     [YodaGroupMode(Dalnovio.Framework.Yoda.YodaGroupMode.GrupoEmpresarial, "id_grupo_empresarial")]
     public partial class CategoriaProdutoEntity: YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("descricao")] Descricao
+        }
+
         // UnionAll grouping on id_grupo_empresarial lists categories across the business groups.
         [Key]
         public Guid categoriadeproduto { get; set; }

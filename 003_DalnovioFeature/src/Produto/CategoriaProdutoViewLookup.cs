@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -12,8 +13,8 @@ namespace Dalnovio.Feature.Produto
         /// Searches code and description with no extra filter.
         /// </summary>
         public CategoriaProdutoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[]{ CategoriaProdutoEntity.Field.Codigo.ToDescription(),
-                CategoriaProdutoEntity.Field.Descricao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[]{ CategoriaProdutoEntity.Field.Codigo.GetEnumDescription(),
+                CategoriaProdutoEntity.Field.Descricao.GetEnumDescription() })
         {
             
         }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -11,6 +12,13 @@ namespace Dalnovio.Feature.Produto
     [YodaViewOrderBy("Por Código", new string[] { "codigo" }, YodaViewOrderByDirection.Asc, YodaDataType.Text, Default = true)]
     public partial class ComponenteEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("descricao")] Descricao
+        }
+
         // Saving takes id_grupoempresarial from the session, not from this property.
         [Key]
         public Guid componente { get; set; }

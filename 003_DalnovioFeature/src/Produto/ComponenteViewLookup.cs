@@ -11,8 +11,8 @@ namespace Dalnovio.Feature.Produto
     public class ComponenteViewLookup : YodaViewLookup<ComponenteEntity>
     {
         public ComponenteViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { ComponenteEntity.Field.Codigo.ToDescription(),
-                ComponenteEntity.Field.Descricao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { ComponenteEntity.Field.Codigo.GetEnumDescription(),
+                ComponenteEntity.Field.Descricao.GetEnumDescription() })
         {
           
         }
@@ -33,7 +33,7 @@ namespace Dalnovio.Feature.Produto
             }
             else
             {
-                this.PushCondition(CoreApplicationAuthenticationController.ExpressionForGrupoEmpresarial<ComponenteEntity>(Schema.Table.Field.ID_GRUPO_EMPRESARIAL.ToDescription()));
+                this.PushCondition(CoreApplicationAuthenticationController.ExpressionForGrupoEmpresarial<ComponenteEntity>("id_grupoempresarial"));
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -11,6 +12,13 @@ namespace Dalnovio.Feature.Produto
     [YodaViewOrderBy("Por Descrição", new string[] { "descricao" }, YodaViewOrderByDirection.Asc)]
     public partial class FiguraTributariaEntity: YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("descricao")] Descricao
+        }
+
         // Read-only lookup with no conversion methods for the services.
         [Key]
         public Guid figuratributaria { get; set; }

@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 using Dalnovio.Framework.CoreApplication;
 
@@ -10,8 +11,8 @@ namespace Dalnovio.Feature.Produto
     public class GrupoComponenteViewLookup : YodaViewLookup<GrupoComponenteEntity>
     {
         public GrupoComponenteViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { GrupoComponenteEntity.Field.Codigo.ToDescription(),
-                GrupoComponenteEntity.Field.Descricao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { GrupoComponenteEntity.Field.Codigo.GetEnumDescription(),
+                GrupoComponenteEntity.Field.Descricao.GetEnumDescription() })
         {
             
         }
@@ -27,7 +28,7 @@ namespace Dalnovio.Feature.Produto
             //Condição padrão do componente
             this.PushCondition
                 (
-                CoreApplicationAuthenticationController.ExpressionForGrupoEmpresarial<GrupoComponenteEntity>(Schema.Table.Field.ID_GRUPO_EMPRESARIAL.ToDescription())
+                CoreApplicationAuthenticationController.ExpressionForGrupoEmpresarial<GrupoComponenteEntity>("id_grupoempresarial")
                 );
         }
     }

@@ -1,4 +1,5 @@
 using Dalnovio.API;
+using Dalnovio.Common.Utils;
 using Dalnovio.Common.Database;
 using Dalnovio.Framework.Yoda;
 using Npgsql;

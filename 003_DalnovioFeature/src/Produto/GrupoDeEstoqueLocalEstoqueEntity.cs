@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -13,6 +14,15 @@ namespace Dalnovio.Feature.Produto
     [YodaViewOrderBy("Por Nome", new[] { "nome_estoque" }, YodaViewOrderByDirection.Asc, Default = true)]
     public class GrupoDeEstoqueLocalEstoqueEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo_estoque")] CodigoEstoque,
+            [Description("nome_estoque")] NomeEstoque,
+            [Description("codigo_estabelecimento")] CodigoEstabelecimento,
+            [Description("nome_estabelecimento")] NomeEstabelecimento
+        }
+
         #region DADOS
 
         [Key]

@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -14,10 +15,10 @@ namespace Dalnovio.Feature.Produto
         public GrupoDeEstoqueLocalEstoqueViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup,
             TextEdit a_textEdit)
             : base(a_context, a_lookup, a_textEdit, new string[] {
-                GrupoDeEstoqueLocalEstoqueEntity.Field.CodigoEstoque.ToDescription(),
-                GrupoDeEstoqueLocalEstoqueEntity.Field.NomeEstoque.ToDescription(),
-                GrupoDeEstoqueLocalEstoqueEntity.Field.CodigoEstabelecimento.ToDescription(),
-                GrupoDeEstoqueLocalEstoqueEntity.Field.NomeEstabelecimento.ToDescription(),
+                GrupoDeEstoqueLocalEstoqueEntity.Field.CodigoEstoque.GetEnumDescription(),
+                GrupoDeEstoqueLocalEstoqueEntity.Field.NomeEstoque.GetEnumDescription(),
+                GrupoDeEstoqueLocalEstoqueEntity.Field.CodigoEstabelecimento.GetEnumDescription(),
+                GrupoDeEstoqueLocalEstoqueEntity.Field.NomeEstabelecimento.GetEnumDescription(),
         })
         {
         }

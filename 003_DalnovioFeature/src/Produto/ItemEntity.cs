@@ -1,6 +1,7 @@
 namespace Dalnovio.Feature.Produto
 {
     using Dalnovio.Framework.Yoda;
+    using System.ComponentModel;
     using System;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
@@ -15,6 +16,14 @@ namespace Dalnovio.Feature.Produto
     [Table("vw_itens_locacao", Schema="estoque")]
     public class ItemEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("item")] Item,
+            [Description("especificacao")] Especificacao,
+            [Description("produto")] Produto
+        }
+
         [Key()]
         public System.Guid id { get; set; }
 

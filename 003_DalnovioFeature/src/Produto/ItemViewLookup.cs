@@ -13,8 +13,8 @@ namespace Dalnovio.Feature.Produto
         public ItemViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit) 
             : base(a_context, a_lookup, a_textEdit, new string[] 
         { 
-            ItemEntity.Field.Item.ToDescription(),
-            ItemEntity.Field.Especificacao.ToDescription()
+            ItemEntity.Field.Item.GetEnumDescription(),
+            ItemEntity.Field.Especificacao.GetEnumDescription()
         })
         {
         }
@@ -44,7 +44,7 @@ namespace Dalnovio.Feature.Produto
                                "                                                       join ns.empresas emp on (emp.empresa = e.empresa)\r\n" +
                                "                                                      where emp.grupoempresarial = " + entidadeEmpresarial.id.ToQuotedStr() + "))";
 
-                this.PushCondition(new YodaExpConditionIn<ItemEntity>(ItemEntity.Field.Produto.ToDescription(), subSelect));
+                this.PushCondition(new YodaExpConditionIn<ItemEntity>(ItemEntity.Field.Produto.GetEnumDescription(), subSelect));
             }
         }
     }

@@ -3,6 +3,7 @@ namespace Dalnovio.Feature.Produto
     using Dalnovio.Feature.EntidadeEmpresarial;
     using Dalnovio.Feature.Negocio;
     using Dalnovio.Framework.Yoda;
+    using System.ComponentModel;
     using System;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
@@ -14,6 +15,13 @@ namespace Dalnovio.Feature.Produto
     [Table("locaisdeestoques", Schema="estoque")]
     public class LocalDeEstoqueEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("nome")] Nome
+        }
+
         [Key()]
         public System.Guid localdeestoque { get; set; }
 

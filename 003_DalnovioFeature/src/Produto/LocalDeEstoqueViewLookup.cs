@@ -15,8 +15,8 @@ namespace Dalnovio.Feature.Produto
         /// </summary>
         public LocalDeEstoqueViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup,
             TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[]{ LocalDeEstoqueEntity.Field.Codigo.ToDescription(),
-                LocalDeEstoqueEntity.Field.Nome.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[]{ LocalDeEstoqueEntity.Field.Codigo.GetEnumDescription(),
+                LocalDeEstoqueEntity.Field.Nome.GetEnumDescription() })
         {
         }
     }

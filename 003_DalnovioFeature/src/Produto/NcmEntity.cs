@@ -1,6 +1,7 @@
 namespace Dalnovio.Feature.Produto
 {
     using Dalnovio.Framework.Yoda;
+    using System.ComponentModel;
     using System;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
@@ -14,6 +15,13 @@ namespace Dalnovio.Feature.Produto
     [Table("tipi", Schema="ns")]
     public class NcmEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("ncm")] Ncm,
+            [Description("descricao")] Descricao
+        }
+
         // Key is the code string itself. Products reference it through their tipi column.
         [YodaViewDisplayAttribute("Código", DataType=YodaDataType.Text)]
         [YodaViewFilteredAttribute("")]

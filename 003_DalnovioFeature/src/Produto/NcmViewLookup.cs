@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 using Dalnovio.Framework.CoreApplication;
 
@@ -13,7 +14,7 @@ namespace Dalnovio.Feature.Produto
         /// Searches the NCM code and its description.
         /// </summary>
         public NcmViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { NcmEntity.Field.Ncm.ToDescription(), NcmEntity.Field.Descricao.ToDescription()})
+            : base(a_context, a_lookup, a_textEdit, new string[] { NcmEntity.Field.Ncm.GetEnumDescription(), NcmEntity.Field.Descricao.GetEnumDescription()})
         {
          }
     }

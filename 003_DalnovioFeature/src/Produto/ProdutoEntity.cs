@@ -1,6 +1,7 @@
 namespace Dalnovio.Feature.Produto
 {
     using Dalnovio.Framework.Yoda;
+    using System.ComponentModel;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;
@@ -16,6 +17,13 @@ namespace Dalnovio.Feature.Produto
     [Table("produtos", Schema="estoque")]
     public class ProdutoEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("especificacao")] Especificacao
+        }
+
         [Key()]
         public System.Guid produto { get; set; }
 

@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 
 namespace Dalnovio.Feature.Produto
@@ -12,8 +13,8 @@ namespace Dalnovio.Feature.Produto
         /// Searches code and specification.
         /// </summary>
         public ProdutoViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { ProdutoEntity.Field.Codigo.ToDescription(),
-                ProdutoEntity.Field.Especificacao.ToDescription() })
+            : base(a_context, a_lookup, a_textEdit, new string[] { ProdutoEntity.Field.Codigo.GetEnumDescription(),
+                ProdutoEntity.Field.Especificacao.GetEnumDescription() })
         {
             
         }

@@ -88,7 +88,7 @@ namespace Dalnovio.Feature.Produto
                                     .CreateSearchLookUpEdit();
 
             //Lookup é criado com o apontamento para os eventos da superclasse pai
-            EstabelecimentoLookup = new EstabelecimentoViewLookup(this, le_estabelecimento);
+            EstabelecimentoLookup = new EstabelecimentoViewLookup(this, le_estabelecimento, null);
 
             YodaExtensionControl.UpdateUI(le_estabelecimento, () =>
             {
@@ -134,7 +134,7 @@ namespace Dalnovio.Feature.Produto
         /// </summary>
         public void ConfigureLookups()
         {
-            EstabelecimentoLookup = new EstabelecimentoViewLookup(this, le_estabelecimento);
+            EstabelecimentoLookup = new EstabelecimentoViewLookup(this, le_estabelecimento, null);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 namespace Dalnovio.Feature.Produto
 {
     using Dalnovio.Framework.Yoda;
+    using System.ComponentModel;
     using System;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
@@ -14,6 +15,13 @@ namespace Dalnovio.Feature.Produto
     [Table("unidades", Schema="estoque")]
     public class UnidadeEntity : YodaEntity
     {
+        // Property names, as the lookups list them (GetEnumDescription).
+        public enum Field
+        {
+            [Description("codigo")] Codigo,
+            [Description("descricao")] Descricao
+        }
+
         [Key()]
         public System.Guid unidade { get; set; }
 

@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using DevExpress.XtraEditors;
 using Dalnovio.Framework.CoreApplication;
 
@@ -13,8 +14,8 @@ namespace Dalnovio.Feature.Produto
         /// Searches code and description.
         /// </summary>
         public UnidadeViewLookup(IYodaViewEdit a_context, SearchLookUpEdit a_lookup, TextEdit a_textEdit)
-            : base(a_context, a_lookup, a_textEdit, new string[] { UnidadeEntity.Field.Codigo.ToDescription(),
-                UnidadeEntity.Field.Descricao.ToDescription()})
+            : base(a_context, a_lookup, a_textEdit, new string[] { UnidadeEntity.Field.Codigo.GetEnumDescription(),
+                UnidadeEntity.Field.Descricao.GetEnumDescription()})
         {
             
         }

@@ -122,7 +122,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
             // Items are filtered and stamped with the current table's tabeladepreco. The value is
             // read on each use, so it follows navigation between tables.
-            this.TabelaDePrecoItemViewDetail.PushConstraint(entity.GetField(s => s.id_tabeladeprecocategoria), new YodaViewGetCurrentValue(() => this.GetCurrent().tabeladepreco), true);
+            this.TabelaDePrecoItemViewDetail.PushConstraint(entity.Property(s => s.id_tabeladeprecocategoria), new YodaViewGetCurrentValue(() => this.GetCurrent().tabeladepreco), true);
         }
 
         public override void RegisterRequestsActions()

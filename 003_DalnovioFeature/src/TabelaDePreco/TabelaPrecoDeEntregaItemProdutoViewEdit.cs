@@ -85,7 +85,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             this.ItemFaturamentoLookup = new ItemFaturamentoViewLookup(this, le_item_faturamento, te_item_faturamento);
             var entity = new ItemFaturamentoEntity();
             // Restricts the lookup to items with geracobranca equal to 1.
-            this.ItemFaturamentoLookup.PushConstraint(entity.GetField(s => s.geracobranca), new YodaViewGetCurrentValue(() => 1), true);
+            this.ItemFaturamentoLookup.PushConstraint(entity.Property(s => s.geracobranca), new YodaViewGetCurrentValue(() => 1), true);
         }
 
         public override void Bind(TabelaPrecoDeEntregaItemProdutoEntity a_entity)
