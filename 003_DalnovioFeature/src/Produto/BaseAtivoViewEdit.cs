@@ -455,7 +455,7 @@ namespace Dalnovio.Feature.Produto
             // Attachments are filtered by the asset's attachment set id together with the assets
             // module, so other modules' attachments do not show.
             this.AnexoViewDetail.PushConstraint(Anexo.Property(x => x.id_modulodoanexo), new YodaViewGetCurrentValue(() => { return GetCurrent().id_conjunto_anexo; }), isRequired: true)
-                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return ModuloAnexo.mda_ObjetoServico; }), isRequired: true);
+                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return (int)ModuloAnexo.mda_ObjetoServico; }), isRequired: true);
 
             RastreabilidadeEntity Rastreabilidade = new RastreabilidadeEntity();
             // Traceability uses the same service object as the rentals tab.
