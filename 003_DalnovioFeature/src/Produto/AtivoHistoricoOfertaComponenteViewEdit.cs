@@ -115,12 +115,12 @@ namespace Dalnovio.Feature.Produto
         public override void Bind(AtivoHistoricoOfertaComponenteEntity a_entity)
 		{
 			base.Bind(a_entity);
-			this.BindTo(this.ck_ativa, x => x.ativa);
- 			this.BindTo(this.de_data, x => x.data);
- 			this.BindTo(this.ce_quantidade, x => x.quantidade);
+			this.BindTo(this.ck_ativa, a_entity.Property(x => x.ativa));
+ 			this.BindTo(this.de_data, a_entity.Property(x => x.data));
+ 			this.BindTo(this.ce_quantidade, a_entity.Property(x => x.quantidade));
 			// The component is bound through ComponenteLookup, not through le_componente directly.
 			// ConfigureLookups must therefore have run before Bind.
-			this.BindTo(this.ComponenteLookup, x => x.Componente);
+			this.BindTo(this.ComponenteLookup, a_entity.Property(x => x.Componente));
 		}
 
 		public override void RegisterRequestsActions()

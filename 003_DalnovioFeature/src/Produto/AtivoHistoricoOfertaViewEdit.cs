@@ -95,8 +95,8 @@ namespace Dalnovio.Feature.Produto
         public override void Bind(AtivoHistoricoOfertaEntity a_entity)
 		{
 			base.Bind(a_entity);
-			this.BindTo(this.ce_ativa, x => x.ativa);
- 			this.BindTo(this.de_data, x => x.data);
+			this.BindTo(this.ce_ativa, a_entity.Property(x => x.ativa));
+ 			this.BindTo(this.de_data, a_entity.Property(x => x.data));
 		}
 
 		public override void RegisterDetails(AtivoHistoricoOfertaEntity a_entity)

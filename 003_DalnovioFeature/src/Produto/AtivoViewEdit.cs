@@ -169,10 +169,10 @@ namespace Dalnovio.Feature.Produto
 			base.Bind(a_entity);
             // The customer is bound through ClienteLookup, which exists only after
             // ConfigureLookups.
-            this.BindTo(this.ClienteLookup, x=>x.Cliente);
-            this.BindTo(this.cb_situacao, x => x.situacao);
+            this.BindTo(this.ClienteLookup, a_entity.Property(x=>x.Cliente));
+            this.BindTo(this.cb_situacao, a_entity.Property(x => x.situacao));
             // The address view binds its fields to the Endereco of this view's entity.
-            this.EnderecoPrincipalViewLayout.Bind<AtivoEntity>(this, x => x.Endereco);
+            this.EnderecoPrincipalViewLayout.Bind<AtivoEntity>(this, a_entity.Property(x => x.Endereco));
 		}
 		
 		public override void RegisterRequestsActions()
