@@ -3,8 +3,8 @@ namespace Dalnovio.Feature.Produto
     using Dalnovio.Feature.EntidadeEmpresarial;
     using Dalnovio.Feature.Negocio;
     using Dalnovio.Framework.Yoda;
-    using System.ComponentModel;
     using System;
+    using System.ComponentModel;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
     /// <summary>

@@ -1,8 +1,8 @@
 namespace Dalnovio.Feature.Produto
 {
     using Dalnovio.Framework.Yoda;
-    using System.ComponentModel;
     using System;
+    using System.ComponentModel;
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
