@@ -172,7 +172,7 @@ namespace Dalnovio.Feature.Produto
             this.BindTo(this.ClienteLookup, nameof(a_entity.Cliente));
             this.BindTo(this.cb_situacao, nameof(a_entity.situacao));
             // The address view binds its fields to the Endereco of this view's entity.
-            this.EnderecoPrincipalViewLayout.Bind<AtivoEntity>(this, x => x.Endereco);
+            this.EnderecoPrincipalViewLayout.Bind<AtivoEntity>(this, nameof(a_entity.Endereco));
 		}
 		
 		public override void RegisterRequestsActions()
