@@ -295,10 +295,10 @@ namespace Dalnovio.Feature.ImpressaoCodigoBarra
         {
             switch (editValue)
             {
-                case EntidadeCodigoBarra.Equipamentos: return new BaseAtivoViewLookup(this, le_generico);
-                case EntidadeCodigoBarra.Usuarios: return new UsuarioViewLookup(this, le_generico);
-                case EntidadeCodigoBarra.LocaisDeEstoque: return new LocalDeEstoqueViewLookup(this, le_generico);
-                default: return new BaseAtivoViewLookup(this, le_generico);
+                case EntidadeCodigoBarra.Equipamentos: return new BaseAtivoViewLookup(this, le_generico, null);
+                case EntidadeCodigoBarra.Usuarios: return new UsuarioViewLookup(this, le_generico, null);
+                case EntidadeCodigoBarra.LocaisDeEstoque: return new LocalDeEstoqueViewLookup(this, le_generico, null);
+                default: return new BaseAtivoViewLookup(this, le_generico, null);
             }
         }
         private void RemoverItemCodigoBarra(object sender, EventArgs e)

@@ -42,7 +42,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                          " JOIN estoque.ra on (ra.ra = ri.ra) " +
                          " JOIN servicos.viagensobjetosservicosbase vosos on(vosos.ordemservico_id = ra.documento) " +
                          "  WHERE ri.volume is not null and vosos.viagem = " + a_viagem.ToString().ToQuotedStr()
-                                              + " AND t1.situacao = " + ((Int32)BaseAtivoApi.EnumSituacaoAtivo.EsperandoExpedicao).ToString()
+                                              + " AND t1.situacao = " + ((Int32)SituacaoAtivo.Separado).ToString()
                                               + " order by t1.numero_serie ";
 
 
@@ -67,7 +67,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                          "JOIN estoque.ra on (ra.ra = ri.ra) " +
                          "JOIN servicos.viagensobjetosservicosbase vosos on(vosos.ordemservico_id = ra.documento) " +
                          " WHERE vosos.viagem = " + a_viagem.ToString().ToQuotedStr()
-                                              + " AND ri.status = " + ((Int32)OrdemExpedicaoItem.EnumSituacaoOrdemExpedicaoItem.Separado).ToString() + " order by t1.numero";
+                                              + " AND ri.status = " + ((Int32)SituacaoOrdemExpedicaoItem.Separado).ToString() + " order by t1.numero";
 
 
             List<List<Tuple<string, object>>> records = yodaSqlConstructor.ExecSQL(sql);
@@ -98,7 +98,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                                 " and not reagendado" +
                             ")" +
                          " WHERE vosos.viagem = " + a_viagem.ToString().ToQuotedStr()
-                                              + " AND t1.status = " + ((Int32)OrdemExpedicaoItem.EnumSituacaoOrdemExpedicaoItem.Separado).ToString();
+                                              + " AND t1.status = " + ((Int32)SituacaoOrdemExpedicaoItem.Separado).ToString();
 
 
             List<List<Tuple<string, object>>> records = yodaSqlConstructor.ExecSQL(sql);

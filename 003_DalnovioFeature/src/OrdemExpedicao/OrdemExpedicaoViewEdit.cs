@@ -134,11 +134,11 @@ namespace Dalnovio.Feature.OrdemExpedicao
         public override void RegisterDetailsConstraints()
         {
             base.RegisterDetailsConstraints();
-            // This instance exists only so GetPropertyName can produce the ra property name
+            // This instance exists only so nameof can produce the ra property name
             // without a string literal. It is never saved.
             OrdemExpedicaoItemEntity entity = new OrdemExpedicaoItemEntity();
             this.OrdemExpedicaoItemViewDetail
-                .PushConstraint(entity.GetPropertyName(() => entity.ra), delegate() { return this.GetCurrent().ra; }, true);
+                .PushConstraint(nameof(entity.ra), delegate() { return this.GetCurrent().ra; }, true);
 
         }
 

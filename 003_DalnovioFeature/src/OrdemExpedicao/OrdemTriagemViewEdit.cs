@@ -125,7 +125,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             base.RegisterDetailsConstraints();
             OrdemExpedicaoItemEntity entity = new OrdemExpedicaoItemEntity();
             this.OrdemExpedicaoItemViewDetail
-                .PushConstraint(entity.GetPropertyName(() => entity.ra), delegate () { return this.GetCurrent().ra; }, true);
+                .PushConstraint(nameof(entity.ra), delegate () { return this.GetCurrent().ra; }, true);
 
         }
 

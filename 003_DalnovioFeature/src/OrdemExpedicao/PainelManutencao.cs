@@ -216,18 +216,18 @@ namespace Dalnovio.Feature.OrdemExpedicao
             ce_autorefresh = LayoutControlComponentDesigner.CheckEdit().Create("Atualizar painel automaticamente");
             ce_autorefresh.Checked = true;
 
-            // The two branch filters accept array input only when requester branches are enabled,
+            // The two branch filters are shown only when requester branches are enabled,
             // matching the columns that exist.
-            this.pesquisa = new FiltroPesquisaOrdemExpedicao(viewform: this, gridView: view_resumo)
-                .AddTexto(label: "Ordem de Triagem", coluna: "ordemexpedicao", anyarray: true)
-                .AddTexto(label: "O.S", coluna: "ordemservico", anyarray: true)
-                .AddTexto(label: "Contrato", coluna: "contrato_codigo", anyarray: true)
-                .AddTexto(label: "Estabelecimento", coluna: "estabelecimento_codigo", anyarray: UtilizaEstabelecimentoSolicitante)
-                .AddTexto(label: "Estabelec. Solic.", coluna: "estabelecimentosolicitante_descricao", anyarray: UtilizaEstabelecimentoSolicitante)
-                .AddTexto(label: "Cliente", coluna: "cliente", anyarray: true)
-                .AddTexto(label: "Série", coluna: "serie", anyarray: true)
-                .AddTexto(label: "Produto", coluna: "produto", anyarray: true)
-                .AddData(label: "Data", coluna: "data", anyarray: true);
+            this.pesquisa = new FiltroPesquisaOrdemExpedicao(host: this, view: view_resumo)
+                .AddTexto(rotulo: "Ordem de Triagem", campo: "ordemexpedicao", visivel: true)
+                .AddTexto(rotulo: "O.S", campo: "ordemservico", visivel: true)
+                .AddTexto(rotulo: "Contrato", campo: "contrato_codigo", visivel: true)
+                .AddTexto(rotulo: "Estabelecimento", campo: "estabelecimento_codigo", visivel: UtilizaEstabelecimentoSolicitante)
+                .AddTexto(rotulo: "Estabelec. Solic.", campo: "estabelecimentosolicitante_descricao", visivel: UtilizaEstabelecimentoSolicitante)
+                .AddTexto(rotulo: "Cliente", campo: "cliente", visivel: true)
+                .AddTexto(rotulo: "Série", campo: "serie", visivel: true)
+                .AddTexto(rotulo: "Produto", campo: "produto", visivel: true)
+                .AddData(rotulo: "Data", campo: "data", visivel: true);
 
 
             // The layout is built before InitializeComponent and the first load. The layout root
@@ -324,7 +324,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             // ShowModal blocks until the editor closes, so the second read below sees whatever the
             // user saved.
-            var view = new MovimentoViewEdit(incluiAlteraDataLSCeISC: true, SituacoesDeAtivoParaMovimentar: SituacoesDeAtivoParaMovimentar)
+            var view = new MovimentoViewEdit(naoCancela: true, SituacoesParaMovimentar: SituacoesDeAtivoParaMovimentar)
                 .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.Web, entity: movimentoEntity)
                 .ShowModal();
 
@@ -502,7 +502,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
         private int RefreshTimerPeriod()
         {
-            return new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, default_value: "30");
+            return new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, Default: "30");
         }
 
         /// <summary>

@@ -107,9 +107,9 @@ namespace Dalnovio.Feature.OrdemExpedicao
             // Child lines are PropostaItemEntity rows too. They are linked by setting linha_owner
             // to the chapter's documentoitem.
             this.ItemOFertaViewDetail
-                .PushConstraint(entity.GetPropertyName(() => entity.linha_owner), delegate () { return this.GetCurrent().documentoitem; }, true)
-                .PushConstraint(entity.GetPropertyName(() => entity.catalogodeoferta), delegate () { return this.GetCurrent().catalogodeoferta; }, true)
-                .PushConstraint(entity.GetPropertyName(() => entity.linha_tipo), delegate () { return 2; }, false)
+                .PushConstraint(nameof(entity.linha_owner), delegate () { return this.GetCurrent().documentoitem; }, true)
+                .PushConstraint(nameof(entity.catalogodeoferta), delegate () { return this.GetCurrent().catalogodeoferta; }, true)
+                .PushConstraint(nameof(entity.linha_tipo), delegate () { return 2; }, false)
                 ;
         }
 

@@ -24,6 +24,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
     using Dalnovio.Common.Utils;
 
     using Dalnovio.Framework.TableLayoutControl;
+    using TableLayoutControl = Dalnovio.Framework.TableLayoutControl;
     using Dalnovio.Framework.Yoda;
 
     using Dalnovio.Feature.OrdemServico;

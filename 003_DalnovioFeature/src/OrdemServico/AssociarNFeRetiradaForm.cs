@@ -194,7 +194,7 @@ namespace Dalnovio.Feature.OrdemServico
             var nfesSelecionadas = NFesSelecionadas();
 
             // Primeiro gera o documento fiscal, se der erro não atualiza os dados no banco
-            var codigosObjetos = new OrdemServicoController().GeraDANFE(OsEntity, isRetiradaCobrancaCupom: true);
+            var codigosObjetos = new OrdemServicoController().GeraDANFE(OsEntity, apenas_retornar_osos: true);
 
             // An empty or null result means no items to link, so the method stops before opening a
             // transaction.

@@ -554,8 +554,8 @@ namespace Dalnovio.Feature.OrdemServico
             PreencheEnderecoOS(Pedido, OS);
 
 
-            // With per-product freight, each contract item gets its own freight, starting from the
-            // order's unit freight (0 when unset). Otherwise one OS freight is looked up by the
+            // With per-product freight, each contract item gets its own freight, per unit or summed as the
+            // order's unit-freight flag says (false when unset). Otherwise one OS freight is looked up by the
             // address ZIP code (CEP).
             bool  utiliza_tabela_de_preco_por_produto = new ConfiguracoesController().UtilizaTabelaDePrecoPorProduto();
 
@@ -564,7 +564,7 @@ namespace Dalnovio.Feature.OrdemServico
                 if (itens_contratos != null && itens_contratos.Count > 0)
                 {
                     ItemContratoController itemContratoController = new ItemContratoController();
-                    itemContratoController.PreencheValorFretePedido(itens_contratos, Pedido.freteunitario ?? 0);
+                    itemContratoController.PreencheValorFretePedido(itens_contratos, Pedido.freteunitario ?? false);
                 }
             }
             else
@@ -1757,8 +1757,8 @@ WHERE (os.ordemservico = @ordemservico)
     )
             ",
                 new Npgsql.NpgsqlParameter("ordemservico", os),
-                new Npgsql.NpgsqlParameter("status_ra_item", (int)RaItemStatus.Embarcado),
-                new Npgsql.NpgsqlParameter("situacao_entregaretirada", (int)SituacaoViagemAtivoBase.NaoInformado))
+                new Npgsql.NpgsqlParameter("status_ra_item", (int)SituacaoOrdemExpedicaoItem.Embarcado),
+                new Npgsql.NpgsqlParameter("situacao_entregaretirada", (object)(int)SituacaoViagemAtivoBase.NaoInformado))
             .Select(HydrateBaseAtivo)
             .ToList();
         }
@@ -1790,7 +1790,7 @@ WHERE (os.ordemservico = @ordemservico)
   AND (osos.situacao_entregaretirada = @situacao_entregaretirada)
             ",
                 new Npgsql.NpgsqlParameter("ordemservico", os),
-                new Npgsql.NpgsqlParameter("situacao_entregaretirada", (int)SituacaoViagemAtivoBase.NaoInformado))
+                new Npgsql.NpgsqlParameter("situacao_entregaretirada", (object)(int)SituacaoViagemAtivoBase.NaoInformado))
             .Select(HydrateBaseAtivo)
             .ToList();
         }

@@ -1,6 +1,7 @@
 using DevExpress.XtraEditors;
 using Dalnovio.Common.Resource;
 using Dalnovio.Common.Utils;
+using Dalnovio.API;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
@@ -104,8 +105,8 @@ namespace Dalnovio.Feature.OrdemServico
                 // button is clicked.
                 List<AcessoPerfilUsuarioEntity> Permissoes = AcessoController.ReturnPermissoes(ModuloAcessoPerfilUsuario.OrdemServico);
 
-                // The undo is permitted by the return-rental operation of the
-                // Locacoes_NovoLancamento module.
+                // The undo is permitted by the DesfazerEncerramento operation of the
+                // OrdemServico module.
                 if (AcessoController.TemPermissao(Permissoes, OperacaoAcessoPerfilUsuario.DesfazerEncerramento, true))
                 {
                     APIResultSet resultSet = new OrdemServicoController().DesfazerBaixa(item);

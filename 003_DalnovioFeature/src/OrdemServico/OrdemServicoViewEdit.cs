@@ -1968,7 +1968,7 @@ namespace Dalnovio.Feature.OrdemServico
         private void SetNegocioIfNull()
         {
             if (Negocio == null && Current != null && GetDocumento() != Guid.Empty)
-                Negocio = new NegocioController().GetNegocio(GetDocumento(), "numero");
+                Negocio = new NegocioController().GetNegocio(GetDocumento(), new[] { "numero" });
         }
 
         protected override void AfterSetCurrent()
@@ -2227,10 +2227,10 @@ namespace Dalnovio.Feature.OrdemServico
             EstabelecimentoLookup = new EstabelecimentoLeanViewLookup(this, le_estabelecimento, te_estabelecimento);
             ClienteLookup = new ClienteSimpleViewLookup(this, le_cliente, te_cliente);
             PacienteLookup = new PessoaFisicaViewLookup(this, le_paciente, te_paciente);
-            TipoOrdemServicoLookup = new TipoOrdemServicoViewLookup(this, le_tipoordemservico);
+            TipoOrdemServicoLookup = new TipoOrdemServicoViewLookup(this, le_tipoordemservico, null);
             OperacaoOrdemServicoLookup = new OperacaoOrdemServicoViewLookup(this, le_operacaoordemservico, te_operacaoordemservico);
-            NegocioLookup = new NegocioViewLookup(this, le_negocio);
-            OrdemServicoCategoriaLookup = new OrdemServicoCategoriaViewLookup(this, le_os_categoria);
+            NegocioLookup = new NegocioViewLookup(this, le_negocio, null);
+            OrdemServicoCategoriaLookup = new OrdemServicoCategoriaViewLookup(this, le_os_categoria, null);
         }
         #endregion Inicializar lookups
 

@@ -28,7 +28,7 @@ namespace Dalnovio.Feature.OrdemServico
             LayoutView.sb_remove_record.Visible = false;
 
             // The patient column is shown only when the configuration enables patient use.
-            var utilizaPaciente = ConfiguracoesController_v2.UtilizaPaciente(true);
+            var utilizaPaciente = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.UtilizaPaciente);
             this.LayoutView.ControlWrapper.ChangeVisibilityColumn("Paciente", utilizaPaciente);
         }
 
