@@ -1,4 +1,5 @@
 using Dalnovio.API;
+using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Produto;
 using Dalnovio.Framework.Yoda;
 using System;

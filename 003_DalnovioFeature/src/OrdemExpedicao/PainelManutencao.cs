@@ -324,7 +324,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             // ShowModal blocks until the editor closes, so the second read below sees whatever the
             // user saved.
-            var view = new MovimentoViewEdit(naoCancela: true, SituacoesParaMovimentar: SituacoesDeAtivoParaMovimentar)
+            new MovimentoViewEdit(naoCancela: true, SituacoesParaMovimentar: SituacoesDeAtivoParaMovimentar)
                 .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.Web, entity: movimentoEntity)
                 .ShowModal();
 
