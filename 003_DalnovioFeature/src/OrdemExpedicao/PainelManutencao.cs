@@ -325,7 +325,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             // ShowModal blocks until the editor closes, so the second read below sees whatever the
             // user saved.
             new MovimentoViewEdit(naoCancela: true, SituacoesParaMovimentar: SituacoesDeAtivoParaMovimentar)
-                .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.Web, entity: movimentoEntity)
+                .ConfigureLayoutViewEdit(a_layoutMode: YodaViewLayoutMode.Web, a_entity: movimentoEntity)
                 .ShowModal();
 
             RefreshPanel(null, null);
