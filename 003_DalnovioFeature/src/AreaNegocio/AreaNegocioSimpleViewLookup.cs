@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.AreaNegocio
         /// Column names are passed as strings, so renaming the entity properties will not be caught
         /// at compile time.
         /// </summary>
-        public AreaNegocioSimpleViewLookup(IYodaViewEdit a_context, DevExpress.XtraEditors.SearchLookUpEdit a_lookup, DevExpress.XtraEditors.TextEdit a_textEdit)
+        public AreaNegocioSimpleViewLookup(IYodaViewEdit a_context, DevExpress.XtraEditors.SearchLookUpEdit a_lookup, DevExpress.XtraEditors.TextEdit a_textEdit = null)
             : base(a_context, a_lookup, a_textEdit, new string[2] { "codigo", "descricao" }, null)
         {
         }

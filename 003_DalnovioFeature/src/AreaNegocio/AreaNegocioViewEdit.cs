@@ -570,7 +570,7 @@ namespace Dalnovio.Feature.AreaNegocio
                 GUI.AlertMessage("Escolha o layout ao lado antes de editar");
                 return;
             }
-            string layout = Layout_ContratoLookup.GetCurrent().layoutrelatorio.ToString();
+            string layout = ((Layout_ImpressaoEntity)Layout_ContratoLookup.GetCurrent()).layoutrelatorio.ToString();
             EditarLayoutPropostaContrato(ModulosIntegracao.Contrato, layout);
         }
 
@@ -581,7 +581,7 @@ namespace Dalnovio.Feature.AreaNegocio
                 GUI.AlertMessage("Escolha o layout ao lado antes de editar");
                 return;
             }
-            string layout = Layout_AFLookup.GetCurrent().layoutrelatorio.ToString();
+            string layout = ((Layout_ImpressaoEntity)Layout_AFLookup.GetCurrent()).layoutrelatorio.ToString();
             EditarLayoutPropostaContrato(ModulosIntegracao.AF, layout);
         }
 
@@ -592,7 +592,7 @@ namespace Dalnovio.Feature.AreaNegocio
                 GUI.AlertMessage("Escolha o layout ao lado antes de editar");
                 return;
             }
-            string layout = Layout_FolhaRostoLookup.GetCurrent().layoutrelatorio.ToString();
+            string layout = ((Layout_ImpressaoEntity)Layout_FolhaRostoLookup.GetCurrent()).layoutrelatorio.ToString();
             // The folha de rosto layout is opened under the nsjAutenticacao module. The contract
             // and AF layouts use nsjLocacoes.
             EditarLayoutPropostaContrato(ModulosIntegracao.FolhaRosto, layout);
@@ -617,7 +617,7 @@ namespace Dalnovio.Feature.AreaNegocio
                 GUI.AlertMessage("Escolha o layout ao lado antes de editar");
                 return;
             }
-            string layout = Layout_FichaLookup.GetCurrent().layoutrelatorio.ToString();
+            string layout = ((Layout_ImpressaoEntity)Layout_FichaLookup.GetCurrent()).layoutrelatorio.ToString();
 
             // The "Ficha" layout is opened under the CRM module, unlike the contract and AF
             // layouts.

@@ -94,7 +94,7 @@ namespace Dalnovio.Feature.Followup
         {
             base.ConfigureLookups();
             TipoFollowupLookup = new TipoFollowupViewLookup(this, le_tipofollowup, te_tipofollowup);
-            UsuarioLookup = new UsuarioViewLookup(this, le_usuario);
+            UsuarioLookup = new UsuarioViewLookup(this, le_usuario, null);
         }
 
         public override string GetCaption()

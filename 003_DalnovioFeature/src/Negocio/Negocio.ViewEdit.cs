@@ -133,7 +133,7 @@ namespace Dalnovio.Feature.Negocio
                 var cliente = this.GetCurrent().id_cliente;
                 // Recipient list is the customer's contacts plus the customer's own e-mail, comma
                 // separated.
-                string emails = string.Join(",", GetEmailsContatos(cliente, this.GetCurrent().Cliente?.email ));
+                string emails = string.Join(",", GetEmailsContatos(cliente, this.GetCurrent().Cliente?.email, false));
                 var formEmail = new FormEmail(base.GetCurrent().Proposta.propostaopcao, a_modulo, emails);
 
                 formEmail.CallForm(false, false, true);

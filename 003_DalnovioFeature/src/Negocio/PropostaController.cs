@@ -4,6 +4,7 @@ using System.Linq;
 
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Common.Utils;
+using Dalnovio.Common.Database;
 using Dalnovio.API;
 using Dalnovio.Feature.InformacaoAdicional;
 

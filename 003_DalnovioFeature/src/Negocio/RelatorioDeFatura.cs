@@ -45,7 +45,7 @@ namespace Dalnovio.Feature.Negocio
             list = new YodaRepository<RelatorioDeFaturaEntity>().RetriveAll(x=>x.emissao >= (DateTime)de_inicio.EditValue && x.emissao <= (DateTime)de_final.EditValue);
 
             // ToCell writes whatever the query returned, including an empty list.
-            list.ToCell();
+            MiscelaniaExportador.ToCell(list);
         }
 
         private Boolean Validacao()

@@ -355,7 +355,7 @@ namespace Dalnovio.Feature.Negocio
 
             // ClienteLookup needs le_cliente to exist, and Init runs through UpdateUI.
             this.le_cliente = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEditManually("pessoa", "pessoa", "Cliente");
-            this.ClienteLookup = new ClienteViewLookup(this, this.le_cliente);
+            this.ClienteLookup = new ClienteViewLookup(this, this.le_cliente, null);
 
             this.le_cliente.UpdateUI(() => { this.ClienteLookup.Init(); });
 
