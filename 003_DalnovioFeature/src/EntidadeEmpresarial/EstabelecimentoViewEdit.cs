@@ -399,7 +399,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
                 // characters long and is not a valid CNPJ. For example, a 14-digit value that is
                 // not a valid CNPJ is rejected.
                 validator.Push(this.te_documento, x => (x.Documento.Length == 14 || x.Documento.Length == 11) && ((x.tipoidentificacao == TipoIdenficicacao.PessoaJuridica && !MiscelaniaValida.IsCnpj(x.Documento))), "O documento é inválido");
-                validator.Push(this.le_empresa, x => x.Empresa == null || x.Empresa == Guid.Empty, "A empresa é obrigatória");
+                validator.Push(this.le_empresa, x => x.empresa == null || x.empresa == Guid.Empty, "A empresa é obrigatória");
                 // The message is shown on the municipality lookup, but the check reads the
                 // entity's ibge field. An empty or null ibge value blocks saving.
                 validator.Push(this.le_endereco_municipio, x => x.ibge == null || x.ibge == string.Empty, "O município é obrigatório");   //Município deve ser obrigatório por causa dos documentos de entrada e NFS-e

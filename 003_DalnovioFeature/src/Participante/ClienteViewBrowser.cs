@@ -23,7 +23,7 @@ namespace Dalnovio.Feature.Participante
 
         protected override void GerenciaPermissoes()
         {
-            var permissoes = (new AcessoPerfilUsuarioController()).ReturnPermissoes(ModuloAcessoPerfilUsuario.Parceiros, LayoutView);
+            (new AcessoPerfilUsuarioController()).ReturnPermissoes(ModuloAcessoPerfilUsuario.Parceiros, LayoutView);
         }
 
         protected override void RegisterSpecificEvents()

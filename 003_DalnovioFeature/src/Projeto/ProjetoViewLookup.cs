@@ -25,7 +25,7 @@ namespace Dalnovio.Feature.Projeto
 
             // The value comes from a delegate that always returns false, so the filter cannot be
             // switched off at run time.
-            this.PushConstraint(entity.Field(c => c.bloqueado), new Framework.Yoda.YodaViewGetCurrentValue(() => { return false; }));
+            this.PushConstraint(nameof(entity.bloqueado), new Framework.Yoda.YodaViewGetCurrentValue(() => { return false; }));
         }
 
         /// <summary>
