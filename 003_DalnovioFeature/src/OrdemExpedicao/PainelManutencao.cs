@@ -87,7 +87,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 // ids. Otherwise its existing state is used as is.
                 if (!form.sem_estabelecimento_valido && string.IsNullOrEmpty(form.array_ids))
                 {
-                    MiscelaniaExtensionForm.CallForm(form: form, modal: false, mostrarMessageBoxEmSemestabelecimento: false);
+                    MiscelaniaExtensionForm.CallForm(form: form, a_isModal: false);
                 }
                 // With no branch chosen, the constructor returns before any layout, grid or timer
                 // is built.
@@ -105,17 +105,17 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 });
             }
 
-            this.LayoutViewEdit = new TableLayoutControlDesigner(baseBorda: 0, isRoot: true);
+            this.LayoutViewEdit = new TableLayoutControlDesigner(0, true);
 
             SimpleSingleton<ResourceImage>.GetInstance().Feature().Panel();
             this.StartPosition = FormStartPosition.CenterScreen;
             this.MaximizeBox = true;
 
-            this.btn_atualizar = LayoutControlComponentDesigner.Button().CreateSimpleButton(text: SimpleSingleton<ResourceImage>.GetInstance().ViewForm().Refresh(), withSpacing: true);
+            this.btn_atualizar = LayoutControlComponentDesigner.Button().CreateSimpleButton(SimpleSingleton<ResourceImage>.GetInstance().ViewForm().Refresh(), true);
             btn_atualizar.Click += RefreshPanel;
 
-            this.grid_resumo = LayoutControlComponentDesigner.GridControl().Create(nome: "Painel de Triagem", style: DockStyle.Fill);
-            this.view_resumo = LayoutControlComponentDesigner.GridView().Create(gridControl: this.grid_resumo, nome: "");
+            this.grid_resumo = LayoutControlComponentDesigner.GridControl().Create("Painel de Triagem", DockStyle.Fill);
+            this.view_resumo = LayoutControlComponentDesigner.GridView().Create(this.grid_resumo, "");
 
 
             view_resumo.Appearance.EvenRow.Options.UseBackColor = false;
@@ -324,8 +324,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             // ShowModal blocks until the editor closes, so the second read below sees whatever the
             // user saved.
-            var view = new MovimentoViewEdit(incluiAlteraDataLSCeISC: true, SituacoesDeAtivoParaMovimentar: SituacoesDeAtivoParaMovimentar)
-                .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.Web, entity: movimentoEntity)
+            new MovimentoViewEdit(incluiAlteraDataLSCeISC: true, SituacoesDeAtivoParaMovimentar: SituacoesDeAtivoParaMovimentar)
+                .ConfigureLayoutViewEdit(a_layoutMode: YodaViewLayoutMode.Web, a_entity: movimentoEntity)
                 .ShowModal();
 
             RefreshPanel(null, null);
