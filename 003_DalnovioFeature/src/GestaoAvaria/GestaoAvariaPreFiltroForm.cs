@@ -6,7 +6,7 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Framework.TableLayoutControl;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
-using Devart.Data.PostgreSql;
+using DevExpress.XtraEditors.Controls;
 using Dalnovio.Feature.Contrato;
 using Dalnovio.Feature.EntidadeEmpresarial;
 using Dalnovio.Feature.Relatorios;
@@ -49,11 +49,11 @@ namespace Dalnovio.Feature.GestaoAvaria
             Aplicado = false;
             EstabelecimentosIds = null;
 
-            de_data_os_inicial = LayoutControlComponentDesigner.DateEdit().Create(useMaskEdit: true);
+            de_data_os_inicial = LayoutControlComponentDesigner.DateEdit().Create();
             // Defaults to the last 30 days, ending today.
             de_data_os_inicial.EditValue = DateTime.Today.AddDays(-30);
 
-            de_data_os_final = LayoutControlComponentDesigner.DateEdit().Create(useMaskEdit: true);
+            de_data_os_final = LayoutControlComponentDesigner.DateEdit().Create();
             de_data_os_final.EditValue = DateTime.Today;
 
             cb_tratamento = LayoutControlComponentDesigner.ComboBox().Create();
