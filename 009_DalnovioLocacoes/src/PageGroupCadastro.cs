@@ -17,7 +17,6 @@ using Dalnovio.Feature.GestaoAvaria;
 using Dalnovio.Feature.ClassificacaoFinanceira;
 using Dalnovio.Feature.Projeto;
 using Dalnovio.Feature.source.Negocio.mvc.view.browser.Proposta;
-using FrotaMobilidadeViewBrowser = Dalnovio.Locacoes.source.ExpedicaoMobilidade.FrotaMobilidadeViewBrowser;
 namespace Dalnovio.Locacoes
 {
     /// <summary>
