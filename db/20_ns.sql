@@ -528,7 +528,8 @@ CREATE TABLE ns.usuarios (
     situacao int4 NOT NULL,
     senha text,
     ultimogrupo uuid,
-    perfilusuario uuid NOT NULL
+    perfilusuario uuid NOT NULL,
+    grupodeusuario uuid
 );
 
 CREATE TABLE ns.usuariosgruposfavoritos (

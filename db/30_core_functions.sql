@@ -10,13 +10,19 @@ CREATE TABLE ns.conjuntos (
     cadastro int4 NOT NULL
 );
 
+-- The answer of an api_* function, as 020 reads it: Codigo OK or ERRO and its Mensagem.
+CREATE FUNCTION ns.api_resultado_ok(p_mensagem text) RETURNS ns.api_resultado
+LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'OK', 'Mensagem', p_mensagem))::ns.api_resultado $$;
+CREATE FUNCTION ns.api_resultado_erro(p_mensagem text) RETURNS ns.api_resultado
+LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'ERRO', 'Mensagem', p_mensagem))::ns.api_resultado $$;
+
 -- The session of a user in a grupo empresarial, as CoreApllicationSessionResultSet reads it.
 -- GrupoFavorito (who shares favourites and recents) is the user's ns.usuariosgruposfavoritos
 -- group, else the user himself.
 CREATE FUNCTION ns.api_session_retrieve(p_usuario uuid, p_grupoempresarial uuid) RETURNS json
 LANGUAGE sql STABLE AS $$
     SELECT json_build_object(
-        'Usuario', json_build_object('Id', u.usuario, 'Codigo', u.login, 'Descricao', u.nome),
+        'Usuario', json_build_object('Id', u.usuario, 'Codigo', u.login, 'Descricao', u.nome, 'grupodeusuario', u.grupodeusuario),
         'PerfilUsuario', (SELECT json_build_object('Id', p.perfilusuario, 'Codigo', p.nome, 'Descricao', p.descricao)
                           FROM ns.perfisusuario p WHERE p.perfilusuario = u.perfilusuario),
         'EntidadeEmpresarial', (SELECT json_build_object('Id', g.grupoempresarial, 'Codigo', g.codigo, 'Descricao', g.descricao)
