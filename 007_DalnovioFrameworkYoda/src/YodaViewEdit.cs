@@ -329,12 +329,12 @@ namespace Dalnovio.Framework.Yoda
         /// Screen tips in menus are shown only when the last added item is disabled, so its hint
         /// explains why; each call overwrites the setting for the whole menu.
         /// </summary>
-        public virtual void AddItemMenu(DevExpress.XtraBars.BarItem item, bool enable = true, string hint = "")
+        public virtual void AddItemMenu(DevExpress.XtraBars.BarItem item, bool enable = true, string hint = "", bool separator = false)
         {
             item.Enabled = enable;
             item.Hint = hint;
 
-            LayoutView.pm_action.ItemLinks.Add(item);
+            LayoutView.pm_action.ItemLinks.Add(item, separator);
 
             LayoutView.bm_manager.ShowScreenTipsInMenus = !enable;
 
@@ -511,7 +511,9 @@ namespace Dalnovio.Framework.Yoda
         #region Códigos criados devido ao uso.
         public void RegisterRequestEvent(YodaViewAutoSaveAction a_action, YodaViewAutoSaveRule a_rule)
         {
-            (RequestControlManager as YodaViewEditManagerRequest<Entity>).RegisterRequestEvent(a_action, a_rule);
+            foreach (YodaViewAutoSaveRule rule in Enumerations.GetValues<YodaViewAutoSaveRule>())
+                if (a_rule.HasFlag(rule))
+                    (RequestControlManager as YodaViewEditManagerRequest<Entity>).RegisterRequestEvent(a_action, rule);
         }
 
         public void RegisterDetail(Control a_control, IYodaViewBrowser a_detail)
