@@ -80,7 +80,7 @@ namespace Dalnovio.Framework.Yoda
             Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.SendCurrentState, EventSendCurrentState);
             Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.SendOldState, EventSendOldState);
             Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.ChangedCurrent, ChangedCurrent);
-            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.Deleted, DeleteCurrent);
+            Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.Deleting, DeleteCurrent);
             Watcher.RegisterContextAction(this, (int)YodaViewEditObserverAction.EditValueChanged, EditValueChanged);
 
             // One fresh Guid per rule value; FreeContext and RegisterRequestEvent look these up

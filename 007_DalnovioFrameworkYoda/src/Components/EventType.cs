@@ -8,7 +8,7 @@ namespace Dalnovio.Framework.Yoda.Components
     {
         OnNew = (int)YodaViewEditObserverAction.NewRecord,
         OnCurrent = (int)YodaViewEditObserverAction.ChangedCurrent,
-        OnDelete = (int)YodaViewEditObserverAction.Deleted,
+        OnDelete = (int)YodaViewEditObserverAction.Deleting,
         /// <summary>The record as loaded or last saved, sent by the current record manager.</summary>
         OnSendState = (int)YodaViewEditObserverAction.SendOldState,
         OnEmpty = (int)YodaViewEditObserverAction.Empty,
