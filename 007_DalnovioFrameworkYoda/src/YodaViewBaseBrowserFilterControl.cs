@@ -226,7 +226,8 @@ namespace Dalnovio.Framework.Yoda
             gc_filter.Controls.Add(LayoutFilter.Layout);
             LayoutFilter.Layout.BringToFront();
 
-            LayoutControlComponentDesigner.GroupControl().AddControl(LayoutView.Layout.Layout.FindForm(), gc_filter, DockStyle.None);
+            // A browser on a tab page not shown yet has no form: the panel stays on its own layout.
+            LayoutControlComponentDesigner.GroupControl().AddControl(LayoutView.Layout.Layout.FindForm() ?? (Control)LayoutView.Layout.Layout, gc_filter, DockStyle.None);
         }
         #endregion
 

@@ -21,6 +21,7 @@ namespace DevExpress.XtraEditors
 
         public BaseEdit()
         {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             Properties = CreateRepositoryItem();
             Properties.OwnerEdit = this;
             Editor = CreateEditor();

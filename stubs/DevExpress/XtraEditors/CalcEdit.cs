@@ -1,4 +1,5 @@
-// Stand-in for DevExpress (not served): a number editor; the value is a decimal. The calculator
+// Stand-in for DevExpress (not served): a number editor; a typed value is a decimal, a value set
+// from code keeps its type (a bound double stays a double). The calculator
 // drop-down of the original is left out: the number is typed.
 using System;
 using System.Globalization;
@@ -18,7 +19,7 @@ namespace DevExpress.XtraEditors
         public override object EditValue
         {
             get => base.EditValue;
-            set => base.EditValue = value == null || value is DBNull || value is decimal ? value : value is string s ? (decimal.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out var n) ? (object)n : null) : Convert.ToDecimal(value);
+            set => base.EditValue = value is string s ? (decimal.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out var n) ? (object)n : null) : value;
         }
 
         protected override bool ParseText(string text, out object value)
