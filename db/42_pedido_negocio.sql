@@ -232,19 +232,10 @@ BEGIN
     IF NOT EXISTS (SELECT 1 FROM ns.documentositens WHERE id_documento_associado = p.a_proposta AND linha_tipo = 2) THEN
         RETURN ns.api_resultado_erro('O pedido não possui itens');
     END IF;
-    -- Billing item of each offer line: the offer's billing item of the line's purpose, else the
-    -- billing item of the offer's product.
-    CREATE TEMP TABLE itens_processar ON COMMIT DROP AS
-        SELECT di.*, coalesce(
-            (SELECT sci.itemfaturamento FROM servicos.servicoscatalogoitens sci WHERE sci.servicocatalogo = di.linha_object
-             ORDER BY (sci.finalidade = di.finalidade) DESC LIMIT 1),
-            (SELECT s.id FROM servicos.servicos s JOIN servicos.servicoscatalogo sc ON sc.produto = s.produto
-             WHERE sc.servicocatalogo = di.linha_object LIMIT 1)) AS itemfaturamento,
-            (SELECT produto FROM servicos.servicoscatalogo WHERE servicocatalogo = di.linha_object) AS produto
-        FROM ns.documentositens di WHERE di.id_documento_associado = p.a_proposta AND di.linha_tipo = 2;
-    SELECT string_agg(coalesce(object_codigo, object_descricao), ', ') INTO v_sem_item FROM itens_processar WHERE itemfaturamento IS NULL;
+    SELECT string_agg(coalesce(di.object_codigo, di.object_descricao), ', ') INTO v_sem_item FROM ns.documentositens di
+    WHERE di.id_documento_associado = p.a_proposta AND di.linha_tipo = 2
+      AND NOT EXISTS (SELECT 1 FROM crm.negociospropostasitenscontratos npic WHERE npic.linha_id = di.documentoitem AND npic.item_id IS NOT NULL);
     IF v_sem_item IS NOT NULL THEN
-        DROP TABLE itens_processar;
         RETURN ns.api_resultado_erro('Os seguintes itens não possuem item de faturamento: ' || v_sem_item);
     END IF;
     IF n.aditivo AND n.id_contrato IS NOT NULL THEN
@@ -253,7 +244,6 @@ BEGIN
     ELSE
         SELECT conta INTO v_conta FROM financas.contas WHERE estabelecimento = n.id_estabelecimento ORDER BY codigo LIMIT 1;
         IF v_conta IS NULL THEN
-            DROP TABLE itens_processar;
             RETURN ns.api_resultado_erro('O estabelecimento não possui conta para o contrato');
         END IF;
         v_contrato := gen_random_uuid();
@@ -264,19 +254,25 @@ BEGIN
             n.id_cliente, n.pessoafisica, CASE WHEN a.venda_de_ativos THEN 'V' ELSE 'L' END, 1, coalesce(a.usa_aditivo, false), n.documento,
             p.a_proposta);
     END IF;
-    INSERT INTO financas.itenscontratos (contrato, codigo, quantidade, lastupdate, observacao, servico, id_item_faturamento, valor, cancelado,
-        recorrente, processado, liberada_entrega_parcial, data_previsao_locacao, documentoitem)
-    SELECT v_contrato, object_codigo, object_quantidade, now(), object_anotacao, itemfaturamento, itemfaturamento,
-           object_quantidade * object_valor_unitario - object_valor_desconto, false, finalidade = 1, false, false, n.datadeentrega_retirada,
-           documentoitem
-    FROM itens_processar;
+    -- One contract item per billing line of the offer lines.
+    UPDATE crm.negociospropostasitenscontratos SET id_itemcontrato = gen_random_uuid()
+    WHERE id_documento = p.a_proposta AND item_id IS NOT NULL AND linha_id IN (SELECT documentoitem FROM ns.documentositens WHERE linha_tipo = 2);
+    INSERT INTO financas.itenscontratos (itemcontrato, contrato, codigo, quantidade, lastupdate, observacao, servico, id_item_faturamento, valor,
+        cancelado, recorrente, processado, liberada_entrega_parcial, data_previsao_locacao, documentoitem)
+    SELECT npic.id_itemcontrato, v_contrato, di.object_codigo, npic.item_quantidade, now(), di.object_anotacao, npic.item_id, npic.item_id,
+           npic.item_valor_total, false, di.finalidade = 1, false, false, n.datadeentrega_retirada, di.documentoitem
+    FROM crm.negociospropostasitenscontratos npic JOIN ns.documentositens di ON di.documentoitem = npic.linha_id AND di.linha_tipo = 2
+    WHERE npic.id_documento = p.a_proposta AND npic.id_itemcontrato IS NOT NULL;
     v_os := gen_random_uuid();
     INSERT INTO servicos.ordensservicos (ordemservico, numero, situacao, negocio_id, contrato_id, estabelecimento_id, os_categoria, os_virtual)
     VALUES (v_os, crm.proximo_numero(ARRAY(SELECT numero FROM servicos.ordensservicos)), 0, n.documento, v_contrato, n.id_estabelecimento,
         (SELECT os_categoria FROM servicos.ordensservicos_categorias WHERE tipo = 0 ORDER BY descricao LIMIT 1), n.os_virtual);
-    INSERT INTO servicos.ordensservicosobjetosservicos (ordemservico_id, produto_id, lastupdate, situacao_entregaretirada, valor_frete, complementado)
-    SELECT v_os, produto, now(), 0, object_valor_frete, false FROM itens_processar;
-    DROP TABLE itens_processar;
+    INSERT INTO servicos.ordensservicosobjetosservicos (ordemservico_id, produto_id, lastupdate, situacao_entregaretirada, valor_frete,
+        complementado, propostaitemcontrato_id)
+    SELECT v_os, sc.produto, now(), 0, di.object_valor_frete, false, npic.propostaitemcontrato
+    FROM crm.negociospropostasitenscontratos npic JOIN ns.documentositens di ON di.documentoitem = npic.linha_id
+    LEFT JOIN servicos.servicoscatalogo sc ON sc.servicocatalogo = di.linha_object
+    WHERE npic.id_documento = p.a_proposta AND npic.id_itemcontrato IS NOT NULL;
     UPDATE crm.negocios SET id_contrato = v_contrato, numero_contrato = v_codigo, estadofunil = v_estado, rascunho = false, lastupdate = now()
     WHERE documento = n.documento;
     UPDATE crm.negociospropostas SET status = 4 WHERE propostaopcao = p.a_proposta;
@@ -318,6 +314,7 @@ BEGIN
         DELETE FROM servicos.ordensservicos WHERE negocio_id = n.documento;
         DELETE FROM financas.itenscontratos
         WHERE documentoitem IN (SELECT documentoitem FROM ns.documentositens WHERE id_documento_associado = p.proposta);
+        UPDATE crm.negociospropostasitenscontratos SET id_itemcontrato = NULL WHERE id_documento = p.proposta;
         IF NOT n.aditivo THEN
             DELETE FROM financas.emailscontratos WHERE contrato = n.id_contrato;
             DELETE FROM financas.contratos WHERE contrato = n.id_contrato;
@@ -438,7 +435,33 @@ BEGIN
     RETURN ns.api_resultado_ok(p.propostaopcao::text);
 END $$;
 
--- PropostaItem*API: a line of a proposal (offer, chapter, ...).
+-- The billing line of an offer line: its offer's billing item of the line's purpose (else the
+-- billing item of the offer's product), for the line's quantity, unit value and discount.
+CREATE FUNCTION crm.proposta_item_faturamento(p_documentoitem uuid) RETURNS void
+LANGUAGE plpgsql AS $$
+DECLARE di ns.documentositens; v_item uuid;
+BEGIN
+    SELECT * INTO di FROM ns.documentositens WHERE documentoitem = p_documentoitem AND linha_tipo = 2;
+    IF NOT FOUND THEN RETURN; END IF;
+    v_item := coalesce(
+        (SELECT sci.itemfaturamento FROM servicos.servicoscatalogoitens sci WHERE sci.servicocatalogo = di.linha_object
+         ORDER BY (sci.finalidade = di.finalidade) DESC LIMIT 1),
+        (SELECT s.id FROM servicos.servicos s JOIN servicos.servicoscatalogo sc ON sc.produto = s.produto
+         WHERE sc.servicocatalogo = di.linha_object ORDER BY s.servico LIMIT 1));
+    UPDATE crm.negociospropostasitenscontratos SET item_id = coalesce(v_item, item_id), item_quantidade = di.object_quantidade,
+        item_valorunitario = di.object_valor_unitario, item_desconto = di.object_valor_desconto,
+        item_valor_total = di.object_quantidade * di.object_valor_unitario - di.object_valor_desconto
+    WHERE linha_id = p_documentoitem;
+    IF NOT FOUND AND v_item IS NOT NULL THEN
+        INSERT INTO crm.negociospropostasitenscontratos (id_documento, linha_id, item_id, item_quantidade, item_valorunitario, item_desconto,
+            item_valor_total, id_documento_item, finalidadedecapitulo)
+        VALUES (di.id_documento_associado, p_documentoitem, v_item, di.object_quantidade, di.object_valor_unitario, di.object_valor_desconto,
+            di.object_quantidade * di.object_valor_unitario - di.object_valor_desconto, p_documentoitem, di.finalidade);
+    END IF;
+END $$;
+
+-- PropostaItem*API: a line of a proposal (offer, chapter, ...); an offer line keeps its billing
+-- line.
 CREATE TYPE ns.tp_api_propostaitem AS (documentoitem uuid, id_documento_associado uuid, linha_tipo int4, linha_datatype int4, linha_ordem int4,
     linha_owner uuid, linha_object uuid, object_codigo text, object_descricao text, object_quantidade numeric, object_unidade uuid,
     object_unidade_codigo text, object_unidade_descricao text, object_valor_unitario numeric, object_valor_desconto numeric, tipocapitulo int4,
@@ -464,6 +487,7 @@ BEGIN
         coalesce(p.object_valor_desconto, 0), coalesce(p.tipocapitulo, 6), coalesce(p.finalidade, 1), p.aprovado, coalesce(p.tipo_owner, 6),
         crm.id_informado(p.catalogooferta), crm.id_informado(p.contratocomplemento), crm.id_informado(p.itemcontratocomplemento),
         coalesce(p.complementado, false), crm.id_informado(p.object_categoriaproduto), p.object_anotacao, p.object_valor_frete, p.observacao_expedicao);
+    PERFORM crm.proposta_item_faturamento(v_id);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
@@ -482,6 +506,7 @@ BEGIN
         object_anotacao = p.object_anotacao, object_valor_frete = p.object_valor_frete, observacao_expedicao = p.observacao_expedicao
     WHERE documentoitem = p.documentoitem;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Item não encontrado'); END IF;
+    PERFORM crm.proposta_item_faturamento(p.documentoitem);
     RETURN ns.api_resultado_ok(p.documentoitem::text);
 END $$;
 
