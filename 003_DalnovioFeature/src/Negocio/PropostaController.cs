@@ -4,6 +4,7 @@ using System.Linq;
 
 using Dalnovio.Framework.Yoda;
 using Dalnovio.Common.Utils;
+using Dalnovio.Common.Database;
 using Dalnovio.API;
 using Dalnovio.Feature.InformacaoAdicional;
 
@@ -22,7 +23,7 @@ namespace Dalnovio.Feature.Negocio
 
         public PropostaController() : base()
         {
-            this.EnderecoRepository = new YodaRepository<EnderecoEntity>(noTenant: false);
+            this.EnderecoRepository = new YodaRepository<EnderecoEntity>(a_view: false);
 
         }
 
