@@ -51,78 +51,73 @@ BEGIN
     RETURN ns.api_resultado_ok(p.categoriaareanegocio::text);
 END $$;
 
--- AreaNegocioNovoAPI creates the business type with the fields it carries; AreaNegocioAlterarAPI
--- sends them all.
+-- AreaNegocio*API (the AreaNegocio models; the Negocio namespace's copies are not called): all the
+-- fields of a business type, each kept in the column of its name (usa_inicioreferencia in
+-- usainicioreferencia); the new one belongs to the session's business group.
 CREATE TYPE servicos.tp_api_areanegocionovo AS (areanegocio uuid, codigo text, descricao text, id_operacao_pv uuid,
     gerarcontratoautorizado bool, tornarcampodescricaoobrigatorio bool, exigirresponsavellegal bool, modelocontrato uuid,
     id_tabela_de_preco uuid, utilizapaciente bool, complementacontrato bool, processa_primeira_renovacao bool, id_operacao_os uuid,
     id_tabela_de_preco_entrega uuid, rateiopadrao uuid, id_operacao_retorno uuid, formapagamentoservicosrecorrentes uuid,
     processa_primeira_locacao bool, layout_os_saida int4, layout_os_retirada int4, id_grupoempresarial uuid, id_templatedefault uuid,
-    layout_fatura_locacao int4);
+    layout_fatura_locacao int4, formapagamentoservicosnaorecorrentes uuid, usavencimentomodelocontrato bool, crianota bool,
+    podegerarfaturatituloaberto bool, id_estabelecimento uuid, podesercomplementado bool, gerarprorataaocriarretirada bool,
+    emitefaturalocacaoautomaticamente bool, utilizaformato_contratomesano bool, categoriaareanegocio uuid, informa_familia bool,
+    usa_projeto bool, usa_aditivo bool, usa_entrega_parcial bool, usa_complemento bool, layout_impressao int4,
+    layout_impressao_resumida int4, gerar_titulo_periodo bool, gerar_itens_nao_recorrentes bool, configurar_item_como_variavel bool,
+    calcular_frete_retirada bool, rateiopadraofrete uuid, usa_modalidadedepagamento_texto bool, usa_gestaoavaria bool,
+    codigoservico uuid, rateiopadraoavaria uuid, layout_impressao_af int4, usa_itemmontagem bool, rateioitemmontagem uuid,
+    usa_inicioreferencia bool, diainicioreferencia int4, usatipovalor bool, usafreteporitem bool, formaautorizacao int4,
+    usamodelocontrato bool, usarecorrenciapropriaitenscontrato bool, usacobrancaminima bool, usatrocaprestador bool,
+    usa_transf_equipamento bool, estabelecimento_responsavel_financeiro bool, cobranca_integral bool,
+    layout_impressao_folha_rosto int4, venda_de_ativos bool, permite_desprocessar_pedido_faturado bool);
 
 CREATE TYPE servicos.tp_api_areanegocioalterar AS (areanegocio uuid, codigo text, descricao text, id_operacao_pv uuid,
     gerarcontratoautorizado bool, tornarcampodescricaoobrigatorio bool, exigirresponsavellegal bool, modelocontrato uuid,
     id_tabela_de_preco uuid, utilizapaciente bool, complementacontrato bool, processa_primeira_renovacao bool, id_operacao_os uuid,
     id_tabela_de_preco_entrega uuid, rateiopadrao uuid, id_operacao_retorno uuid, formapagamentoservicosrecorrentes uuid,
-    processa_primeira_locacao bool, layout_os_saida int4, layout_os_retirada int4, id_templatedefault uuid, layout_fatura_locacao int4,
-    formapagamentoservicosnaorecorrentes uuid, usavencimentomodelocontrato bool, crianota bool, podegerarfaturatituloaberto bool,
-    id_estabelecimento uuid, podesercomplementado bool, gerarprorataaocriarretirada bool, emitefaturalocacaoautomaticamente bool,
-    utilizaformato_contratomesano bool, categoriaareanegocio uuid, informa_familia bool, usa_projeto bool, usa_aditivo bool,
-    usa_entrega_parcial bool, usa_complemento bool, layout_impressao int4, layout_impressao_resumida int4, gerar_titulo_periodo bool,
-    gerar_itens_nao_recorrentes bool, configurar_item_como_variavel bool, calcular_frete_retirada bool, rateiopadraofrete uuid,
-    usa_modalidadedepagamento_texto bool, usa_gestaoavaria bool, codigoservico uuid, rateiopadraoavaria uuid, layout_impressao_af int4,
-    usa_itemmontagem bool, rateioitemmontagem uuid, layout_impressao_folha_rosto int4);
+    processa_primeira_locacao bool, layout_os_saida int4, layout_os_retirada int4, id_templatedefault uuid,
+    layout_fatura_locacao int4, formapagamentoservicosnaorecorrentes uuid, usavencimentomodelocontrato bool, crianota bool,
+    podegerarfaturatituloaberto bool, id_estabelecimento uuid, podesercomplementado bool, gerarprorataaocriarretirada bool,
+    emitefaturalocacaoautomaticamente bool, utilizaformato_contratomesano bool, categoriaareanegocio uuid, informa_familia bool,
+    usa_projeto bool, usa_aditivo bool, usa_entrega_parcial bool, usa_complemento bool, layout_impressao int4,
+    layout_impressao_resumida int4, gerar_titulo_periodo bool, gerar_itens_nao_recorrentes bool, configurar_item_como_variavel bool,
+    calcular_frete_retirada bool, rateiopadraofrete uuid, usa_modalidadedepagamento_texto bool, usa_gestaoavaria bool,
+    codigoservico uuid, rateiopadraoavaria uuid, layout_impressao_af int4, usa_itemmontagem bool, rateioitemmontagem uuid,
+    usa_inicioreferencia bool, diainicioreferencia int4, usatipovalor bool, usafreteporitem bool, venda_de_ativos bool,
+    formaautorizacao int4, usamodelocontrato bool, permite_desprocessar_pedido_faturado bool, usarecorrenciapropriaitenscontrato bool,
+    usacobrancaminima bool, usatrocaprestador bool, usa_transf_equipamento bool, estabelecimento_responsavel_financeiro bool,
+    cobranca_integral bool, layout_impressao_folha_rosto int4);
 
 CREATE TYPE servicos.tp_api_areanegocioexcluir AS (areanegocio uuid);
+
+CREATE FUNCTION servicos.area_negocio_grava(p_id uuid, p jsonb) RETURNS void
+LANGUAGE plpgsql AS $$
+BEGIN
+    p := p || jsonb_build_object('usainicioreferencia', p->'usa_inicioreferencia');
+    EXECUTE (SELECT 'UPDATE crm.negociosoperacoes t SET ' || string_agg(format('%I = r.%I', column_name, column_name), ', ')
+                    || ' FROM jsonb_populate_record(NULL::crm.negociosoperacoes, $1) r WHERE t.proposta_operacao = $2'
+             FROM information_schema.columns
+             WHERE table_schema = 'crm' AND table_name = 'negociosoperacoes' AND column_name <> 'proposta_operacao'
+               AND column_name IN (SELECT jsonb_object_keys(p)))
+    USING p, p_id;
+END $$;
 
 CREATE FUNCTION servicos.api_areanegocionovo(p servicos.tp_api_areanegocionovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 DECLARE v_id uuid := coalesce(crm.id_informado(p.areanegocio), gen_random_uuid());
 BEGIN
-    INSERT INTO crm.negociosoperacoes (proposta_operacao, codigo, descricao, id_operacao_pv, gerarcontratoautorizado,
-        tornarcampodescricaoobrigatorio, exigirresponsavellegal, modelocontrato, id_tabela_de_preco, utilizapaciente, complementacontrato,
-        processa_primeira_renovacao, id_operacao_os, id_tabela_de_preco_entrega, rateiopadrao, id_operacao_retorno,
-        formapagamentoservicosrecorrentes, processa_primeira_locacao, layout_os_saida, layout_os_retirada, id_grupoempresarial,
-        id_templatedefault, layout_fatura_locacao)
-    VALUES (v_id, p.codigo, p.descricao, crm.id_informado(p.id_operacao_pv), p.gerarcontratoautorizado, p.tornarcampodescricaoobrigatorio,
-        p.exigirresponsavellegal, crm.id_informado(p.modelocontrato), crm.id_informado(p.id_tabela_de_preco), p.utilizapaciente,
-        p.complementacontrato, p.processa_primeira_renovacao, crm.id_informado(p.id_operacao_os), crm.id_informado(p.id_tabela_de_preco_entrega),
-        crm.id_informado(p.rateiopadrao), crm.id_informado(p.id_operacao_retorno), crm.id_informado(p.formapagamentoservicosrecorrentes),
-        p.processa_primeira_locacao, p.layout_os_saida, p.layout_os_retirada, crm.id_informado(p.id_grupoempresarial),
-        crm.id_informado(p.id_templatedefault), p.layout_fatura_locacao);
+    INSERT INTO crm.negociosoperacoes (proposta_operacao, id_grupoempresarial) VALUES (v_id, p.id_grupoempresarial);
+    PERFORM servicos.area_negocio_grava(v_id, to_jsonb(p));
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION servicos.api_areanegocioalterar(p servicos.tp_api_areanegocioalterar) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    UPDATE crm.negociosoperacoes SET codigo = p.codigo, descricao = p.descricao, id_operacao_pv = crm.id_informado(p.id_operacao_pv),
-        gerarcontratoautorizado = p.gerarcontratoautorizado, tornarcampodescricaoobrigatorio = p.tornarcampodescricaoobrigatorio,
-        exigirresponsavellegal = p.exigirresponsavellegal, modelocontrato = crm.id_informado(p.modelocontrato),
-        id_tabela_de_preco = crm.id_informado(p.id_tabela_de_preco), utilizapaciente = p.utilizapaciente,
-        complementacontrato = p.complementacontrato, processa_primeira_renovacao = p.processa_primeira_renovacao,
-        id_operacao_os = crm.id_informado(p.id_operacao_os), id_tabela_de_preco_entrega = crm.id_informado(p.id_tabela_de_preco_entrega),
-        rateiopadrao = crm.id_informado(p.rateiopadrao), id_operacao_retorno = crm.id_informado(p.id_operacao_retorno),
-        formapagamentoservicosrecorrentes = crm.id_informado(p.formapagamentoservicosrecorrentes),
-        processa_primeira_locacao = p.processa_primeira_locacao, layout_os_saida = p.layout_os_saida, layout_os_retirada = p.layout_os_retirada,
-        id_templatedefault = crm.id_informado(p.id_templatedefault), layout_fatura_locacao = p.layout_fatura_locacao,
-        formapagamentoservicosnaorecorrentes = crm.id_informado(p.formapagamentoservicosnaorecorrentes),
-        usavencimentomodelocontrato = p.usavencimentomodelocontrato, crianota = p.crianota,
-        podegerarfaturatituloaberto = p.podegerarfaturatituloaberto, id_estabelecimento = crm.id_informado(p.id_estabelecimento),
-        podesercomplementado = p.podesercomplementado, gerarprorataaocriarretirada = p.gerarprorataaocriarretirada,
-        emitefaturalocacaoautomaticamente = p.emitefaturalocacaoautomaticamente, utilizaformato_contratomesano = p.utilizaformato_contratomesano,
-        categoriaareanegocio = crm.id_informado(p.categoriaareanegocio), informa_familia = p.informa_familia, usa_projeto = p.usa_projeto,
-        usa_aditivo = p.usa_aditivo, usa_entrega_parcial = p.usa_entrega_parcial, usa_complemento = p.usa_complemento,
-        layout_impressao = p.layout_impressao, layout_impressao_resumida = p.layout_impressao_resumida,
-        gerar_titulo_periodo = p.gerar_titulo_periodo, gerar_itens_nao_recorrentes = p.gerar_itens_nao_recorrentes,
-        configurar_item_como_variavel = p.configurar_item_como_variavel, calcular_frete_retirada = p.calcular_frete_retirada,
-        rateiopadraofrete = crm.id_informado(p.rateiopadraofrete), usa_modalidadedepagamento_texto = p.usa_modalidadedepagamento_texto,
-        usa_gestaoavaria = p.usa_gestaoavaria, codigoservico = crm.id_informado(p.codigoservico),
-        rateiopadraoavaria = crm.id_informado(p.rateiopadraoavaria), layout_impressao_af = p.layout_impressao_af,
-        usa_itemmontagem = p.usa_itemmontagem, rateioitemmontagem = crm.id_informado(p.rateioitemmontagem),
-        layout_impressao_folha_rosto = p.layout_impressao_folha_rosto
-    WHERE proposta_operacao = p.areanegocio;
-    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Tipo de negócio não encontrado'); END IF;
+    IF NOT EXISTS (SELECT 1 FROM crm.negociosoperacoes WHERE proposta_operacao = p.areanegocio) THEN
+        RETURN ns.api_resultado_erro('Tipo de negócio não encontrado');
+    END IF;
+    PERFORM servicos.area_negocio_grava(p.areanegocio, to_jsonb(p));
     RETURN ns.api_resultado_ok(p.areanegocio::text);
 END $$;
 
