@@ -54,7 +54,11 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
         {
             view.sb_save.PerformClick();
             Pedido.Pump(1500);
+            LastStatus = view.lc_status.Text;
         }
+
+        /// <summary>The status line of the last view saved.</summary>
+        public static string LastStatus;
 
         /// <summary>Runs the action from the window's message loop, after the dialog watcher's tick (a
         /// message box it opens is then closed by the watcher).</summary>
