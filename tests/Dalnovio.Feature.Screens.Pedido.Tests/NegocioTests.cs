@@ -71,5 +71,74 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Assert.Equal("O pedido já está processado ou cancelado", new NegocioController().Process(negocio).Mensagem);
             Pedido.Ok(new NegocioController().Delete(negocio));
         }
+        [Fact]
+        public void PedidoCopiesVersionsDiscountsTakesFreightByCepAndKeepsItsDetails()
+        {
+            var negocio = NovoPedido(out var oferta, 3, 100);
+            var controller = new NegocioController();
+
+            var copia = controller.CopiarNegocio(negocio);
+            Assert.NotEqual(negocio.numero, new NegocioController().RetriveByID(copia).numero);
+            Assert.Single(controller.GetItens(copia));
+
+            controller.GeraVersao(new NegocioVersaoEntity { documento_id = negocio.documento, descricao = "Primeira versão", EnderecoEntrega = Endereco(TipoEndereco.Entrega), EnderecoCobranca = Endereco(TipoEndereco.Cobranca) });
+            Assert.Equal(negocio.numero + "-1", Pedido.Sql("SELECT numero FROM crm.negociosversoes WHERE documento_id = @p0", negocio.documento));
+
+            negocio.desconto_total = 30;
+            new PropostaItemOfertaController().ConcedeDesconto(negocio);
+            Assert.Equal(30m, controller.GetItens(negocio).Single().object_valor_desconto);
+
+            // Freight by the delivery CEP: the range of the CEP gives the product's freight.
+            var tabela = new Dalnovio.Feature.TabelaDePreco.TabelaPrecoDeEntregaEntity { id = Guid.NewGuid(), codigo = Pedido.Codigo(), descricao = "Frete" };
+            Pedido.Ok(new Dalnovio.Feature.TabelaDePreco.TabelaPrecoDeEntregaController().Insert(tabela));
+            var faixa = new Dalnovio.Feature.TabelaDePreco.TabelaPrecoDeEntregaItemEntity { id = Guid.NewGuid(), id_tabela_preco_de_entrega = tabela.id, descricao = "Centro", cep_inicial = "01000000", cep_final = "01099999", valor = 40 };
+            Pedido.Ok(new Dalnovio.Feature.TabelaDePreco.TabelaPrecoDeEntregaItemController().Insert(faixa));
+            Pedido.Ok(new Dalnovio.Feature.TabelaDePreco.TabelaPrecoDeEntregaItemProdutoController().Insert(new Dalnovio.Feature.TabelaDePreco.TabelaPrecoDeEntregaItemProdutoEntity { id = Guid.NewGuid(), id_tabela_preco_de_entrega_item = faixa.id, id_oferta = oferta, valor_frete = 7.5m }));
+            var item = new Dalnovio.Feature.TabelaDePreco.TabelaPrecoDeEntregaItemController().RetornaItemTabela("01010100", tabela.id);
+            var frete = controller.AtualizaValorFretePorProduto(negocio, item.id);
+            Assert.Equal("22.5", frete.Mensagem);
+            Assert.Equal(7.5m, controller.GetItens(negocio).Single().object_valor_frete);
+
+            // Image and proposal file of the order.
+            var imagens = new ImagemComplementoController();
+            Pedido.Ok(imagens.Insert(new ImagemComplementoEntity { negocio_id = negocio.documento, descricao = "Arquivo: obra.png", dados = new byte[] { 137, 80, 78, 71 } }));
+            Assert.Equal("Arquivo: obra.png", new NegocioController().RetriveByID(negocio).ImagemComplemento.descricao);
+            Pedido.Ok(imagens.Delete(new ImagemComplementoEntity { negocio_id = negocio.documento }));
+            var arquivos = new ArquivoPropostaController();
+            Pedido.Ok(arquivos.Insert(new ArquivoPropostaEntity { negocio_id = negocio.documento, nome_arquivo = "proposta.pdf", dados = new byte[] { 37, 80, 68, 70 } }));
+            Assert.Equal(new byte[] { 37, 80, 68, 70 }, new NegocioController().RetriveByID(negocio).ArquivoProposta.dados);
+            Pedido.Ok(arquivos.Delete(new ArquivoPropostaEntity { negocio_id = negocio.documento }));
+
+            // Detail grids: e-mails, project stages, instalments, payment condition, follow-up.
+            var email = new EmailNegocioEntity { emailnegocio = Guid.NewGuid(), documento = negocio.documento, email = "obra@example.com", nome = "Engenheiro" };
+            Pedido.Ok(Pedido.Call("Dalnovio.Feature.Negocio.EmailNegocioController", "Insert", email));
+            email.email = "sem-arroba";
+            Assert.Equal("E-mail inválido", Pedido.Call("Dalnovio.Feature.Negocio.EmailNegocioController", "Update", email).Mensagem);
+
+            var etapas = new EtapaProjetoController();
+            var etapa = new EtapaProjetoEntity { etapaprojeto = Guid.NewGuid(), documento = negocio.documento, titulo = "Montagem", ordem = 1 };
+            Pedido.Ok(etapas.Insert(etapa));
+            Pedido.Ok(etapas.Insert(new EtapaProjetoEntity { etapaprojeto = Guid.NewGuid(), documento = negocio.documento, titulo = "Andaimes", ordem = 1, etapapai_id = etapa.etapaprojeto }));
+            Pedido.Ok(etapas.Delete(etapa));
+            Assert.Equal(0L, Pedido.Sql("SELECT count(*) FROM locacoes.etapasprojeto WHERE documento = @p0", negocio.documento));
+
+            var parcela = new PedidoItemParcelaEntity { pedido_item_parcela = Guid.NewGuid(), documento = negocio.documento, vencimento = DateTime.Today.AddDays(30), valor = 120 };
+            Pedido.Ok(Pedido.Call("Dalnovio.Feature.Negocio.PedidoItemParcelaController", "Insert", parcela));
+            parcela.valor = 150;
+            Pedido.Ok(Pedido.Call("Dalnovio.Feature.Negocio.PedidoItemParcelaController", "Update", parcela));
+            Assert.Equal(150m, Pedido.Sql("SELECT valor FROM locacoes.pedidos_itens_parcelas WHERE documento = @p0", negocio.documento));
+
+            var forma = Guid.NewGuid();
+            Pedido.Sql("INSERT INTO ns.formaspagamentos (formapagamento, codigo, descricao, tipo, padrao) VALUES (@p0, @p1, 'Boleto', 0, false)", forma, Pedido.Codigo());
+            Pedido.Ok(new CondicaoPagamentoController().Insert(new CondicaoPagamentoEntity { propostacondicaopagamento = Guid.NewGuid(), id_documento = negocio.Proposta.propostaopcao, id_formapagamentoservicorecorrente = forma, valor = 270 }));
+
+            var tipo = Guid.NewGuid();
+            Pedido.Sql("INSERT INTO ns.tiposfollowups (tipofollowup, codigo, descricao) VALUES (@p0, @p1, 'Ligação')", tipo, Pedido.Codigo());
+            var followups = new Dalnovio.Feature.Followup.FollowupController();
+            var followup = new Dalnovio.Feature.Followup.FollowupEntity { followup = Guid.NewGuid(), proposta = negocio.documento, tipofollowup = tipo, historico = "Cliente pediu visita" };
+            Pedido.Ok(followups.Insert(followup));
+            Assert.Equal("O tipo obrigatório", followups.Update(new Dalnovio.Feature.Followup.FollowupEntity { followup = followup.followup, proposta = negocio.documento }).Mensagem);
+            Pedido.Ok(followups.Delete(followup));
+        }
     }
 }

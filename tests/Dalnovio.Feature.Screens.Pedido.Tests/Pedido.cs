@@ -114,6 +114,13 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             return (oferta.servicocatalogo, servico, catalogo.catalogodeoferta);
         }
 
+        /// <summary>Calls a method of a controller that 003 keeps internal.</summary>
+        public static Dalnovio.API.APIResultSet Call(string controller, string method, object entity)
+        {
+            var type = typeof(Dalnovio.Feature.Negocio.NegocioEntity).Assembly.GetType(controller);
+            return (Dalnovio.API.APIResultSet)type.GetMethod(method).Invoke(Activator.CreateInstance(type, true), new[] { entity });
+        }
+
         public static void Ok(Dalnovio.API.APIResultSet result) => Assert.True(result.Codigo == "OK", result.Mensagem);
     }
 }
