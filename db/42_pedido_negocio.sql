@@ -10,8 +10,10 @@ ALTER TABLE crm.negociospropostas_objetosservicos
     ADD COLUMN IF NOT EXISTS id_endereco_retirada uuid,
     ADD COLUMN IF NOT EXISTS endereco_confirmado bool NOT NULL DEFAULT false,
     ADD COLUMN IF NOT EXISTS complementado bool NOT NULL DEFAULT false;
--- The proposal line a contract item comes from.
-ALTER TABLE financas.itenscontratos ADD COLUMN IF NOT EXISTS documentoitem uuid;
+-- The proposal line a contract item comes from; the quantity is numeric, as the closing form
+-- (EncerramentoFromOriginal) reads it.
+ALTER TABLE financas.itenscontratos ADD COLUMN IF NOT EXISTS documentoitem uuid,
+    ALTER COLUMN quantidade TYPE numeric;
 
 -- Service order categories a processed order and a closing need: delivery (tipo 0) and pickup (1).
 INSERT INTO servicos.ordensservicos_categorias (descricao, tipo)
