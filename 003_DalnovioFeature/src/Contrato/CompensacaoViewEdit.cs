@@ -49,14 +49,14 @@ namespace Dalnovio.Feature.Contrato
         {
             base.ConfigureLookups();
             //Produto a Ser Compensado
-            ProdutoCompensadoLookup = new ProdutoViewLookup(this, le_produto_compensado);
+            ProdutoCompensadoLookup = new ProdutoViewLookup(this, le_produto_compensado, null);
             //Executa o metodo Init() do framework para inicializacao do lookup
             ProdutoCompensadoLookup.Init();
 
             //Categoria de Produto
-            CategoriaLookup = new CategoriaProdutoViewLookup(this, le_categoria);
+            CategoriaLookup = new CategoriaProdutoViewLookup(this, le_categoria, null);
 
-            ProdutoCompensadorLookup = new ProdutoViewLookup(this, le_produto_compensador);
+            ProdutoCompensadorLookup = new ProdutoViewLookup(this, le_produto_compensador, null);
             //Executa o metodo Init() do framework para inicializacao do lookup
             ProdutoCompensadorLookup.Init();
 
@@ -77,13 +77,13 @@ namespace Dalnovio.Feature.Contrato
         private void EventCategoriaOnChanged(CategoriaProdutoEntity a_entity)
         {
             ProdutoCompensadoLookup.ClearConstraints();
-            // The lambda reads the category from the entity passed to this handler. With overwrite
-            // set, a later change replaces the filter instead of adding a second one.
-            ProdutoCompensadoLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; }, overwrite: true);
+            // The lambda reads the category from the entity passed to this handler. The constraints
+            // are cleared first, so a later change replaces the filter instead of adding a second one.
+            ProdutoCompensadoLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; });
             ProdutoCompensadoLookup.Init();
             
             ProdutoCompensadorLookup.ClearConstraints();
-            ProdutoCompensadorLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; }, overwrite: true);
+            ProdutoCompensadorLookup.PushConstraint("categoriadeproduto", () => { return a_entity.categoriadeproduto; });
             ProdutoCompensadorLookup.Init();
         }
 
