@@ -2,11 +2,12 @@
 -- browse, over the real tables.
 
 -- Customers (responsáveis financeiros) and pacientes as the lookups and the contract joins read
--- them. Shared with other screens of the program: created here only when no earlier file did.
+-- them (Yoda's filter by set of customers reads clienteativado). Shared with other screens of the
+-- program: created here only when no earlier file did.
 DO $$ BEGIN
     IF to_regclass('ns.vw_pessoas_locacoes') IS NULL THEN
         CREATE VIEW ns.vw_pessoas_locacoes AS
-        SELECT id, pessoa, nome, nomefantasia, email, tiponegocio, coalesce(cnpj, cpf) AS cnpj FROM ns.pessoas;
+        SELECT id, pessoa, nome, nomefantasia, email, tiponegocio, coalesce(cnpj, cpf) AS cnpj, clienteativado FROM ns.pessoas;
     END IF;
     IF to_regclass('ns.vw_pessoasfisicas_locacoes') IS NULL THEN
         CREATE VIEW ns.vw_pessoasfisicas_locacoes AS SELECT pessoafisica, codigo, nome FROM ns.pessoasfisicas;

@@ -3,6 +3,8 @@ namespace DevExpress.XtraBars
 {
     public abstract class PopupMenuBase : PopupControl
     {
-        public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
+        protected PopupMenuBase() { ItemLinks = new BarItemLinkCollection(this); }
+
+        public BarItemLinkCollection ItemLinks { get; }
     }
 }
