@@ -82,5 +82,8 @@ CREATE TABLE locacoes.gestao_avarias (
     processado bool NOT NULL DEFAULT false,
     id_rps uuid,
     id_fatura uuid,
-    created_at timestamp NOT NULL DEFAULT now()
+    created_by text,
+    created_at timestamp NOT NULL DEFAULT now(),
+    updated_by text,
+    updated_at timestamp
 );

@@ -250,7 +250,7 @@ CREATE VIEW locacoes.vw_devolucoes_antecipadas AS
 SELECT coalesce(d.id, os.ordemservico) AS id, pedido.numero AS numero_pedido, pedido.datadonegocio AS data_pedido,
        c.prazo_minimo_devolucao, c.codigo, enc.numero AS numero_encerramento, enc.datadonegocio AS data_encerramento,
        os.numero AS numero_os, d.tratamento, d.valor, d.data_pagamento, d.comentario, os.ordemservico AS id_ordemservico_retirada,
-       c.estabelecimento AS id_estabelecimento
+       c.estabelecimento AS id_estabelecimento, d.created_by, d.created_at, d.updated_by, d.updated_at
 FROM crm.negocios enc
 JOIN financas.vw_contratos_locacao c ON c.contrato = enc.id_contrato
 JOIN crm.negocios pedido ON pedido.documento = c.pedido_id
@@ -272,7 +272,7 @@ SELECT g.gestao_avaria, g.contrato, g.objetoservicobase, g.observacao, g.numero,
        (SELECT concat_ws(', ', concat_ws(' ', e.tipologradouro, e.logradouro, e.numero), e.bairro, e.cidade, e.uf)
         FROM ns.enderecos e WHERE e.id_ordemservico = g.ordemservico_retirada OR (e.id_proposta = c.id_proposta AND e.tipoendereco = 1)
         ORDER BY e.id_ordemservico IS NULL LIMIT 1) AS os_endereco,
-       g.id_fatura, c.estabelecimento AS id_estabelecimento, g.created_at
+       g.id_fatura, c.estabelecimento AS id_estabelecimento, g.created_by, g.created_at, g.updated_by, g.updated_at
 FROM locacoes.gestao_avarias g
 JOIN financas.contratos c ON c.contrato = g.contrato
 LEFT JOIN servicos.objetosservicosbase b ON b.objetoservicobase = g.objetoservicobase

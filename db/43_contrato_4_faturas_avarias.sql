@@ -93,8 +93,9 @@ BEGIN
     IF EXISTS (SELECT 1 FROM locacoes.gestao_avarias WHERE ordemservico_retirada = p.ordemservico_retirada AND objetoservicobase = p.objetoservicobase) THEN
         RETURN locacoes.resposta_erro('Já existe gestão de avaria para este ativo nesta OS.');
     END IF;
-    INSERT INTO locacoes.gestao_avarias (gestao_avaria, contrato, objetoservicobase, ordemservico_retirada, tratamento, observacao)
-    VALUES (v_id, p.contrato, p.objetoservicobase, p.ordemservico_retirada, p.tratamento, p.observacao);
+    INSERT INTO locacoes.gestao_avarias (gestao_avaria, contrato, objetoservicobase, ordemservico_retirada, tratamento, observacao, created_by)
+    VALUES (v_id, p.contrato, p.objetoservicobase, p.ordemservico_retirada, p.tratamento, p.observacao,
+            (SELECT login FROM ns.usuarios WHERE usuario = locacoes.usuario_sessao()));
     RETURN locacoes.resposta_ok(v_id::text);
 END $$;
 
@@ -106,7 +107,9 @@ BEGIN
     IF (SELECT processado FROM locacoes.gestao_avarias WHERE gestao_avaria = p.gestao_avaria) THEN
         RETURN locacoes.resposta_erro('Gestão de avaria encerrada não pode ser alterada.');
     END IF;
-    UPDATE locacoes.gestao_avarias SET tratamento = p.tratamento, observacao = p.observacao WHERE gestao_avaria = p.gestao_avaria;
+    UPDATE locacoes.gestao_avarias SET tratamento = p.tratamento, observacao = p.observacao, updated_at = now(),
+           updated_by = (SELECT login FROM ns.usuarios WHERE usuario = locacoes.usuario_sessao())
+    WHERE gestao_avaria = p.gestao_avaria;
     IF NOT FOUND THEN RETURN locacoes.resposta_erro('Gestão de avaria não encontrada.'); END IF;
     RETURN locacoes.resposta_ok(p.gestao_avaria::text);
 END $$;
