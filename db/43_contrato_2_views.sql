@@ -121,7 +121,7 @@ SELECT di.documentoitem, n.documento, c.contrato, n.numero AS pedido, di.object_
        coalesce((SELECT sum(ep.quantidade) FROM locacoes.enviosprodutos ep
                  JOIN locacoes.documentosenvio de ON de.documentoenvio = ep.documentoenvio_id AND de.envio_efetivado
                  WHERE ep.documentoitem_id = di.documentoitem), 0)::numeric AS qtd_enviada,
-       di.object_categoriaproduto, di.linha_object AS object_produto, di.linha_object AS produto,
+       coalesce(di.object_categoriaproduto, pr.categoriadeproduto) AS object_categoriaproduto, di.linha_object AS object_produto, di.linha_object AS produto,
        u.codigo AS object_unidade_codigo, u.descricao AS object_unidade_descricao,
        CASE WHEN n.aditivo THEN n.documento END AS complementado,
        s.nomefantasia AS estabelecimento, p.nome AS cliente, c.codigo
@@ -129,6 +129,7 @@ FROM financas.contratos c
 JOIN crm.negocios n ON n.id_contrato = c.contrato
 JOIN crm.negociospropostas np ON np.documento = n.documento
 JOIN ns.documentositens di ON di.id_documento_associado = np.propostaopcao
+LEFT JOIN estoque.produtos pr ON pr.produto = di.linha_object
 LEFT JOIN estoque.unidades u ON u.unidade = di.object_unidade
 LEFT JOIN ns.estabelecimentos s ON s.estabelecimento = c.estabelecimento
 LEFT JOIN ns.pessoas p ON p.id = c.participante;

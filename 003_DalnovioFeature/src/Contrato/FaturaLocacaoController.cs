@@ -180,7 +180,7 @@ namespace Dalnovio.Feature.Contrato
                 FaturaLocacaoEntity temp = new FaturaLocacaoEntity();
                 temp.id = (Guid)res[1];
                 temp.contrato_codigo = res.GetString(7);
-                temp.valor = (decimal)res[4];
+                temp.valor = Convert.ToDecimal(res[4]);
                 temp.numero_titulo = (string)res[11];
                 // Due date and last write-off can be NULL and are only set when present; the other
                 // read columns are cast directly and assume non-null values.
