@@ -32,6 +32,9 @@ ALTER TABLE financas.itenscontratos ADD COLUMN ultimadataprocessamento timestamp
 -- A reactivation points at the suspension it ends.
 ALTER TABLE financas.ocorrenciascontratos ADD COLUMN ocorrenciacontratoorigem uuid;
 
+-- Attachments of contracts are written through EF by an entity without lastupdate.
+ALTER TABLE ns.anexosmodulos ALTER COLUMN lastupdate SET DEFAULT now();
+
 -- History of a contract (item removals, address updates).
 CREATE TABLE locacoes.historicos (
     historico uuid PRIMARY KEY DEFAULT gen_random_uuid(),

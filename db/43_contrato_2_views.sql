@@ -246,9 +246,10 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 -- Early returns: pickups of contracts closed (order of type encerramento) before the contract's
--- minimum return date, with the treatment given to each (a fee charged or released).
+-- minimum return date, with the treatment given to each (a fee charged or released); id is the
+-- treatment's, none while the pickup has no treatment yet.
 CREATE VIEW locacoes.vw_devolucoes_antecipadas AS
-SELECT coalesce(d.id, os.ordemservico) AS id, pedido.numero AS numero_pedido, pedido.datadonegocio AS data_pedido,
+SELECT d.id, pedido.numero AS numero_pedido, pedido.datadonegocio AS data_pedido,
        c.prazo_minimo_devolucao, c.codigo, enc.numero AS numero_encerramento, enc.datadonegocio AS data_encerramento,
        os.numero AS numero_os, d.tratamento, d.valor, d.data_pagamento, d.comentario, os.ordemservico AS id_ordemservico_retirada,
        c.estabelecimento AS id_estabelecimento, d.created_by, d.created_at, d.updated_by, d.updated_at

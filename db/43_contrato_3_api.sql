@@ -680,7 +680,7 @@ $$;
 
 CREATE FUNCTION locacoes.api_devolucoesantecipadanovo(p locacoes.tp_devolucoesantecipadanovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.id), p.id_ordemservico_retirada, gen_random_uuid());
+DECLARE v_id uuid := coalesce(locacoes.id_informado(p.id), gen_random_uuid());
         v_erro text := locacoes.tratamento_invalido(p.tratamento, p.valor, p.comentario);
 BEGIN
     IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;

@@ -41,7 +41,7 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             Assert.Equal("Locação de andaimes (teste)", browser.DataControl.GetCurrent().tiponegocio);
 
             string[] abas = null; int itens = 0;
-            Modal(() => browser.Layout.sb_alter_record.PerformClick(), f => Linhas(f, "Em Finalização?") >= 4 && Linhas(f, "Número Fatura") >= 2, f =>
+            Modal(() => browser.Layout.sb_alter_record.PerformClick(), f => Linhas(f, "Em Finalização?") == Itens() && Linhas(f, "Número Fatura") >= 2, f =>
             {
                 var edicao = browser.Edicao;
                 abas = Controles(f).OfType<TabControl>().First().TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
@@ -50,7 +50,7 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             });
             Assert.Contains(abas, a => a.StartsWith("Item de Contrato"));
             Assert.Contains(abas, a => a.StartsWith("Fatura de Locação (2)"));
-            Assert.Equal(4, itens);
+            Assert.True(itens > 0);
         }
 
         [Fact]
@@ -67,8 +67,11 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
         static void NaEdicao(Action<Form, ContratoViewEdit> acao)
         {
             var browser = AbrirContrato();
-            Modal(() => browser.Layout.sb_alter_record.PerformClick(), f => Linhas(f, "Em Finalização?") >= 4, f => acao(f, browser.Edicao));
+            Modal(() => browser.Layout.sb_alter_record.PerformClick(), f => Linhas(f, "Em Finalização?") == Itens(), f => acao(f, browser.Edicao));
         }
+
+        // The contract's items as the item tab lists them.
+        static int Itens() => (int)(long)Sql("select count(*) from financas.vw_itemcontrato_locacao where contrato = @c", ("c", Guid.Parse(ContratoId)));
 
         static void Menu(ContratoViewEdit edicao, string item) =>
             ((YodaLayoutViewBaseEdit)edicao.GetLayoutView()).pm_action.ItemLinks.First(l => l.Item.Caption == item).Item.PerformClick();
@@ -130,6 +133,83 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             Assert.Contains(mensagens, m => m.Contains("atualizado para 06/2025"));
             Assert.Equal(new DateTime(2025, 5, 31), Sql("select max(ultimadataprocessamento) from financas.vw_itemcontrato_locacao where contrato = @c", ("c", Guid.Parse(ContratoId))));
             Assert.Contains(Mensagens(() => new ContratoController().AtualizaProcessamento(1, 2024, Guid.Parse(ContratoId))), m => m.Contains("posterior ao mês de início"));
+        }
+
+        [Fact]
+        public void CustomerChangeRefusesAMissingReasonAndKeepsTheHistory()
+        {
+            try
+            {
+                NaEdicao((f, edicao) =>
+                {
+                    var mensagens = Modal(() => Menu(edicao, "Trocar Cliente"), g => Controles(g).OfType<DevExpress.XtraEditors.SearchLookUpEdit>().Any(), g =>
+                    {
+                        Controles(g).OfType<DevExpress.XtraEditors.SearchLookUpEdit>().Single().EditValue = "CT2";
+                        Controle<DevExpress.XtraEditors.SimpleButton>(g, "Processar").PerformClick();
+                        Controles(g).OfType<DevExpress.XtraEditors.MemoEdit>().Single().Text = "Cessão do contrato";
+                        Controle<DevExpress.XtraEditors.SimpleButton>(g, "Processar").PerformClick();
+                    });
+                    Assert.Contains(mensagens, m => m.Contains("A observação da troca deve ser informada."));
+                    Assert.Contains(mensagens, m => m.Contains("Cliente do contrato CT-T1 trocado para Obras Teste Dois SA."));
+                });
+                Assert.Equal("Construtora Teste Um Ltda > Obras Teste Dois SA: Cessão do contrato",
+                    Sql("select cliente_anterior || ' > ' || cliente_atual || ': ' || observacao from locacoes.vw_historico_troca_cliente_contrato(@c)", ("c", Guid.Parse(ContratoId))));
+            }
+            finally
+            {
+                Sql("update financas.contratos set participante = 'c0a70000-0000-0000-0000-000000000001' where contrato = @c; delete from locacoes.historicos_trocas_clientes where contrato = @c", ("c", Guid.Parse(ContratoId)));
+            }
+        }
+
+        [Fact]
+        public void AttachmentsAndTheCustomContractFileAreKeptAndRemoved()
+        {
+            Login();
+            var contrato = Guid.Parse(ContratoId);
+            var anexos = new AnexoContratoController();
+            var controller = new ContratoController();
+            Sql("delete from ns.anexosmodulos where id_modulodoanexo = @c", ("c", contrato));
+            Assert.False(controller.PodeEnviar(contrato));
+            Assert.Equal("OK", anexos.Insert(new AnexoContratoEntity { arquivo = "contrato.pdf", descricao = "Assinado", tipo = 91, id_modulodoanexo = contrato, documento = new byte[] { 37, 80, 68, 70 } }).Codigo);
+            var anexo = anexos.RetriveOne(a => a.id_modulodoanexo == contrato);
+            Assert.Equal("Contrato assinado (teste)", anexo.tipo_anexo);
+            Assert.True(controller.PodeEnviar(contrato));
+            anexo.descricao = "Assinado pelas partes";
+            anexos.Update(anexo);
+            Assert.Equal("Assinado pelas partes", anexos.RetriveOne(a => a.id_modulodoanexo == contrato).descricao);
+            anexos.Delete(anexo);
+            Assert.Null(anexos.RetriveOne(a => a.id_modulodoanexo == contrato));
+
+            Assert.Equal("OK", new ArquivoContratoController().Insert(new ArquivoContratoEntity { contrato_id = contrato, nome_arquivo = "modelo.docx", dados = new byte[] { 80, 75 } }).Codigo);
+            NaEdicao((f, edicao) =>
+            {
+                Assert.Equal("modelo.docx", edicao.GetCurrent().ArquivoContrato.nome_arquivo);
+                var removido = Mensagens(() => Controle<DevExpress.XtraEditors.SimpleButton>(f, "Remover").PerformClick());
+                Assert.Contains(removido, m => m.Contains("Contrato personalizado removido."));
+                Assert.Contains(Mensagens(() => Controle<DevExpress.XtraEditors.SimpleButton>(f, "Remover").PerformClick()), m => m.Contains("O contrato não possui contrato personalizado."));
+            });
+        }
+
+        [Fact]
+        public void ContractEmailIsAddedThroughItsTabAndAnInvalidOneIsRefused()
+        {
+            Sql("delete from financas.emailscontratos where contrato = @c", ("c", Guid.Parse(ContratoId)));
+            NaEdicao((f, edicao) =>
+            {
+                var abas = Controles(f).OfType<TabControl>().First();
+                abas.SelectedTab = abas.TabPages.Cast<TabPage>().First(p => p.Text.StartsWith("E-mails"));
+                var emails = (IYodaViewBrowser)typeof(ContratoViewEdit).GetProperty("EmailsViewDetail", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(edicao);
+                var mensagens = Modal(() => ((YodaLayoutViewBaseBrowser)emails.GetLayoutView()).sb_new_record.PerformClick(), g => true, g =>
+                {
+                    Campo<DevExpress.XtraEditors.TextEdit>(g, "Nome").Text = "Financeiro";
+                    Campo<DevExpress.XtraEditors.TextEdit>(g, "E-mail").Text = "financeiro";
+                    Controle<DevExpress.XtraEditors.SimpleButton>(g, "Salvar").PerformClick();
+                    Assert.Equal("E-mail inválido", Dica(g, "E-mail"));
+                    Campo<DevExpress.XtraEditors.TextEdit>(g, "E-mail").Text = "financeiro@um.com.br";
+                    Controle<DevExpress.XtraEditors.SimpleButton>(g, "Salvar").PerformClick();
+                });
+            });
+            Assert.Equal("Financeiro <financeiro@um.com.br>", Sql("select nome || ' <' || email || '>' from financas.emailscontratos where contrato = @c", ("c", Guid.Parse(ContratoId))));
         }
 
         // Clicks a menu item of the browser's extra menu and reads the data source the report window

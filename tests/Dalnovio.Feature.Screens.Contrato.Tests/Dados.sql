@@ -85,6 +85,11 @@ INSERT INTO ns.df_servicos (id_docfis, titulo, contrato) VALUES
 
 INSERT INTO servicos.objetosservicosbase (objetoservicobase, codigo, numero_serie, produto, estabelecimento)
 VALUES ('c0a70000-0000-0000-0000-000000000080', 'EQT', 'SN-T01', 'c0a70000-0000-0000-0000-000000000041', '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03');
+-- IT-T1 holds its delivered asset.
+INSERT INTO servicos.objetosservicos (objetoservico, produto, codigo, numero_serie, precocompra, objetoservicobase, data_cadastro, id_contrato, situacao)
+VALUES ('c0a70000-0000-0000-0000-000000000083', 'c0a70000-0000-0000-0000-000000000041', 'EQT', 'SN-T01', 0, 'c0a70000-0000-0000-0000-000000000080', now(),
+        'c0a70000-0000-0000-0000-000000000031', 0);
+UPDATE financas.itenscontratos SET objetoservico_id = 'c0a70000-0000-0000-0000-000000000083' WHERE itemcontrato = 'c0a70000-0000-0000-0000-000000000051';
 INSERT INTO servicos.ordensservicos_categorias (os_categoria, descricao, tipo) VALUES ('c0a70000-0000-0000-0000-000000000081', 'Retirada teste', 1);
 INSERT INTO servicos.ordensservicos (ordemservico, numero, situacao, negocio_id, contrato_id, estabelecimento_id, os_categoria)
 VALUES ('c0a70000-0000-0000-0000-000000000082', 'OST-1', 2, 'c0a70000-0000-0000-0000-000000000021', 'c0a70000-0000-0000-0000-000000000031',

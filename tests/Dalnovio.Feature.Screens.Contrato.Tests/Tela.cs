@@ -114,6 +114,15 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
 
         public static T Controle<T>(Form f, string texto) where T : Control => Controles(f).OfType<T>().First(c => c.Text == texto);
 
+        /// <summary>The editor a layout shows under a caption.</summary>
+        public static T Campo<T>(Form f, string rotulo) where T : Control => (T)Item(f, rotulo).Control;
+
+        /// <summary>The message a validation left on the field under a caption.</summary>
+        public static string Dica(Form f, string rotulo) => Item(f, rotulo).OptionsToolTip.ToolTip;
+
+        static DevExpress.XtraLayout.LayoutControlItem Item(Form f, string rotulo) =>
+            Controles(f).OfType<DevExpress.XtraLayout.LayoutControl>().SelectMany(l => l.Items).First(i => i.Text == rotulo);
+
         public static int Linhas(Form f, string coluna) =>
             Controles(f).OfType<DataGridView>().Where(g => g.Columns.Cast<DataGridViewColumn>().Any(c => c.HeaderText == coluna)).Select(g => g.Rows.Count).DefaultIfEmpty(-1).Max();
 

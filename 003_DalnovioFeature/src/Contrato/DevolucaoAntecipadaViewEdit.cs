@@ -54,6 +54,12 @@ namespace Dalnovio.Feature.Contrato
             return "Tratamento de Devolução Antecipada";
         }
 
+        public override void RegisterRequestsActions()
+        {
+            RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Insert(a_sender as DevolucoesAntecipadasEntity)), YodaViewAutoSaveRule.Insert);
+            RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => Controller.Update(a_sender as DevolucoesAntecipadasEntity)), YodaViewAutoSaveRule.Update);
+        }
+
         public override void CreateComponents()
         {
             base.CreateComponents();
