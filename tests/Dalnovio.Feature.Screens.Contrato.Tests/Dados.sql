@@ -20,12 +20,14 @@ VALUES ('c0a70000-0000-0000-0000-000000000010', 'LOCT', 'Locação de andaimes (
     false, false, false, false, false, false, false, true, true, true, false, false, false, true, false, false, 1, false, false, false, false, false, 0,
     false, false, false, false, false, '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a01');
 
-INSERT INTO crm.negocios (documento, id_operacao, numero, dataemissao, datadonegocio, id_estabelecimento, id_cliente, valordonegocio, percentualdonegocio,
+INSERT INTO financas.projetos (projeto, cliente_id, estabelecimento_id, bloqueado, codigo, nome)
+VALUES ('c0a70000-0000-0000-0000-000000000023', 'c0a70000-0000-0000-0000-000000000001', '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03', false, 'OBT', 'Obra do teste');
+INSERT INTO crm.negocios (projeto_id, documento, id_operacao, numero, dataemissao, datadonegocio, id_estabelecimento, id_cliente, valordonegocio, percentualdonegocio,
     periodoentrega_retirada, datadeentrega_retirada, valordeentrega, processa_primeira_renovacao, tiponegocio, processa_primeira_locacao, os_virtual,
     aditivo, historico, itens_variaveis, rascunho, prazo_minimo_devolucao) VALUES
- ('c0a70000-0000-0000-0000-000000000020', 'c0a70000-0000-0000-0000-000000000010', 'PT-0001', '2025-01-10', '2025-01-10', '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03',
+ ('c0a70000-0000-0000-0000-000000000023', 'c0a70000-0000-0000-0000-000000000020', 'c0a70000-0000-0000-0000-000000000010', 'PT-0001', '2025-01-10', '2025-01-10', '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03',
   'c0a70000-0000-0000-0000-000000000001', 300, 0, 0, '2025-01-15', 0, false, 0, false, false, false, false, false, false, '2025-12-31'),
- ('c0a70000-0000-0000-0000-000000000021', 'c0a70000-0000-0000-0000-000000000010', 'ET-0001', '2025-06-01', '2025-06-01', '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03',
+ ('c0a70000-0000-0000-0000-000000000023', 'c0a70000-0000-0000-0000-000000000021', 'c0a70000-0000-0000-0000-000000000010', 'ET-0001', '2025-06-01', '2025-06-01', '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03',
   'c0a70000-0000-0000-0000-000000000001', 0, 0, 0, '2025-06-10', 0, false, 1, false, false, false, false, false, false, NULL);
 INSERT INTO crm.negociospropostas (propostaopcao, documento, id_cliente, datacriacao, datadevalidade, numero, usuariocriador, status)
 VALUES ('c0a70000-0000-0000-0000-000000000022', 'c0a70000-0000-0000-0000-000000000020', 'c0a70000-0000-0000-0000-000000000001', '2025-01-10', '2025-02-10', '1',
