@@ -1,12 +1,7 @@
 -- Shared by the db/40_sistema_*.sql screens (Sistema, Tabela Padrão, Cadastro, Parceiros): the
--- api result helpers, the address and sharing-set row types the *API models nest, and the saving
+-- address and sharing-set row types the *API models nest, and the saving
 -- of an address (ns.api_endereco_v2, the InformacaoAdicional address editor).
 
--- Result of an api function: {"Codigo":"OK"|"ERRO","Mensagem":...}.
-CREATE OR REPLACE FUNCTION ns.api_resultado_ok(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'OK', 'Mensagem', p_mensagem))::ns.api_resultado $$;
-CREATE OR REPLACE FUNCTION ns.api_resultado_erro(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'ERRO', 'Mensagem', p_mensagem))::ns.api_resultado $$;
 
 -- A DateTime left at its default (01-01-0001) means no date.
 CREATE FUNCTION ns.data_informada(p timestamp) RETURNS timestamp

@@ -33,7 +33,6 @@ CREATE VIEW ns.vw_estabelecimentos_locacoes AS
 SELECT estabelecimento, empresa, codigo, descricao, nomefantasia FROM ns.estabelecimentos;
 
 -- Establishments each user group works with (EstabelecimentoGrupoUsuarioEntity).
-ALTER TABLE ns.usuarios ADD COLUMN grupodeusuario uuid;
 CREATE TABLE ns.gruposdeusuariosestabelecimentos (
     grupodeusuario uuid NOT NULL,
     estabelecimento uuid NOT NULL,

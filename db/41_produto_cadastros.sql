@@ -13,18 +13,6 @@ ALTER TABLE estoque.itens ADD COLUMN codigobarra text;
 ALTER TABLE locacoes.gruposdeestoqueslocaisdeestoques ADD COLUMN grupodeestoquelocaldeestoque uuid NOT NULL DEFAULT gen_random_uuid();
 ALTER TABLE locacoes.lancamentomultiploativos ALTER COLUMN lastupdate SET DEFAULT now();
 
--- Result of an api function: {"Codigo":"OK"|"ERRO","Mensagem":...} (same helpers as db/40_sistema_apoio.sql).
-CREATE OR REPLACE FUNCTION ns.api_resultado_ok(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'OK', 'Mensagem', p_mensagem))::ns.api_resultado $$;
-CREATE OR REPLACE FUNCTION ns.api_resultado_erro(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'ERRO', 'Mensagem', p_mensagem))::ns.api_resultado $$;
-
--- One sharing set (conjunto) of a register, as EntidadeCompartilhadoraAPI sends it (also declared
--- by db/40_sistema_apoio.sql; created here only when missing).
-DO $$ BEGIN
-    CREATE TYPE ns.tp_entidadecompartilhadora AS (entidadecompartilhadora text, empresa text, tipo int4);
-EXCEPTION WHEN duplicate_object THEN NULL;
-END $$;
 
 -- The key a new record gets: the one the screen generated, else a new one (an empty Guid is none).
 CREATE FUNCTION estoque.chave_nova(p uuid) RETURNS uuid

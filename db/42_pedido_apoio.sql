@@ -1,12 +1,7 @@
--- Shared by the db/42_pedido_*.sql files (menu page Pedido, order side): the api result helpers,
--- the "nothing informed" rules of the values the *API models send, and the columns the order
--- screens read that the entity-derived tables lack.
+-- Shared by the db/42_pedido_*.sql files (menu page Pedido, order side): the "nothing informed"
+-- rules of the values the *API models send, and the columns the order screens read that the
+-- entity-derived tables lack.
 
--- Result of an api function: {"Codigo":"OK"|"ERRO","Mensagem":...}.
-CREATE OR REPLACE FUNCTION ns.api_resultado_ok(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'OK', 'Mensagem', p_mensagem))::ns.api_resultado $$;
-CREATE OR REPLACE FUNCTION ns.api_resultado_erro(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'ERRO', 'Mensagem', p_mensagem))::ns.api_resultado $$;
 
 -- A Guid left empty (all zeros) means no reference.
 CREATE FUNCTION crm.id_informado(p uuid) RETURNS uuid
