@@ -213,11 +213,10 @@ namespace Dalnovio.Feature.Negocio
             #region Path Externo
             string path;
 
-            // The trailing backslash is added before the quotes, giving "C:\out\". The closing
-            // quote then sits right after a backslash, which the Windows argument parsing rules
-            // can read as an escaped quote.
+            // The trailing backslash is doubled before the closing quote, giving "C:\out\\", so
+            // the quote is not read as escaped and the program gets C:\out\.
             string versao = this.be_path.EditValue.ToString();
-            versao = versao + "\\";
+            versao = versao + "\\\\";
             versao = "\"" + versao + "\"";
 
             ConfiguracoesController controller_config = new ConfiguracoesController();
