@@ -46,8 +46,8 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         public void GrupoDeComponenteSavedOnItsScreenIsListedChangedAndDeleted()
         {
             var browser = new GrupoComponenteViewBrowser();
-            // What ShowBrowser<GrupoComponenteViewBrowser>(parent, Web) does, keeping the browser.
-            var tela = Tela.Abre(janela => YodaLayoutViewDesigner.ConfigureLayoutViewBrowserEdit(browser, YodaViewLayoutMode.Web).Show(janela, false));
+            // What the route's ShowBrowser<GrupoComponenteViewBrowser>(parent, Web) does in the program's window, keeping the browser.
+            var tela = Tela.Abre(null, null, null, janela => YodaLayoutViewDesigner.ConfigureLayoutViewBrowserEdit(browser, YodaViewLayoutMode.Web).Show(janela, false));
             var novo = ((YodaLayoutViewBaseBrowser)browser.GetLayoutView()).sb_new_record;
             var salvar = Tela.Todos(tela).OfType<SimpleButton>().First(b => b.Text == "Salvar");
             var campos = Tela.Todos(tela).OfType<TextEdit>().Where(t => !(t is ButtonEdit)).ToList();
@@ -90,7 +90,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
 
             var repetido = controller.Insert(new ComponenteEntity { componente = Guid.NewGuid(), codigo = componente.codigo, grupodecomponente = grupo.grupodecomponente });
             Assert.Equal("Já existe um componente com o código " + componente.codigo, repetido.Mensagem);
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<ComponenteViewBrowser>(janela, YodaViewLayoutMode.Web))).Single(l => l.Contains(componente.codigo));
+            var linha = Tela.Linhas(Tela.Abre("Produto", "Componente", "Componente")).Single(l => l.Contains(componente.codigo));
             Assert.Contains(grupo.codigo, linha);
             Assert.Contains((string)Tela.Sql("select codigo from estoque.produtos where produto = @p0", produto), linha);
             Assert.Equal("O grupo de componente está em uso e não pode ser excluído", new GrupoComponenteController().Delete(grupo).Mensagem);
@@ -107,7 +107,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             var controller = new LocalDeEstoqueController();
             var id = Local();
             var local = controller.RetriveOne(l => l.localdeestoque == id);
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<LocalDeEstoqueViewBrowser>(janela, YodaViewLayoutMode.Web))).Single(l => l.Contains(local.codigo));
+            var linha = Tela.Linhas(Tela.Abre("Produto", "Produto", "Local de Estoque")).Single(l => l.Contains(local.codigo));
             Assert.Contains("0101", linha);
 
             var repetido = controller.Insert(new LocalDeEstoqueEntity { localdeestoque = Guid.NewGuid(), codigo = local.codigo, nome = "Outro", estabelecimento = Tela.Estabelecimento });
@@ -130,7 +130,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             Assert.Equal(Tela.Grupo, Tela.Sql("select id_grupo_empresarial from estoque.categoriasdeprodutos where categoriadeproduto = @p0", filha.categoriadeproduto));
             Assert.Equal(pai.codigo, Tela.Sql("select p.codigo from servicos.catalogosdeofertas c join servicos.catalogosdeofertas p on p.catalogodeoferta = c.catalogodeoferta_pai where c.categoriadeproduto = @p0", filha.categoriadeproduto));
             Assert.Equal(pai.codigo, Tela.Sql("select p.codigo from servicos.tiposobjetosservicos t join servicos.tiposobjetosservicos p on p.tipoobjetoservico = t.tipoobjetoservico_pai where t.categoriadeproduto = @p0", filha.categoriadeproduto));
-            var linhas = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<CategoriaProdutoViewBrowser>(janela, YodaViewLayoutMode.Web)));
+            var linhas = Tela.Linhas(Tela.Abre("Produto", "Produto", "Categoria"));
             Assert.Contains(linhas, l => l.StartsWith("Código: " + pai.codigo));
             Assert.Contains(linhas, l => l.StartsWith(">Código: " + filha.codigo));
 
@@ -145,7 +145,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             var controller = new ProdutoController();
             var id = Produto(false);
             var produto = controller.RetriveOne(p => p.produto == id);
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<ProdutoViewBrowser>(janela, YodaViewLayoutMode.Web))).Single(l => l.Contains(produto.codigo));
+            var linha = Tela.Linhas(Tela.Abre("Produto", "Produto", "Produto")).Single(l => l.Contains(produto.codigo));
             Assert.Contains("73084000 | Escoramento", linha);
             Assert.Equal(produto.codigo, Tela.Sql("select item from estoque.vw_itens_locacao where produto = @p0", produto.produto));
             Assert.Equal(produto.codigo, Tela.Sql("select codigo from servicos.servicoscatalogo where produto = @p0", produto.produto));
@@ -177,7 +177,9 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             var controller = new CategoriaAtivoController();
             var categoria = new CategoriaAtivoEntity { tipoobjetoservico = Guid.NewGuid(), codigo = Tela.Codigo("CE"), descricao = "Betoneiras", usanumeroserie = true };
             Ok(controller.Insert(categoria));
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<CategoriaAtivoEquipamentoViewBrowser>(janela, YodaViewLayoutMode.Web))),
+            // PageAtivo's route: the program's window holds no Equipamento page (README).
+            var rota = new Dalnovio.Locacoes.PageGroupAtivoEquipamento().GetRoutes().Single(r => r.Caption == "Categoria de Equipamento");
+            Assert.Contains(Tela.Linhas(Tela.Abre(null, null, null, janela => rota.Execute(janela))),
                 l => l.StartsWith("Código: " + categoria.codigo));
             categoria.descricao = "Betoneiras 400 l";
             Ok(controller.Update(categoria));

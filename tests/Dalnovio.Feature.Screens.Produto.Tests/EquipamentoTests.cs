@@ -49,7 +49,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             var equipamento = controller.RetriveByID(novo);
             Assert.Equal(true, Tela.Sql("select afirmacao from estoque.ativos_atributos where objetoservico = @p0 and id_atributo = @p1", equipamento.objetoservicobase, atributo.atributo));
             Assert.Matches("^[0-9]+$", equipamento.codigo);
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<BaseAtivoViewBrowser>(janela, YodaViewLayoutMode.Web))).Single(l => l.Contains(equipamento.numero_serie));
+            var linha = Tela.Linhas(Tela.Abre("Produto", "Produto", "Equipamento")).Single(l => l.Contains(equipamento.numero_serie));
             Assert.Contains("Disponível", linha);
 
             Ok(controller.TornarIndisponivel(equipamento, true));
@@ -79,6 +79,26 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             Assert.Contains("Locação: Construtora Exemplo", rastro);
             Assert.Contains(rastro, r => r.StartsWith("Cadastro: Almoxarifado"));
             Assert.Equal("O equipamento possui locações e não pode ser excluído", controller.Delete(equipamento).Mensagem);
+        }
+
+        [Fact]
+        public void InserirAtributosPicksAComponentOfTheAttributesGroupForTheEquipment()
+        {
+            var produto = CadastroTests.Produto(true);
+            var grupo = new GrupoComponenteEntity { grupodecomponente = Guid.NewGuid(), codigo = Tela.Codigo("GC"), descricao = "Motores" };
+            Ok(new GrupoComponenteController().Insert(grupo));
+            var componente = new ComponenteEntity { componente = Guid.NewGuid(), codigo = Tela.Codigo("M"), descricao = "Motor 2 cv", grupodecomponente = grupo.grupodecomponente,
+                                                    id_item = (Guid)Tela.Sql("select id from estoque.itens where produto = @p0", produto) };
+            Ok(new ComponenteController().Insert(componente));
+            var atributo = new AtributoEntity { atributo = Guid.NewGuid(), id_produto = produto, tipo = TipoAtributo.Componente, id_grupocomponente = grupo.grupodecomponente, descricao = "Motor", obrigatorio = true };
+            Ok(new AtributoController().Insert(atributo));
+            var atributos = new List<AtivoAtributoEntity> { new AtivoAtributoEntity { ativoatributo = Guid.NewGuid(), id_atributo = atributo.atributo, Atributo = atributo } };
+
+            var tela = new Ativo_Atributo(atributos);
+            tela.Show();
+            Tela.Todos(tela).OfType<DevExpress.XtraEditors.SearchLookUpEdit>().Single().EditValue = componente.codigo;
+            tela.Close();
+            Assert.Equal(componente.componente, atributos[0].id_componente);
         }
 
         [Fact]
@@ -119,7 +139,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             var itens = new BaseAtivoMultiploItemController();
             string[] series = { Tela.Codigo("S"), Tela.Codigo("S") };
             Ok(itens.Insert(new BaseAtivoMultiploItemEntity { id = Guid.NewGuid(), numero_serie = series[0], lancamentomultiploativo = lancamento.id }));
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<BaseAtivoMultiploViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.Contains("123"));
+            Assert.Contains(Tela.Linhas(Tela.Abre("Produto", "Produto", "Lançamento Múltiplo Equipamento")), l => l.Contains("123"));
 
             Assert.Equal("A quantidade de números de série informados (1) difere da quantidade de itens do lançamento (2)", controller.Processar(lancamento).Mensagem);
             Ok(itens.Insert(new BaseAtivoMultiploItemEntity { id = Guid.NewGuid(), numero_serie = series[1], lancamentomultiploativo = lancamento.id }));
@@ -149,7 +169,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
                                                              produto = equipamento.produto.ToString(), objetoservicobase = equipamento.objetoservicobase.ToString() }));
             Assert.Equal(equipamento.numero_serie, controller.GetAtivos(movimento).Single().numero_serie);
             var codigo = controller.RetriveByID(movimento).codigo;
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<MovimentoViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.Contains("Código</b>: " + codigo + "<"));
+            Assert.Contains(Tela.Linhas(Tela.Abre("Produto", "Produto", "Movimento")), l => l.Contains("Código</b>: " + codigo + "<"));
 
             Ok(controller.Processar(movimento));
             Assert.Equal(destino, Tela.Sql("select localdeestoque from servicos.objetosservicosbase where objetoservicobase = @p0", equipamento.objetoservicobase));
@@ -169,7 +189,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
                                                      objetoservicobase = equipamento.objetoservicobase, servicotecnico = servico, quantidade = 2, valor = 35.5 };
             var controller = new CustoOperacionalController();
             Ok(controller.Insert(custo));
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<CustoOperacionalViewBrowser>(janela, YodaViewLayoutMode.Desktop))).Single(l => l.Contains(equipamento.numero_serie));
+            var linha = Tela.Linhas(Tela.Abre("Produto", "Consulta", "Custo Operacional ")).Single(l => l.Contains(equipamento.numero_serie));
             Assert.Contains("Troca de roda", linha);
 
             custo.valor = 0;

@@ -1,6 +1,7 @@
 // Stock groups, groups of establishments, the balances (Saldo Disponível, Saldo de ativos by
 // establishment, stock place and stock group) and the Consulta's Listagem de Ativos.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Dalnovio.API;
@@ -40,7 +41,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             Assert.Equal("0101", locais.RetriveOne(l => l.localdeestoque == local).codigo_estabelecimento);
             Assert.Equal("Só é permitido adicionar um estoque de cada estabelecimento.", locais.Insert(new GrupoDeEstoqueLocalDeEstoqueEntity
                 { grupodeestoquelocaldeestoque = Guid.NewGuid(), grupodeestoque = grupo.grupodeestoque, localdeestoque = outro }).Mensagem);
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<GrupoDeEstoqueViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.StartsWith(grupo.codigo));
+            Assert.Contains(Tela.Linhas(Tela.Abre("Produto", "Produto", "Grupo de Estoque")), l => l.StartsWith(grupo.codigo));
 
             grupo.descricao = "Depósitos centrais";
             Ok(new GrupoDeEstoqueController().Update(grupo));
@@ -56,7 +57,7 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             var itens = new GrupoAtivoEstabelecimentoItemController();
             Ok(itens.Insert(new GrupoAtivoEstabelecimentoItemEntity { id = Guid.NewGuid(), grupo_ativo_estabelecimento = grupo.id, estabelecimento = Tela.Estabelecimento }));
             Assert.Equal("O estabelecimento já está no grupo", itens.Insert(new GrupoAtivoEstabelecimentoItemEntity { id = Guid.NewGuid(), grupo_ativo_estabelecimento = grupo.id, estabelecimento = Tela.Estabelecimento }).Mensagem);
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<GrupoAtivoEstabelecimentoViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.StartsWith(grupo.codigo));
+            Assert.Contains(Tela.Linhas(Tela.Abre("Produto", "Produto", "Grupo de Ativos por Estabelecimento")), l => l.StartsWith(grupo.codigo));
 
             grupo.descricao = "Região Sudeste";
             Ok(new GrupoAtivoEstabelecimentoController().Update(grupo));
@@ -73,24 +74,22 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             EquipamentoTests.Equipamento(produto, local);
             EquipamentoTests.Equipamento(produto, local);
             string codigo = (string)Tela.Sql("select codigo from estoque.produtos where produto = @p0", produto);
-            string empresarial = MiscelaniaExtensionString.ToQuotedStr(SimpleSingleton<SessionEntidadeEmpresarialSingleton>.GetInstance().GetCurrent().id);
 
-            // The three balance routes push the current grupo empresarial and open in Desktop mode.
-            var porEstabelecimento = new SaldoAtivoViewBrowser();
-            porEstabelecimento.PushParameter("PARAM1", empresarial);
-            Assert.Contains(">" + codigo + " | Escora metálica | 2", Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser(janela, porEstabelecimento, YodaViewLayoutMode.Desktop))));
-            var porLocal = new SaldoAtivoLocalEstoqueViewBrowser();
-            porLocal.PushParameter("PARAM1", empresarial);
-            Assert.Contains(">>" + codigo + " | Escora metálica | 2", Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser(janela, porLocal, YodaViewLayoutMode.Desktop))));
-            var porGrupo = new SaldoAtivoGrupoEstoqueViewBrowser();
-            porGrupo.PushParameter("PARAM1", empresarial);
-            var linhas = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser(janela, porGrupo, YodaViewLayoutMode.Desktop)));
-            Assert.Contains(grupo.codigo + " | Depósitos | 2", linhas);
+            Assert.Contains(">" + codigo + " | Escora metálica | 2", Tela.Linhas(Tela.Abre("Produto", "Produto", "Saldo de ativos")));
+            Assert.Contains(">>" + codigo + " | Escora metálica | 2", Tela.Linhas(Tela.Abre("Produto", "Produto", "Saldo de ativos - Local de Estoque")));
+            Assert.Contains(grupo.codigo + " | Depósitos | 2", Tela.Linhas(Tela.Abre("Produto", "Produto", "Saldo de ativos - Grupos de Estoques")));
 
-            // Saldo Disponível: the browser the form opens for the chosen establishment.
-            var disponivel = new SaldoDisponivelViewBrowser();
-            disponivel.PushParameter("PARAM1", Tela.Estabelecimento.ToString().ToQuotedStr());
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser(janela, disponivel, YodaViewLayoutMode.Web))), l => l.Contains(codigo) && l.EndsWith("2"));
+            List<string> linhas = null;
+            var mensagens = Tela.AbreModal("Produto", "Produto", "Saldo Disponível", tela =>
+            {
+                var aplicar = Tela.Todos(tela).OfType<SimpleButton>().Single(b => b.Text == "Aplicar");
+                aplicar.PerformClick(); Tela.Espera(500);
+                Tela.Todos(tela).OfType<SearchLookUpEdit>().Single().EditValue = Tela.Estabelecimento; Tela.Espera(1000);
+                aplicar.PerformClick(); Tela.Espera(3000);
+                linhas = Tela.Linhas(tela);
+            });
+            Assert.Contains(mensagens, m => m.EndsWith("Selecione o estabelecimento para prosseguir."));
+            Assert.Contains(linhas, l => l.Contains(codigo) && l.EndsWith("2"));
         }
 
         [Fact]
@@ -98,18 +97,20 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         {
             var equipamento = EquipamentoTests.Equipamento();
             string produto = (string)Tela.Sql("select especificacao from estoque.produtos where produto = @p0", equipamento.produto);
-            var tela = new RelatorioOperacionalAtivos { MdiParent = Tela.Janela };
-            tela.Show();
-            var agrupador = Tela.Todos(tela).OfType<RadioGroup>().Single();
-            var aplicar = Tela.Todos(tela).OfType<SimpleButton>().Single(b => b.Text == "Aplicar");
-
-            agrupador.SelectedIndex = 2;
-            aplicar.PerformClick(); Tela.Espera(3000);
-            Assert.Contains(Tela.Linhas(tela), l => l.Contains(equipamento.numero_serie) && l.Contains("Disponível"));
-            agrupador.SelectedIndex = 1;
-            aplicar.PerformClick(); Tela.Espera(3000);
-            Assert.Contains(Tela.Linhas(tela), l => l.Contains(produto));
-            tela.Close();
+            List<string> porSerie = null, porProduto = null;
+            Tela.AbreModal("Produto", "Consulta", "Listagem de Ativos ", tela =>
+            {
+                var agrupador = Tela.Todos(tela).OfType<RadioGroup>().Single();
+                var aplicar = Tela.Todos(tela).OfType<SimpleButton>().Single(b => b.Text == "Aplicar");
+                agrupador.SelectedIndex = 2;
+                aplicar.PerformClick(); Tela.Espera(3000);
+                porSerie = Tela.Linhas(tela);
+                agrupador.SelectedIndex = 1;
+                aplicar.PerformClick(); Tela.Espera(3000);
+                porProduto = Tela.Linhas(tela);
+            });
+            Assert.Contains(porSerie, l => l.Contains(equipamento.numero_serie) && l.Contains("Disponível"));
+            Assert.Contains(porProduto, l => l.Contains(produto));
         }
     }
 }

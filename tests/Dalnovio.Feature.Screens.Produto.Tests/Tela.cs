@@ -1,6 +1,7 @@
 // The Produto and Equipamento screens as the program shows them: a login (behind the licence
-// check, through CoreApplicationAuthenticationController), a main window the routes open their
-// screens in, the rows a screen lists once loaded, and plain SQL to look at what was saved.
+// check, through CoreApplicationAuthenticationController), the program's window whose ribbon
+// routes open the screens, the rows a screen lists once loaded, and plain SQL to look at what was
+// saved.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,7 +12,6 @@ using System.Windows.Forms;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.CoreApplication;
-using Dalnovio.Framework.Yoda;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
@@ -30,17 +30,15 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         public static readonly Guid Estabelecimento = Guid.Parse("6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03");
         public static readonly Guid Unidade = Guid.Parse("6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2b01");
         public static readonly Guid Figura = Guid.Parse("6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2b11");
-        static Form janela;
 
-        /// <summary>Logs in as ADMIN once, as the login form does.</summary>
+        /// <summary>Shows the program's window once (its screens load when shown; the login its first
+        /// showing runs takes the test host's arguments for the suite's and fails, logging no one
+        /// in) and logs in as ADMIN.</summary>
         public static void Login()
         {
             if (SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession()?.User != null) return;
-            File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dalnovio.ini"),
-                "[Conexao Default]\nProvider=PostgreSQL\nServidor=127.0.0.1\nDatabase=" + TestDatabase.Name + "\nPorta=5432\n");
-            var ini = new DataBaseIniFileManager();
-            ini.Init();
-            CoreApplicationAuthenticationController.Validate("ADMIN", "admin", ini.GetModel(0), true);
+            if (!ProgramWindow.Window().Visible) Dialogs.Run(() => { try { ProgramWindow.Window().Show(); } catch (FormatException) { } Espera(1000); });
+            ProgramWindow.Login();
         }
 
         public static string Codigo(string prefixo) => prefixo + Guid.NewGuid().ToString("N").Substring(0, 6).ToUpper();
@@ -51,32 +49,39 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             while (relogio.ElapsedMilliseconds < ms) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
         }
 
-        /// <summary>The main window the routes open their screens in.</summary>
-        public static Form Janela
+        /// <summary>Clicks the ribbon route (page, group, caption) of the program's window, or runs
+        /// the given route action on it, and returns its screen once its list is loaded (its caption ends with
+        /// the number of rows).</summary>
+        public static Form Abre(string pagina, string grupo, string rota, Action<Control> fora = null)
         {
-            get
+            Login();
+            foreach (var aberta in ProgramWindow.Window().MdiChildren) aberta.Close();
+            Form tela;
+            if (fora == null) tela = ProgramWindow.Open(pagina, grupo, rota);
+            else { fora(ProgramWindow.Window()); tela = ProgramWindow.Window().MdiChildren.Last(); }
+            var relogio = Stopwatch.StartNew();
+            while (!Regex.IsMatch(tela.Text, @"\(\d+\)$"))
             {
-                if (janela == null) { janela = new Form { IsMdiContainer = true, Width = 1280, Height = 900 }; janela.Show(); }
-                return janela;
+                if (relogio.ElapsedMilliseconds > 30000) throw new TimeoutException("A tela não carregou: " + tela.Text);
+                Espera(200);
             }
+            Espera(500);
+            return tela;
         }
 
-        /// <summary>Runs a route's action on the main window and returns the screen once its list is
-        /// loaded (its caption ends with the number of rows).</summary>
-        public static Form Abre(Action<Control> rota)
+        /// <summary>Clicks a route that opens a modal window and runs the steps on it; returns the
+        /// texts of the message boxes they raised (closed as they open).</summary>
+        public static List<string> AbreModal(string pagina, string grupo, string rota, Action<Form> passos)
         {
-            foreach (var aberta in Janela.MdiChildren) aberta.Close();
             Login();
-            rota(Janela);
-            var relogio = Stopwatch.StartNew();
-            Form tela = null;
-            while (relogio.ElapsedMilliseconds < 30000)
+            Form janela = null;
+            var vistas = Dialogs.Run(() => ProgramWindow.Open(pagina, grupo, rota), f =>
             {
-                Espera(200);
-                tela = Janela.MdiChildren.LastOrDefault();
-                if (tela != null && Regex.IsMatch(tela.Text, @"\(\d+\)$")) { Espera(500); return tela; }
-            }
-            throw new TimeoutException("A tela não carregou: " + tela?.Text);
+                if (f.GetType().Namespace == "System.Windows.Forms") return true;
+                if (janela == null) { janela = f; f.BeginInvoke(new Action(() => { try { passos(f); } finally { f.Close(); } })); }
+                return false;
+            });
+            return vistas.Where(v => janela == null || !v.StartsWith(janela.Text + ":")).ToList();
         }
 
         public static IEnumerable<Control> Todos(Control raiz) => raiz.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Todos(c)));
