@@ -62,7 +62,7 @@ namespace Dalnovio.Feature.InformacaoAdicional
         {
             base.Bind(a_entity);
 
-            BindTo(te_primeiro_nome, "nome");
+            BindTo(te_primeiro_nome, "primeironome");
             BindTo(te_sobrenome, "sobrenome");
             BindTo(te_cargo, "cargo");
             BindTo(te_email, "email");
