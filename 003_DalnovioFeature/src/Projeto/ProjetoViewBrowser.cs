@@ -33,6 +33,7 @@ namespace Dalnovio.Feature.Projeto
         public override void RegisterRequestsActions()
         {
             base.RegisterRequestsActions();
+            RegisterRequestEvent(a_sender => new ProjetoController().Delete(a_sender as ProjetoEntity), YodaViewAutoSaveRule.Delete);
             GerenciaPermissoes();
 
         }
