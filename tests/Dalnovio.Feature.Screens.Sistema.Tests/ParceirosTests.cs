@@ -1,0 +1,45 @@
+// Parceiros page: Responsável Financeiro (ClienteViewBrowser with its modal ClienteViewEdit and
+// main address).
+using System;
+using Dalnovio.Feature.Participante;
+using Xunit;
+
+namespace Dalnovio.Feature.Screens.Tests
+{
+    public class ParceirosTests
+    {
+        public ParceirosTests() { Tela.Entrar(); }
+
+        [Fact]
+        public void ClienteIsCreatedWithItsAddressAndRemovedAndNeedsARazaoSocial()
+        {
+            var browser = Tela.Abrir<ClienteViewBrowser>();
+            try
+            {
+                Tela.Modal(() => Tela.Botoes(browser).sb_new_record.PerformClick(), janela =>
+                {
+                    Tela.Preencher(janela, "Qualificação", Qualificacao.PessoaJuridicaGeral);
+                    Tela.Preencher(janela, "CNPJ", "11222333000181", "Tipo de Logradouro", "R", "Logradouro", "da Assembleia", "CEP", "20040002",
+                        "Número", "10", "Bairro", "Centro", "Município", "3304557");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"));
+                    Assert.Equal("A razão social é obrigatória", Tela.Erro(janela, "Nome"));
+                    Tela.Preencher(janela, "Nome", "Construtora Exemplo Ltda");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"), 5000);
+                });
+                Assert.Equal("Construtora Exemplo Ltda|da Assembleia|Rio de Janeiro", Tela.Sql(
+                    "select p.nome || '|' || e.logradouro || '|' || e.cidade from ns.pessoas p join ns.enderecos e on e.id_pessoa = p.id where p.cnpj = '11222333000181'"));
+
+                Tela.Clicar(Tela.Botoes(browser).sb_refresh);
+                Tela.Selecionar(browser, c => c.nome == "Construtora Exemplo Ltda");
+                Assert.Contains("Pergunta: Deseja realmente excluir este registro?", Tela.Clicar(Tela.Botoes(browser).sb_remove_record, 3000));
+                // The client leaves the session's sets and is no longer active; the pessoa stays.
+                Assert.Equal("0|0", Tela.Sql("select p.clienteativado || '|' || (select count(*) from ns.conjuntosclientes c where c.registro = p.id) from ns.pessoas p where p.cnpj = '11222333000181'"));
+            }
+            finally
+            {
+                Tela.Sql("delete from ns.enderecos where id_pessoa in (select id from ns.pessoas where cnpj = '11222333000181'); " +
+                         "delete from ns.conjuntosclientes where registro in (select id from ns.pessoas where cnpj = '11222333000181'); delete from ns.pessoas where cnpj = '11222333000181'");
+            }
+        }
+    }
+}
