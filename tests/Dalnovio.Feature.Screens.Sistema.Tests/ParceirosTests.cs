@@ -1,5 +1,5 @@
 // Parceiros page: Responsável Financeiro (ClienteViewBrowser with its modal ClienteViewEdit and
-// main address).
+// main address) and a contact added on its Contatos tab (ContatoViewEdit, modal over it).
 using System;
 using Dalnovio.Feature.Participante;
 using Xunit;
@@ -39,6 +39,32 @@ namespace Dalnovio.Feature.Screens.Tests
             {
                 Tela.Sql("delete from ns.enderecos where id_pessoa in (select id from ns.pessoas where cnpj = '11222333000181'); " +
                          "delete from ns.conjuntosclientes where registro in (select id from ns.pessoas where cnpj = '11222333000181'); delete from ns.pessoas where cnpj = '11222333000181'");
+            }
+        }
+
+        [Fact]
+        public void ContatoIsAddedToAClienteAndNeedsAFirstName()
+        {
+            var cliente = Tela.Cliente("Obras Centro Ltda", "45997418000153");
+            var browser = Tela.Abrir<ClienteViewBrowser>();
+            try
+            {
+                Tela.Selecionar(browser, c => c.id == cliente);
+                Tela.Modal(() => Tela.Botoes(browser).sb_alter_record.PerformClick(), janela =>
+                    Tela.Modal(() => Tela.Novo(janela, "Contatos").PerformClick(), contato =>
+                    {
+                        Tela.Preencher(contato, "Sobrenome", "Souza", "E-mail", "ana@exemplo.example");
+                        Tela.Clicar(Tela.Botao(contato, "Salvar"));
+                        Assert.Equal("O primeiro nome é obrigatório", Tela.Erro(contato, "Primeiro Nome"));
+                        Tela.Preencher(contato, "Primeiro Nome", "Ana");
+                        Tela.Clicar(Tela.Botao(contato, "Salvar"), 4000);
+                    }));
+                Assert.Equal("Ana Souza|ana@exemplo.example", Tela.Sql("select nome || '|' || email from ns.contatos where id_pessoa = @p0", cliente));
+            }
+            finally
+            {
+                Tela.Sql("delete from ns.contatos where id_pessoa = @p0", cliente);
+                Tela.ExcluirCliente(cliente);
             }
         }
     }

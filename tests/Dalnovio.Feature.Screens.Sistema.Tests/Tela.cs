@@ -19,6 +19,7 @@ namespace Dalnovio.Feature.Screens.Tests
     {
         public const string Grupo = "6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a01", Empresa = "6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a02", Estabelecimento = "6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03";
         static Form principal;
+        static int profundidade;
 
         public static void Entrar() => ProgramWindow.Login();
 
@@ -90,6 +91,17 @@ namespace Dalnovio.Feature.Screens.Tests
         /// <summary>The message an editor shows for a rule it breaks.</summary>
         public static string Erro(Control raiz, string rotulo) => Item(raiz, rotulo).OptionsToolTip.ToolTip;
 
+        /// <summary>The new-record button of a browser on a tab page (caption and row count; its header adds it sixth), the page selected.</summary>
+        public static SimpleButton Novo(Control raiz, string aba)
+        {
+            Func<ButtonEdit> busca = () => Todos(raiz).OfType<DevExpress.XtraTab.XtraTabPage>().Where(p => p.Text.StartsWith(aba)).SelectMany(Todos).OfType<ButtonEdit>().FirstOrDefault();
+            for (int i = 0; i < 40 && busca() == null; i++) Esperar(500);
+            var pagina = Todos(raiz).OfType<DevExpress.XtraTab.XtraTabPage>().First(p => p.Text.StartsWith(aba));
+            ((DevExpress.XtraTab.XtraTabControl)pagina.Parent).SelectedTabPage = pagina;
+            Esperar(500);
+            return (SimpleButton)busca().Parent.Controls[5];
+        }
+
         public static SimpleButton Botao(Control raiz, string texto) => Todos(raiz).OfType<SimpleButton>().First(b => b.Text == texto && b.Visible);
 
         /// <summary>An edit view's remove button: the one its header adds after "Salvar".</summary>
@@ -120,8 +132,13 @@ namespace Dalnovio.Feature.Screens.Tests
         {
             Form janela = null;
             Exception erro = null;
-            var mensagens = Dialogs.Run(abrir, f =>
+            // Inside another Modal's window the innermost one looks after the windows.
+            int nivel = ++profundidade;
+            var antes = Application.OpenForms.Cast<Form>().ToList();
+            List<string> mensagens;
+            try { mensagens = Dialogs.Run(abrir, f =>
             {
+                if (nivel != profundidade || antes.Contains(f)) return false;
                 if (Mensagem(f)) return Sim(f);
                 if (janela != null) return f != janela;
                 janela = f;
@@ -139,7 +156,8 @@ namespace Dalnovio.Feature.Screens.Tests
                 };
                 inicio.Start();
                 return false;
-            });
+            }); }
+            finally { profundidade--; }
             if (erro != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(erro).Throw();
             return mensagens;
         }
