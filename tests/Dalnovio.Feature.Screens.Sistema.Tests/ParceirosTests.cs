@@ -1,5 +1,5 @@
 // Parceiros page: Responsável Financeiro (ClienteViewBrowser with its modal ClienteViewEdit and
-// main address) and a contact added on its Contatos tab (ContatoViewEdit, modal over it).
+// main address), a contact added on its Contatos tab (ContatoViewEdit, modal over it), and Pessoa Física.
 using System;
 using Dalnovio.Feature.Participante;
 using Xunit;
@@ -65,6 +65,33 @@ namespace Dalnovio.Feature.Screens.Tests
             {
                 Tela.Sql("delete from ns.contatos where id_pessoa = @p0", cliente);
                 Tela.ExcluirCliente(cliente);
+            }
+        }
+
+        [Fact]
+        public void PessoaFisicaIsCreatedWithItsAddressAndNeedsAName()
+        {
+            var categoria = Guid.NewGuid();
+            Tela.Sql("insert into ns.categoriaspessoasfisicas (categoriapessoafisica, codigo, descricao, id_grupoempresarial) values (@p0, 'PAC', 'Paciente', @p1)", categoria, Guid.Parse(Tela.Grupo));
+            var browser = Tela.Abrir<Dalnovio.Feature.PessoaFisica.PessoaFisicaViewBrowser>();
+            try
+            {
+                Tela.Modal(() => Tela.Botoes(browser).sb_new_record.PerformClick(), janela =>
+                {
+                    Tela.Preencher(janela, "Categoria", categoria, "CPF", "52998224725", "Sexo", Dalnovio.Common.Utils.Sexo.Feminino, "Tipo de Logradouro", "R",
+                        "Logradouro", "da Assembleia", "CEP", "20040002", "Número", "10", "Bairro", "Centro", "Município", "3304557");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"));
+                    Assert.Equal("O nome é obrigatório", Tela.Erro(janela, "Nome"));
+                    Tela.Preencher(janela, "Nome", "Maria da Silva");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"), 5000);
+                });
+                Assert.Equal("Maria da Silva|da Assembleia", Tela.Sql(
+                    "select p.nome || '|' || e.logradouro from ns.pessoasfisicas p join ns.enderecos e on e.id_pessoafisica = p.pessoafisica where p.cpf = '52998224725'"));
+            }
+            finally
+            {
+                Tela.Sql("delete from ns.enderecos where id_pessoafisica in (select pessoafisica from ns.pessoasfisicas where cpf = '52998224725'); " +
+                         "delete from ns.pessoasfisicas where cpf = '52998224725'; delete from ns.categoriaspessoasfisicas where categoriapessoafisica = @p0", categoria);
             }
         }
     }
