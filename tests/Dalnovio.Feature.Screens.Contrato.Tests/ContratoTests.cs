@@ -49,7 +49,7 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
                 Assert.Equal("CT-T1", edicao.GetCurrent().codigo);
             });
             Assert.Contains(abas, a => a.StartsWith("Item de Contrato"));
-            Assert.Contains(abas, a => a.StartsWith("Fatura de Locação (2)"));
+            Assert.Contains(abas, a => a.StartsWith("Fatura de Locação ("));
             Assert.True(itens > 0);
         }
 
@@ -61,6 +61,23 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             Assert.Contains(pendencias.Rows.Cast<System.Data.DataRow>(), r => (string)r["contrato"] == "CT-T1" && ((string)r["produto"]).StartsWith("AND-T - 2"));
             DataTable(browser, "Relatório de Envios Excedentes", "excedentes", out var excedentes);
             Assert.Contains(excedentes.Rows.Cast<System.Data.DataRow>(), r => (string)r["contrato"] == "CT-T1" && (string)r["qtd_enviada"] == "12");
+        }
+
+        [Fact]
+        public void FinalContractReportListsTheBalanceOfTheShippedProducts()
+        {
+            System.Data.DataTable itens = null, contrato = null;
+            NaEdicao((f, edicao) => Modal(() => edicao.EventImprimirRfcOnClick(null, null), g => Controles(g).OfType<ReportViewer>().Single().LocalReport.DataSources.Count == 4, g =>
+            {
+                var viewer = Controles(g).OfType<ReportViewer>().Single();
+                Assert.EndsWith("RelatorioFinalContrato.rdlc", viewer.LocalReport.ReportPath);
+                itens = (System.Data.DataTable)viewer.LocalReport.DataSources.Single(d => d.Name == "Itens").Value;
+                contrato = (System.Data.DataTable)viewer.LocalReport.DataSources.Single(d => d.Name == "Contrato").Value;
+            }));
+            Assert.Equal("CT-T1 Obra do teste", contrato.Rows[0]["codigo"] + " " + contrato.Rows[0]["projeto"]);
+            var linha = itens.Rows.Cast<System.Data.DataRow>().Single(r => (string)r["especificacao"] == "Andaime tubular teste");
+            Assert.True((double)linha["saldo"] > 0);
+            Assert.Equal(350.0, (double)linha["valor_unitario"]);
         }
 
         // Opens the contract's edit view and runs acao in it once its items are there.

@@ -47,6 +47,9 @@ VALUES ('c0a70000-0000-0000-0000-000000000046', 'ANDT', 'Andaimes (teste)', true
 INSERT INTO estoque.produtos (produto, codigo, especificacao, categoriadeproduto, unidadedemedida, precovenda, locacao, volume_pesobruto, valor_indenizacao)
 VALUES ('c0a70000-0000-0000-0000-000000000041', 'AND-T', 'Andaime tubular teste', 'c0a70000-0000-0000-0000-000000000046', 'c0a70000-0000-0000-0000-000000000040',
         100, true, 12.5, 350);
+INSERT INTO estoque.produtos (produto, codigo, especificacao, categoriadeproduto, unidadedemedida, precovenda, locacao)
+VALUES ('c0a70000-0000-0000-0000-000000000047', 'AND-T2', 'Andaime tubular teste 2m', 'c0a70000-0000-0000-0000-000000000046', 'c0a70000-0000-0000-0000-000000000040',
+        120, true);
 INSERT INTO servicos.servicos (id, produto, servico, descricao, valor, geracobranca)
 VALUES ('c0a70000-0000-0000-0000-000000000042', 'c0a70000-0000-0000-0000-000000000041', 'LOC-AND-T', 'Locação de andaime teste', 30, 1);
 INSERT INTO estoque.locaisdeestoques (localdeestoque, codigo, nome, estabelecimento, expedicao, enderecodiferente, tipo)
@@ -101,3 +104,23 @@ VALUES ('c0a70000-0000-0000-0000-000000000082', 'c0a70000-0000-0000-0000-0000000
 
 INSERT INTO financas.tiposanexoscontratos (tipoanexocontrato, codigo, descricao, libera_envio, id_grupoempresarial)
 VALUES ('c0a70000-0000-0000-0000-000000000090', 91, 'Contrato assinado (teste)', true, '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a01');
+
+-- The contract's "Ordens Serviços" tab reads servicos.vw_ordensservicos_locacao_v2, which issue 12
+-- (Logística, db/44_logistica_2_ordemservico.sql) writes. Where that view is not loaded yet, a
+-- plain one over the orders lets the screens list them; the real view is kept where it stands.
+DO $$ BEGIN
+IF to_regclass('servicos.vw_ordensservicos_locacao_v2') IS NULL THEN
+  CREATE VIEW servicos.vw_ordensservicos_locacao_v2 AS
+  SELECT os.ordemservico, os.numero, now()::timestamp AS data_criacao, os.situacao, ''::text AS situacao_descricao,
+         ''::text AS codigos_viagens, ''::text AS os_categoria_descricao, NULL::uuid AS ordemservicovinculada,
+         os.estabelecimento_id, NULL::uuid AS estabelecimentosolicitante, c.participante AS cliente_id, n.id_operacao,
+         0 AS origem, c.codigo AS contrato_codigo, ''::text AS observacao, '00000000-0000-0000-0000-000000000000'::uuid AS tipoordemservico_id,
+         NULL::uuid AS operacaoordemservico_id, os.negocio_id, os.os_categoria, 0 AS periodo, NULL::uuid AS pessoafisica,
+         coalesce(os.contrato_id, n.id_contrato) AS contrato, 0::numeric AS frete, false AS endereco_confirmado, coalesce(os.os_virtual, false) AS os_virtual,
+         now()::timestamp AS inicio_fim_cobranca, NULL::uuid AS id_tabela_preco_de_entrega, false AS troca_manutencao,
+         false AS gera_avaria, ''::text AS status_faturamento, ''::text AS numero_cte, ''::text AS situacao_cte,
+         ''::text AS created_by, NULL::timestamp AS created_at, ''::text AS updated_by, NULL::timestamp AS updated_at
+  FROM servicos.ordensservicos os LEFT JOIN crm.negocios n ON n.documento = os.negocio_id
+  LEFT JOIN financas.contratos c ON c.contrato = coalesce(os.contrato_id, n.id_contrato);
+END IF;
+END $$;

@@ -23,9 +23,9 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
         // A new document of the contract in its edit view, as its tab's browser opens it; saved.
         static System.Collections.Generic.List<string> NovoDocumento<E>(YodaViewEdit<E> edicao, E documento, Func<E, bool> salvo, Action<Form> dentro) where E : YodaEntity, new()
         {
-            // Ready once its detail tabs have loaded (their captions show a count).
+            // Ready once each of its detail tabs has loaded (shows its search box; their captions show a count).
             return Modal(() => YodaLayoutViewDesigner.ConfigureLayoutViewEdit(edicao, YodaViewLayoutMode.Desktop, documento).ShowModal(false, 0, 0),
-                f => Controles(f).OfType<TabPage>().Any(p => p.Text.Contains("(")), f =>
+                f => Controles(f).OfType<TabPage>().Any(p => p.Text.Contains("(")) && Controles(f).OfType<TabPage>().All(p => Controles(p).Any(c => c.Text == "Buscar...")), f =>
             {
                 Campo<DevExpress.XtraEditors.TextEdit>(f, "Motorista").Text = "Carlos";
                 // The view finishes binding a moment after its tabs load: saved once it takes the click.
@@ -102,6 +102,14 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             });
             Assert.Contains(tratamento, m => m.Contains("Pendências tratadas com sucesso!"));
             Assert.Contains(tratamento, m => m.Contains("Tratamento desfeito com sucesso!"));
+
+            // A lost piece compensated by a similar one, and the compensation removed.
+            var indenizacao = new IndenizacaoController();
+            var compensacao = new CompensacaoEntity { compensacaopeca = Guid.NewGuid(), produtocompensado = Produto, produtocompensador = Produto, documentoretorno_id = retorno, quantidade = 1 };
+            Assert.Equal("O produto compensador deve ser outro produto.", indenizacao.InsertCompensacao(compensacao).Mensagem);
+            compensacao.produtocompensador = Guid.Parse("c0a70000-0000-0000-0000-000000000047");
+            Assert.Equal("OK", indenizacao.InsertCompensacao(compensacao).Codigo);
+            Assert.Equal("OK", indenizacao.DeletCompensacao(compensacao).Codigo);
             Assert.Equal(true, Sql("select pendencia from locacoes.documentosretorno where documentoretorno = @r", ("r", retorno)));
         }
     }

@@ -49,9 +49,12 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             Assert.Equal(new[] { "Emitido", "Não Emitido" }, faturas.DataControl.DataSource.Objects().Where(x => x.id == Paga || x.id == Aberta).OrderBy(x => x.numero_titulo).Select(x => x.situacao));
             var mensagens = Editar(faturas, "TT-2", "Emitir");
             Assert.Contains(mensagens, m => m.Contains("A fatura só pode ser emitida quando o título estiver quitado"));
+            // Unprocessing the contract is refused while an invoice of it stands issued.
+            Assert.Equal("O contrato possui faturas emitidas.", new ContratoController().Desprocessar(new ContratoEntity { contrato = Guid.Parse(ContratoId) }).Mensagem);
             mensagens = Editar(faturas, "TT-1", "Cancelar");
             Assert.Contains(mensagens, m => m.Contains("Fatura foi cancelada com sucesso"));
             Assert.Equal((short)13, Sql("select situacao from ns.df_docfis where id = @f", ("f", Paga)));
+            Assert.Equal("OK", new ContratoController().Desprocessar(new ContratoEntity { contrato = Guid.Parse(ContratoId) }).Codigo);
         }
 
         // Opens the invoice of the bill in the tab's edit view and clicks one of its buttons.

@@ -1,6 +1,6 @@
-// Test support of the contract screens: the login (behind the licence check, as the shell's tests
-// do), the test data (Dados.sql, loaded once), a window that hosts the screens as the ribbon's
-// window does, and waiting for what the screens load.
+// Test support of the contract screens: the login (behind the licence check, as the program's tests
+// do), the test data (Dados.sql, loaded once), a window that hosts the screens as the program's
+// window does, and waiting for what the screens load and the windows they open.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,10 +23,7 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
         public static void Login()
         {
             var pasta = AppDomain.CurrentDomain.BaseDirectory;
-            File.WriteAllText(Path.Combine(pasta, "dalnovio.ini"), "[Conexao Default]\nProvider=PostgreSQL\nServidor=127.0.0.1\nDatabase=" + TestDatabase.Name + "\nPorta=5432\n");
-            var ini = new DataBaseIniFileManager();
-            ini.Init();
-            CoreApplicationAuthenticationController.Validate("ADMIN", "admin", ini.GetModel(0), true);
+            ProgramWindow.Login();
             if ((long)Sql("select count(*) from financas.contratos where contrato = @c", ("c", Guid.Parse(ContratoId))) == 0)
                 Sql(File.ReadAllText(Path.Combine(pasta, "Dados.sql")));
         }
@@ -43,7 +40,7 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
         }
 
         /// <summary>Opens a browser the way a ribbon route does (YodaLayoutViewDesigner.ShowBrowser) in
-        /// the MDI window, and waits for its rows.</summary>
+        /// an MDI window (the program's own, unshown here, would not load it), and waits for its rows.</summary>
         public static B Abrir<B>(B browser, Func<B, bool> carregado = null) where B : IYodaViewBrowser
         {
             if (janela == null) { janela = new Form { IsMdiContainer = true, Width = 1300, Height = 850 }; janela.Show(); }
