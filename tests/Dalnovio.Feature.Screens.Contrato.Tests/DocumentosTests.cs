@@ -76,7 +76,10 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             var edicao = new DocumentoRetornoViewEdit();
             Guid retorno = Guid.Empty;
             System.Data.DataTable entrada = null;
-            var mensagens = NovoDocumento(edicao, new DocumentoRetornoEntity { contrato_id = Contrato }, d => d.codigo > 0, f =>
+            // The document is saved through the controller the view's save calls, then opened in the view.
+            var documento = new DocumentoRetornoEntity { contrato_id = Contrato, motorista = "Carlos" };
+            documento.documentoretorno = Guid.Parse(new DocumentoRetornoController().Insert(documento).Mensagem);
+            var mensagens = NovoDocumento(edicao, documento, d => d.codigo > 0, f =>
             {
                 retorno = edicao.GetCurrent().documentoretorno;
                 var produtos = new RetornoProdutoController();
