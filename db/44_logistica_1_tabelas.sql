@@ -45,12 +45,15 @@ CREATE FUNCTION estoque.descricao_situacao_ra_item(p int4) RETURNS text LANGUAGE
     SELECT (ARRAY['Aberta', 'Separando', 'Separado', 'Embalando', 'Identificado', 'Faturando', 'Faturado', 'Contagem',
                   'Embarcado', 'Cancelado'])[p + 1] $$;
 
--- Views of other menu pages that these screens join (client, billing item, asset); each is made
+-- Views of other menu pages that these screens join (client, salesman, billing item, asset); each is made
 -- here only when the file of its own page has not made it already.
 DO $$ BEGIN
 IF to_regclass('ns.vw_pessoas_locacoes') IS NULL THEN
     CREATE VIEW ns.vw_pessoas_locacoes AS
-    SELECT id, pessoa, nome, nomefantasia, email, tiponegocio, coalesce(cnpj, cpf) AS cnpj FROM ns.pessoas;
+    SELECT id, pessoa, nome, nomefantasia, email, tiponegocio, coalesce(cnpj, cpf) AS cnpj, clienteativado FROM ns.pessoas;
+END IF;
+IF to_regclass('locacoes.vw_vendedores') IS NULL THEN
+    CREATE VIEW locacoes.vw_vendedores AS SELECT id, pessoa AS codigo, nome FROM ns.pessoas;
 END IF;
 IF to_regclass('estoque.vw_itens_locacao') IS NULL THEN
     CREATE VIEW estoque.vw_itens_locacao AS
@@ -73,3 +76,12 @@ IF to_regclass('servicos.vw_objetosservicosbase') IS NULL THEN
     LEFT JOIN ns.empresas e ON e.empresa = s.empresa;
 END IF;
 END $$;
+
+-- The session's user carries his user group (SessionModel.grupodeusuario): the panels offer the
+-- establishments of that group (EstabelecimentoMultiSelect). The session function of
+-- 30_core_functions.sql is kept and its user gets the group added.
+ALTER FUNCTION ns.api_session_retrieve(uuid, uuid) RENAME TO api_session_retrieve_sem_grupo;
+CREATE FUNCTION ns.api_session_retrieve(p_usuario uuid, p_grupoempresarial uuid) RETURNS json LANGUAGE sql STABLE AS $$
+    SELECT jsonb_set(ns.api_session_retrieve_sem_grupo(p_usuario, p_grupoempresarial)::jsonb, '{Usuario,grupodeusuario}',
+                     coalesce(to_jsonb(u.grupodeusuario), 'null'))::json
+    FROM ns.usuarios u WHERE u.usuario = p_usuario $$;

@@ -11,6 +11,14 @@ ALTER TABLE ns.df_docfis ADD COLUMN IF NOT EXISTS chave text;
 CREATE FUNCTION servicos.descricao_situacao_docfis(p int2) RETURNS text LANGUAGE sql IMMUTABLE AS $$
     SELECT CASE p WHEN 0 THEN 'Pendente' WHEN 1 THEN 'Emitido' WHEN 2 THEN 'Rejeitado' WHEN 15 THEN 'Cancelado' END $$;
 
+-- Reference rows the orders are created with: one category per type and the type PADRAO.
+INSERT INTO servicos.ordensservicos_categorias (descricao, tipo)
+SELECT d, t FROM (VALUES (0, 'Entrega'), (1, 'Retirada'), (2, 'Manutenção'), (3, 'Entrega - Troca'), (4, 'Retirada - Troca'),
+                         (5, 'Transf. End. Entrega'), (6, 'Transf. End. Retirada')) v(t, d)
+WHERE NOT EXISTS (SELECT 1 FROM servicos.ordensservicos_categorias c WHERE c.tipo = v.t);
+INSERT INTO servicos.tiposordensservicos (descricao) SELECT 'PADRAO'
+WHERE NOT EXISTS (SELECT 1 FROM servicos.tiposordensservicos WHERE descricao = 'PADRAO');
+
 -- OrdemServicoEntity: the order with its situation, category, trips, contract (its own or its
 -- rental order's), the order's business type (id_operacao), freight billing and CT-e.
 CREATE VIEW servicos.vw_ordensservicos_locacao_v2 AS
@@ -99,9 +107,15 @@ END $$;
 CREATE FUNCTION servicos.api_ordemserviconovo(p servicos.tp_api_ordemserviconovo) RETURNS ns.api_resultado LANGUAGE plpgsql AS $$
 DECLARE v_id uuid := coalesce(nullif(p.ordemservico, '00000000-0000-0000-0000-000000000000'), gen_random_uuid());
 BEGIN
-    IF p.id_cliente IS NULL THEN RETURN ns.api_resultado_erro('O cliente da ordem de serviço não foi informado'); END IF;
-    IF p.id_estabelecimento IS NULL THEN RETURN ns.api_resultado_erro('O estabelecimento da ordem de serviço não foi informado'); END IF;
-    IF p.os_categoria IS NULL THEN RETURN ns.api_resultado_erro('A categoria da ordem de serviço não foi informada'); END IF;
+    IF nullif(p.id_cliente, '00000000-0000-0000-0000-000000000000') IS NULL THEN
+        RETURN ns.api_resultado_erro('O cliente da ordem de serviço não foi informado');
+    END IF;
+    IF nullif(p.id_estabelecimento, '00000000-0000-0000-0000-000000000000') IS NULL THEN
+        RETURN ns.api_resultado_erro('O estabelecimento da ordem de serviço não foi informado');
+    END IF;
+    IF nullif(p.os_categoria, '00000000-0000-0000-0000-000000000000') IS NULL THEN
+        RETURN ns.api_resultado_erro('A categoria da ordem de serviço não foi informada');
+    END IF;
     INSERT INTO servicos.ordensservicos (ordemservico, numero, situacao, negocio_id, contrato_id, estabelecimento_id, os_categoria,
         os_virtual, data_criacao, tipoordemservico_id, origem, estabelecimentosolicitante, cliente_id, observacao,
         operacaoordemservico_id, periodo, ordemservicovinculada, frete, inicio_fim_cobranca, endereco_confirmado, troca_manutencao,
@@ -126,7 +140,9 @@ BEGIN
     IF v_situacao NOT IN (0, 1) THEN
         RETURN ns.api_resultado_erro('A ordem de serviço ' || servicos.descricao_situacao_os(v_situacao) || ' não pode ser alterada');
     END IF;
-    IF p.id_cliente IS NULL THEN RETURN ns.api_resultado_erro('O cliente da ordem de serviço não foi informado'); END IF;
+    IF nullif(p.id_cliente, '00000000-0000-0000-0000-000000000000') IS NULL THEN
+        RETURN ns.api_resultado_erro('O cliente da ordem de serviço não foi informado');
+    END IF;
     UPDATE servicos.ordensservicos SET data_criacao = coalesce(p.data, data_criacao), tipoordemservico_id = p.id_tipo,
            estabelecimento_id = p.id_estabelecimento, cliente_id = p.id_cliente, observacao = p.observacao, negocio_id = p.id_negocio,
            operacaoordemservico_id = p.id_operacao, os_categoria = coalesce(p.os_categoria, os_categoria), periodo = coalesce(p.periodo, 0),
