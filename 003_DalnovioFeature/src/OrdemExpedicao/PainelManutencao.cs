@@ -87,7 +87,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 // ids. Otherwise its existing state is used as is.
                 if (!form.sem_estabelecimento_valido && string.IsNullOrEmpty(form.array_ids))
                 {
-                    MiscelaniaExtensionForm.CallForm(form: form, modal: false, mostrarMessageBoxEmSemestabelecimento: false);
+                    MiscelaniaExtensionForm.CallForm(form: form, a_isModal: false);
                 }
                 // With no branch chosen, the constructor returns before any layout, grid or timer
                 // is built.
@@ -105,17 +105,17 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 });
             }
 
-            this.LayoutViewEdit = new TableLayoutControlDesigner(baseBorda: 0, isRoot: true);
+            this.LayoutViewEdit = new TableLayoutControlDesigner(0, true);
 
             SimpleSingleton<ResourceImage>.GetInstance().Feature().Panel();
             this.StartPosition = FormStartPosition.CenterScreen;
             this.MaximizeBox = true;
 
-            this.btn_atualizar = LayoutControlComponentDesigner.Button().CreateSimpleButton(text: SimpleSingleton<ResourceImage>.GetInstance().ViewForm().Refresh(), withSpacing: true);
+            this.btn_atualizar = LayoutControlComponentDesigner.Button().CreateSimpleButton(SimpleSingleton<ResourceImage>.GetInstance().ViewForm().Refresh(), true);
             btn_atualizar.Click += RefreshPanel;
 
-            this.grid_resumo = LayoutControlComponentDesigner.GridControl().Create(nome: "Painel de Triagem", style: DockStyle.Fill);
-            this.view_resumo = LayoutControlComponentDesigner.GridView().Create(gridControl: this.grid_resumo, nome: "");
+            this.grid_resumo = LayoutControlComponentDesigner.GridControl().Create("Painel de Triagem", DockStyle.Fill);
+            this.view_resumo = LayoutControlComponentDesigner.GridView().Create(this.grid_resumo, "");
 
 
             view_resumo.Appearance.EvenRow.Options.UseBackColor = false;
@@ -216,18 +216,18 @@ namespace Dalnovio.Feature.OrdemExpedicao
             ce_autorefresh = LayoutControlComponentDesigner.CheckEdit().Create("Atualizar painel automaticamente");
             ce_autorefresh.Checked = true;
 
-            // The two branch filters accept array input only when requester branches are enabled,
+            // The two branch filters are shown only when requester branches are enabled,
             // matching the columns that exist.
-            this.pesquisa = new FiltroPesquisaOrdemExpedicao(viewform: this, gridView: view_resumo)
-                .AddTexto(label: "Ordem de Triagem", coluna: "ordemexpedicao", anyarray: true)
-                .AddTexto(label: "O.S", coluna: "ordemservico", anyarray: true)
-                .AddTexto(label: "Contrato", coluna: "contrato_codigo", anyarray: true)
-                .AddTexto(label: "Estabelecimento", coluna: "estabelecimento_codigo", anyarray: UtilizaEstabelecimentoSolicitante)
-                .AddTexto(label: "Estabelec. Solic.", coluna: "estabelecimentosolicitante_descricao", anyarray: UtilizaEstabelecimentoSolicitante)
-                .AddTexto(label: "Cliente", coluna: "cliente", anyarray: true)
-                .AddTexto(label: "Série", coluna: "serie", anyarray: true)
-                .AddTexto(label: "Produto", coluna: "produto", anyarray: true)
-                .AddData(label: "Data", coluna: "data", anyarray: true);
+            this.pesquisa = new FiltroPesquisaOrdemExpedicao(host: this, view: view_resumo)
+                .AddTexto(rotulo: "Ordem de Triagem", campo: "ordemexpedicao", visivel: true)
+                .AddTexto(rotulo: "O.S", campo: "ordemservico", visivel: true)
+                .AddTexto(rotulo: "Contrato", campo: "contrato_codigo", visivel: true)
+                .AddTexto(rotulo: "Estabelecimento", campo: "estabelecimento_codigo", visivel: UtilizaEstabelecimentoSolicitante)
+                .AddTexto(rotulo: "Estabelec. Solic.", campo: "estabelecimentosolicitante_descricao", visivel: UtilizaEstabelecimentoSolicitante)
+                .AddTexto(rotulo: "Cliente", campo: "cliente", visivel: true)
+                .AddTexto(rotulo: "Série", campo: "serie", visivel: true)
+                .AddTexto(rotulo: "Produto", campo: "produto", visivel: true)
+                .AddData(rotulo: "Data", campo: "data", visivel: true);
 
 
             // The layout is built before InitializeComponent and the first load. The layout root
@@ -324,8 +324,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             // ShowModal blocks until the editor closes, so the second read below sees whatever the
             // user saved.
-            var view = new MovimentoViewEdit(incluiAlteraDataLSCeISC: true, SituacoesDeAtivoParaMovimentar: SituacoesDeAtivoParaMovimentar)
-                .ConfigureLayoutViewEdit(mode: YodaViewLayoutMode.Web, entity: movimentoEntity)
+            new MovimentoViewEdit(naoCancela: true, SituacoesParaMovimentar: SituacoesDeAtivoParaMovimentar)
+                .ConfigureLayoutViewEdit(a_layoutMode: YodaViewLayoutMode.Web, a_entity: movimentoEntity)
                 .ShowModal();
 
             RefreshPanel(null, null);
@@ -502,7 +502,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
         private int RefreshTimerPeriod()
         {
-            return new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, default_value: "30");
+            return new ConfiguracoesController().getConfigurationInt(LocacoesConfig.TempoLimiteAtualizacaoExpedicao, Default: "30");
         }
 
         /// <summary>

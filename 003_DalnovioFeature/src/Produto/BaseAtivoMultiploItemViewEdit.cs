@@ -1,4 +1,5 @@
 using Dalnovio.Framework.Yoda;
+using Dalnovio.Common.Utils;
 using Dalnovio.Framework.TableLayoutControl;
 using DevExpress.XtraEditors;
 using Dalnovio.Feature.Configuracoes;
@@ -37,7 +38,7 @@ namespace Dalnovio.Feature.Produto
             base.CreateComponents();
             // Created nullable so that an empty box binds as null, which the required-field rule
             // below catches.
-            this.te_numeroserie = LayoutControlComponentDesigner.TextEdit().Create(a_allow_null: true);
+            this.te_numeroserie = LayoutControlComponentDesigner.TextEdit().Create();
 
             ConfiguracoesController controladorConfiguracoes = new Configuracoes.ConfiguracoesController();
             // The maximum serial length comes from configuration and falls back to "6" when the
@@ -67,7 +68,7 @@ namespace Dalnovio.Feature.Produto
         {
             base.Bind(a_entity);
 
-            this.BindTo(this.te_numeroserie, BaseAtivoMultiploItemEntity.Field.NumeroSerie.ToDescription());
+            this.BindTo(this.te_numeroserie, BaseAtivoMultiploItemEntity.Field.NumeroSerie.GetEnumDescription());
         }
 
         public override void RegisterRequestsActions()

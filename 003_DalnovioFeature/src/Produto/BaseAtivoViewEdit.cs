@@ -109,9 +109,9 @@ namespace Dalnovio.Feature.Produto
 
             if (te_prefixo_numeroserie != null)
             {
-                // True when a boolean configuration entry for the serial-number prefix application
-                // is set to the text of true.
-                var config_numero_serie = new ConfiguracoesController().RetriveAll(x => x.campo == (int)TipoCampo.booleano && x.valor == true.ToString() && x.aplicacao == (int)Aplicacao.ProdutoAtivoPrefixoNumSerie, null, false).Count > 0;
+                // True when the rentals application's serial-number prefix setting is set to the
+                // text of true.
+                var config_numero_serie = new ConfiguracoesController().RetriveAll(x => x.campo == (int)LocacoesConfig.UtilizaPrefixoNumeroSerie && x.valor == true.ToString() && x.aplicacao == (int)Aplicacoes.dalvanixLocacoes, null, false).Count > 0;
 
                 te_prefixo_numeroserie.UpdateUI(() =>
                 {
@@ -449,17 +449,17 @@ namespace Dalnovio.Feature.Produto
             LocacoesAtivoEntity LocacoesAtivo = new LocacoesAtivoEntity();
             // Rentals are filtered by the service object of the current asset, read each time the
             // detail refreshes.
-            this.LocacoesAtivoViewBrowserEditDetail.PushConstraint("objetoservicobase_id", new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), isRequired: true);
+            this.LocacoesAtivoViewBrowserEditDetail.PushConstraint("objetoservicobase_id", new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), a_required: true);
 
             AnexoEntity Anexo = new AnexoEntity();
             // Attachments are filtered by the asset's attachment set id together with the assets
             // module, so other modules' attachments do not show.
-            this.AnexoViewDetail.PushConstraint(Anexo.Property(x => x.id_modulodoanexo), new YodaViewGetCurrentValue(() => { return GetCurrent().id_conjunto_anexo; }), isRequired: true)
-                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return ModuloDoAnexo.ATIVOS; }), isRequired: true);
+            this.AnexoViewDetail.PushConstraint(Anexo.Property(x => x.id_modulodoanexo), new YodaViewGetCurrentValue(() => { return GetCurrent().id_conjunto_anexo; }), a_required: true)
+                                .PushConstraint(Anexo.Property(x => x.modulodoanexo), new YodaViewGetCurrentValue(() => { return (int)ModuloAnexo.mda_ObjetoServico; }), a_required: true);
 
             RastreabilidadeEntity Rastreabilidade = new RastreabilidadeEntity();
             // Traceability uses the same service object as the rentals tab.
-            this.RastreabilidadeViewBrowserEditDetail.PushConstraint(Rastreabilidade.Property(x => x.objetoservicobase), new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), isRequired: true);
+            this.RastreabilidadeViewBrowserEditDetail.PushConstraint(Rastreabilidade.Property(x => x.objetoservicobase), new YodaViewGetCurrentValue(() => { return GetCurrent().objetoservicobase; }), a_required: true);
         }
 
         public override void Bind(BaseAtivoEntity a_entity)
@@ -500,7 +500,7 @@ namespace Dalnovio.Feature.Produto
                         BaseAtivoEntity entity = Controller.RetriveByID(this.GetCurrent());
                         OnChangedCurrent(entity);
                         UpdateEntity();
-                        Watcher.NotifyChange(YodaViewState.AfterLoadCurrent, entity);
+                        Watcher.NotifyChange(ObserverEvent.TargetContext.ChangeCurrent, entity);
                     }
                 });
                 // Always reports success; reload failures are not reported back through this
@@ -524,7 +524,7 @@ namespace Dalnovio.Feature.Produto
         {
             BaseAtivoEntity entity = Controller.RetriveByID(this.GetCurrent());
             OnChangedCurrent(entity);
-            Watcher.NotifyChange(YodaViewState.AfterLoadCurrent, entity);
+            Watcher.NotifyChange(ObserverEvent.TargetContext.ChangeCurrent, entity);
 
         }
 
