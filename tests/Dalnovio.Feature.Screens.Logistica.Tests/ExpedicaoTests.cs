@@ -1,0 +1,83 @@
+// Expedição and Triagem: the expedition order (RA) a service order generates, listed with its panel
+// rows; separation in batch, Finalizar Separação and its undoing; the reception of a pick-up's
+// equipment, which confirms the service order's item.
+using System;
+using System.Linq;
+using Dalnovio.API;
+using Dalnovio.Common.Database;
+using Dalnovio.Common.Utils;
+using Dalnovio.Feature.OrdemExpedicao;
+using Dalnovio.Feature.OrdemServico;
+using Dalnovio.Feature.Produto;
+using Dalnovio.Feature.Screens.Produto.Tests;
+using Dalnovio.Framework.Yoda;
+using Xunit;
+using static Dalnovio.Feature.Screens.Logistica.Tests.CadastrosTests;
+
+namespace Dalnovio.Feature.Screens.Logistica.Tests
+{
+    public class ExpedicaoTests
+    {
+        public ExpedicaoTests() { Tela.Login(); }
+
+        /// <summary>Gerar Ordem de Expedição of the service order, as its edit view sends it.</summary>
+        public static APIResultSet GerarRa(Guid ordemservico)
+        {
+            using (var controller = new APIController())
+                return controller.ExecuteAPI(new OrdemExpedicaoNovoByOSAPI
+                {
+                    documento = ordemservico, origem = 0, ordemservicoobjetoservico = "", reagendado = false,
+                    usuario = SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Id
+                });
+        }
+
+        [Fact]
+        public void OrdemDeExpedicaoOfAServiceOrderIsSeparatedInBatchFinishedAndUndone()
+        {
+            var item = Dados.Ordem(comEquipamento: false);
+            var resultado = GerarRa(item.ordemservico_id);
+            Ok(resultado);
+            var ra = Guid.Parse(resultado.Mensagem);
+            Assert.Equal("Já existe ordem de expedição para esta ordem de serviço", GerarRa(item.ordemservico_id).Mensagem);
+            Assert.Equal("A ordem de serviço já gerou ordem de expedição", new OrdemServicoController().Delete(new OrdemServicoEntity { ordemservico = item.ordemservico_id }).Mensagem);
+            var numero = new OrdemExpedicaoController().RetriveOne(r => r.ra == ra).numero.ToString();
+            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<OrdemExpedicaoViewBrowser>(janela, YodaViewLayoutMode.Web))),
+                l => l.Contains("<b>Número</b>: " + numero + "<br>"));
+            Assert.Equal("Aberta", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
+
+            var separacao = new FinalizarSeparacaoController();
+            var itens = separacao.RetriveAll(x => x.ra == ra);
+            Assert.Equal("Nenhum item da ordem de expedição está separado", separacao.FinalizarSeparacao(itens).Mensagem);
+            var equipamento = Dados.Equipamento(item.produto_id.Value);
+            // Separação em lote: the last item given its equipment finishes the separation.
+            Assert.NotNull(separacao.SeparaAtivo(new BaseAtivoController().RetriveByID(new BaseAtivoEntity { objetoservicobase = equipamento }), itens, true));
+            Assert.Equal("Identificado", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
+            Assert.Equal(13, Tela.Sql("select situacao from servicos.objetosservicosbase where objetoservicobase = @p0", equipamento));
+
+            Ok(separacao.DesfazFinalizacao(ra));
+            Assert.Equal("Separado", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
+            Assert.Equal("Não é possível excluir uma ordem de expedição com itens separados",
+                new OrdemExpedicaoController().Delete(new OrdemExpedicaoController().RetriveOne(r => r.ra == ra)).Mensagem);
+            Ok(separacao.FinalizarSeparacao(itens));
+            Assert.Equal("Identificado", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
+        }
+
+        [Fact]
+        public void RecepcaoOfAPickUpReceivesTheEquipmentAndConfirmsTheServiceOrderItem()
+        {
+            var item = Dados.Ordem(tipo: 1);
+            var resultado = GerarRa(item.ordemservico_id);
+            Ok(resultado);
+            var ra = Guid.Parse(resultado.Mensagem);
+            var itens = new FinalizarSeparacaoController().RetriveAll(x => x.ra == ra);
+            Assert.Equal(item.objetoservicobase_id, itens.Single().equipamento_id);
+            var controller = new OrdemServicoController();
+            Assert.False(controller.TodosOsItensRecebidos(item.ordemservico_id));
+
+            Ok(new FinalizarSeparacaoController().Receber(itens, "Chegou com avaria na base", SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Id));
+            Assert.Equal("Separado", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
+            controller.ConcluirRecepcao(itens.Single().ra_item);
+            Assert.True(controller.TodosOsItensRecebidos(item.ordemservico_id));
+        }
+    }
+}
