@@ -17,7 +17,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
     {
         public static readonly Guid Empresa = Guid.Parse("6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a02");
 
-        public CadastrosTests() { Tela.Login(); }
+        public CadastrosTests() { Dados.Login(); }
 
         public static void Ok(APIResultSet resultado) => Assert.True(resultado.Codigo == "OK", resultado.Mensagem);
 

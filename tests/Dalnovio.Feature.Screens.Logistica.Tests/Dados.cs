@@ -9,6 +9,16 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
 {
     public static class Dados
     {
+        /// <summary>Logs in as ADMIN, who belongs to a user group working in the seeded establishment (the
+        /// trip browser and the panels offer the establishments of the user's group).</summary>
+        public static void Login()
+        {
+            Tela.Sql("update ns.usuarios set grupodeusuario = coalesce(grupodeusuario, gen_random_uuid()) where login = 'ADMIN';" +
+                     "insert into ns.gruposdeusuariosestabelecimentos (grupodeusuario, estabelecimento) select grupodeusuario, @p0 from ns.usuarios where login = 'ADMIN' on conflict do nothing",
+                     Tela.Estabelecimento);
+            Tela.Login();
+        }
+
         public static Guid Cliente()
         {
             var id = Guid.NewGuid();

@@ -18,7 +18,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
 {
     public class ExpedicaoTests
     {
-        public ExpedicaoTests() { Tela.Login(); }
+        public ExpedicaoTests() { Dados.Login(); }
 
         /// <summary>Gerar Ordem de Expedição of the service order, as its edit view sends it.</summary>
         public static APIResultSet GerarRa(Guid ordemservico)

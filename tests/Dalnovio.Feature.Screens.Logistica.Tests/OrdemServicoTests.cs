@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
 {
     public class OrdemServicoTests
     {
-        public OrdemServicoTests() { Tela.Login(); }
+        public OrdemServicoTests() { Dados.Login(); }
 
         static OrdemServicoEntity Os(Guid id) => new OrdemServicoController().RetriveByID(new OrdemServicoEntity { ordemservico = id });
 

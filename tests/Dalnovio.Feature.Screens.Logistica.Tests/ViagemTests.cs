@@ -1,0 +1,97 @@
+// Viagem: a trip with its service order (whose items become the trip's equipment slots) and crew,
+// listed, changed, the order rescheduled off it, deleted; the loading (Romaneio) of an equipment, the
+// vehicle's exit and entry starting and ending the trip, and the route panel showing the trip.
+using System;
+using System.Linq;
+using Dalnovio.API;
+using Dalnovio.Common.Database;
+using Dalnovio.Common.Utils;
+using Dalnovio.Feature.OrdemServico;
+using Dalnovio.Feature.Screens.Produto.Tests;
+using Dalnovio.Feature.Viagem;
+using Dalnovio.Framework.Yoda;
+using Xunit;
+
+namespace Dalnovio.Feature.Screens.Logistica.Tests
+{
+    public class ViagemTests
+    {
+        public ViagemTests() { Dados.Login(); }
+
+        static ViagemEntity Viagem(Guid veiculo, OrdemServicoObjetoServicoEntity item)
+        {
+            var viagem = new ViagemEntity { viagem = Guid.NewGuid(), veiculo_id = veiculo, data = DateTime.Today, km_inicial = 1200 };
+            CadastrosTests.Ok(new ViagemController().Insert(viagem));
+            CadastrosTests.Ok(new ViagemOrdemServicoController().Insert(new ViagemOrdemServicoEntity { viagemordemservico = Guid.NewGuid(), viagem_id = viagem.viagem, ordemservico_id = item.ordemservico_id }));
+            return new ViagemController().RetriveByID(viagem);
+        }
+
+        /// <summary>Registrar of the vehicle movement dialog, as it sends the movement (the exit two hours before the entry).</summary>
+        static APIResultSet Movimento(Guid veiculo, Guid viagem, SinalMovimentoVeiculo sinal)
+        {
+            using (var controller = new APIController())
+                return controller.ExecuteAPI(new MovimentoVeiculoNovoAPI
+                {
+                    movimentoveiculo = Guid.NewGuid().ToString(), veiculo = veiculo.ToString(), data = DateTime.Now.AddHours(sinal == SinalMovimentoVeiculo.Saida ? -2 : 0), sinal = sinal, viagem = viagem.ToString(),
+                    usuario = SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Id.ToString()
+                });
+        }
+
+        [Fact]
+        public void ViagemIsSavedWithItsOrderAndCrewListedChangedAndDeletedAfterTheOrderIsRescheduled()
+        {
+            var item = Dados.Ordem();
+            var viagem = Viagem(CadastrosTests.Veiculo().veiculo, item);
+            var os = new OrdemServicoController().RetriveByID(new OrdemServicoEntity { ordemservico = item.ordemservico_id });
+            Assert.Equal(viagem.codigo, os.codigos_viagens);
+            Assert.Equal(item.produto_id, new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().RetriveAll(s => s.viagem == viagem.viagem).Single().produto);
+
+            var equipe = new ViagemEquipeController();
+            CadastrosTests.Ok(equipe.Insert(new ViagemEquipeEntity { viagemequipe = Guid.NewGuid(), viagem_id = viagem.viagem, pessoa_id = Dados.Cliente(), motorista = true }));
+            Assert.Equal("A viagem já tem um motorista",
+                equipe.Insert(new ViagemEquipeEntity { viagemequipe = Guid.NewGuid(), viagem_id = viagem.viagem, pessoa_id = Dados.Cliente(), motorista = true }).Mensagem);
+            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<ViagemViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.Contains(os.numero));
+
+            viagem.km_final = 1000;
+            Assert.Equal("A quilometragem final não pode ser menor que a inicial", new ViagemController().Update(viagem).Mensagem);
+            viagem.km_final = 1350;
+            CadastrosTests.Ok(new ViagemController().Update(viagem));
+            Assert.Equal(1350m, new ViagemController().RetriveByID(viagem).km_final);
+
+            CadastrosTests.Ok(new OrdemServicoController().Reagendar(os));
+            Assert.Null(new OrdemServicoController().RetriveByID(os).codigos_viagens);
+            CadastrosTests.Ok(new ViagemController().Delete(viagem));
+            Assert.Null(new ViagemController().RetriveByID(new ViagemEntity { viagem = viagem.viagem }));
+        }
+
+        [Fact]
+        public void RomaneioLoadsTheEquipmentAndTheVehicleExitAndEntryStartAndEndTheTripShownOnTheRoutePanel()
+        {
+            var veiculo = CadastrosTests.Veiculo();
+            var item = Dados.Ordem(comEquipamento: false);
+            var viagem = Viagem(veiculo.veiculo, item);
+            var painel = new PainelRotaController().RetriveAll(p => p.id == item.ordemservicoobjetoservico).Single();
+            Assert.Equal(viagem.codigo, painel.viagem);
+            Assert.Equal(veiculo.placa, painel.placa);
+
+            var slot = new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().RetriveAll(s => s.viagem == viagem.viagem).Single();
+            var equipamento = Dados.Equipamento(item.produto_id.Value);
+            slot.objetoservicobase = Dados.Equipamento(Dados.Produto());
+            Assert.Equal("O equipamento não é do produto deste item da viagem", new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().Update(slot).Mensagem);
+            slot.objetoservicobase = equipamento;
+            CadastrosTests.Ok(new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().Update(slot));
+            Assert.Equal(10, Tela.Sql("select situacao from servicos.objetosservicosbase where objetoservicobase = @p0", equipamento));
+            Assert.Equal("A viagem já tem equipamentos embarcados", new ViagemController().Delete(viagem).Mensagem);
+
+            CadastrosTests.Ok(Movimento(veiculo.veiculo, viagem.viagem, SinalMovimentoVeiculo.Saida));
+            Assert.Equal("O último movimento deste veículo já foi uma Saída.", Movimento(veiculo.veiculo, viagem.viagem, SinalMovimentoVeiculo.Saida).Mensagem);
+            Assert.Equal(SituacaoViagem.EmAndamento, new ViagemController().RetriveByID(viagem).situacao);
+            CadastrosTests.Ok(Movimento(veiculo.veiculo, viagem.viagem, SinalMovimentoVeiculo.Entrada));
+            Assert.Equal(SituacaoViagem.Encerrada, new ViagemController().RetriveByID(viagem).situacao);
+            var movimentos = new MovimentoVeiculoController().RetriveAll(m => m.veiculo == veiculo.veiculo).OrderBy(m => m.data).ToList();
+            Assert.Equal("Só é possível excluir o último movimento do veículo", new MovimentoVeiculoController().Delete(movimentos.First()).Mensagem);
+            CadastrosTests.Ok(new MovimentoVeiculoController().Delete(movimentos.Last()));
+            Assert.Equal(SituacaoViagem.EmAndamento, new ViagemController().RetriveByID(viagem).situacao);
+        }
+    }
+}
