@@ -1,10 +1,11 @@
 // Ordem de Serviço: the order and its items saved, listed, changed and deleted; concluding it once its
-// items are confirmed, undoing that, rescheduling; billing its freight by RPS/DPS or by invoice.
+// items are confirmed, undoing that, rescheduling; its NF-e; billing its freight by RPS/DPS or by invoice.
 using System;
 using System.Linq;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.Screens.Produto.Tests;
 using Dalnovio.Framework.Yoda;
+using TestSupport;
 using Xunit;
 using static Dalnovio.Feature.Screens.Logistica.Tests.CadastrosTests;
 
@@ -54,6 +55,27 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Ok(controller.DesfazerBaixa(os));
             Assert.Equal(SituacaoOrdemServico.Preliminar, Os(os.ordemservico).situacao);
             Assert.Equal("Só é possível desfazer a baixa de uma ordem de serviço Encerrada", controller.DesfazerBaixa(os).Mensagem);
+        }
+
+        [Fact]
+        public void NFeIsGeneratedForTheItemsChosenOnlyWhenTheBusinessTypeIssuesIt()
+        {
+            var controller = new OrdemServicoController();
+            var os = Os(Dados.Ordem().ordemservico_id);
+            Assert.Contains(Dialogs.Run(() => controller.GeraDANFE(os)), t => t.EndsWith("Configuração para emissão de NFe não habilitada no tipo de negócio."));
+            Tela.Sql("update crm.negociosoperacoes set crianota = true where proposta_operacao = (select id_operacao from crm.negocios where documento = @p0)", os.negocio_id);
+            Assert.False(controller.PossuiNFeGerada(os));
+            // Gerar NFe: the item selection opens with every item chosen and Processar is clicked.
+            bool processado = false;
+            var vistos = Dialogs.Run(() => controller.GeraDANFE(os), janela =>
+            {
+                if (!(janela is SelecaoEmissaoDanfe)) return true;
+                if (!processado) janela.BeginInvoke((Action)(() => Tela.Todos(janela).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "Processar").PerformClick()));
+                processado = true;
+                return false;
+            });
+            Assert.Contains(vistos, t => t.EndsWith("Geração de NFe concluída com sucesso."));
+            Assert.True(controller.PossuiNFeGerada(os));
         }
 
         [Fact]
