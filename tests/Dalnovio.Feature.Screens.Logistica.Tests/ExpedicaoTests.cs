@@ -1,8 +1,11 @@
 // Expedição and Triagem: the expedition order (RA) a service order generates, listed with its panel
-// rows; separation in batch, Finalizar Separação and its undoing; the reception of a pick-up's
-// equipment, which confirms the service order's item.
+// rows and the expedition, reception and triage panels; separation in batch, Finalizar Separação and
+// its undoing; the reception of a pick-up's equipment, which confirms the service order's item.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraGrid;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
@@ -60,6 +63,41 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
                 new OrdemExpedicaoController().Delete(new OrdemExpedicaoController().RetriveOne(r => r.ra == ra)).Mensagem);
             Ok(separacao.FinalizarSeparacao(itens));
             Assert.Equal("Identificado", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
+        }
+
+        /// <summary>Whether the panel, opened as its route opens it, lists an item of the RA.</summary>
+        static bool Lista(Form painel, Guid ra)
+        {
+            painel.Show();
+            try
+            {
+                for (int i = 0; i < 50; i++)
+                {
+                    Tela.Espera(200);
+                    var linhas = Tela.Todos(painel).OfType<GridControl>().Select(g => g.DataSource).OfType<IEnumerable<PainelExpedicaoEntity>>().FirstOrDefault();
+                    if (linhas != null) return linhas.Any(l => l.ra == ra);
+                }
+                throw new TimeoutException("O painel não carregou: " + painel.Text);
+            }
+            finally { painel.Close(); }
+        }
+
+        [Fact]
+        public void PaineisDeExpedicaoRecepcaoETriagemListTheItemsOfTheirStage()
+        {
+            var entrega = Guid.Parse(GerarRa(Dados.Ordem(comEquipamento: false).ordemservico_id).Mensagem);
+            var retirada = Guid.Parse(GerarRa(Dados.Ordem(tipo: 1).ordemservico_id).Mensagem);
+            var expedicao = new PainelExpedicao();
+            Assert.True(expedicao.comEstabelecimento);
+            Assert.True(Lista(expedicao, entrega));
+            Assert.False(Lista(new PainelExpedicao(), retirada));
+
+            // The pick-up's equipment comes back on its trip (Embarcado) and is received.
+            Tela.Sql("update estoque.ra_itens set status = 8 where ra = @p0", retirada);
+            Assert.True(Lista(new PainelRecepcao(null), retirada));
+            Assert.False(Lista(new PainelTriagem(null), retirada));
+            Ok(new FinalizarSeparacaoController().Receber(new FinalizarSeparacaoController().RetriveAll(x => x.ra == retirada), "", SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Id));
+            Assert.True(Lista(new PainelTriagem(null), retirada));
         }
 
         [Fact]
