@@ -381,6 +381,48 @@ LANGUAGE sql AS $$
     SELECT servicos.ordemservico_fatura_frete(p.ordemservico, 'RPS', (SELECT frete FROM servicos.ordensservicos WHERE ordemservico = p.ordemservico),
                                               now()::timestamp, NULL) $$;
 
+-- OrdemServicoItemNovoAPI / AlterarAPI / ExcluirAPI: the technical services done on an item of an
+-- open service order (valorunitario is the unit price; one unit each, as the entity sends it).
+CREATE TYPE servicos.tp_api_ordemservicoitem AS (ordemservicoitem uuid, servicotecnico uuid, ordemservico uuid, valortotal numeric,
+    valorunitario numeric, ordemservicoobjetoservico uuid);
+CREATE TYPE servicos.tp_api_ordemservicoitemexcluir AS (ordemservicoitem uuid);
+
+CREATE FUNCTION servicos.api_ordemservicoitemnovo(p servicos.tp_api_ordemservicoitem) RETURNS ns.api_resultado LANGUAGE plpgsql AS $$
+DECLARE v_id uuid := coalesce(nullif(p.ordemservicoitem, '00000000-0000-0000-0000-000000000000'), gen_random_uuid());
+        v_erro text := servicos.ordemservico_aberta(p.ordemservico);
+BEGIN
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
+    IF NOT EXISTS (SELECT 1 FROM servicos.servicostecnicos WHERE servicotecnico = p.servicotecnico) THEN
+        RETURN ns.api_resultado_erro('O serviço técnico não foi informado');
+    END IF;
+    IF NOT EXISTS (SELECT 1 FROM servicos.ordensservicosobjetosservicos WHERE ordemservicoobjetoservico = p.ordemservicoobjetoservico
+                   AND ordemservico_id = p.ordemservico) THEN
+        RETURN ns.api_resultado_erro('O item não é desta ordem de serviço');
+    END IF;
+    INSERT INTO servicos.ordensservicositens (ordemservicoitem, servicotecnico, ordemservico, valortotal, ordemservicoobjetoservico, lastupdate)
+    VALUES (v_id, p.servicotecnico, p.ordemservico, coalesce(p.valortotal, p.valorunitario, 0), p.ordemservicoobjetoservico, now());
+    RETURN ns.api_resultado_ok(v_id::text);
+END $$;
+
+CREATE FUNCTION servicos.api_ordemservicoitemalterar(p servicos.tp_api_ordemservicoitem) RETURNS ns.api_resultado LANGUAGE plpgsql AS $$
+DECLARE v_erro text := servicos.ordemservico_aberta(p.ordemservico);
+BEGIN
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
+    UPDATE servicos.ordensservicositens SET servicotecnico = p.servicotecnico, valortotal = coalesce(p.valortotal, p.valorunitario, 0),
+           ordemservicoobjetoservico = p.ordemservicoobjetoservico, lastupdate = now()
+    WHERE ordemservicoitem = p.ordemservicoitem;
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Serviço da ordem de serviço não encontrado'); END IF;
+    RETURN ns.api_resultado_ok(p.ordemservicoitem::text);
+END $$;
+
+CREATE FUNCTION servicos.api_ordemservicoitemexcluir(p servicos.tp_api_ordemservicoitemexcluir) RETURNS ns.api_resultado LANGUAGE plpgsql AS $$
+DECLARE v_erro text := servicos.ordemservico_aberta((SELECT ordemservico FROM servicos.ordensservicositens WHERE ordemservicoitem = p.ordemservicoitem));
+BEGIN
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
+    DELETE FROM servicos.ordensservicositens WHERE ordemservicoitem = p.ordemservicoitem;
+    RETURN ns.api_resultado_ok(p.ordemservicoitem::text);
+END $$;
+
 -- Serviço Técnico register (ServicoTecnicoNovoAPI / AlterarAPI / ExcluirAPI); codes are unique in
 -- the business group.
 CREATE TYPE servicos.tp_api_servicotecnico AS (servicotecnico uuid, codigo text, descricao text, valor numeric, tiposervico uuid,

@@ -37,6 +37,27 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
         }
 
         [Fact]
+        public void ServicoTecnicoIsDoneOnAnItemOfTheOrderAndCannotBeDeletedWhileInUse()
+        {
+            var tecnico = new ServicoTecnicoEntity { servicotecnico = Guid.NewGuid(), codigo = Tela.Codigo("ST"), descricao = "Solda", valor = 60 };
+            Ok(new ServicoTecnicoController().Insert(tecnico));
+            var item = Dados.Ordem();
+            var controller = new OrdemServicoItemController();
+            var servico = new OrdemServicoItemEntity
+            {
+                ordemservicoitem = Guid.NewGuid(), servicotecnico = tecnico.servicotecnico, ordemservico = item.ordemservico_id, valortotal = 60,
+                ordemservicoobjetoservico = item.ordemservicoobjetoservico
+            };
+            Ok(controller.Insert(servico));
+            Assert.Equal("O serviço técnico está em uso em ordens de serviço", new ServicoTecnicoController().Delete(tecnico).Mensagem);
+            servico.valortotal = 75;
+            Ok(controller.Update(servico));
+            Assert.Equal(75m, controller.RetriveByID(servico).valortotal);
+            Ok(controller.Delete(servico));
+            Ok(new ServicoTecnicoController().Delete(tecnico));
+        }
+
+        [Fact]
         public void ConcluirNeedsTheItemsConfirmedAndIsUndoneAndReagendarNeedsATrip()
         {
             var controller = new OrdemServicoController();
