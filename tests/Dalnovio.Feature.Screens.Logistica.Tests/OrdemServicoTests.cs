@@ -1,6 +1,7 @@
 // Ordem de Serviço: the order and its items saved, listed, changed and deleted; concluding it once its
 // items are confirmed, undoing that, rescheduling; its NF-e; billing its freight by RPS/DPS or by invoice.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.Screens.Produto.Tests;
@@ -15,7 +16,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
     {
         public OrdemServicoTests() { Dados.Login(); }
 
-        static OrdemServicoEntity Os(Guid id) => new OrdemServicoController().RetriveByID(new OrdemServicoEntity { ordemservico = id });
+        public static OrdemServicoEntity Os(Guid id) => new OrdemServicoController().RetriveByID(new OrdemServicoEntity { ordemservico = id });
 
         [Fact]
         public void OrdemServicoIsSavedListedChangedAndDeletedAndRefusedWithoutClientOrItemProduct()
@@ -86,17 +87,22 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Assert.Contains(Dialogs.Run(() => controller.GeraDANFE(os)), t => t.EndsWith("Configuração para emissão de NFe não habilitada no tipo de negócio."));
             Tela.Sql("update crm.negociosoperacoes set crianota = true where proposta_operacao = (select id_operacao from crm.negocios where documento = @p0)", os.negocio_id);
             Assert.False(controller.PossuiNFeGerada(os));
-            // Gerar NFe: the item selection opens with every item chosen and Processar is clicked.
+            Assert.Contains(GerarNFe(os), t => t.EndsWith("Geração de NFe concluída com sucesso."));
+            Assert.True(controller.PossuiNFeGerada(os));
+        }
+
+        /// <summary>Gerar NFe: the item selection opens with every item chosen and Processar is clicked.
+        /// Returns the messages seen.</summary>
+        public static List<string> GerarNFe(OrdemServicoEntity os)
+        {
             bool processado = false;
-            var vistos = Dialogs.Run(() => controller.GeraDANFE(os), janela =>
+            return Dialogs.Run(() => new OrdemServicoController().GeraDANFE(os), janela =>
             {
                 if (!(janela is SelecaoEmissaoDanfe)) return true;
                 if (!processado) janela.BeginInvoke((Action)(() => Tela.Todos(janela).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "Processar").PerformClick()));
                 processado = true;
                 return false;
             });
-            Assert.Contains(vistos, t => t.EndsWith("Geração de NFe concluída com sucesso."));
-            Assert.True(controller.PossuiNFeGerada(os));
         }
 
         [Fact]

@@ -86,6 +86,7 @@ namespace CTeWeb
             var id = Guid.NewGuid();
             cte["id"] = id.ToString();
             ctes.Add(cte);
+            Console.WriteLine("cte " + id + " tenant " + tenant + " nfes " + string.Join(",", nfes.Select(n => (string)n["chave"])));
             resposta = JsonConvert.SerializeObject(new { id });
             return 201;
         }
