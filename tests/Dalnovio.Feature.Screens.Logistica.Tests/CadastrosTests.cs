@@ -1,9 +1,10 @@
-// The registers of the Logística page: Serviço Técnico, Veículo (Viagem group) and the label layouts
-// of Etiquetas e Códigos de Barra > Configurações.
+// The registers of the Logística page: Serviço Técnico, Operação, Veículo (Viagem group) and the label
+// layouts of Etiquetas e Códigos de Barra > Configurações.
 using System;
 using System.Linq;
 using Dalnovio.API;
 using Dalnovio.Feature.Configuracoes;
+using Dalnovio.Feature.OperacaoOrdemServico;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.Relatorios;
 using Dalnovio.Feature.Screens.Produto.Tests;
@@ -43,6 +44,24 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Assert.Equal(95.5, controller.RetriveByID(servico).valor);
             Ok(controller.Delete(servico));
             Assert.Equal("Serviço técnico não encontrado", controller.Delete(servico).Mensagem);
+        }
+
+        [Fact]
+        public void OperacaoIsSavedWithTheNextCodeListedChangedAndDeleted()
+        {
+            var controller = new OperacaoOrdemServicoController();
+            var operacao = new OperacaoOrdemServicoEntity { operacaoordemservico = Guid.NewGuid(), descricao = "Entrega expressa" };
+            var resultado = controller.Insert(operacao);
+            Ok(resultado);
+            Assert.Matches("^[0-9]+$", resultado.Mensagem);
+            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<OperacaoOrdemServicoViewBrowser>(janela, YodaViewLayoutMode.Web))),
+                l => l.Contains("Entrega expressa"));
+            operacao = controller.RetriveByID(operacao);
+            operacao.descricao = "Entrega agendada";
+            Ok(controller.Update(operacao));
+            Assert.Equal("Entrega agendada", controller.RetriveByID(operacao).descricao);
+            Ok(controller.Delete(operacao));
+            Assert.Equal("Operação não encontrada", controller.Delete(operacao).Mensagem);
         }
 
         [Fact]

@@ -107,6 +107,9 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             var resultado = GerarRa(item.ordemservico_id);
             Ok(resultado);
             var ra = Guid.Parse(resultado.Mensagem);
+            // Ordem de Triagem lists the pick-up's RA.
+            var numero = "<b>Número</b>: " + new OrdemExpedicaoController().RetriveOne(r => r.ra == ra).numero + "<br>";
+            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<OrdemTriagemViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.Contains(numero));
             var itens = new FinalizarSeparacaoController().RetriveAll(x => x.ra == ra);
             Assert.Equal(item.objetoservicobase_id, itens.Single().equipamento_id);
             var controller = new OrdemServicoController();
