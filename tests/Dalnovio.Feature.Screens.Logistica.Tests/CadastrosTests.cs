@@ -35,7 +35,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             var controller = new ServicoTecnicoController();
             var servico = new ServicoTecnicoEntity { servicotecnico = Guid.NewGuid(), codigo = Tela.Codigo("ST"), descricao = "Troca de rodízios", valor = 80 };
             Ok(controller.Insert(servico));
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<ServicoTecnicoViewBrowser>(janela, YodaViewLayoutMode.Web))).Single(l => l.Contains(servico.codigo));
+            var linha = Tela.Linhas(Tela.Abre("Logística", "Ordem de Serviço", "Serviço Técnico")).Single(l => l.Contains(servico.codigo));
             Assert.Contains("Troca de rodízios", linha);
             Assert.Equal("Já existe um serviço técnico com o código " + servico.codigo,
                 controller.Insert(new ServicoTecnicoEntity { servicotecnico = Guid.NewGuid(), codigo = servico.codigo, descricao = "Outro" }).Mensagem);
@@ -54,7 +54,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             var resultado = controller.Insert(operacao);
             Ok(resultado);
             Assert.Matches("^[0-9]+$", resultado.Mensagem);
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<OperacaoOrdemServicoViewBrowser>(janela, YodaViewLayoutMode.Web))),
+            Assert.Contains(Tela.Linhas(Tela.Abre("Logística", "Ordem de Serviço", "Operação")),
                 l => l.Contains("Entrega expressa"));
             operacao = controller.RetriveByID(operacao);
             operacao.descricao = "Entrega agendada";
@@ -69,7 +69,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
         {
             var controller = new VeiculoController();
             var veiculo = Veiculo();
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<VeiculoViewBrowser>(janela, YodaViewLayoutMode.Web))).Single(l => l.Contains(veiculo.codigo));
+            var linha = Tela.Linhas(Tela.Abre("Logística", "Viagem", "Veículo")).Single(l => l.Contains(veiculo.codigo));
             Assert.Contains(veiculo.placa, linha);
             Assert.Equal("A Placa é obrigatória", controller.Insert(new VeiculoEntity { veiculo = Guid.NewGuid(), codigo = Tela.Codigo("V"), empresa = Empresa }).Mensagem);
             Assert.Equal("Já existe um veículo com este código ou placa",

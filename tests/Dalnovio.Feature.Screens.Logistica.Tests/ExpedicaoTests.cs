@@ -44,7 +44,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Assert.Equal("Já existe ordem de expedição para esta ordem de serviço", GerarRa(item.ordemservico_id).Mensagem);
             Assert.Equal("A ordem de serviço já gerou ordem de expedição", new OrdemServicoController().Delete(new OrdemServicoEntity { ordemservico = item.ordemservico_id }).Mensagem);
             var numero = new OrdemExpedicaoController().RetriveOne(r => r.ra == ra).numero.ToString();
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<OrdemExpedicaoViewBrowser>(janela, YodaViewLayoutMode.Web))),
+            Assert.Contains(Tela.Linhas(Tela.Abre("Logística", "Expedição", "Ordem de Expedição")),
                 l => l.Contains("<b>Número</b>: " + numero + "<br>"));
             Assert.Equal("Aberta", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
 
@@ -109,7 +109,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             var ra = Guid.Parse(resultado.Mensagem);
             // Ordem de Triagem lists the pick-up's RA.
             var numero = "<b>Número</b>: " + new OrdemExpedicaoController().RetriveOne(r => r.ra == ra).numero + "<br>";
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<OrdemTriagemViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.Contains(numero));
+            Assert.Contains(Tela.Linhas(Tela.Abre("Logística", "Triagem", "Ordem de Triagem")), l => l.Contains(numero));
             var itens = new FinalizarSeparacaoController().RetriveAll(x => x.ra == ra);
             Assert.Equal(item.objetoservicobase_id, itens.Single().equipamento_id);
             var controller = new OrdemServicoController();

@@ -23,7 +23,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
         {
             var controller = new OrdemServicoController();
             var os = Os(Dados.Ordem().ordemservico_id);
-            var linha = Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<OrdemServicoViewBrowser>(janela, YodaViewLayoutMode.Web))).Single(l => l.Split(new[] { " | " }, StringSplitOptions.None).Contains(os.numero));
+            var linha = Tela.Linhas(Tela.Abre("Logística", "Ordem de Serviço", "Ordem de Serviço")).Single(l => l.Split(new[] { " | " }, StringSplitOptions.None).Contains(os.numero));
             Assert.Contains("Preliminar", linha);
             Assert.Equal("Entrega", os.os_categoria_descricao);
             Assert.Equal("O cliente da ordem de serviço não foi informado",

@@ -50,7 +50,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             CadastrosTests.Ok(equipe.Insert(new ViagemEquipeEntity { viagemequipe = Guid.NewGuid(), viagem_id = viagem.viagem, pessoa_id = Dados.Cliente(), motorista = true }));
             Assert.Equal("A viagem já tem um motorista",
                 equipe.Insert(new ViagemEquipeEntity { viagemequipe = Guid.NewGuid(), viagem_id = viagem.viagem, pessoa_id = Dados.Cliente(), motorista = true }).Mensagem);
-            Assert.Contains(Tela.Linhas(Tela.Abre(janela => YodaLayoutViewDesigner.ShowBrowser<ViagemViewBrowser>(janela, YodaViewLayoutMode.Web))), l => l.Contains(os.numero));
+            Assert.Contains(Tela.Linhas(Tela.Abre("Logística", "Viagem", "Viagem")), l => l.Contains(os.numero));
 
             viagem.km_final = 1000;
             Assert.Equal("A quilometragem final não pode ser menor que a inicial", new ViagemController().Update(viagem).Mensagem);
