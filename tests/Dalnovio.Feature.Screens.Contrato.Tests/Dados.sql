@@ -96,31 +96,14 @@ VALUES ('c0a70000-0000-0000-0000-000000000083', 'c0a70000-0000-0000-0000-0000000
         'c0a70000-0000-0000-0000-000000000031', 0);
 UPDATE financas.itenscontratos SET objetoservico_id = 'c0a70000-0000-0000-0000-000000000083' WHERE itemcontrato = 'c0a70000-0000-0000-0000-000000000051';
 INSERT INTO servicos.ordensservicos_categorias (os_categoria, descricao, tipo) VALUES ('c0a70000-0000-0000-0000-000000000081', 'Retirada teste', 1);
-INSERT INTO servicos.ordensservicos (ordemservico, numero, situacao, negocio_id, contrato_id, estabelecimento_id, os_categoria)
+INSERT INTO servicos.ordensservicos (ordemservico, numero, situacao, negocio_id, contrato_id, estabelecimento_id, os_categoria, cliente_id, tipoordemservico_id)
 VALUES ('c0a70000-0000-0000-0000-000000000082', 'OST-1', 2, 'c0a70000-0000-0000-0000-000000000021', 'c0a70000-0000-0000-0000-000000000031',
-        '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03', 'c0a70000-0000-0000-0000-000000000081');
+        '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a03', 'c0a70000-0000-0000-0000-000000000081',
+        (SELECT participante FROM financas.contratos WHERE contrato = 'c0a70000-0000-0000-0000-000000000031'),
+        (SELECT tipoordemservico FROM servicos.tiposordensservicos WHERE descricao = 'PADRAO'));
 INSERT INTO servicos.ordensservicosobjetosservicos (ordemservico_id, produto_id, objetoservicobase_id, lastupdate, situacao_entregaretirada, complementado)
 VALUES ('c0a70000-0000-0000-0000-000000000082', 'c0a70000-0000-0000-0000-000000000041', 'c0a70000-0000-0000-0000-000000000080', now(), 0, false);
 
 INSERT INTO financas.tiposanexoscontratos (tipoanexocontrato, codigo, descricao, libera_envio, id_grupoempresarial)
 VALUES ('c0a70000-0000-0000-0000-000000000090', 91, 'Contrato assinado (teste)', true, '6f1d6a52-3c1e-4c7a-9a35-0b6f0e1d2a01');
 
--- The contract's "Ordens Serviços" tab reads servicos.vw_ordensservicos_locacao_v2, which issue 12
--- (Logística, db/44_logistica_2_ordemservico.sql) writes. Where that view is not loaded yet, a
--- plain one over the orders lets the screens list them; the real view is kept where it stands.
-DO $$ BEGIN
-IF to_regclass('servicos.vw_ordensservicos_locacao_v2') IS NULL THEN
-  CREATE VIEW servicos.vw_ordensservicos_locacao_v2 AS
-  SELECT os.ordemservico, os.numero, now()::timestamp AS data_criacao, os.situacao, ''::text AS situacao_descricao,
-         ''::text AS codigos_viagens, ''::text AS os_categoria_descricao, NULL::uuid AS ordemservicovinculada,
-         os.estabelecimento_id, NULL::uuid AS estabelecimentosolicitante, c.participante AS cliente_id, n.id_operacao,
-         0 AS origem, c.codigo AS contrato_codigo, ''::text AS observacao, '00000000-0000-0000-0000-000000000000'::uuid AS tipoordemservico_id,
-         NULL::uuid AS operacaoordemservico_id, os.negocio_id, os.os_categoria, 0 AS periodo, NULL::uuid AS pessoafisica,
-         coalesce(os.contrato_id, n.id_contrato) AS contrato, 0::numeric AS frete, false AS endereco_confirmado, coalesce(os.os_virtual, false) AS os_virtual,
-         now()::timestamp AS inicio_fim_cobranca, NULL::uuid AS id_tabela_preco_de_entrega, false AS troca_manutencao,
-         false AS gera_avaria, ''::text AS status_faturamento, ''::text AS numero_cte, ''::text AS situacao_cte,
-         ''::text AS created_by, NULL::timestamp AS created_at, ''::text AS updated_by, NULL::timestamp AS updated_at
-  FROM servicos.ordensservicos os LEFT JOIN crm.negocios n ON n.documento = os.negocio_id
-  LEFT JOIN financas.contratos c ON c.contrato = coalesce(os.contrato_id, n.id_contrato);
-END IF;
-END $$;
