@@ -16,6 +16,13 @@ LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'OK', 'Mensa
 CREATE FUNCTION ns.api_resultado_erro(p_mensagem text) RETURNS ns.api_resultado
 LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'ERRO', 'Mensagem', p_mensagem))::ns.api_resultado $$;
 
+-- What the API models send for "nothing": an empty Guid (all zeros) means no reference, a
+-- DateTime left at its default (01-01-0001) no date.
+CREATE FUNCTION ns.id_informado(p uuid) RETURNS uuid
+LANGUAGE sql IMMUTABLE AS $$ SELECT NULLIF(p, '00000000-0000-0000-0000-000000000000'::uuid) $$;
+CREATE FUNCTION ns.data_informada(p timestamp) RETURNS timestamp
+LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN p < '0002-01-01' THEN NULL ELSE p END $$;
+
 -- The session of a user in a grupo empresarial, as CoreApllicationSessionResultSet reads it.
 -- GrupoFavorito (who shares favourites and recents) is the user's ns.usuariosgruposfavoritos
 -- group, else the user himself.

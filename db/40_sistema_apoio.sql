@@ -2,12 +2,6 @@
 -- address and sharing-set row types the *API models nest, and the saving
 -- of an address (ns.api_endereco_v2, the InformacaoAdicional address editor).
 
-
--- A DateTime left at its default (01-01-0001) means no date.
-CREATE FUNCTION ns.data_informada(p timestamp) RETURNS timestamp
-LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN p < '0002-01-01' THEN NULL ELSE p END $$;
-
-
 -- Document compared without its mask: digits and letters only, then masked as a CPF (11) or a
 -- CNPJ (14); any other length stays as it is.
 CREATE FUNCTION ns.public_get_with_mask_cpf_cnpj(p_documento text) RETURNS text

@@ -1,15 +1,5 @@
--- Shared by the db/42_pedido_*.sql files (menu page Pedido, order side): the "nothing informed"
--- rules of the values the *API models send, and the columns the order screens read that the
--- entity-derived tables lack.
-
-
--- A Guid left empty (all zeros) means no reference.
-CREATE FUNCTION crm.id_informado(p uuid) RETURNS uuid
-LANGUAGE sql IMMUTABLE AS $$ SELECT NULLIF(p, '00000000-0000-0000-0000-000000000000'::uuid) $$;
-
--- A DateTime left at its default (01-01-0001) means no date.
-CREATE FUNCTION crm.data_informada(p timestamp) RETURNS timestamp
-LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN p < '0002-01-01' THEN NULL ELSE p END $$;
+-- Shared by the db/42_pedido_*.sql files (menu page Pedido, order side): the columns the order
+-- screens read that the entity-derived tables lack.
 
 -- Next number of a register numbered by a text code: the largest numeric code plus one.
 CREATE FUNCTION crm.proximo_numero(p_numeros text[]) RETURNS text

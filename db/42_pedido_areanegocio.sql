@@ -27,7 +27,7 @@ CREATE TYPE locacoes.tp_api_categoriaareanegocioexcluir AS (categoriaareanegocio
 
 CREATE FUNCTION locacoes.api_categoriaareanegocionovo(p locacoes.tp_api_categoriaareanegocio) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.categoriaareanegocio), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.categoriaareanegocio), gen_random_uuid());
 BEGIN
     INSERT INTO locacoes.categoriasareasnegocio (categoriaareanegocio, codigo, descricao) VALUES (v_id, p.codigo, p.descricao);
     RETURN ns.api_resultado_ok(v_id::text);
@@ -104,7 +104,7 @@ END $$;
 
 CREATE FUNCTION servicos.api_areanegocionovo(p servicos.tp_api_areanegocionovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.areanegocio), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.areanegocio), gen_random_uuid());
 BEGIN
     INSERT INTO crm.negociosoperacoes (proposta_operacao, id_grupoempresarial) VALUES (v_id, p.id_grupoempresarial);
     PERFORM servicos.area_negocio_grava(v_id, to_jsonb(p));
@@ -141,7 +141,7 @@ CREATE TYPE servicos.tp_api_areanegocioestadoexcluir AS (negociooperacaoestado u
 
 CREATE FUNCTION servicos.api_areanegocioestadonovo(p servicos.tp_api_areanegocioestado) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.negociooperacaoestado), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.negociooperacaoestado), gen_random_uuid());
 BEGIN
     INSERT INTO crm.negociosoperacoesestados (negociooperacaoestado, negociooperacao, nome, ordem, tipo, tipodocumento, percentualconclusao)
     VALUES (v_id, p.negociooperacao, p.nome, p.ordem, p.tipo, p.tipodocumento, p.percentualconclusao);
@@ -176,7 +176,7 @@ CREATE TYPE crm.tp_api_documenttemplateexcluir AS (documenttemplate uuid);
 
 CREATE FUNCTION crm.api_documenttemplatenovo(p crm.tp_api_documenttemplatenovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.documenttemplate), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.documenttemplate), gen_random_uuid());
 BEGIN
     IF p.id_grupoempresarial IS NULL THEN RETURN ns.api_resultado_erro('O grupo empresarial é obrigatório'); END IF;
     INSERT INTO crm.documenttemplate (documenttemplate, codigo, descricao, id_grupoempresarial)
@@ -219,10 +219,10 @@ CREATE TYPE servicos.tp_api_catalogodeofertaexcluir AS (catalogodeoferta uuid);
 
 CREATE FUNCTION servicos.api_catalogodeofertanovo(p servicos.tp_api_catalogodeoferta) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.catalogodeoferta), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.catalogodeoferta), gen_random_uuid());
 BEGIN
     INSERT INTO servicos.catalogosdeofertas (catalogodeoferta, codigo, descricao, id_grupoempresarial, catalogodeoferta_pai, tipo)
-    VALUES (v_id, p.codigo, p.descricao, crm.id_informado(p.id_grupoempresarial), crm.id_informado(p.catalogodeoferta_pai), p.tipo);
+    VALUES (v_id, p.codigo, p.descricao, ns.id_informado(p.id_grupoempresarial), ns.id_informado(p.catalogodeoferta_pai), p.tipo);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
@@ -231,8 +231,8 @@ LANGUAGE plpgsql AS $$
 BEGIN
     IF p.catalogodeoferta = p.catalogodeoferta_pai THEN RETURN ns.api_resultado_erro('O catálogo não pode ser pai de si mesmo'); END IF;
     UPDATE servicos.catalogosdeofertas SET codigo = p.codigo, descricao = p.descricao,
-        id_grupoempresarial = coalesce(crm.id_informado(p.id_grupoempresarial), id_grupoempresarial),
-        catalogodeoferta_pai = crm.id_informado(p.catalogodeoferta_pai), tipo = p.tipo
+        id_grupoempresarial = coalesce(ns.id_informado(p.id_grupoempresarial), id_grupoempresarial),
+        catalogodeoferta_pai = ns.id_informado(p.catalogodeoferta_pai), tipo = p.tipo
     WHERE catalogodeoferta = p.catalogodeoferta;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Catálogo não encontrado'); END IF;
     RETURN ns.api_resultado_ok(p.catalogodeoferta::text);
@@ -254,11 +254,11 @@ CREATE TYPE servicos.tp_api_ofertaexcluir AS (oferta uuid);
 
 CREATE FUNCTION servicos.api_ofertanovo(p servicos.tp_api_oferta) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.oferta), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.oferta), gen_random_uuid());
 BEGIN
     INSERT INTO servicos.servicoscatalogo (servicocatalogo, codigo, descricao, id_grupo, catalogooferta, tipo, id_item, produto)
-    VALUES (v_id, p.codigo, p.descricao, crm.id_informado(p.id_grupo), crm.id_informado(p.catalogodeoferta), p.tipo,
-            crm.id_informado(p.id_item), (SELECT produto FROM estoque.itens WHERE id = p.id_item));
+    VALUES (v_id, p.codigo, p.descricao, ns.id_informado(p.id_grupo), ns.id_informado(p.catalogodeoferta), p.tipo,
+            ns.id_informado(p.id_item), (SELECT produto FROM estoque.itens WHERE id = p.id_item));
     INSERT INTO ns.conjuntosservicosdecatalogos (conjunto, registro)
     SELECT DISTINCT c.conjunto, v_id FROM servicos.catalogosdeofertas co
     JOIN ns.empresas e ON e.grupoempresarial = co.id_grupoempresarial
@@ -272,8 +272,8 @@ END $$;
 CREATE FUNCTION servicos.api_ofertaalterar(p servicos.tp_api_oferta) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    UPDATE servicos.servicoscatalogo SET codigo = p.codigo, descricao = p.descricao, id_grupo = crm.id_informado(p.id_grupo),
-        catalogooferta = crm.id_informado(p.catalogodeoferta), tipo = p.tipo, id_item = crm.id_informado(p.id_item),
+    UPDATE servicos.servicoscatalogo SET codigo = p.codigo, descricao = p.descricao, id_grupo = ns.id_informado(p.id_grupo),
+        catalogooferta = ns.id_informado(p.catalogodeoferta), tipo = p.tipo, id_item = ns.id_informado(p.id_item),
         produto = coalesce((SELECT produto FROM estoque.itens WHERE id = p.id_item), produto)
     WHERE servicocatalogo = p.oferta;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Oferta não encontrada'); END IF;
@@ -298,7 +298,7 @@ CREATE TYPE servicos.tp_api_ofertaitemfaturamentoexcluir AS (servicocatalogoitem
 
 CREATE FUNCTION servicos.api_ofertaitemfaturamentonovo(p servicos.tp_api_ofertaitemfaturamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.servicocatalogoitem), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.servicocatalogoitem), gen_random_uuid());
 BEGIN
     IF p.itemfaturamento IS NULL THEN RETURN ns.api_resultado_erro('O item de faturamento é obrigatório'); END IF;
     INSERT INTO servicos.servicoscatalogoitens (servicocatalogoitem, servicocatalogo, itemfaturamento, quantidade, valorbase, finalidade)

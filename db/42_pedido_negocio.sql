@@ -61,12 +61,12 @@ LANGUAGE plpgsql AS $$
 DECLARE v_id uuid;
 BEGIN
     IF p IS NULL OR coalesce(p.logradouro, p.cep, p.municipio, p.bairro, p.numero) IS NULL THEN RETURN NULL; END IF;
-    SELECT endereco INTO v_id FROM ns.enderecos WHERE endereco = crm.id_informado(p.id);
+    SELECT endereco INTO v_id FROM ns.enderecos WHERE endereco = ns.id_informado(p.id);
     IF v_id IS NULL THEN
         SELECT endereco INTO v_id FROM ns.enderecos WHERE id_proposta = p_proposta AND tipoendereco = p_tipo LIMIT 1;
     END IF;
     IF v_id IS NULL THEN
-        v_id := coalesce(crm.id_informado(p.id), gen_random_uuid());
+        v_id := coalesce(ns.id_informado(p.id), gen_random_uuid());
         INSERT INTO ns.enderecos (endereco) VALUES (v_id);
     END IF;
     UPDATE ns.enderecos SET id_proposta = p_proposta, tipoendereco = p_tipo, tipologradouro = p.tipologradouro, logradouro = p.logradouro,
@@ -113,12 +113,12 @@ CREATE TYPE crm.tp_api_negocioexcluir AS (documento uuid);
 
 CREATE FUNCTION crm.api_negocionovo(p crm.tp_api_negocionovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.documento), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.documento), gen_random_uuid());
         v_numero text := coalesce(p.numero, crm.proximo_numero(ARRAY(SELECT numero FROM crm.negocios)));
         v_proposta uuid := gen_random_uuid();
 BEGIN
-    IF crm.id_informado(p.id_estabelecimento) IS NULL THEN RETURN ns.api_resultado_erro('O Estabelecimento é obrigatório'); END IF;
-    IF crm.id_informado(p.id_operacao) IS NULL THEN RETURN ns.api_resultado_erro('O Tipo de Negócio é obrigatório'); END IF;
+    IF ns.id_informado(p.id_estabelecimento) IS NULL THEN RETURN ns.api_resultado_erro('O Estabelecimento é obrigatório'); END IF;
+    IF ns.id_informado(p.id_operacao) IS NULL THEN RETURN ns.api_resultado_erro('O Tipo de Negócio é obrigatório'); END IF;
     INSERT INTO crm.negocios (documento, id_operacao, id_contrato, numero, descricao, dataemissao, datadonegocio, id_estabelecimento, id_cliente,
         id_tabela_de_preco, id_tabeladepecocategoria, estadofunil, valordonegocio, percentualdonegocio, pessoafisica, periodoentrega_retirada,
         observacaodeentrega, datadeentrega_retirada, valordeentrega, processa_primeira_renovacao, id_tabela_preco_de_entrega, tiponegocio,
@@ -126,21 +126,21 @@ BEGIN
         data_validade, comissao_vendedor, desconto_total, complemento, imprimir_produtos, projeto_id, aditivo, historico, numero_contrato,
         autorizacao_pendente, prazo_minimo_devolucao, gerar_titulo_periodo, itens_variaveis, rascunho, modalidadedepagamento_texto,
         estabelecimentosolicitante, tiponegociopedido, diainicioreferencia, freteunitario, prazo_locacao, nome_obra, created_by, created_at)
-    VALUES (v_id, p.id_operacao, crm.id_informado(p.id_contrato), v_numero, p.descricao, coalesce(crm.data_informada(p.dataemissao), now()),
-        coalesce(crm.data_informada(p.datadonegocio), now()), p.id_estabelecimento, crm.id_informado(p.id_cliente),
-        crm.id_informado(p.id_tabela_de_preco), crm.id_informado(p.id_tabeladepecocategoria),
-        coalesce(crm.id_informado(p.estadofunil), crm.estado_do_negocio(p.id_operacao, 0)), coalesce(p.valordonegocio, 0),
-        coalesce(p.percentualdonegocio, 0), crm.id_informado(p.pessoafisica), coalesce(p.periodoentrega, 0), p.observacaodeentrega,
-        coalesce(crm.data_informada(p.datadeentrega), now()), coalesce(p.valordeentrega, 0), coalesce(p.processa_primeira_renovacao, false),
-        crm.id_informado(p.id_tabela_preco_de_entrega), 0, coalesce(p.processa_primeira_locacao, false), crm.data_informada(p.datavencimento),
-        crm.id_informado(p.formapagamentoprimeiralocacao), crm.id_informado(p.modelocontrato), now(), coalesce(p.os_virtual, false),
-        crm.id_informado(p.vendedor_id), crm.data_informada(p.data_validade), p.comissao_vendedor, p.desconto_total, p.complemento,
-        p.imprimir_produtos, crm.id_informado(p.projeto_id), coalesce(p.aditivo, false), coalesce(p.historico, false), p.numero_contrato,
-        p.autorizacao_pendente, crm.data_informada(p.prazo_minimo_devolucao), p.gerar_titulo_periodo, coalesce(p.itens_variaveis, false),
-        coalesce(p.rascunho, false), p.modalidadedepagamento_texto, crm.id_informado(p.estabelecimentosolicitante), p.tiponegociopedido,
+    VALUES (v_id, p.id_operacao, ns.id_informado(p.id_contrato), v_numero, p.descricao, coalesce(ns.data_informada(p.dataemissao), now()),
+        coalesce(ns.data_informada(p.datadonegocio), now()), p.id_estabelecimento, ns.id_informado(p.id_cliente),
+        ns.id_informado(p.id_tabela_de_preco), ns.id_informado(p.id_tabeladepecocategoria),
+        coalesce(ns.id_informado(p.estadofunil), crm.estado_do_negocio(p.id_operacao, 0)), coalesce(p.valordonegocio, 0),
+        coalesce(p.percentualdonegocio, 0), ns.id_informado(p.pessoafisica), coalesce(p.periodoentrega, 0), p.observacaodeentrega,
+        coalesce(ns.data_informada(p.datadeentrega), now()), coalesce(p.valordeentrega, 0), coalesce(p.processa_primeira_renovacao, false),
+        ns.id_informado(p.id_tabela_preco_de_entrega), 0, coalesce(p.processa_primeira_locacao, false), ns.data_informada(p.datavencimento),
+        ns.id_informado(p.formapagamentoprimeiralocacao), ns.id_informado(p.modelocontrato), now(), coalesce(p.os_virtual, false),
+        ns.id_informado(p.vendedor_id), ns.data_informada(p.data_validade), p.comissao_vendedor, p.desconto_total, p.complemento,
+        p.imprimir_produtos, ns.id_informado(p.projeto_id), coalesce(p.aditivo, false), coalesce(p.historico, false), p.numero_contrato,
+        p.autorizacao_pendente, ns.data_informada(p.prazo_minimo_devolucao), p.gerar_titulo_periodo, coalesce(p.itens_variaveis, false),
+        coalesce(p.rascunho, false), p.modalidadedepagamento_texto, ns.id_informado(p.estabelecimentosolicitante), p.tiponegociopedido,
         p.diainicioreferencia, p.freteunitario, p.prazo_locacao, p.nome_obra, p.created_by, coalesce(p.created_at, now()));
     INSERT INTO crm.negociospropostas (propostaopcao, documento, id_cliente, datacriacao, datadevalidade, numero, usuariocriador, status, descricao)
-    VALUES (v_proposta, v_id, crm.id_informado(p.id_cliente), now(), coalesce(crm.data_informada(p.data_validade), now() + interval '30 days'),
+    VALUES (v_proposta, v_id, ns.id_informado(p.id_cliente), now(), coalesce(ns.data_informada(p.data_validade), now() + interval '30 days'),
         v_numero, p.usuariocriador, 0, p.descricao);
     PERFORM crm.proposta_salva_endereco(p.enderecoentrega, v_proposta, 1);
     PERFORM crm.proposta_salva_endereco(p.enderecocobranca, v_proposta, 2);
@@ -151,31 +151,31 @@ CREATE FUNCTION crm.api_negocioalterar(p crm.tp_api_negocioalterar) RETURNS ns.a
 LANGUAGE plpgsql AS $$
 DECLARE v_proposta uuid;
 BEGIN
-    UPDATE crm.negocios SET id_operacao = p.id_operacao, id_contrato = coalesce(crm.id_informado(p.id_contrato), id_contrato),
-        numero = coalesce(p.numero, numero), descricao = p.descricao, dataemissao = coalesce(crm.data_informada(p.dataemissao), dataemissao),
-        datadonegocio = coalesce(crm.data_informada(p.datadonegocio), datadonegocio), id_estabelecimento = p.id_estabelecimento,
-        id_cliente = crm.id_informado(p.id_cliente), id_tabela_de_preco = crm.id_informado(p.id_tabela_de_preco),
-        id_tabeladepecocategoria = crm.id_informado(p.id_tabeladepecocategoria),
-        estadofunil = coalesce(crm.id_informado(p.estadofunil), estadofunil, crm.estado_do_negocio(p.id_operacao, 0)),
+    UPDATE crm.negocios SET id_operacao = p.id_operacao, id_contrato = coalesce(ns.id_informado(p.id_contrato), id_contrato),
+        numero = coalesce(p.numero, numero), descricao = p.descricao, dataemissao = coalesce(ns.data_informada(p.dataemissao), dataemissao),
+        datadonegocio = coalesce(ns.data_informada(p.datadonegocio), datadonegocio), id_estabelecimento = p.id_estabelecimento,
+        id_cliente = ns.id_informado(p.id_cliente), id_tabela_de_preco = ns.id_informado(p.id_tabela_de_preco),
+        id_tabeladepecocategoria = ns.id_informado(p.id_tabeladepecocategoria),
+        estadofunil = coalesce(ns.id_informado(p.estadofunil), estadofunil, crm.estado_do_negocio(p.id_operacao, 0)),
         valordonegocio = coalesce(p.valordonegocio, 0), percentualdonegocio = coalesce(p.percentualdonegocio, 0),
-        pessoafisica = crm.id_informado(p.pessoafisica), periodoentrega_retirada = coalesce(p.periodoentrega, 0),
-        observacaodeentrega = p.observacaodeentrega, datadeentrega_retirada = coalesce(crm.data_informada(p.datadeentrega), datadeentrega_retirada),
+        pessoafisica = ns.id_informado(p.pessoafisica), periodoentrega_retirada = coalesce(p.periodoentrega, 0),
+        observacaodeentrega = p.observacaodeentrega, datadeentrega_retirada = coalesce(ns.data_informada(p.datadeentrega), datadeentrega_retirada),
         valordeentrega = coalesce(p.valordeentrega, 0), processa_primeira_renovacao = coalesce(p.processa_primeira_renovacao, false),
-        id_tabela_preco_de_entrega = crm.id_informado(p.id_tabela_preco_de_entrega), processa_primeira_locacao = coalesce(p.processa_primeira_locacao, false),
-        datavencimento = crm.data_informada(p.datavencimento), formapagamentoprimeiralocacao = crm.id_informado(p.formapagamentoprimeiralocacao),
-        modelocontrato = crm.id_informado(p.modelocontrato), lastupdate = now(), os_virtual = coalesce(p.os_virtual, false),
-        vendedor_id = crm.id_informado(p.vendedor_id), data_validade = crm.data_informada(p.data_validade), comissao_vendedor = p.comissao_vendedor,
+        id_tabela_preco_de_entrega = ns.id_informado(p.id_tabela_preco_de_entrega), processa_primeira_locacao = coalesce(p.processa_primeira_locacao, false),
+        datavencimento = ns.data_informada(p.datavencimento), formapagamentoprimeiralocacao = ns.id_informado(p.formapagamentoprimeiralocacao),
+        modelocontrato = ns.id_informado(p.modelocontrato), lastupdate = now(), os_virtual = coalesce(p.os_virtual, false),
+        vendedor_id = ns.id_informado(p.vendedor_id), data_validade = ns.data_informada(p.data_validade), comissao_vendedor = p.comissao_vendedor,
         desconto_total = p.desconto_total, complemento = p.complemento, imprimir_produtos = p.imprimir_produtos,
-        projeto_id = crm.id_informado(p.projeto_id), aditivo = coalesce(p.aditivo, false), numero_contrato = coalesce(p.numero_contrato, numero_contrato),
-        autorizacao_pendente = p.autorizacao_pendente, prazo_minimo_devolucao = crm.data_informada(p.prazo_minimo_devolucao),
+        projeto_id = ns.id_informado(p.projeto_id), aditivo = coalesce(p.aditivo, false), numero_contrato = coalesce(p.numero_contrato, numero_contrato),
+        autorizacao_pendente = p.autorizacao_pendente, prazo_minimo_devolucao = ns.data_informada(p.prazo_minimo_devolucao),
         gerar_titulo_periodo = p.gerar_titulo_periodo, itens_variaveis = coalesce(p.itens_variaveis, false), rascunho = coalesce(p.rascunho, false),
-        modalidadedepagamento_texto = p.modalidadedepagamento_texto, estabelecimentosolicitante = crm.id_informado(p.estabelecimentosolicitante),
+        modalidadedepagamento_texto = p.modalidadedepagamento_texto, estabelecimentosolicitante = ns.id_informado(p.estabelecimentosolicitante),
         tiponegociopedido = p.tiponegociopedido, diainicioreferencia = p.diainicioreferencia, prazo_locacao = p.prazo_locacao,
         nome_obra = p.nome_obra, updated_by = p.updated_by, updated_at = coalesce(p.updated_at, now())
     WHERE documento = p.documento;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Pedido não encontrado'); END IF;
     SELECT propostaopcao INTO v_proposta FROM crm.negociospropostas WHERE documento = p.documento;
-    UPDATE crm.negociospropostas SET id_cliente = crm.id_informado(p.id_cliente), descricao = p.descricao WHERE propostaopcao = v_proposta;
+    UPDATE crm.negociospropostas SET id_cliente = ns.id_informado(p.id_cliente), descricao = p.descricao WHERE propostaopcao = v_proposta;
     PERFORM crm.proposta_salva_endereco(p.enderecoentrega, v_proposta, 1);
     PERFORM crm.proposta_salva_endereco(p.enderecocobranca, v_proposta, 2);
     RETURN ns.api_resultado_ok(p.documento::text);
@@ -294,8 +294,8 @@ BEGIN
     SELECT ng.* INTO n FROM crm.negocios ng JOIN crm.negociospropostas np ON np.documento = ng.documento WHERE np.propostaopcao = p.proposta;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Proposta não encontrada'); END IF;
     SELECT * INTO a FROM crm.negociosoperacoes WHERE proposta_operacao = n.id_operacao;
-    v_estado := crm.estado_do_negocio(n.id_operacao, CASE WHEN crm.id_informado(p.motivocancelamento) IS NULL THEN 0 ELSE 1 END);
-    IF v_estado IS NULL AND crm.id_informado(p.motivocancelamento) IS NOT NULL THEN
+    v_estado := crm.estado_do_negocio(n.id_operacao, CASE WHEN ns.id_informado(p.motivocancelamento) IS NULL THEN 0 ELSE 1 END);
+    IF v_estado IS NULL AND ns.id_informado(p.motivocancelamento) IS NOT NULL THEN
         RETURN ns.api_resultado_erro('O tipo de negócio não possui estado de cancelamento');
     END IF;
     IF n.id_contrato IS NOT NULL AND EXISTS (SELECT 1 FROM crm.negociosoperacoesestados WHERE negociooperacaoestado = n.estadofunil AND tipo = 2) THEN
@@ -324,9 +324,9 @@ BEGIN
         END IF;
     END IF;
     UPDATE crm.negocios SET id_contrato = n.id_contrato, numero_contrato = CASE WHEN n.id_contrato IS NULL THEN NULL ELSE numero_contrato END,
-        estadofunil = v_estado, motivocancelamento = crm.id_informado(p.motivocancelamento), lastupdate = now()
+        estadofunil = v_estado, motivocancelamento = ns.id_informado(p.motivocancelamento), lastupdate = now()
     WHERE documento = n.documento;
-    UPDATE crm.negociospropostas SET status = CASE WHEN crm.id_informado(p.motivocancelamento) IS NULL THEN 0 ELSE 1 END
+    UPDATE crm.negociospropostas SET status = CASE WHEN ns.id_informado(p.motivocancelamento) IS NULL THEN 0 ELSE 1 END
     WHERE propostaopcao = p.proposta;
     RETURN ns.api_resultado_ok(n.documento::text);
 END $$;
@@ -338,7 +338,7 @@ CREATE TYPE crm.tp_api_negocio_versao_novo AS (negocioversao uuid, documento_id 
 
 CREATE FUNCTION crm.api_negocio_versao_novo(p crm.tp_api_negocio_versao_novo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.negocioversao), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.negocioversao), gen_random_uuid());
         v_numero text;
 BEGIN
     IF NOT EXISTS (SELECT 1 FROM crm.negocios WHERE documento = p.documento_id) THEN RETURN ns.api_resultado_erro('Pedido não encontrado'); END IF;
@@ -400,11 +400,11 @@ CREATE TYPE crm.tp_api_propostaexcluir AS (propostaopcao uuid);
 
 CREATE FUNCTION crm.api_propostanovo(p crm.tp_api_proposta) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.propostaopcao), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.propostaopcao), gen_random_uuid());
 BEGIN
     INSERT INTO crm.negociospropostas (propostaopcao, documento, id_cliente, datacriacao, datadevalidade, numero, usuariocriador, status, descricao)
-    VALUES (v_id, p.documento, crm.id_informado(p.id_cliente), coalesce(crm.data_informada(p.datacriacao), now()),
-        coalesce(crm.data_informada(p.datavalidade), now() + interval '30 days'), p.numero, p.usuariocriador, coalesce(p.status, 0), p.descricao);
+    VALUES (v_id, p.documento, ns.id_informado(p.id_cliente), coalesce(ns.data_informada(p.datacriacao), now()),
+        coalesce(ns.data_informada(p.datavalidade), now() + interval '30 days'), p.numero, p.usuariocriador, coalesce(p.status, 0), p.descricao);
     PERFORM crm.proposta_salva_endereco(p.enderecoentrega, v_id, 1);
     PERFORM crm.proposta_salva_endereco(p.enderecocobranca, v_id, 2);
     PERFORM crm.proposta_salva_endereco(p.enderecoretirada, v_id, 3);
@@ -414,7 +414,7 @@ END $$;
 CREATE FUNCTION crm.api_propostaalterar(p crm.tp_api_proposta) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    UPDATE crm.negociospropostas SET id_cliente = crm.id_informado(p.id_cliente), datadevalidade = coalesce(crm.data_informada(p.datavalidade), datadevalidade),
+    UPDATE crm.negociospropostas SET id_cliente = ns.id_informado(p.id_cliente), datadevalidade = coalesce(ns.data_informada(p.datavalidade), datadevalidade),
         numero = coalesce(p.numero, numero), status = coalesce(p.status, status), descricao = p.descricao
     WHERE propostaopcao = p.propostaopcao;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Proposta não encontrada'); END IF;
@@ -473,7 +473,7 @@ CREATE TYPE ns.tp_api_propostaitemexcluir AS (documentoitem uuid);
 
 CREATE FUNCTION ns.api_propostaitemnovo(p ns.tp_api_propostaitem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.documentoitem), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.documentoitem), gen_random_uuid());
 BEGIN
     IF NOT EXISTS (SELECT 1 FROM crm.negociospropostas WHERE propostaopcao = p.id_documento_associado) THEN
         RETURN ns.api_resultado_erro('Proposta não encontrada');
@@ -484,11 +484,11 @@ BEGIN
         complementado, object_categoriaproduto, object_anotacao, object_valor_frete, observacao_expedicao)
     VALUES (v_id, p.id_documento_associado, p.linha_tipo, p.linha_datatype,
         coalesce(nullif(p.linha_ordem, 0), (SELECT coalesce(max(linha_ordem), 0) + 1 FROM ns.documentositens WHERE id_documento_associado = p.id_documento_associado)),
-        crm.id_informado(p.linha_owner), crm.id_informado(p.linha_object), p.object_codigo, p.object_descricao, coalesce(p.object_quantidade, 0),
-        crm.id_informado(p.object_unidade), p.object_unidade_codigo, p.object_unidade_descricao, coalesce(p.object_valor_unitario, 0),
+        ns.id_informado(p.linha_owner), ns.id_informado(p.linha_object), p.object_codigo, p.object_descricao, coalesce(p.object_quantidade, 0),
+        ns.id_informado(p.object_unidade), p.object_unidade_codigo, p.object_unidade_descricao, coalesce(p.object_valor_unitario, 0),
         coalesce(p.object_valor_desconto, 0), coalesce(p.tipocapitulo, 6), coalesce(p.finalidade, 1), p.aprovado, coalesce(p.tipo_owner, 6),
-        crm.id_informado(p.catalogooferta), crm.id_informado(p.contratocomplemento), crm.id_informado(p.itemcontratocomplemento),
-        coalesce(p.complementado, false), crm.id_informado(p.object_categoriaproduto), p.object_anotacao, p.object_valor_frete, p.observacao_expedicao);
+        ns.id_informado(p.catalogooferta), ns.id_informado(p.contratocomplemento), ns.id_informado(p.itemcontratocomplemento),
+        coalesce(p.complementado, false), ns.id_informado(p.object_categoriaproduto), p.object_anotacao, p.object_valor_frete, p.observacao_expedicao);
     PERFORM crm.proposta_item_faturamento(v_id);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
@@ -497,14 +497,14 @@ CREATE FUNCTION ns.api_propostaitemalterar(p ns.tp_api_propostaitem) RETURNS ns.
 LANGUAGE plpgsql AS $$
 BEGIN
     UPDATE ns.documentositens SET linha_tipo = p.linha_tipo, linha_datatype = p.linha_datatype, linha_ordem = coalesce(nullif(p.linha_ordem, 0), linha_ordem),
-        linha_owner = crm.id_informado(p.linha_owner), linha_object = crm.id_informado(p.linha_object), object_codigo = p.object_codigo,
-        object_descricao = p.object_descricao, object_quantidade = coalesce(p.object_quantidade, 0), object_unidade = crm.id_informado(p.object_unidade),
+        linha_owner = ns.id_informado(p.linha_owner), linha_object = ns.id_informado(p.linha_object), object_codigo = p.object_codigo,
+        object_descricao = p.object_descricao, object_quantidade = coalesce(p.object_quantidade, 0), object_unidade = ns.id_informado(p.object_unidade),
         object_unidade_codigo = p.object_unidade_codigo, object_unidade_descricao = p.object_unidade_descricao,
         object_valor_unitario = coalesce(p.object_valor_unitario, 0), object_valor_desconto = coalesce(p.object_valor_desconto, 0),
         tipocapitulo = coalesce(p.tipocapitulo, tipocapitulo), finalidade = coalesce(p.finalidade, finalidade), aprovado = p.aprovado,
-        tipo_owner = coalesce(p.tipo_owner, tipo_owner), catalogodeoferta = crm.id_informado(p.catalogooferta),
-        contratocomplemento = crm.id_informado(p.contratocomplemento), itemcontratocomplemento = crm.id_informado(p.itemcontratocomplemento),
-        complementado = coalesce(p.complementado, false), object_categoriaproduto = crm.id_informado(p.object_categoriaproduto),
+        tipo_owner = coalesce(p.tipo_owner, tipo_owner), catalogodeoferta = ns.id_informado(p.catalogooferta),
+        contratocomplemento = ns.id_informado(p.contratocomplemento), itemcontratocomplemento = ns.id_informado(p.itemcontratocomplemento),
+        complementado = coalesce(p.complementado, false), object_categoriaproduto = ns.id_informado(p.object_categoriaproduto),
         object_anotacao = p.object_anotacao, object_valor_frete = p.object_valor_frete, observacao_expedicao = p.observacao_expedicao
     WHERE documentoitem = p.documentoitem;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Item não encontrado'); END IF;
@@ -535,19 +535,19 @@ CREATE TYPE crm.tp_api_propostaitemfaturamentoexcluir AS (propostaitemcontrato u
 
 CREATE FUNCTION crm.api_propostaitemfaturamentonovo(p crm.tp_api_propostaitemfaturamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.propostaitemcontrato), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.propostaitemcontrato), gen_random_uuid());
 BEGIN
     INSERT INTO crm.negociospropostasitenscontratos (propostaitemcontrato, id_documento, linha_id, item_id, item_owner, item_quantidade,
         item_valorunitario, item_desconto, item_valor_total, id_documento_item, item_quantidadeatual, item_cancelado, data_cancelamento,
         id_item_de_contrato, id_capitulo, indice, capitulo_codigo, capitulo_descricao, naturezapadrao, id_itemcontrato, tipodesconto,
         percentualdesconto, finalidadedecapitulo, id_origem, tipo_origem, item_valor_total_contrato, item_valounitario_contrato)
-    VALUES (v_id, p.id_documento, coalesce(crm.id_informado(p.linha_id), crm.id_informado(p.id_documento_item)), crm.id_informado(p.item_id),
-        crm.id_informado(p.item_owner), coalesce(p.item_quantidade, 0), coalesce(p.item_valorunitario, 0), coalesce(p.item_desconto, 0),
+    VALUES (v_id, p.id_documento, coalesce(ns.id_informado(p.linha_id), ns.id_informado(p.id_documento_item)), ns.id_informado(p.item_id),
+        ns.id_informado(p.item_owner), coalesce(p.item_quantidade, 0), coalesce(p.item_valorunitario, 0), coalesce(p.item_desconto, 0),
         coalesce(nullif(p.item_valor_total, 0), coalesce(p.item_quantidade, 0) * coalesce(p.item_valorunitario, 0) - coalesce(p.item_desconto, 0)),
-        coalesce(crm.id_informado(p.id_documento_item), crm.id_informado(p.linha_id)), p.item_quantidadeatual, coalesce(p.item_cancelado, 0),
-        crm.data_informada(p.data_cancelamento), crm.id_informado(p.id_item_de_contrato), crm.id_informado(p.id_capitulo), coalesce(p.indice, 0),
-        p.capitulo_codigo, p.capitulo_descricao, coalesce(p.naturezapadrao, false), crm.id_informado(p.id_itemcontrato), coalesce(p.tipodesconto, 0),
-        coalesce(p.percentualdesconto, 0), coalesce(p.finalidadedecapitulo, 0), crm.id_informado(p.id_origem), coalesce(p.tipo_origem, 0),
+        coalesce(ns.id_informado(p.id_documento_item), ns.id_informado(p.linha_id)), p.item_quantidadeatual, coalesce(p.item_cancelado, 0),
+        ns.data_informada(p.data_cancelamento), ns.id_informado(p.id_item_de_contrato), ns.id_informado(p.id_capitulo), coalesce(p.indice, 0),
+        p.capitulo_codigo, p.capitulo_descricao, coalesce(p.naturezapadrao, false), ns.id_informado(p.id_itemcontrato), coalesce(p.tipodesconto, 0),
+        coalesce(p.percentualdesconto, 0), coalesce(p.finalidadedecapitulo, 0), ns.id_informado(p.id_origem), coalesce(p.tipo_origem, 0),
         coalesce(p.item_valor_total_contrato, 0), coalesce(p.item_valounitario_contrato, 0));
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
@@ -555,10 +555,10 @@ END $$;
 CREATE FUNCTION crm.api_propostaitemfaturamentoalterar(p crm.tp_api_propostaitemfaturamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    UPDATE crm.negociospropostasitenscontratos SET item_id = crm.id_informado(p.item_id), item_owner = crm.id_informado(p.item_owner),
+    UPDATE crm.negociospropostasitenscontratos SET item_id = ns.id_informado(p.item_id), item_owner = ns.id_informado(p.item_owner),
         item_quantidade = coalesce(p.item_quantidade, 0), item_valorunitario = coalesce(p.item_valorunitario, 0), item_desconto = coalesce(p.item_desconto, 0),
         item_valor_total = coalesce(nullif(p.item_valor_total, 0), coalesce(p.item_quantidade, 0) * coalesce(p.item_valorunitario, 0) - coalesce(p.item_desconto, 0)),
-        item_quantidadeatual = p.item_quantidadeatual, item_cancelado = coalesce(p.item_cancelado, 0), data_cancelamento = crm.data_informada(p.data_cancelamento),
+        item_quantidadeatual = p.item_quantidadeatual, item_cancelado = coalesce(p.item_cancelado, 0), data_cancelamento = ns.data_informada(p.data_cancelamento),
         tipodesconto = coalesce(p.tipodesconto, 0), percentualdesconto = coalesce(p.percentualdesconto, 0), naturezapadrao = coalesce(p.naturezapadrao, false)
     WHERE propostaitemcontrato = p.propostaitemcontrato;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Item de faturamento da proposta não encontrado'); END IF;
@@ -581,7 +581,7 @@ CREATE TYPE crm.tp_api_propostaativoexcluir AS (id uuid);
 
 CREATE FUNCTION crm.api_propostaativonovo(p crm.tp_api_propostaativo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
         v_os servicos.objetosservicos;
 BEGIN
     SELECT * INTO v_os FROM servicos.objetosservicos WHERE objetoservico = p.id_objetoservico;
@@ -626,9 +626,9 @@ CREATE TYPE crm.tp_api_condicaopagamento AS (propostacondicaopagamento uuid, id_
 
 CREATE FUNCTION crm.api_condicaodepagamentonovo(p crm.tp_api_condicaopagamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.propostacondicaopagamento), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.propostacondicaopagamento), gen_random_uuid());
 BEGIN
-    IF crm.id_informado(p.id_formapagamentoservicorecorrente) IS NULL THEN RETURN ns.api_resultado_erro('A forma de pagamento é obrigatória'); END IF;
+    IF ns.id_informado(p.id_formapagamentoservicorecorrente) IS NULL THEN RETURN ns.api_resultado_erro('A forma de pagamento é obrigatória'); END IF;
     INSERT INTO crm.negociospropostascondicoespagamentos (propostacondicaopagamento, aprovada, sinal_data_vencimento, id_documento,
         id_formapagamentoservicorecorrente, lastupdate, valor)
     VALUES (v_id, false, now(), p.id_documento, p.id_formapagamentoservicorecorrente, now(), coalesce(p.valor, 0));
@@ -638,7 +638,7 @@ END $$;
 CREATE FUNCTION crm.api_condicaopagamentoalterar(p crm.tp_api_condicaopagamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF crm.id_informado(p.id_formapagamentoservicorecorrente) IS NULL THEN RETURN ns.api_resultado_erro('A forma de pagamento é obrigatória'); END IF;
+    IF ns.id_informado(p.id_formapagamentoservicorecorrente) IS NULL THEN RETURN ns.api_resultado_erro('A forma de pagamento é obrigatória'); END IF;
     UPDATE crm.negociospropostascondicoespagamentos SET id_formapagamentoservicorecorrente = p.id_formapagamentoservicorecorrente,
         valor = coalesce(p.valor, 0), lastupdate = now()
     WHERE propostacondicaopagamento = p.propostacondicaopagamento;
@@ -660,10 +660,10 @@ CREATE TYPE locacoes.tp_api_etapaprojeto AS (etapaprojeto uuid, descricao text, 
 
 CREATE FUNCTION locacoes.api_etapaprojetonovo(p locacoes.tp_api_etapaprojeto) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.etapaprojeto), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.etapaprojeto), gen_random_uuid());
 BEGIN
     INSERT INTO locacoes.etapasprojeto (etapaprojeto, titulo, descricao, valor, ordem, documento, etapapai_id)
-    VALUES (v_id, p.titulo, p.descricao, p.valor, coalesce(p.ordem, 0), p.documento, crm.id_informado(p.etapapai_id));
+    VALUES (v_id, p.titulo, p.descricao, p.valor, coalesce(p.ordem, 0), p.documento, ns.id_informado(p.etapapai_id));
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
@@ -672,7 +672,7 @@ LANGUAGE plpgsql AS $$
 BEGIN
     IF p.etapaprojeto = p.etapapai_id THEN RETURN ns.api_resultado_erro('A etapa não pode ser pai de si mesma'); END IF;
     UPDATE locacoes.etapasprojeto SET titulo = p.titulo, descricao = p.descricao, valor = p.valor, ordem = coalesce(p.ordem, 0),
-        etapapai_id = crm.id_informado(p.etapapai_id)
+        etapapai_id = ns.id_informado(p.etapapai_id)
     WHERE etapaprojeto = p.etapaprojeto;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Etapa não encontrada'); END IF;
     RETURN ns.api_resultado_ok(p.etapaprojeto::text);
@@ -692,9 +692,9 @@ CREATE TYPE locacoes.tp_api_pedidositensparcelasexcluir AS (pedido_item_parcela 
 
 CREATE FUNCTION locacoes.api_pedidositensparcelasnovo(p locacoes.tp_api_pedidositensparcelas) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.pedido_item_parcela), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.pedido_item_parcela), gen_random_uuid());
 BEGIN
-    IF crm.data_informada(p.vencimento) IS NULL THEN RETURN ns.api_resultado_erro('O vencimento é obrigatório'); END IF;
+    IF ns.data_informada(p.vencimento) IS NULL THEN RETURN ns.api_resultado_erro('O vencimento é obrigatório'); END IF;
     INSERT INTO locacoes.pedidos_itens_parcelas (pedido_item_parcela, vencimento, valor, documento) VALUES (v_id, p.vencimento, coalesce(p.valor, 0), p.documento);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
@@ -702,7 +702,7 @@ END $$;
 CREATE FUNCTION locacoes.api_pedidositensparcelasalterar(p locacoes.tp_api_pedidositensparcelas) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF crm.data_informada(p.vencimento) IS NULL THEN RETURN ns.api_resultado_erro('O vencimento é obrigatório'); END IF;
+    IF ns.data_informada(p.vencimento) IS NULL THEN RETURN ns.api_resultado_erro('O vencimento é obrigatório'); END IF;
     UPDATE locacoes.pedidos_itens_parcelas SET vencimento = p.vencimento, valor = coalesce(p.valor, 0) WHERE pedido_item_parcela = p.pedido_item_parcela;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Parcela não encontrada'); END IF;
     RETURN ns.api_resultado_ok(p.pedido_item_parcela::text);
@@ -720,7 +720,7 @@ CREATE TYPE financas.tp_api_emailnegocio AS (emailnegocio uuid, email text, nome
 
 CREATE FUNCTION financas.api_emailnegocionovo(p financas.tp_api_emailnegocio) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.emailnegocio), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.emailnegocio), gen_random_uuid());
 BEGIN
     IF coalesce(p.email, '') !~ '^[^@\s]+@[^@\s]+$' THEN RETURN ns.api_resultado_erro('E-mail inválido'); END IF;
     INSERT INTO financas.emailsnegocios (emailnegocio, email, cpf, nome, documento, responsavel, tipo_contato)
@@ -811,18 +811,18 @@ CREATE TYPE ns.tp_api_followupexcluir AS (followup uuid);
 
 CREATE FUNCTION ns.api_followupnovo(p ns.tp_api_followupnovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.followup), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.followup), gen_random_uuid());
 BEGIN
-    IF crm.id_informado(p.tipofollowup) IS NULL THEN RETURN ns.api_resultado_erro('O tipo obrigatório'); END IF;
+    IF ns.id_informado(p.tipofollowup) IS NULL THEN RETURN ns.api_resultado_erro('O tipo obrigatório'); END IF;
     INSERT INTO ns.followups (followup, tipofollowup, proposta, usuario, data, historico)
-    VALUES (v_id, p.tipofollowup, p.proposta, p.usuario, coalesce(crm.data_informada(p.data), now()), p.historico);
+    VALUES (v_id, p.tipofollowup, p.proposta, p.usuario, coalesce(ns.data_informada(p.data), now()), p.historico);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION ns.api_followupalterar(p ns.tp_api_followupalterar) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF crm.id_informado(p.tipofollowup) IS NULL THEN RETURN ns.api_resultado_erro('O tipo obrigatório'); END IF;
+    IF ns.id_informado(p.tipofollowup) IS NULL THEN RETURN ns.api_resultado_erro('O tipo obrigatório'); END IF;
     UPDATE ns.followups SET tipofollowup = p.tipofollowup, historico = p.historico WHERE followup = p.followup;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Follow-up não encontrado'); END IF;
     RETURN ns.api_resultado_ok(p.followup::text);
@@ -849,38 +849,38 @@ CREATE TYPE crm.tp_api_encerramentoalterar AS (documento uuid, id_operacao uuid,
 
 CREATE FUNCTION crm.api_encerramentonovo(p crm.tp_api_encerramentonovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.documento), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.documento), gen_random_uuid());
         v_numero text := coalesce(p.numero, crm.proximo_numero(ARRAY(SELECT numero FROM crm.negocios)));
 BEGIN
-    IF crm.id_informado(p.id_operacao) IS NULL THEN RETURN ns.api_resultado_erro('O Tipo de Negócio é obrigatório'); END IF;
-    IF crm.id_informado(p.id_estabelecimento) IS NULL THEN RETURN ns.api_resultado_erro('O Estabelecimento é obrigatório'); END IF;
+    IF ns.id_informado(p.id_operacao) IS NULL THEN RETURN ns.api_resultado_erro('O Tipo de Negócio é obrigatório'); END IF;
+    IF ns.id_informado(p.id_estabelecimento) IS NULL THEN RETURN ns.api_resultado_erro('O Estabelecimento é obrigatório'); END IF;
     INSERT INTO crm.negocios (documento, id_operacao, id_contrato, numero, descricao, dataemissao, datadonegocio, id_estabelecimento, id_cliente,
         estadofunil, valordonegocio, percentualdonegocio, pessoafisica, periodoentrega_retirada, datadeentrega_retirada, valordeentrega,
         processa_primeira_renovacao, tiponegocio, processa_primeira_locacao, documento_origem, lastupdate, os_virtual, aditivo, historico,
         itens_variaveis, rascunho)
-    VALUES (v_id, p.id_operacao, crm.id_informado(p.id_contrato), v_numero, p.descricao, coalesce(crm.data_informada(p.dataemissao), now()),
-        coalesce(crm.data_informada(p.datadonegocio), now()), p.id_estabelecimento, crm.id_informado(p.id_cliente),
-        coalesce(crm.id_informado(p.estadofunil), crm.estado_do_negocio(p.id_operacao, 0)), 0, 0, crm.id_informado(p.pessoafisica),
-        coalesce(p.periodoentrega_retirada, 0), coalesce(crm.data_informada(p.datadeentrega_retirada), now()), coalesce(p.valorderetirada, 0),
-        false, 1, false, crm.id_informado(p.documento_origem), now(), coalesce(p.os_virtual, false), false, false, false, false);
+    VALUES (v_id, p.id_operacao, ns.id_informado(p.id_contrato), v_numero, p.descricao, coalesce(ns.data_informada(p.dataemissao), now()),
+        coalesce(ns.data_informada(p.datadonegocio), now()), p.id_estabelecimento, ns.id_informado(p.id_cliente),
+        coalesce(ns.id_informado(p.estadofunil), crm.estado_do_negocio(p.id_operacao, 0)), 0, 0, ns.id_informado(p.pessoafisica),
+        coalesce(p.periodoentrega_retirada, 0), coalesce(ns.data_informada(p.datadeentrega_retirada), now()), coalesce(p.valorderetirada, 0),
+        false, 1, false, ns.id_informado(p.documento_origem), now(), coalesce(p.os_virtual, false), false, false, false, false);
     INSERT INTO crm.negociospropostas (documento, id_cliente, datacriacao, datadevalidade, numero, usuariocriador, status, descricao)
-    VALUES (v_id, crm.id_informado(p.id_cliente), now(), now() + interval '30 days', v_numero, p.usuariocriador, 0, p.descricao);
+    VALUES (v_id, ns.id_informado(p.id_cliente), now(), now() + interval '30 days', v_numero, p.usuariocriador, 0, p.descricao);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION crm.api_encerramentoalterar(p crm.tp_api_encerramentoalterar) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    UPDATE crm.negocios SET id_operacao = p.id_operacao, descricao = p.descricao, dataemissao = coalesce(crm.data_informada(p.dataemissao), dataemissao),
-        datadonegocio = coalesce(crm.data_informada(p.datadonegocio), datadonegocio), id_estabelecimento = p.id_estabelecimento,
-        id_cliente = crm.id_informado(p.id_cliente), estadofunil = coalesce(crm.id_informado(p.estadofunil), estadofunil),
+    UPDATE crm.negocios SET id_operacao = p.id_operacao, descricao = p.descricao, dataemissao = coalesce(ns.data_informada(p.dataemissao), dataemissao),
+        datadonegocio = coalesce(ns.data_informada(p.datadonegocio), datadonegocio), id_estabelecimento = p.id_estabelecimento,
+        id_cliente = ns.id_informado(p.id_cliente), estadofunil = coalesce(ns.id_informado(p.estadofunil), estadofunil),
         periodoentrega_retirada = coalesce(p.periodoentrega_retirada, 0),
-        datadeentrega_retirada = coalesce(crm.data_informada(p.datadeentrega_retirada), datadeentrega_retirada),
+        datadeentrega_retirada = coalesce(ns.data_informada(p.datadeentrega_retirada), datadeentrega_retirada),
         valordeentrega = coalesce(p.valorderetirada, 0), os_virtual = coalesce(p.os_virtual, false),
-        id_contrato = coalesce(crm.id_informado(p.id_contrato), id_contrato), lastupdate = now()
+        id_contrato = coalesce(ns.id_informado(p.id_contrato), id_contrato), lastupdate = now()
     WHERE documento = p.documento AND tiponegocio = 1;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Encerramento não encontrado'); END IF;
-    UPDATE crm.negociospropostas SET id_cliente = crm.id_informado(p.id_cliente), descricao = p.descricao WHERE documento = p.documento;
+    UPDATE crm.negociospropostas SET id_cliente = ns.id_informado(p.id_cliente), descricao = p.descricao WHERE documento = p.documento;
     RETURN ns.api_resultado_ok(p.documento::text);
 END $$;
 
@@ -905,9 +905,9 @@ BEGIN
         estadofunil, valordonegocio, percentualdonegocio, pessoafisica, periodoentrega_retirada, datadeentrega_retirada, valordeentrega,
         processa_primeira_renovacao, tiponegocio, processa_primeira_locacao, documento_origem, lastupdate, os_virtual, aditivo, historico,
         itens_variaveis, rascunho, numero_contrato)
-    VALUES (v_id, n.id_operacao, n.id_contrato, v_numero, 'Encerramento do pedido ' || n.numero, now(), coalesce(crm.data_informada(p.datadonegocio), now()),
+    VALUES (v_id, n.id_operacao, n.id_contrato, v_numero, 'Encerramento do pedido ' || n.numero, now(), coalesce(ns.data_informada(p.datadonegocio), now()),
         n.id_estabelecimento, n.id_cliente, crm.estado_do_negocio(n.id_operacao, 0), 0, 0, n.pessoafisica, coalesce(p.periodo, 0),
-        coalesce(crm.data_informada(p.datadeentrega_retirada), now()), 0, false, 1, false, n.documento, now(), coalesce(p.os_virtual, false),
+        coalesce(ns.data_informada(p.datadeentrega_retirada), now()), 0, false, 1, false, n.documento, now(), coalesce(p.os_virtual, false),
         false, false, false, false, n.numero_contrato);
     INSERT INTO crm.negociospropostas (propostaopcao, documento, id_cliente, datacriacao, datadevalidade, numero, usuariocriador, status)
     VALUES (v_proposta, v_id, n.id_cliente, now(), now() + interval '30 days', v_numero, p.usuario, 0);

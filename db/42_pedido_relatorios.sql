@@ -38,15 +38,15 @@ CREATE TYPE locacoes.tp_api_itemmontagem AS (item_montagem uuid, documento uuid,
 
 CREATE FUNCTION locacoes.api_itemmontagemnovo(p locacoes.tp_api_itemmontagem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.item_montagem), gen_random_uuid()); v_contrato uuid;
+DECLARE v_id uuid := coalesce(ns.id_informado(p.item_montagem), gen_random_uuid()); v_contrato uuid;
 BEGIN
     IF NOT EXISTS (SELECT 1 FROM crm.negocios WHERE documento = p.documento) THEN RETURN ns.api_resultado_erro('Pedido não encontrado'); END IF;
-    IF crm.id_informado(p.itemfaturamento) IS NULL THEN RETURN ns.api_resultado_erro('O item de faturamento é obrigatório'); END IF;
+    IF ns.id_informado(p.itemfaturamento) IS NULL THEN RETURN ns.api_resultado_erro('O item de faturamento é obrigatório'); END IF;
     IF coalesce(p.quantidade, 0) <= 0 THEN RETURN ns.api_resultado_erro('A quantidade é obrigatória'); END IF;
     SELECT id_contrato INTO v_contrato FROM crm.negocios WHERE documento = p.documento;
     INSERT INTO locacoes.pedidos_itens_montagem (item_montagem, documento, documentoitem, contrato, itemfaturamento, descricao, quantidade,
         valor_unitario, origem)
-    VALUES (v_id, p.documento, crm.id_informado(p.documentoitem), v_contrato, p.itemfaturamento, p.descricao, p.quantidade,
+    VALUES (v_id, p.documento, ns.id_informado(p.documentoitem), v_contrato, p.itemfaturamento, p.descricao, p.quantidade,
         coalesce(p.valor_unitario, 0), CASE WHEN v_contrato IS NULL THEN 0 ELSE 1 END);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
@@ -57,9 +57,9 @@ BEGIN
     IF EXISTS (SELECT 1 FROM locacoes.pedidos_itens_montagem WHERE item_montagem = p.item_montagem AND faturado) THEN
         RETURN ns.api_resultado_erro('O item de montagem já foi faturado e não pode ser alterado');
     END IF;
-    IF crm.id_informado(p.itemfaturamento) IS NULL THEN RETURN ns.api_resultado_erro('O item de faturamento é obrigatório'); END IF;
+    IF ns.id_informado(p.itemfaturamento) IS NULL THEN RETURN ns.api_resultado_erro('O item de faturamento é obrigatório'); END IF;
     UPDATE locacoes.pedidos_itens_montagem SET itemfaturamento = p.itemfaturamento, descricao = p.descricao, quantidade = p.quantidade,
-        valor_unitario = coalesce(p.valor_unitario, 0), documentoitem = crm.id_informado(p.documentoitem), lastupdate = now()
+        valor_unitario = coalesce(p.valor_unitario, 0), documentoitem = ns.id_informado(p.documentoitem), lastupdate = now()
     WHERE item_montagem = p.item_montagem;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Item de montagem não encontrado'); END IF;
     RETURN ns.api_resultado_ok(p.item_montagem::text);
@@ -81,9 +81,9 @@ CREATE TYPE locacoes.tp_api_itemmontagemequipamento AS (item_montagem_equipament
 
 CREATE FUNCTION locacoes.api_itemmontagemequipamentonovo(p locacoes.tp_api_itemmontagemequipamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.item_montagem_equipamento), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.item_montagem_equipamento), gen_random_uuid());
 BEGIN
-    IF crm.id_informado(p.objetoservicobase_id) IS NULL THEN RETURN ns.api_resultado_erro('O equipamento é obrigatório'); END IF;
+    IF ns.id_informado(p.objetoservicobase_id) IS NULL THEN RETURN ns.api_resultado_erro('O equipamento é obrigatório'); END IF;
     INSERT INTO locacoes.pedidos_itens_montagem_equipamentos (item_montagem_equipamento, item_montagem, objetoservicobase_id, itemcontrato)
     VALUES (v_id, p.item_montagem, p.objetoservicobase_id, p.itemcontrato);
     RETURN ns.api_resultado_ok(v_id::text);
@@ -92,7 +92,7 @@ END $$;
 CREATE FUNCTION locacoes.api_itemmontagemequipamentoalterar(p locacoes.tp_api_itemmontagemequipamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF crm.id_informado(p.objetoservicobase_id) IS NULL THEN RETURN ns.api_resultado_erro('O equipamento é obrigatório'); END IF;
+    IF ns.id_informado(p.objetoservicobase_id) IS NULL THEN RETURN ns.api_resultado_erro('O equipamento é obrigatório'); END IF;
     UPDATE locacoes.pedidos_itens_montagem_equipamentos SET objetoservicobase_id = p.objetoservicobase_id, itemcontrato = p.itemcontrato
     WHERE item_montagem_equipamento = p.item_montagem_equipamento;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Equipamento da montagem não encontrado'); END IF;
@@ -171,7 +171,7 @@ CREATE TYPE locacoes.tp_api_modalidadedepagamento AS (modalidadedepagamento uuid
 
 CREATE FUNCTION locacoes.api_modalidadedepagamentonovo(p locacoes.tp_api_modalidadedepagamento) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.modalidadedepagamento), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.modalidadedepagamento), gen_random_uuid());
 BEGIN
     IF coalesce(p.codigo, '') = '' THEN RETURN ns.api_resultado_erro('O código é obrigatório'); END IF;
     IF coalesce(p.descricao, '') = '' THEN RETURN ns.api_resultado_erro('A descrição é obrigatória'); END IF;
@@ -210,8 +210,8 @@ BEGIN
     SELECT situacao INTO v_situacao FROM financas.titulos WHERE id = p.id;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Título não encontrado'); END IF;
     IF v_situacao NOT IN (0, 8) THEN RETURN ns.api_resultado_erro('Somente títulos em aberto podem ser alterados'); END IF;
-    IF crm.id_informado(p.id_formapagamento) IS NULL THEN RETURN ns.api_resultado_erro('A forma de pagamento é obrigatória'); END IF;
-    IF crm.data_informada(p.vencimento) IS NULL THEN RETURN ns.api_resultado_erro('A data de vencimento é obrigatória'); END IF;
+    IF ns.id_informado(p.id_formapagamento) IS NULL THEN RETURN ns.api_resultado_erro('A forma de pagamento é obrigatória'); END IF;
+    IF ns.data_informada(p.vencimento) IS NULL THEN RETURN ns.api_resultado_erro('A data de vencimento é obrigatória'); END IF;
     UPDATE financas.titulos SET vencimento = p.vencimento, id_formapagamento = p.id_formapagamento, autorizacaocartao = p.autorizacaocartao,
         documentocartao = p.documentocartao
     WHERE id = p.id;

@@ -33,17 +33,17 @@ CREATE TYPE crm.tp_api_tabeladeprecoexcluir AS (id uuid);
 
 CREATE FUNCTION crm.api_tabeladepreconovo(p crm.tp_api_tabeladepreco) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
 BEGIN
     INSERT INTO crm.tabelas_de_precos (id, id_grupoempresarial, id_cliente, tipo, codigo, descricao)
-    VALUES (v_id, p.id_grupoempresarial, crm.id_informado(p.id_cliente), p.tipo, p.codigo, p.descricao);
+    VALUES (v_id, p.id_grupoempresarial, ns.id_informado(p.id_cliente), p.tipo, p.codigo, p.descricao);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION crm.api_tabeladeprecoalterar(p crm.tp_api_tabeladepreco) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    UPDATE crm.tabelas_de_precos SET id_grupoempresarial = p.id_grupoempresarial, id_cliente = crm.id_informado(p.id_cliente),
+    UPDATE crm.tabelas_de_precos SET id_grupoempresarial = p.id_grupoempresarial, id_cliente = ns.id_informado(p.id_cliente),
         tipo = p.tipo, codigo = p.codigo, descricao = p.descricao
     WHERE id = p.id;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Tabela de preço não encontrada'); END IF;
@@ -68,20 +68,20 @@ CREATE TYPE crm.tp_api_tabeladeprecoitemexcluir AS (id uuid);
 
 CREATE FUNCTION crm.api_tabeladeprecoitemnovo(p crm.tp_api_tabeladeprecoitem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
 BEGIN
     INSERT INTO locacoes.tabelas_de_precos_itens (id, id_tabela_de_preco, id_versao, id_catalogo_de_oferta, id_oferta,
         id_item_de_faturamento, valor_locacao)
-    VALUES (v_id, p.id_tabela_de_preco, locacoes.tabela_de_preco_versao_atual(p.id_tabela_de_preco), crm.id_informado(p.id_catalogo_de_oferta),
-        crm.id_informado(p.id_oferta), crm.id_informado(p.id_item_de_faturamento), coalesce(p.valor, 0));
+    VALUES (v_id, p.id_tabela_de_preco, locacoes.tabela_de_preco_versao_atual(p.id_tabela_de_preco), ns.id_informado(p.id_catalogo_de_oferta),
+        ns.id_informado(p.id_oferta), ns.id_informado(p.id_item_de_faturamento), coalesce(p.valor, 0));
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION crm.api_tabeladeprecoitemalterar(p crm.tp_api_tabeladeprecoitem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    UPDATE locacoes.tabelas_de_precos_itens SET id_catalogo_de_oferta = crm.id_informado(p.id_catalogo_de_oferta),
-        id_oferta = crm.id_informado(p.id_oferta), id_item_de_faturamento = crm.id_informado(p.id_item_de_faturamento),
+    UPDATE locacoes.tabelas_de_precos_itens SET id_catalogo_de_oferta = ns.id_informado(p.id_catalogo_de_oferta),
+        id_oferta = ns.id_informado(p.id_oferta), id_item_de_faturamento = ns.id_informado(p.id_item_de_faturamento),
         valor_locacao = coalesce(p.valor, 0), lastupdate = now()
     WHERE id = p.id;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Item da tabela de preço não encontrado'); END IF;
@@ -104,7 +104,7 @@ CREATE TYPE locacoes.tp_api_tabeladeprecoversaoexcluir AS (id uuid);
 
 CREATE FUNCTION locacoes.api_tabeladeprecoversaonovo(p locacoes.tp_api_tabeladeprecoversao) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
 BEGIN
     IF NOT EXISTS (SELECT 1 FROM crm.tabelas_de_precos WHERE id = p.id_tabela_de_preco) THEN
         RETURN ns.api_resultado_erro('Tabela de preço não encontrada');
@@ -113,8 +113,8 @@ BEGIN
     VALUES (v_id, p.id_tabela_de_preco, p.vigencia, p.aumento, p.reajustar_existantes);
     INSERT INTO locacoes.tabelas_de_precos_itens (id, id_tabela_de_preco, id_versao, id_catalogo_de_oferta, id_oferta,
         id_item_de_faturamento, valor_locacao)
-    SELECT coalesce(crm.id_informado(i.id), gen_random_uuid()), p.id_tabela_de_preco, v_id, crm.id_informado(i.id_catalogo_de_oferta),
-           crm.id_informado(i.id_oferta), crm.id_informado(i.id_item_de_faturamento), coalesce(i.valor, 0)
+    SELECT coalesce(ns.id_informado(i.id), gen_random_uuid()), p.id_tabela_de_preco, v_id, ns.id_informado(i.id_catalogo_de_oferta),
+           ns.id_informado(i.id_oferta), ns.id_informado(i.id_item_de_faturamento), coalesce(i.valor, 0)
     FROM unnest(coalesce(p.itens, '{}')) i;
     IF p.reajustar_existantes THEN
         UPDATE financas.itenscontratos ic SET valor = i.valor, lastupdate = now()
@@ -138,7 +138,7 @@ CREATE TYPE crm.tp_api_tabeladeprecocategoriaitem AS (id uuid, id_tabeladeprecoc
 
 CREATE FUNCTION crm.api_tabeladeprecocategorianovo(p crm.tp_api_tabeladeprecocategoria) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.tabeladepreco), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.tabeladepreco), gen_random_uuid());
 BEGIN
     INSERT INTO crm.tabelasdeprecoscategoria (tabeladepreco, codigo, descricao, id_grupoempresarial)
     VALUES (v_id, p.codigo, p.descricao, p.id_grupoempresarial);
@@ -168,7 +168,7 @@ END $$;
 
 CREATE FUNCTION crm.api_tabeladeprecocategoriaitemnovo(p crm.tp_api_tabeladeprecocategoriaitem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
 BEGIN
     INSERT INTO crm.tabelasdeprecoscategoriaitens (id, id_tabeladeprecocategoria, id_categoriaproduto, valor, lastupdate)
     VALUES (v_id, p.id_tabeladeprecocategoria, p.id_categoriaproduto, p.valor, now());
@@ -230,10 +230,10 @@ CREATE TYPE ns.tp_api_tabelaprecodeentregaitem AS (id uuid, cep_inicial text, ce
 
 CREATE FUNCTION ns.api_tabelaprecodeentreganovo(p ns.tp_api_tabelaprecodeentrega) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
 BEGIN
     INSERT INTO ns.tabelas_precos_de_entregas (id, id_grupoempresarial, codigo, descricao, lastupdate, id_cliente, tipo)
-    VALUES (v_id, p.id_grupoempresarial, p.codigo, p.descricao, now(), crm.id_informado(p.id_cliente), p.tipo);
+    VALUES (v_id, p.id_grupoempresarial, p.codigo, p.descricao, now(), ns.id_informado(p.id_cliente), p.tipo);
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
@@ -241,7 +241,7 @@ CREATE FUNCTION ns.api_tabelaprecodeentregaalterar(p ns.tp_api_tabelaprecodeentr
 LANGUAGE plpgsql AS $$
 BEGIN
     UPDATE ns.tabelas_precos_de_entregas SET id_grupoempresarial = p.id_grupoempresarial, codigo = p.codigo, descricao = p.descricao,
-        id_cliente = crm.id_informado(p.id_cliente), tipo = p.tipo, lastupdate = now()
+        id_cliente = ns.id_informado(p.id_cliente), tipo = p.tipo, lastupdate = now()
     WHERE id = p.id;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Tabela de preço de entrega não encontrada'); END IF;
     RETURN ns.api_resultado_ok(p.id::text);
@@ -262,7 +262,7 @@ END $$;
 
 CREATE FUNCTION ns.api_tabelaprecodeentregaitemnovo(p ns.tp_api_tabelaprecodeentregaitem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
         v_ini text := regexp_replace(coalesce(p.cep_inicial, ''), '[^0-9]', '', 'g');
         v_fim text := regexp_replace(coalesce(p.cep_final, ''), '[^0-9]', '', 'g');
 BEGIN
@@ -303,7 +303,7 @@ CREATE TYPE locacoes.tp_api_tabela_preco_entrega_item_produto_excluir AS (id uui
 
 CREATE FUNCTION locacoes.api_tabela_preco_entrega_item_produto_novo(p locacoes.tp_api_tabela_preco_entrega_item_produto) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(crm.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
 BEGIN
     INSERT INTO locacoes.tabelas_de_precos_itens_produtos (id, id_tabela_preco_de_entrega_item, id_catalogo_de_oferta, id_oferta,
         id_item_de_faturamento, lastupdate, valor_frete)

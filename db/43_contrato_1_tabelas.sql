@@ -2,13 +2,6 @@
 -- damage management): the columns and tables these screens read and write that the schema files
 -- lack, and the small helpers of the contract functions.
 
--- Answers of the api_* functions: {"Codigo":"OK"|"ERRO","Mensagem":...} as 020 reads it.
-CREATE FUNCTION locacoes.resposta_ok(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'OK', 'Mensagem', p_mensagem))::ns.api_resultado $$;
-
-CREATE FUNCTION locacoes.resposta_erro(p_mensagem text) RETURNS ns.api_resultado
-LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'ERRO', 'Mensagem', p_mensagem))::ns.api_resultado $$;
-
 -- The user of the connection's session (the login's role is <database>_<login>).
 CREATE FUNCTION locacoes.usuario_sessao() RETURNS uuid
 LANGUAGE sql STABLE AS $$

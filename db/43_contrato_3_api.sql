@@ -1,12 +1,9 @@
 -- Pedido, contract side: the api_* functions the contract screens' *API models call. Each takes
 -- one row whose fields follow the model's properties in order (020 APIModel.MakeParameters) and
--- answers locacoes.resposta_ok / resposta_erro. An id sent empty (all zeros) is a new one.
+-- answers ns.api_resultado_ok / api_resultado_erro. An id sent empty (all zeros) is a new one.
 
 -- Contract items created from effective shipments point at the shipped product.
 ALTER TABLE financas.itenscontratos ADD COLUMN envioproduto uuid;
-
-CREATE FUNCTION locacoes.id_informado(p_id uuid) RETURNS uuid
-LANGUAGE sql IMMUTABLE AS $$ SELECT CASE WHEN p_id = '00000000-0000-0000-0000-000000000000' THEN NULL ELSE p_id END $$;
 
 ---------------------------------------------------------------------------------------------------
 -- Contract: external code, customer change, custom contract file, exemption days, processing.
@@ -16,8 +13,8 @@ CREATE FUNCTION locacoes.api_contrato_numero_externo_alterar_api(p locacoes.tp_c
 LANGUAGE plpgsql AS $$
 BEGIN
     UPDATE financas.contratos SET numero_externo = nullif(p.numero_externo, '') WHERE contrato = p.contrato;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok('Código externo alterado.');
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok('Código externo alterado.');
 END $$;
 
 -- The contract passes to another customer; the change is kept in the contract's history.
@@ -27,16 +24,16 @@ LANGUAGE plpgsql AS $$
 DECLARE c financas.contratos; v_nome text;
 BEGIN
     SELECT * INTO c FROM financas.contratos WHERE contrato = p.contrato;
-    IF c.contrato IS NULL THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
-    IF c.cancelado THEN RETURN locacoes.resposta_erro('Não é permitido trocar o cliente de um contrato finalizado.'); END IF;
+    IF c.contrato IS NULL THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
+    IF c.cancelado THEN RETURN ns.api_resultado_erro('Não é permitido trocar o cliente de um contrato finalizado.'); END IF;
     SELECT nome INTO v_nome FROM ns.pessoas WHERE id = p.cliente_atual;
-    IF v_nome IS NULL THEN RETURN locacoes.resposta_erro('Cliente não encontrado.'); END IF;
-    IF p.cliente_atual = c.participante THEN RETURN locacoes.resposta_erro('Selecione um cliente diferente do cliente atual.'); END IF;
-    IF coalesce(trim(p.observacao), '') = '' THEN RETURN locacoes.resposta_erro('A observação da troca deve ser informada.'); END IF;
+    IF v_nome IS NULL THEN RETURN ns.api_resultado_erro('Cliente não encontrado.'); END IF;
+    IF p.cliente_atual = c.participante THEN RETURN ns.api_resultado_erro('Selecione um cliente diferente do cliente atual.'); END IF;
+    IF coalesce(trim(p.observacao), '') = '' THEN RETURN ns.api_resultado_erro('A observação da troca deve ser informada.'); END IF;
     UPDATE financas.contratos SET participante = p.cliente_atual WHERE contrato = p.contrato;
     INSERT INTO locacoes.historicos_trocas_clientes (contrato, usuario, cliente_anterior, cliente_atual, observacao)
     VALUES (p.contrato, locacoes.usuario_sessao(), c.participante, p.cliente_atual, p.observacao);
-    RETURN locacoes.resposta_ok('Cliente do contrato ' || c.codigo || ' trocado para ' || v_nome || '.');
+    RETURN ns.api_resultado_ok('Cliente do contrato ' || c.codigo || ' trocado para ' || v_nome || '.');
 END $$;
 
 -- The contract's custom file: a new one replaces the one it had.
@@ -48,12 +45,12 @@ LANGUAGE plpgsql AS $$
 DECLARE v_antigo uuid; v_id uuid := gen_random_uuid();
 BEGIN
     SELECT arquivo_contrato_id INTO v_antigo FROM financas.contratos WHERE contrato = p.contrato_id;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
-    IF p.dados IS NULL OR length(p.dados) = 0 THEN RETURN locacoes.resposta_erro('O arquivo está vazio.'); END IF;
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
+    IF p.dados IS NULL OR length(p.dados) = 0 THEN RETURN ns.api_resultado_erro('O arquivo está vazio.'); END IF;
     INSERT INTO locacoes.arquivos_contratos (arquivo_contrato_id, nome_arquivo, dados) VALUES (v_id, p.nome_arquivo, p.dados);
     UPDATE financas.contratos SET arquivo_contrato_id = v_id WHERE contrato = p.contrato_id;
     DELETE FROM locacoes.arquivos_contratos WHERE arquivo_contrato_id = v_antigo;
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_arquivocontratoexcluir(p locacoes.tp_arquivocontratoexcluir) RETURNS ns.api_resultado
@@ -61,10 +58,10 @@ LANGUAGE plpgsql AS $$
 DECLARE v_arquivo uuid;
 BEGIN
     SELECT arquivo_contrato_id INTO v_arquivo FROM financas.contratos WHERE contrato = p.contrato_id;
-    IF v_arquivo IS NULL THEN RETURN locacoes.resposta_erro('O contrato não possui contrato personalizado.'); END IF;
+    IF v_arquivo IS NULL THEN RETURN ns.api_resultado_erro('O contrato não possui contrato personalizado.'); END IF;
     UPDATE financas.contratos SET arquivo_contrato_id = NULL WHERE contrato = p.contrato_id;
     DELETE FROM locacoes.arquivos_contratos WHERE arquivo_contrato_id = v_arquivo;
-    RETURN locacoes.resposta_ok(v_arquivo::text);
+    RETURN ns.api_resultado_ok(v_arquivo::text);
 END $$;
 
 -- Days after shipping and before returning that are not charged.
@@ -73,21 +70,21 @@ CREATE TYPE locacoes.tp_diasisencao AS (contrato_id uuid, dias_envio int4, dias_
 CREATE FUNCTION locacoes.api_diasisencaonovo(p locacoes.tp_diasisencao) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF p.dias_envio < 0 OR p.dias_retorno < 0 THEN RETURN locacoes.resposta_erro('Os dias de isenção não podem ser negativos.'); END IF;
+    IF p.dias_envio < 0 OR p.dias_retorno < 0 THEN RETURN ns.api_resultado_erro('Os dias de isenção não podem ser negativos.'); END IF;
     IF NOT EXISTS (SELECT 1 FROM financas.contratos WHERE contrato = p.contrato_id) THEN
-        RETURN locacoes.resposta_erro('Contrato não encontrado.');
+        RETURN ns.api_resultado_erro('Contrato não encontrado.');
     END IF;
     INSERT INTO locacoes.diasisencao (contrato_id, dias_envio, dias_retorno) VALUES (p.contrato_id, p.dias_envio, p.dias_retorno);
-    RETURN locacoes.resposta_ok(p.contrato_id::text);
+    RETURN ns.api_resultado_ok(p.contrato_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_diasisencaoalterar(p locacoes.tp_diasisencao) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF p.dias_envio < 0 OR p.dias_retorno < 0 THEN RETURN locacoes.resposta_erro('Os dias de isenção não podem ser negativos.'); END IF;
+    IF p.dias_envio < 0 OR p.dias_retorno < 0 THEN RETURN ns.api_resultado_erro('Os dias de isenção não podem ser negativos.'); END IF;
     UPDATE locacoes.diasisencao SET dias_envio = p.dias_envio, dias_retorno = p.dias_retorno WHERE contrato_id = p.contrato_id;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Dias de isenção não encontrados.'); END IF;
-    RETURN locacoes.resposta_ok(p.contrato_id::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Dias de isenção não encontrados.'); END IF;
+    RETURN ns.api_resultado_ok(p.contrato_id::text);
 END $$;
 
 -- "Atualizar Processamento": the contract's next processing is the given month, so the items
@@ -97,16 +94,16 @@ CREATE FUNCTION financas.atualiza_proximo_processamento(p financas.tp_atualiza_p
 LANGUAGE plpgsql AS $$
 DECLARE c financas.contratos;
 BEGIN
-    IF p.mes NOT BETWEEN 1 AND 12 THEN RETURN locacoes.resposta_erro('Mês inválido.'); END IF;
+    IF p.mes NOT BETWEEN 1 AND 12 THEN RETURN ns.api_resultado_erro('Mês inválido.'); END IF;
     SELECT * INTO c FROM financas.contratos WHERE contrato = p.contrato;
-    IF c.contrato IS NULL THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
-    IF c.cancelado THEN RETURN locacoes.resposta_erro('O contrato está finalizado.'); END IF;
+    IF c.contrato IS NULL THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
+    IF c.cancelado THEN RETURN ns.api_resultado_erro('O contrato está finalizado.'); END IF;
     IF make_date(p.ano, p.mes, 1) <= date_trunc('month', c.datainicial) THEN
-        RETURN locacoes.resposta_erro('O próximo processamento deve ser posterior ao mês de início do contrato.');
+        RETURN ns.api_resultado_erro('O próximo processamento deve ser posterior ao mês de início do contrato.');
     END IF;
     UPDATE financas.itenscontratos SET ultimadataprocessamento = make_date(p.ano, p.mes, 1) - 1, lastupdate = now()
     WHERE contrato = p.contrato AND NOT coalesce(cancelado, false);
-    RETURN locacoes.resposta_ok('Próximo processamento do contrato ' || c.codigo || ' atualizado para ' || lpad(p.mes::text, 2, '0') || '/' || p.ano || '.');
+    RETURN ns.api_resultado_ok('Próximo processamento do contrato ' || c.codigo || ' atualizado para ' || lpad(p.mes::text, 2, '0') || '/' || p.ano || '.');
 END $$;
 
 -- Undoes the contract's processing: the items are no longer processed nor billed, the occurrences
@@ -115,15 +112,15 @@ CREATE TYPE financas.tp_contratodesprocessar AS (contrato uuid);
 CREATE FUNCTION financas.api_contratodesprocessarapi(p financas.tp_contratodesprocessar) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF NOT EXISTS (SELECT 1 FROM financas.contratos WHERE contrato = p.contrato) THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
+    IF NOT EXISTS (SELECT 1 FROM financas.contratos WHERE contrato = p.contrato) THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
     IF EXISTS (SELECT 1 FROM ns.df_servicos s JOIN ns.df_docfis f ON f.id = s.id_docfis
                WHERE s.contrato = p.contrato AND f.modelo = 'PRE' AND f.numero <> '-' AND f.situacao <> 13) THEN
-        RETURN locacoes.resposta_erro('O contrato possui faturas emitidas.');
+        RETURN ns.api_resultado_erro('O contrato possui faturas emitidas.');
     END IF;
     UPDATE financas.ocorrenciascontratos SET processamentocontrato = NULL
     WHERE itemcontrato IN (SELECT itemcontrato FROM financas.itenscontratos WHERE contrato = p.contrato);
     UPDATE financas.itenscontratos SET processado = false, ultimadataprocessamento = NULL, lastupdate = now() WHERE contrato = p.contrato;
-    RETURN locacoes.resposta_ok(p.contrato::text);
+    RETURN ns.api_resultado_ok(p.contrato::text);
 END $$;
 
 ---------------------------------------------------------------------------------------------------
@@ -135,14 +132,14 @@ LANGUAGE plpgsql AS $$
 DECLARE i financas.itenscontratos;
 BEGIN
     SELECT * INTO i FROM financas.itenscontratos WHERE itemcontrato = p.item AND contrato = p.contrato;
-    IF i.itemcontrato IS NULL THEN RETURN locacoes.resposta_erro('Item não encontrado no contrato.'); END IF;
-    IF coalesce(trim(p.motivo), '') = '' THEN RETURN locacoes.resposta_erro('O motivo deve ser informado!'); END IF;
-    IF coalesce(i.processado, false) THEN RETURN locacoes.resposta_erro('O item ' || i.codigo || ' já foi processado e não pode ser removido.'); END IF;
+    IF i.itemcontrato IS NULL THEN RETURN ns.api_resultado_erro('Item não encontrado no contrato.'); END IF;
+    IF coalesce(trim(p.motivo), '') = '' THEN RETURN ns.api_resultado_erro('O motivo deve ser informado!'); END IF;
+    IF coalesce(i.processado, false) THEN RETURN ns.api_resultado_erro('O item ' || i.codigo || ' já foi processado e não pode ser removido.'); END IF;
     INSERT INTO locacoes.historicos (descricao, motivo, id_usuario, tipo, id_contrato, id_item)
     VALUES ('Remoção do item ' || i.codigo, trim(p.motivo), locacoes.usuario_sessao(), 1, p.contrato, p.item);
     DELETE FROM financas.ocorrenciascontratos WHERE itemcontrato = p.item;
     DELETE FROM financas.itenscontratos WHERE itemcontrato = p.item;
-    RETURN locacoes.resposta_ok('Item ' || i.codigo || ' removido do contrato.');
+    RETURN ns.api_resultado_ok('Item ' || i.codigo || ' removido do contrato.');
 END $$;
 
 -- "Remover itens do contrato": items (comma-separated ids) not cancelled nor processed.
@@ -151,18 +148,18 @@ CREATE FUNCTION crm.api_retiraritenscontrato(p crm.tp_retiraritenscontrato) RETU
 LANGUAGE plpgsql AS $$
 DECLARE v_itens uuid[] := string_to_array(replace(p.itens_str, ' ', ''), ',')::uuid[]; i financas.itenscontratos;
 BEGIN
-    IF coalesce(trim(p.motivo), '') = '' THEN RETURN locacoes.resposta_erro('Deve-se informar o motivo para retirar os itens do contrato'); END IF;
+    IF coalesce(trim(p.motivo), '') = '' THEN RETURN ns.api_resultado_erro('Deve-se informar o motivo para retirar os itens do contrato'); END IF;
     FOR i IN SELECT * FROM financas.itenscontratos WHERE itemcontrato = ANY (v_itens) LOOP
-        IF i.contrato <> p.contrato THEN RETURN locacoes.resposta_erro('Os itens não possuem o mesmo contrato'); END IF;
+        IF i.contrato <> p.contrato THEN RETURN ns.api_resultado_erro('Os itens não possuem o mesmo contrato'); END IF;
         IF coalesce(i.cancelado, false) OR coalesce(i.processado, false) THEN
-            RETURN locacoes.resposta_erro('O item ' || i.codigo || ' não pode ser retirado do contrato.');
+            RETURN ns.api_resultado_erro('O item ' || i.codigo || ' não pode ser retirado do contrato.');
         END IF;
         INSERT INTO locacoes.historicos (descricao, motivo, id_usuario, tipo, id_contrato, id_item)
         VALUES ('Remoção do item ' || i.codigo, trim(p.motivo), locacoes.usuario_sessao(), 1, p.contrato, i.itemcontrato);
     END LOOP;
     DELETE FROM financas.ocorrenciascontratos WHERE itemcontrato = ANY (v_itens);
     DELETE FROM financas.itenscontratos WHERE itemcontrato = ANY (v_itens);
-    RETURN locacoes.resposta_ok(array_length(v_itens, 1) || ' item(ns) retirado(s) do contrato.');
+    RETURN ns.api_resultado_ok(array_length(v_itens, 1) || ' item(ns) retirado(s) do contrato.');
 END $$;
 
 -- Expedition orders (RA, exit) for the contract's items released for partial delivery: one per
@@ -186,11 +183,11 @@ BEGIN
         JOIN servicos.servicos sv ON sv.id = ic.servico
         JOIN estoque.produtos pr ON pr.produto = sv.produto AND pr.unidadedemedida IS NOT NULL
         WHERE ic.expedicao_locacao = r.expedicao_locacao;
-        IF NOT FOUND THEN RETURN locacoes.resposta_erro('Os itens liberados não têm produto com unidade para a ordem de expedição.'); END IF;
+        IF NOT FOUND THEN RETURN ns.api_resultado_erro('Os itens liberados não têm produto com unidade para a ordem de expedição.'); END IF;
         v_ras := v_ras + 1;
     END LOOP;
-    IF v_ras = 0 THEN RETURN locacoes.resposta_erro('Não há itens liberados para gerar a ordem de expedição.'); END IF;
-    RETURN locacoes.resposta_ok(v_ras || ' ordem(ns) de expedição gerada(s).');
+    IF v_ras = 0 THEN RETURN ns.api_resultado_erro('Não há itens liberados para gerar a ordem de expedição.'); END IF;
+    RETURN ns.api_resultado_ok(v_ras || ' ordem(ns) de expedição gerada(s).');
 END $$;
 
 -- After a partial delivery release: the order's delivery date is the earliest forecast of the
@@ -205,8 +202,8 @@ BEGIN
       AND NOT EXISTS (SELECT 1 FROM servicos.ordensservicosobjetosservicos o WHERE o.propostaitemcontrato_id = ic.id_item_faturamento);
     UPDATE crm.negocios n SET datadeentrega_retirada = coalesce(v_data, n.datadeentrega_retirada), lastupdate = now()
     FROM financas.contratos c WHERE c.contrato = p.contrato AND n.documento = c.pedido_id;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Pedido do contrato não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.contrato::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Pedido do contrato não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.contrato::text);
 END $$;
 
 ---------------------------------------------------------------------------------------------------
@@ -221,18 +218,18 @@ LANGUAGE plpgsql AS $$
 DECLARE v_id uuid := coalesce(nullif(p.ocorrenciacontrato, '')::uuid, gen_random_uuid()); i record;
 BEGIN
     SELECT * INTO i FROM financas.vw_itenscontratos_locacao WHERE itemcontrato = nullif(p.itemcontrato, '')::uuid;
-    IF i.itemcontrato IS NULL THEN RETURN locacoes.resposta_erro('Item de contrato não encontrado.'); END IF;
-    IF i.cancelado THEN RETURN locacoes.resposta_erro('O item ' || i.codigo || ' está finalizado.'); END IF;
-    IF p.data < i.ultimadataprocessamento THEN RETURN locacoes.resposta_erro('A data não pode ser inferior a última data de processamento'); END IF;
-    IF p.ndias < 0 THEN RETURN locacoes.resposta_erro('O número de dias não pode ser negativo.'); END IF;
+    IF i.itemcontrato IS NULL THEN RETURN ns.api_resultado_erro('Item de contrato não encontrado.'); END IF;
+    IF i.cancelado THEN RETURN ns.api_resultado_erro('O item ' || i.codigo || ' está finalizado.'); END IF;
+    IF p.data < i.ultimadataprocessamento THEN RETURN ns.api_resultado_erro('A data não pode ser inferior a última data de processamento'); END IF;
+    IF p.ndias < 0 THEN RETURN ns.api_resultado_erro('O número de dias não pode ser negativo.'); END IF;
     IF p.observacao = 'SUSPENSAOLOCACAO' AND i.tiposuspensao <> 0 THEN
-        RETURN locacoes.resposta_erro('O item ' || i.codigo || ' já está suspenso.');
+        RETURN ns.api_resultado_erro('O item ' || i.codigo || ' já está suspenso.');
     END IF;
     INSERT INTO financas.ocorrenciascontratos (ocorrenciacontrato, itemcontrato, tipo, ndias, valor, observacao, data, mes, ano,
                                                ocorrenciacontratoorigem)
     VALUES (v_id, i.itemcontrato, p.tipo, p.ndias, p.valor, p.observacao, p.data, extract(month FROM p.data), extract(year FROM p.data),
             nullif(p.ocorrenciacontratoorigem, '')::uuid);
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION financas.api_ocorrenciacontratoalterar(p financas.tp_ocorrenciacontrato) RETURNS ns.api_resultado
@@ -240,14 +237,14 @@ LANGUAGE plpgsql AS $$
 DECLARE o financas.ocorrenciascontratos;
 BEGIN
     SELECT * INTO o FROM financas.ocorrenciascontratos WHERE ocorrenciacontrato = nullif(p.ocorrenciacontrato, '')::uuid;
-    IF o.ocorrenciacontrato IS NULL THEN RETURN locacoes.resposta_erro('Ocorrência não encontrada.'); END IF;
-    IF o.processamentocontrato IS NOT NULL THEN RETURN locacoes.resposta_erro('Não é possível alterar uma ocorrência processada.'); END IF;
-    IF p.ndias < 0 THEN RETURN locacoes.resposta_erro('O número de dias não pode ser negativo.'); END IF;
+    IF o.ocorrenciacontrato IS NULL THEN RETURN ns.api_resultado_erro('Ocorrência não encontrada.'); END IF;
+    IF o.processamentocontrato IS NOT NULL THEN RETURN ns.api_resultado_erro('Não é possível alterar uma ocorrência processada.'); END IF;
+    IF p.ndias < 0 THEN RETURN ns.api_resultado_erro('O número de dias não pode ser negativo.'); END IF;
     UPDATE financas.ocorrenciascontratos
     SET tipo = p.tipo, ndias = p.ndias, valor = p.valor, observacao = p.observacao, data = p.data,
         mes = extract(month FROM p.data), ano = extract(year FROM p.data)
     WHERE ocorrenciacontrato = o.ocorrenciacontrato;
-    RETURN locacoes.resposta_ok(o.ocorrenciacontrato::text);
+    RETURN ns.api_resultado_ok(o.ocorrenciacontrato::text);
 END $$;
 
 -- Deleting a suspension deletes the reactivation that ends it.
@@ -256,13 +253,13 @@ LANGUAGE plpgsql AS $$
 DECLARE o financas.ocorrenciascontratos;
 BEGIN
     SELECT * INTO o FROM financas.ocorrenciascontratos WHERE ocorrenciacontrato = nullif(p.ocorrenciacontrato, '')::uuid;
-    IF o.ocorrenciacontrato IS NULL THEN RETURN locacoes.resposta_erro('Ocorrência não encontrada.'); END IF;
+    IF o.ocorrenciacontrato IS NULL THEN RETURN ns.api_resultado_erro('Ocorrência não encontrada.'); END IF;
     IF o.processamentocontrato IS NOT NULL
        OR EXISTS (SELECT 1 FROM financas.ocorrenciascontratos r WHERE r.ocorrenciacontratoorigem = o.ocorrenciacontrato AND r.processamentocontrato IS NOT NULL) THEN
-        RETURN locacoes.resposta_erro('Não é possível excluir uma ocorrência processada.');
+        RETURN ns.api_resultado_erro('Não é possível excluir uma ocorrência processada.');
     END IF;
     DELETE FROM financas.ocorrenciascontratos WHERE ocorrenciacontratoorigem = o.ocorrenciacontrato OR ocorrenciacontrato = o.ocorrenciacontrato;
-    RETURN locacoes.resposta_ok(o.ocorrenciacontrato::text);
+    RETURN ns.api_resultado_ok(o.ocorrenciacontrato::text);
 END $$;
 
 ---------------------------------------------------------------------------------------------------
@@ -272,35 +269,35 @@ CREATE TYPE financas.tp_emailcontrato AS (emailcontrato uuid, email text, nome t
 
 CREATE FUNCTION financas.api_emailcontratonovo(p financas.tp_emailcontrato) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.emailcontrato), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.emailcontrato), gen_random_uuid());
 BEGIN
-    IF coalesce(p.email, '') !~ '^[^@\s]+@[^@\s]+$' THEN RETURN locacoes.resposta_erro('E-mail inválido'); END IF;
-    IF NOT EXISTS (SELECT 1 FROM financas.contratos WHERE contrato = p.contrato) THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
+    IF coalesce(p.email, '') !~ '^[^@\s]+@[^@\s]+$' THEN RETURN ns.api_resultado_erro('E-mail inválido'); END IF;
+    IF NOT EXISTS (SELECT 1 FROM financas.contratos WHERE contrato = p.contrato) THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
     IF EXISTS (SELECT 1 FROM financas.emailscontratos WHERE contrato = p.contrato AND lower(email) = lower(p.email)) THEN
-        RETURN locacoes.resposta_erro('O e-mail ' || p.email || ' já está cadastrado no contrato.');
+        RETURN ns.api_resultado_erro('O e-mail ' || p.email || ' já está cadastrado no contrato.');
     END IF;
     INSERT INTO financas.emailscontratos (emailcontrato, email, cpf, nome, contrato, responsavel, tipo_contato)
     VALUES (v_id, p.email, nullif(p.cpf, ''), p.nome, p.contrato, coalesce(p.responsavel, false), coalesce(p.tipo_contato, 0));
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION financas.api_emailcontratoalterar(p financas.tp_emailcontrato) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF coalesce(p.email, '') !~ '^[^@\s]+@[^@\s]+$' THEN RETURN locacoes.resposta_erro('E-mail inválido'); END IF;
+    IF coalesce(p.email, '') !~ '^[^@\s]+@[^@\s]+$' THEN RETURN ns.api_resultado_erro('E-mail inválido'); END IF;
     UPDATE financas.emailscontratos SET email = p.email, cpf = nullif(p.cpf, ''), nome = p.nome, responsavel = coalesce(p.responsavel, false),
            tipo_contato = coalesce(p.tipo_contato, 0)
     WHERE emailcontrato = p.emailcontrato;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('E-mail do contrato não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.emailcontrato::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('E-mail do contrato não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.emailcontrato::text);
 END $$;
 
 CREATE FUNCTION financas.api_emailcontratoexcluir(p financas.tp_emailcontrato) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
     DELETE FROM financas.emailscontratos WHERE emailcontrato = p.emailcontrato;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('E-mail do contrato não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.emailcontrato::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('E-mail do contrato não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.emailcontrato::text);
 END $$;
 
 ---------------------------------------------------------------------------------------------------
@@ -314,11 +311,11 @@ CREATE TYPE locacoes.tp_documentoenvio AS (documentoenvio uuid, contrato_id uuid
 
 CREATE FUNCTION locacoes.api_documentosenvionovo(p locacoes.tp_documentoenvio) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.documentoenvio), gen_random_uuid()); c financas.contratos;
+DECLARE v_id uuid := coalesce(ns.id_informado(p.documentoenvio), gen_random_uuid()); c financas.contratos;
 BEGIN
     SELECT * INTO c FROM financas.contratos WHERE contrato = p.contrato_id;
-    IF c.contrato IS NULL THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
-    IF c.cancelado THEN RETURN locacoes.resposta_erro('O contrato está finalizado.'); END IF;
+    IF c.contrato IS NULL THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
+    IF c.cancelado THEN RETURN ns.api_resultado_erro('O contrato está finalizado.'); END IF;
     INSERT INTO locacoes.documentosenvio (documentoenvio, codigo, contrato_id, dataenvio, datacobranca, lastupdate, observacao, nota_remessa,
         conferente_cliente, conferente_empresa, motorista, placa, ajudante_empresa, ajudante_cliente, transportadora, inicio_hora, termino_hora,
         uf, municipio_id, envio_efetivado)
@@ -326,7 +323,7 @@ BEGIN
         p.contrato_id, p.dataenvio, p.datacobranca, now(), p.observacao, p.nota_remessa, p.conferente_cliente, p.conferente_empresa, p.motorista,
         p.placa, coalesce(p.ajudante_empresa, 0), coalesce(p.ajudante_cliente, 0), p.transportadora, p.inicio_hora, p.termino_hora, p.uf,
         nullif(p.municipio_id, ''), false);
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_documentosenvioalterar(p locacoes.tp_documentoenvio) RETURNS ns.api_resultado
@@ -337,8 +334,8 @@ BEGIN
         placa = p.placa, ajudante_empresa = coalesce(p.ajudante_empresa, 0), ajudante_cliente = coalesce(p.ajudante_cliente, 0),
         transportadora = p.transportadora, inicio_hora = p.inicio_hora, termino_hora = p.termino_hora, uf = p.uf, municipio_id = nullif(p.municipio_id, '')
     WHERE documentoenvio = p.documentoenvio;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Documento de envio não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.documentoenvio::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Documento de envio não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.documentoenvio::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_documentosenvioexcluir(p locacoes.tp_documentoenvio) RETURNS ns.api_resultado
@@ -346,11 +343,11 @@ LANGUAGE plpgsql AS $$
 DECLARE d locacoes.documentosenvio;
 BEGIN
     SELECT * INTO d FROM locacoes.documentosenvio WHERE documentoenvio = p.documentoenvio;
-    IF d.documentoenvio IS NULL THEN RETURN locacoes.resposta_erro('Documento de envio não encontrado.'); END IF;
-    IF d.envio_efetivado THEN RETURN locacoes.resposta_erro('Não é possível excluir um envio efetivado.'); END IF;
+    IF d.documentoenvio IS NULL THEN RETURN ns.api_resultado_erro('Documento de envio não encontrado.'); END IF;
+    IF d.envio_efetivado THEN RETURN ns.api_resultado_erro('Não é possível excluir um envio efetivado.'); END IF;
     DELETE FROM locacoes.enviosprodutos WHERE documentoenvio_id = d.documentoenvio;
     DELETE FROM locacoes.documentosenvio WHERE documentoenvio = d.documentoenvio;
-    RETURN locacoes.resposta_ok(d.documentoenvio::text);
+    RETURN ns.api_resultado_ok(d.documentoenvio::text);
 END $$;
 
 CREATE TYPE locacoes.tp_envioproduto AS (envioproduto uuid, documentoenvio_id uuid, estoque_origem_id uuid, produto_id uuid, data_envio timestamp,
@@ -365,26 +362,26 @@ $$;
 
 CREATE FUNCTION locacoes.api_enviosprodutosnovo(p locacoes.tp_envioproduto) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.envioproduto), gen_random_uuid()); v_erro text := locacoes.envio_aberto(p.documentoenvio_id);
+DECLARE v_id uuid := coalesce(ns.id_informado(p.envioproduto), gen_random_uuid()); v_erro text := locacoes.envio_aberto(p.documentoenvio_id);
 BEGIN
-    IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;
-    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN locacoes.resposta_erro('A quantidade é obrigatória'); END IF;
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
+    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN ns.api_resultado_erro('A quantidade é obrigatória'); END IF;
     INSERT INTO locacoes.enviosprodutos (envioproduto, documentoenvio_id, produto_id, quantidade, data_envio, estoque_origem_id, documentoitem_id)
     VALUES (v_id, p.documentoenvio_id, p.produto_id, p.quantidade, p.data_envio, p.estoque_origem_id, p.documentoitem_id);
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_enviosprodutosalterar(p locacoes.tp_envioproduto) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 DECLARE v_erro text := locacoes.envio_aberto(p.documentoenvio_id);
 BEGIN
-    IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;
-    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN locacoes.resposta_erro('A quantidade é obrigatória'); END IF;
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
+    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN ns.api_resultado_erro('A quantidade é obrigatória'); END IF;
     UPDATE locacoes.enviosprodutos SET produto_id = p.produto_id, quantidade = p.quantidade, data_envio = p.data_envio,
            estoque_origem_id = p.estoque_origem_id, documentoitem_id = p.documentoitem_id
     WHERE envioproduto = p.envioproduto;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Produto enviado não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.envioproduto::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Produto enviado não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.envioproduto::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_enviosprodutosexcluir(p locacoes.tp_envioproduto) RETURNS ns.api_resultado
@@ -392,10 +389,10 @@ LANGUAGE plpgsql AS $$
 DECLARE v_doc uuid;
 BEGIN
     SELECT documentoenvio_id INTO v_doc FROM locacoes.enviosprodutos WHERE envioproduto = p.envioproduto;
-    IF v_doc IS NULL THEN RETURN locacoes.resposta_erro('Produto enviado não encontrado.'); END IF;
-    IF locacoes.envio_aberto(v_doc) IS NOT NULL THEN RETURN locacoes.resposta_erro(locacoes.envio_aberto(v_doc)); END IF;
+    IF v_doc IS NULL THEN RETURN ns.api_resultado_erro('Produto enviado não encontrado.'); END IF;
+    IF locacoes.envio_aberto(v_doc) IS NOT NULL THEN RETURN ns.api_resultado_erro(locacoes.envio_aberto(v_doc)); END IF;
     DELETE FROM locacoes.enviosprodutos WHERE envioproduto = p.envioproduto;
-    RETURN locacoes.resposta_ok(p.envioproduto::text);
+    RETURN ns.api_resultado_ok(p.envioproduto::text);
 END $$;
 
 CREATE TYPE locacoes.tp_envio_por_categoria AS (documentoenvio uuid, usuario uuid);
@@ -405,14 +402,14 @@ LANGUAGE plpgsql AS $$
 DECLARE d locacoes.documentosenvio; v_sem_item text;
 BEGIN
     SELECT * INTO d FROM locacoes.documentosenvio WHERE documentoenvio = p.documentoenvio;
-    IF d.documentoenvio IS NULL THEN RETURN locacoes.resposta_erro('Documento de envio não encontrado.'); END IF;
-    IF d.envio_efetivado THEN RETURN locacoes.resposta_erro('O envio já foi efetivado.'); END IF;
+    IF d.documentoenvio IS NULL THEN RETURN ns.api_resultado_erro('Documento de envio não encontrado.'); END IF;
+    IF d.envio_efetivado THEN RETURN ns.api_resultado_erro('O envio já foi efetivado.'); END IF;
     IF NOT EXISTS (SELECT 1 FROM locacoes.enviosprodutos WHERE documentoenvio_id = d.documentoenvio) THEN
-        RETURN locacoes.resposta_erro('O documento de envio não possui produtos.');
+        RETURN ns.api_resultado_erro('O documento de envio não possui produtos.');
     END IF;
     SELECT string_agg(pr.codigo, ', ') INTO v_sem_item FROM locacoes.enviosprodutos ep JOIN estoque.produtos pr ON pr.produto = ep.produto_id
     WHERE ep.documentoenvio_id = d.documentoenvio AND NOT EXISTS (SELECT 1 FROM servicos.servicos sv WHERE sv.produto = ep.produto_id);
-    IF v_sem_item IS NOT NULL THEN RETURN locacoes.resposta_erro('Produto sem item de faturamento: ' || v_sem_item); END IF;
+    IF v_sem_item IS NOT NULL THEN RETURN ns.api_resultado_erro('Produto sem item de faturamento: ' || v_sem_item); END IF;
     INSERT INTO financas.itenscontratos (contrato, codigo, quantidade, lastupdate, observacao, servico, id_item_faturamento, valor, cancelado,
                                          recorrente, processado, envioproduto)
     SELECT d.contrato_id, pr.codigo, ep.quantidade, now(), 'Envio ' || lpad(d.codigo::text, 4, '0'),
@@ -423,7 +420,7 @@ BEGIN
     LEFT JOIN LATERAL (SELECT * FROM crm.negociospropostasitenscontratos x WHERE x.id_documento_item = ep.documentoitem_id LIMIT 1) npic ON true
     WHERE ep.documentoenvio_id = d.documentoenvio;
     UPDATE locacoes.documentosenvio SET envio_efetivado = true, lastupdate = now() WHERE documentoenvio = d.documentoenvio;
-    RETURN locacoes.resposta_ok(d.documentoenvio::text);
+    RETURN ns.api_resultado_ok(d.documentoenvio::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_desfaz_envio_por_categoria(p locacoes.tp_envio_por_categoria) RETURNS ns.api_resultado
@@ -431,16 +428,16 @@ LANGUAGE plpgsql AS $$
 DECLARE d locacoes.documentosenvio;
 BEGIN
     SELECT * INTO d FROM locacoes.documentosenvio WHERE documentoenvio = p.documentoenvio;
-    IF d.documentoenvio IS NULL THEN RETURN locacoes.resposta_erro('Documento de envio não encontrado.'); END IF;
-    IF NOT d.envio_efetivado THEN RETURN locacoes.resposta_erro('O envio não está efetivado.'); END IF;
+    IF d.documentoenvio IS NULL THEN RETURN ns.api_resultado_erro('Documento de envio não encontrado.'); END IF;
+    IF NOT d.envio_efetivado THEN RETURN ns.api_resultado_erro('O envio não está efetivado.'); END IF;
     IF EXISTS (SELECT 1 FROM financas.itenscontratos ic JOIN locacoes.enviosprodutos ep ON ep.envioproduto = ic.envioproduto
                WHERE ep.documentoenvio_id = d.documentoenvio AND coalesce(ic.processado, false)) THEN
-        RETURN locacoes.resposta_erro('Os itens de contrato deste envio já foram processados.');
+        RETURN ns.api_resultado_erro('Os itens de contrato deste envio já foram processados.');
     END IF;
     DELETE FROM financas.itenscontratos ic USING locacoes.enviosprodutos ep
     WHERE ep.envioproduto = ic.envioproduto AND ep.documentoenvio_id = d.documentoenvio;
     UPDATE locacoes.documentosenvio SET envio_efetivado = false, lastupdate = now() WHERE documentoenvio = d.documentoenvio;
-    RETURN locacoes.resposta_ok(d.documentoenvio::text);
+    RETURN ns.api_resultado_ok(d.documentoenvio::text);
 END $$;
 
 ---------------------------------------------------------------------------------------------------
@@ -453,10 +450,10 @@ CREATE TYPE locacoes.tp_documentoretorno AS (documentoretorno uuid, contrato_id 
 
 CREATE FUNCTION locacoes.api_documentoretorno_novo(p locacoes.tp_documentoretorno) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.documentoretorno), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.documentoretorno), gen_random_uuid());
 BEGIN
-    IF NOT EXISTS (SELECT 1 FROM financas.contratos WHERE contrato = p.contrato_id) THEN RETURN locacoes.resposta_erro('Contrato não encontrado.'); END IF;
-    IF p.dataretorno IS NULL THEN RETURN locacoes.resposta_erro('A data de retorno é obrigatória'); END IF;
+    IF NOT EXISTS (SELECT 1 FROM financas.contratos WHERE contrato = p.contrato_id) THEN RETURN ns.api_resultado_erro('Contrato não encontrado.'); END IF;
+    IF p.dataretorno IS NULL THEN RETURN ns.api_resultado_erro('A data de retorno é obrigatória'); END IF;
     INSERT INTO locacoes.documentosretorno (documentoretorno, codigo, contrato_id, dataretorno, datafimcobranca, lastupdate, observacao, pendencia,
         nota_retorno, conferente_empresa, conferente_cliente, motorista, placa, ajudante_empresa, ajudante_cliente, transportadora, inicio_hora,
         termino_hora, uf, municipio_id, efetivado)
@@ -464,7 +461,7 @@ BEGIN
         p.contrato_id, p.dataretorno, p.datafimcobranca, now(), p.observacao, false, p.nota_retorno, p.conferente_empresa, p.conferente_cliente,
         p.motorista, p.placa, coalesce(p.ajudante_empresa, 0), coalesce(p.ajudante_cliente, 0), p.transportadora, p.inicio_hora, p.termino_hora,
         p.uf, nullif(p.municipio_id, ''), false);
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_documentoretorno_alterar(p locacoes.tp_documentoretorno) RETURNS ns.api_resultado
@@ -475,8 +472,8 @@ BEGIN
         motorista = p.motorista, placa = p.placa, ajudante_empresa = coalesce(p.ajudante_empresa, 0), ajudante_cliente = coalesce(p.ajudante_cliente, 0),
         transportadora = p.transportadora, inicio_hora = p.inicio_hora, termino_hora = p.termino_hora, uf = p.uf, municipio_id = nullif(p.municipio_id, '')
     WHERE documentoretorno = p.documentoretorno;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Documento de retorno não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.documentoretorno::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Documento de retorno não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.documentoretorno::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_documentoretorno_excluir(p locacoes.tp_documentoretorno) RETURNS ns.api_resultado
@@ -484,13 +481,13 @@ LANGUAGE plpgsql AS $$
 DECLARE d locacoes.documentosretorno;
 BEGIN
     SELECT * INTO d FROM locacoes.documentosretorno WHERE documentoretorno = p.documentoretorno;
-    IF d.documentoretorno IS NULL THEN RETURN locacoes.resposta_erro('Documento de retorno não encontrado.'); END IF;
-    IF d.efetivado THEN RETURN locacoes.resposta_erro('Não é possível excluir um retorno efetivado.'); END IF;
+    IF d.documentoretorno IS NULL THEN RETURN ns.api_resultado_erro('Documento de retorno não encontrado.'); END IF;
+    IF d.efetivado THEN RETURN ns.api_resultado_erro('Não é possível excluir um retorno efetivado.'); END IF;
     DELETE FROM locacoes.retornoprodutotrocapeca WHERE retornoproduto_id IN (SELECT retornoproduto FROM locacoes.retornoproduto WHERE documentoretorno_id = d.documentoretorno);
     DELETE FROM locacoes.compensacaopecassemelhantes WHERE documentoretorno_id = d.documentoretorno;
     DELETE FROM locacoes.retornoproduto WHERE documentoretorno_id = d.documentoretorno;
     DELETE FROM locacoes.documentosretorno WHERE documentoretorno = d.documentoretorno;
-    RETURN locacoes.resposta_ok(d.documentoretorno::text);
+    RETURN ns.api_resultado_ok(d.documentoretorno::text);
 END $$;
 
 CREATE TYPE locacoes.tp_retorno AS (documentoretorno uuid, usuario uuid);
@@ -500,16 +497,16 @@ LANGUAGE plpgsql AS $$
 DECLARE d locacoes.documentosretorno;
 BEGIN
     SELECT * INTO d FROM locacoes.documentosretorno WHERE documentoretorno = p.documentoretorno;
-    IF d.documentoretorno IS NULL THEN RETURN locacoes.resposta_erro('Documento de retorno não encontrado.'); END IF;
-    IF d.efetivado THEN RETURN locacoes.resposta_erro('O retorno já foi efetivado.'); END IF;
+    IF d.documentoretorno IS NULL THEN RETURN ns.api_resultado_erro('Documento de retorno não encontrado.'); END IF;
+    IF d.efetivado THEN RETURN ns.api_resultado_erro('O retorno já foi efetivado.'); END IF;
     IF NOT EXISTS (SELECT 1 FROM locacoes.retornoproduto WHERE documentoretorno_id = d.documentoretorno) THEN
-        RETURN locacoes.resposta_erro('O documento de retorno não possui produtos.');
+        RETURN ns.api_resultado_erro('O documento de retorno não possui produtos.');
     END IF;
     UPDATE locacoes.documentosretorno SET efetivado = true, lastupdate = now(),
         pendencia = EXISTS (SELECT 1 FROM locacoes.retornoproduto rp WHERE rp.documentoretorno_id = d.documentoretorno
                             AND (rp.inutilizado OR rp.troca_peca OR rp.transformacao))
     WHERE documentoretorno = d.documentoretorno;
-    RETURN locacoes.resposta_ok(d.documentoretorno::text);
+    RETURN ns.api_resultado_ok(d.documentoretorno::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_desfaz_retorno(p locacoes.tp_retorno) RETURNS ns.api_resultado
@@ -517,14 +514,14 @@ LANGUAGE plpgsql AS $$
 DECLARE d locacoes.documentosretorno;
 BEGIN
     SELECT * INTO d FROM locacoes.documentosretorno WHERE documentoretorno = p.documentoretorno;
-    IF d.documentoretorno IS NULL THEN RETURN locacoes.resposta_erro('Documento de retorno não encontrado.'); END IF;
-    IF NOT d.efetivado THEN RETURN locacoes.resposta_erro('O retorno não está efetivado.'); END IF;
+    IF d.documentoretorno IS NULL THEN RETURN ns.api_resultado_erro('Documento de retorno não encontrado.'); END IF;
+    IF NOT d.efetivado THEN RETURN ns.api_resultado_erro('O retorno não está efetivado.'); END IF;
     IF EXISTS (SELECT 1 FROM locacoes.indenizacaoretorno ir JOIN locacoes.retornoproduto rp ON rp.retornoproduto = ir.retornoproduto_id
                WHERE rp.documentoretorno_id = d.documentoretorno) THEN
-        RETURN locacoes.resposta_erro('Desfaça o tratamento das pendências antes de desfazer o retorno.');
+        RETURN ns.api_resultado_erro('Desfaça o tratamento das pendências antes de desfazer o retorno.');
     END IF;
     UPDATE locacoes.documentosretorno SET efetivado = false, pendencia = false, lastupdate = now() WHERE documentoretorno = d.documentoretorno;
-    RETURN locacoes.resposta_ok(d.documentoretorno::text);
+    RETURN ns.api_resultado_ok(d.documentoretorno::text);
 END $$;
 
 CREATE TYPE locacoes.tp_retorno_produto AS (retornoproduto uuid, documentoretorno_id uuid, produto_id uuid, dataretorno timestamp, quantidade float8,
@@ -547,39 +544,39 @@ $$;
 
 CREATE FUNCTION locacoes.api_retorno_produto_novo(p locacoes.tp_retorno_produto) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.retornoproduto), gen_random_uuid()); v_erro text := locacoes.retorno_produto_invalido(p);
+DECLARE v_id uuid := coalesce(ns.id_informado(p.retornoproduto), gen_random_uuid()); v_erro text := locacoes.retorno_produto_invalido(p);
 BEGIN
-    IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
     INSERT INTO locacoes.retornoproduto (retornoproduto, documentoretorno_id, produto_id, quantidade, dataretorno, inutilizado, troca_peca,
         transformacao, qtd_perda, cobra_manutencao, documentoitem_id, motivodano_id, estoque_destino_id)
     VALUES (v_id, p.documentoretorno_id, p.produto_id, p.quantidade, p.dataretorno, coalesce(p.inutilizado, false), coalesce(p.troca_peca, false),
         coalesce(p.transformacao, false), coalesce(p.qtd_perda, 0), coalesce(p.cobra_manutencao, false), p.documentoitem_id,
-        locacoes.id_informado(p.motivodano_id), p.estoque_destino_id);
-    RETURN locacoes.resposta_ok(v_id::text);
+        ns.id_informado(p.motivodano_id), p.estoque_destino_id);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_retorno_produto_alterar(p locacoes.tp_retorno_produto) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 DECLARE v_erro text := locacoes.retorno_produto_invalido(p);
 BEGIN
-    IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
     UPDATE locacoes.retornoproduto SET produto_id = p.produto_id, quantidade = p.quantidade, dataretorno = p.dataretorno,
         qtd_perda = coalesce(p.qtd_perda, 0), cobra_manutencao = coalesce(p.cobra_manutencao, false), documentoitem_id = p.documentoitem_id,
-        motivodano_id = locacoes.id_informado(p.motivodano_id), estoque_destino_id = p.estoque_destino_id
+        motivodano_id = ns.id_informado(p.motivodano_id), estoque_destino_id = p.estoque_destino_id
     WHERE retornoproduto = p.retornoproduto;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Produto retornado não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.retornoproduto::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Produto retornado não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.retornoproduto::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_retorno_produto_excluir(p locacoes.tp_retorno_produto) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 DECLARE v_erro text := locacoes.retorno_aberto(p.documentoretorno_id);
 BEGIN
-    IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
     DELETE FROM locacoes.retornoprodutotrocapeca WHERE retornoproduto_id = p.retornoproduto;
     DELETE FROM locacoes.retornoproduto WHERE retornoproduto = p.retornoproduto;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Produto retornado não encontrado.'); END IF;
-    RETURN locacoes.resposta_ok(p.retornoproduto::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Produto retornado não encontrado.'); END IF;
+    RETURN ns.api_resultado_ok(p.retornoproduto::text);
 END $$;
 
 -- Parts exchanged in a returned product.
@@ -588,33 +585,33 @@ CREATE TYPE locacoes.tp_retorno_produto_troca_peca AS (retornoprodutotrocapeca u
 
 CREATE FUNCTION locacoes.api_retorno_produto_troca_peca_novo(p locacoes.tp_retorno_produto_troca_peca) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.retornoprodutotrocapeca), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.retornoprodutotrocapeca), gen_random_uuid());
 BEGIN
-    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN locacoes.resposta_erro('A Quantidade é obrigatória'); END IF;
+    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN ns.api_resultado_erro('A Quantidade é obrigatória'); END IF;
     IF NOT EXISTS (SELECT 1 FROM locacoes.retornoproduto WHERE retornoproduto = p.retornoproduto_id) THEN
-        RETURN locacoes.resposta_erro('Produto retornado não encontrado.');
+        RETURN ns.api_resultado_erro('Produto retornado não encontrado.');
     END IF;
     INSERT INTO locacoes.retornoprodutotrocapeca (retornoprodutotrocapeca, retornoproduto_id, produto_id, componente_id, quantidade)
     VALUES (v_id, p.retornoproduto_id, p.produto_id, p.componente_id, p.quantidade);
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_retorno_produto_troca_peca_altera(p locacoes.tp_retorno_produto_troca_peca) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN locacoes.resposta_erro('A Quantidade é obrigatória'); END IF;
+    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN ns.api_resultado_erro('A Quantidade é obrigatória'); END IF;
     UPDATE locacoes.retornoprodutotrocapeca SET componente_id = p.componente_id, quantidade = p.quantidade
     WHERE retornoprodutotrocapeca = p.retornoprodutotrocapeca;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Troca de peça não encontrada.'); END IF;
-    RETURN locacoes.resposta_ok(p.retornoprodutotrocapeca::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Troca de peça não encontrada.'); END IF;
+    RETURN ns.api_resultado_ok(p.retornoprodutotrocapeca::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_retorno_produto_troca_peca_exclui(p locacoes.tp_retorno_produto_troca_peca) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
     DELETE FROM locacoes.retornoprodutotrocapeca WHERE retornoprodutotrocapeca = p.retornoprodutotrocapeca;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Troca de peça não encontrada.'); END IF;
-    RETURN locacoes.resposta_ok(p.retornoprodutotrocapeca::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Troca de peça não encontrada.'); END IF;
+    RETURN ns.api_resultado_ok(p.retornoprodutotrocapeca::text);
 END $$;
 
 -- Similar parts that compensate lost ones in a return.
@@ -622,21 +619,21 @@ CREATE TYPE locacoes.tp_compensacao AS (compensacaopeca uuid, produtocompensado 
 
 CREATE FUNCTION locacoes.api_compensacaonovo(p locacoes.tp_compensacao) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.compensacaopeca), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.compensacaopeca), gen_random_uuid());
 BEGIN
-    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN locacoes.resposta_erro('A quantidade deve ser maior que zero.'); END IF;
-    IF p.produtocompensado = p.produtocompensador THEN RETURN locacoes.resposta_erro('O produto compensador deve ser outro produto.'); END IF;
+    IF coalesce(p.quantidade, 0) <= 0 THEN RETURN ns.api_resultado_erro('A quantidade deve ser maior que zero.'); END IF;
+    IF p.produtocompensado = p.produtocompensador THEN RETURN ns.api_resultado_erro('O produto compensador deve ser outro produto.'); END IF;
     INSERT INTO locacoes.compensacaopecassemelhantes (compensacaopeca, produtocompensado, produtocompensador, documentoretorno_id, quantidade)
     VALUES (v_id, p.produtocompensado, p.produtocompensador, p.documentoretorno_id, p.quantidade);
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_compensacaoexcluir(p locacoes.tp_compensacao) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
     DELETE FROM locacoes.compensacaopecassemelhantes WHERE compensacaopeca = p.compensacaopeca;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Compensação não encontrada.'); END IF;
-    RETURN locacoes.resposta_ok(p.compensacaopeca::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Compensação não encontrada.'); END IF;
+    RETURN ns.api_resultado_ok(p.compensacaopeca::text);
 END $$;
 
 -- Undoes the treatment of one kind of pending (INUT useless, TROCA parts exchanged, TRANSF
@@ -645,7 +642,7 @@ CREATE TYPE locacoes.tp_desfaz_tratamento_pendencia AS (documentoretorno_id uuid
 CREATE FUNCTION locacoes.api_desfaz_tratamento_pendencia(p locacoes.tp_desfaz_tratamento_pendencia) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF p.tipo NOT IN ('INUT', 'TROCA', 'TRANSF') THEN RETURN locacoes.resposta_erro('Tipo de pendência inválido: ' || coalesce(p.tipo, '')); END IF;
+    IF p.tipo NOT IN ('INUT', 'TROCA', 'TRANSF') THEN RETURN ns.api_resultado_erro('Tipo de pendência inválido: ' || coalesce(p.tipo, '')); END IF;
     DELETE FROM locacoes.indenizacaoretorno ir USING locacoes.retornoproduto rp
     WHERE rp.retornoproduto = ir.retornoproduto_id AND rp.documentoretorno_id = p.documentoretorno_id
       AND CASE p.tipo WHEN 'INUT' THEN rp.inutilizado WHEN 'TROCA' THEN rp.troca_peca ELSE rp.transformacao END;
@@ -654,7 +651,7 @@ BEGIN
       AND EXISTS (SELECT 1 FROM locacoes.retornoproduto rp WHERE rp.documentoretorno_id = p.documentoretorno_id
                   AND (rp.inutilizado OR rp.troca_peca OR rp.transformacao)
                   AND NOT EXISTS (SELECT 1 FROM locacoes.indenizacaoretorno ir WHERE ir.retornoproduto_id = rp.retornoproduto));
-    RETURN locacoes.resposta_ok(p.documentoretorno_id::text);
+    RETURN ns.api_resultado_ok(p.documentoretorno_id::text);
 END $$;
 
 -- Quantity of a product in another unit. Units have no conversion factors here: the quantity is
@@ -680,30 +677,30 @@ $$;
 
 CREATE FUNCTION locacoes.api_devolucoesantecipadanovo(p locacoes.tp_devolucoesantecipadanovo) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(locacoes.id_informado(p.id), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
         v_erro text := locacoes.tratamento_invalido(p.tratamento, p.valor, p.comentario);
 BEGIN
-    IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
     IF NOT EXISTS (SELECT 1 FROM servicos.ordensservicos WHERE ordemservico = p.id_ordemservico_retirada) THEN
-        RETURN locacoes.resposta_erro('Ordem de serviço de retirada não encontrada.');
+        RETURN ns.api_resultado_erro('Ordem de serviço de retirada não encontrada.');
     END IF;
     IF EXISTS (SELECT 1 FROM locacoes.devolucoes_antecipadas WHERE id_ordemservico_retirada = p.id_ordemservico_retirada) THEN
-        RETURN locacoes.resposta_erro('A devolução antecipada desta ordem de serviço já foi tratada.');
+        RETURN ns.api_resultado_erro('A devolução antecipada desta ordem de serviço já foi tratada.');
     END IF;
     INSERT INTO locacoes.devolucoes_antecipadas (id, id_ordemservico_retirada, tratamento, valor, comentario, created_by, created_at)
     VALUES (v_id, p.id_ordemservico_retirada, p.tratamento, CASE WHEN p.tratamento = 200 THEN p.valor ELSE 0 END, p.comentario, p.created_by,
             coalesce(p.created_at, now()));
-    RETURN locacoes.resposta_ok(v_id::text);
+    RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION locacoes.api_devolucoesantecipadasalterar(p locacoes.tp_devolucoesantecipadasalterar) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 DECLARE v_erro text := locacoes.tratamento_invalido(p.tratamento, p.valor, p.comentario);
 BEGIN
-    IF v_erro IS NOT NULL THEN RETURN locacoes.resposta_erro(v_erro); END IF;
+    IF v_erro IS NOT NULL THEN RETURN ns.api_resultado_erro(v_erro); END IF;
     UPDATE locacoes.devolucoes_antecipadas SET tratamento = p.tratamento, valor = CASE WHEN p.tratamento = 200 THEN p.valor ELSE 0 END,
         data_pagamento = p.data_pagamento, comentario = p.comentario, updated_by = p.updated_by, updated_at = coalesce(p.updated_at, now())
     WHERE id = p.id;
-    IF NOT FOUND THEN RETURN locacoes.resposta_erro('Devolução antecipada não encontrada.'); END IF;
-    RETURN locacoes.resposta_ok(p.id::text);
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Devolução antecipada não encontrada.'); END IF;
+    RETURN ns.api_resultado_ok(p.id::text);
 END $$;
