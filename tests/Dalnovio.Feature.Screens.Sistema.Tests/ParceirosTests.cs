@@ -1,6 +1,7 @@
 // Parceiros page: Responsável Financeiro (ClienteViewBrowser with its modal ClienteViewEdit and
 // main address), a contact added on its Contatos tab (ContatoViewEdit, modal over it), and Pessoa Física.
 using System;
+using System.Collections.Generic;
 using Dalnovio.Feature.Participante;
 using Xunit;
 
@@ -71,8 +72,7 @@ namespace Dalnovio.Feature.Screens.Tests
         [Fact]
         public void PessoaFisicaIsCreatedWithItsAddressAndNeedsAName()
         {
-            var categoria = Guid.NewGuid();
-            Tela.Sql("insert into ns.categoriaspessoasfisicas (categoriapessoafisica, codigo, descricao, id_grupoempresarial) values (@p0, 'PAC', 'Paciente', @p1)", categoria, Guid.Parse(Tela.Grupo));
+            var categoria = Tela.Categoria();
             var browser = Tela.Abrir<Dalnovio.Feature.PessoaFisica.PessoaFisicaViewBrowser>();
             try
             {
@@ -92,6 +92,109 @@ namespace Dalnovio.Feature.Screens.Tests
             {
                 Tela.Sql("delete from ns.enderecos where id_pessoafisica in (select pessoafisica from ns.pessoasfisicas where cpf = '52998224725'); " +
                          "delete from ns.pessoasfisicas where cpf = '52998224725'; delete from ns.categoriaspessoasfisicas where categoriapessoafisica = @p0", categoria);
+            }
+        }
+
+        [Fact]
+        public void CategoriaIsCreatedChangedAndDeletedUnlessAPessoaFisicaIsInItAndNeedsACode()
+        {
+            var browser = Tela.Abrir<Dalnovio.Feature.PessoaFisica.CategoriaPessoaFisicaViewBrowser>();
+            try
+            {
+                Tela.Modal(() => Tela.Botoes(browser).sb_new_record.PerformClick(), janela =>
+                {
+                    Tela.Preencher(janela, "Descrição", "Paciente");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"));
+                    Assert.Equal("O código é obrigatório", Tela.Erro(janela, "Código"));
+                    Tela.Preencher(janela, "Código", "PAC");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"), 3000);
+                });
+                var categoria = (Guid)Tela.Sql("select categoriapessoafisica from ns.categoriaspessoasfisicas where codigo = 'PAC' and id_grupoempresarial = @p0", Guid.Parse(Tela.Grupo));
+
+                Tela.Clicar(Tela.Botoes(browser).sb_refresh);
+                Tela.Selecionar(browser, c => c.codigo == "PAC");
+                Tela.Modal(() => Tela.Botoes(browser).sb_alter_record.PerformClick(), janela =>
+                {
+                    Tela.Preencher(janela, "Descrição", "Paciente particular");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"), 3000);
+                });
+                Assert.Equal("Paciente particular", Tela.Sql("select descricao from ns.categoriaspessoasfisicas where codigo = 'PAC'"));
+
+                var pessoa = Tela.PessoaFisica("Maria da Silva", "52998224725", categoria);
+                Tela.Clicar(Tela.Botoes(browser).sb_refresh);
+                Tela.Selecionar(browser, c => c.codigo == "PAC");
+                Assert.Single(Tela.Clicar(Tela.Botoes(browser).sb_remove_record, 3000), m => m.EndsWith("A categoria possui pessoas físicas e não pode ser excluída"));
+                Tela.Sql("select ns.api_pessoafisicaexcluir(row(@p0))", pessoa);
+                Tela.Clicar(Tela.Botoes(browser).sb_remove_record, 3000);
+                Assert.Equal(0L, Tela.Sql("select count(*) from ns.categoriaspessoasfisicas"));
+            }
+            finally
+            {
+                Tela.Sql("delete from ns.conjuntospessoasfisicas; delete from ns.enderecos where id_pessoafisica is not null; delete from ns.pessoasfisicas; delete from ns.categoriaspessoasfisicas");
+            }
+        }
+
+        [Fact]
+        public void PessoaFisicaGeneratesItsResponsavelFinanceiroOnceIsChangedAndDeleted()
+        {
+            var pessoa = Tela.PessoaFisica("Maria da Silva", "52998224725", Tela.Categoria());
+            var browser = Tela.Abrir<Dalnovio.Feature.PessoaFisica.PessoaFisicaViewBrowser>();
+            try
+            {
+                Tela.Selecionar(browser, p => p.pessoafisica == pessoa);
+                var mensagens = new List<string>();
+                mensagens.AddRange(Tela.Modal(() => Tela.Botoes(browser).sb_alter_record.PerformClick(), janela =>
+                {
+                    mensagens.AddRange(Tela.Clicar(Tela.Botao(janela, "Gerar Responsável Financeiro"), 3000));
+                    mensagens.AddRange(Tela.Clicar(Tela.Botao(janela, "Gerar Responsável Financeiro"), 3000));
+                    Tela.Preencher(janela, "Nome", "Maria da Silva Souza");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"), 5000);
+                }));
+                Assert.Single(mensagens, m => m.EndsWith("Responsável financeiro gerado com sucesso!"));
+                Assert.Single(mensagens, m => m.EndsWith("Já existe um responsável financeiro com o documento 529.982.247-25"));
+                Assert.Equal("Maria da Silva|90|da Assembleia|1", Tela.Sql("select p.nome || '|' || p.qualificacao || '|' || e.logradouro || '|' || " +
+                    "(select count(*) from ns.conjuntosclientes c where c.registro = p.id) from ns.pessoas p join ns.enderecos e on e.id_pessoa = p.id where p.cnpj = '52998224725'"));
+                Assert.Equal("Maria da Silva Souza", Tela.Sql("select nome from ns.pessoasfisicas where pessoafisica = @p0", pessoa));
+
+                Tela.Clicar(Tela.Botoes(browser).sb_refresh);
+                Tela.Selecionar(browser, p => p.pessoafisica == pessoa);
+                Tela.Clicar(Tela.Botoes(browser).sb_remove_record, 3000);
+                Assert.Equal(0L, Tela.Sql("select count(*) from ns.pessoasfisicas where pessoafisica = @p0", pessoa));
+            }
+            finally
+            {
+                Tela.Sql("delete from ns.enderecos where id_pessoa in (select id from ns.pessoas where cnpj = '52998224725'); " +
+                         "delete from ns.conjuntosclientes where registro in (select id from ns.pessoas where cnpj = '52998224725'); delete from ns.pessoas where cnpj = '52998224725'; " +
+                         "delete from ns.conjuntospessoasfisicas; delete from ns.enderecos where id_pessoafisica is not null; delete from ns.pessoasfisicas; delete from ns.categoriaspessoasfisicas");
+            }
+        }
+
+        [Fact]
+        public void ClienteGeneratesItsPacienteOnce()
+        {
+            var categoria = Tela.Categoria();
+            var cliente = Tela.Cliente("Maria da Silva", "52998224725");
+            Tela.Sql("update ns.pessoas set qualificacao = 90, cpf = cnpj where id = @p0", cliente);
+            var browser = Tela.Abrir<ClienteViewBrowser>();
+            try
+            {
+                Tela.Selecionar(browser, c => c.id == cliente);
+                var mensagens = new List<string>();
+                mensagens.AddRange(Tela.Modal(() => Tela.Botoes(browser).sb_alter_record.PerformClick(), janela =>
+                {
+                    mensagens.AddRange(Tela.Clicar(Tela.Botao(janela, "Gerar Paciente"), 3000));
+                    mensagens.AddRange(Tela.Clicar(Tela.Botao(janela, "Gerar Paciente"), 3000));
+                }));
+                Assert.Single(mensagens, m => m.EndsWith("Paciente gerado com sucesso!"));
+                Assert.Single(mensagens, m => m.EndsWith("Já existe um paciente com o CPF 529.982.247-25"));
+                Assert.Equal("Maria da Silva|da Assembleia|1", Tela.Sql("select p.nome || '|' || e.logradouro || '|' || " +
+                    "(select count(*) from ns.conjuntospessoasfisicas c where c.registro = p.pessoafisica) from ns.pessoasfisicas p " +
+                    "join ns.enderecos e on e.id_pessoafisica = p.pessoafisica where p.cpf = '52998224725' and p.categoriapessoafisica = @p0", categoria));
+            }
+            finally
+            {
+                Tela.Sql("delete from ns.conjuntospessoasfisicas; delete from ns.enderecos where id_pessoafisica is not null; delete from ns.pessoasfisicas; delete from ns.categoriaspessoasfisicas");
+                Tela.ExcluirCliente(cliente);
             }
         }
     }

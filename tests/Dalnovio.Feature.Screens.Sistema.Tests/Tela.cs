@@ -175,7 +175,7 @@ namespace Dalnovio.Feature.Screens.Tests
         public static void ExcluirCliente(Guid id) =>
             Sql("delete from ns.enderecos where id_pessoa = @p0; delete from ns.conjuntosclientes where registro = @p0; delete from ns.pessoas where id = @p0", id);
 
-        /// <summary>A client (responsável financeiro) in the session's client set, with a main address.</summary>
+        /// <summary>A client (responsável financeiro) in the session's client set, with a main (delivery) address, as its edit saves it.</summary>
         public static Guid Cliente(string nome, string documento)
         {
             var id = Guid.NewGuid();
@@ -184,6 +184,25 @@ namespace Dalnovio.Feature.Screens.Tests
                 "insert into ns.conjuntosclientes (conjunto, registro) select conjunto, @p0 from ns.conjuntos where cadastro = 6; " +
                 "insert into ns.enderecos (id_pessoa, tipologradouro, logradouro, numero, bairro, cep, ibge, cidade, uf, tipoendereco, enderecopadrao) " +
                 "values (@p0, 'R', 'da Assembleia', '10', 'Centro', '20040002', '3304557', 'Rio de Janeiro', 'RJ', 0, 1)", id, documento, nome);
+            return id;
+        }
+
+        /// <summary>A pessoa física category of the session's grupo empresarial.</summary>
+        public static Guid Categoria()
+        {
+            var id = Guid.NewGuid();
+            Sql("insert into ns.categoriaspessoasfisicas (categoriapessoafisica, codigo, descricao, id_grupoempresarial) values (@p0, 'PAC', 'Paciente', @p1)", id, Guid.Parse(Grupo));
+            return id;
+        }
+
+        /// <summary>A pessoa física of the category, in the session's pessoa física set, with a main (delivery) address, as its edit saves it.</summary>
+        public static Guid PessoaFisica(string nome, string cpf, Guid categoria)
+        {
+            var id = Guid.NewGuid();
+            Sql("insert into ns.pessoasfisicas (pessoafisica, codigo, nome, cpf, sexo, categoriapessoafisica, bloqueado) values (@p0, '1', @p1, @p2, 1, @p3, false); " +
+                "insert into ns.conjuntospessoasfisicas (conjunto, registro) select conjunto, @p0 from ns.conjuntos where cadastro = 16; " +
+                "insert into ns.enderecos (id_pessoafisica, tipologradouro, logradouro, numero, bairro, cep, ibge, cidade, uf, tipoendereco, enderecopadrao) " +
+                "values (@p0, 'R', 'da Assembleia', '10', 'Centro', '20040002', '3304557', 'Rio de Janeiro', 'RJ', 1, 1)", id, nome, cpf, categoria);
             return id;
         }
 
