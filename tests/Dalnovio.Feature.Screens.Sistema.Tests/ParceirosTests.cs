@@ -197,5 +197,42 @@ namespace Dalnovio.Feature.Screens.Tests
                 Tela.ExcluirCliente(cliente);
             }
         }
+
+        [Fact]
+        public void TelefoneIsAddedChangedAndRemovedOnAPessoaFisicaAndNeedsADdd()
+        {
+            var pessoa = Tela.PessoaFisica("Maria da Silva", "52998224725", Tela.Categoria());
+            var browser = Tela.Abrir<Dalnovio.Feature.PessoaFisica.PessoaFisicaViewBrowser>();
+            try
+            {
+                Tela.Selecionar(browser, p => p.pessoafisica == pessoa);
+                Tela.Modal(() => Tela.Botoes(browser).sb_alter_record.PerformClick(), janela =>
+                {
+                    Tela.Modal(() => Tela.Novo(janela, "Telefones").PerformClick(), telefone =>
+                    {
+                        Tela.Preencher(telefone, "Telefone", "987654321", "Tipo", Dalnovio.Feature.InformacaoAdicional.TipoTelefone.Celular);
+                        Tela.Clicar(Tela.Botao(telefone, "Salvar"));
+                        Assert.Equal("O DDD não deve ter menos de 2 dígitos ou estar vazio", Tela.Erro(telefone, "DDD"));
+                        Tela.Preencher(telefone, "DDD", "21");
+                        Tela.Clicar(Tela.Botao(telefone, "Salvar"), 3000);
+                    });
+                    Assert.Equal("21|987654321|1", Tela.Sql("select ddd || '|' || telefone || '|' || ordemimportancia from ns.telefones where id_pessoafisica = @p0", pessoa));
+
+                    Tela.Modal(() => Tela.NaAba(janela, "Telefones", 4).PerformClick(), telefone =>
+                    {
+                        Tela.Preencher(telefone, "Telefone", "22334455");
+                        Tela.Clicar(Tela.Botao(telefone, "Salvar"), 3000);
+                    });
+                    Assert.Equal("21|22334455", Tela.Sql("select ddd || '|' || telefone from ns.telefones where id_pessoafisica = @p0", pessoa));
+
+                    Tela.Clicar(Tela.NaAba(janela, "Telefones", 3), 3000);
+                    Assert.Equal(0L, Tela.Sql("select count(*) from ns.telefones where id_pessoafisica = @p0", pessoa));
+                });
+            }
+            finally
+            {
+                Tela.Sql("delete from ns.telefones; delete from ns.conjuntospessoasfisicas; delete from ns.enderecos where id_pessoafisica is not null; delete from ns.pessoasfisicas; delete from ns.categoriaspessoasfisicas");
+            }
+        }
     }
 }

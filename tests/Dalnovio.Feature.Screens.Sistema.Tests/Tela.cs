@@ -92,14 +92,17 @@ namespace Dalnovio.Feature.Screens.Tests
         public static string Erro(Control raiz, string rotulo) => Item(raiz, rotulo).OptionsToolTip.ToolTip;
 
         /// <summary>The new-record button of a browser on a tab page (caption and row count; its header adds it sixth), the page selected.</summary>
-        public static SimpleButton Novo(Control raiz, string aba)
+        public static SimpleButton Novo(Control raiz, string aba) => NaAba(raiz, aba, 5);
+
+        /// <summary>A header button of a browser on a tab page, the page selected: 5 new, 4 alter, 3 remove record.</summary>
+        public static SimpleButton NaAba(Control raiz, string aba, int botao)
         {
             Func<ButtonEdit> busca = () => Todos(raiz).OfType<DevExpress.XtraTab.XtraTabPage>().Where(p => p.Text.StartsWith(aba)).SelectMany(Todos).OfType<ButtonEdit>().FirstOrDefault();
             for (int i = 0; i < 40 && busca() == null; i++) Esperar(500);
             var pagina = Todos(raiz).OfType<DevExpress.XtraTab.XtraTabPage>().First(p => p.Text.StartsWith(aba));
             ((DevExpress.XtraTab.XtraTabControl)pagina.Parent).SelectedTabPage = pagina;
             Esperar(500);
-            return (SimpleButton)busca().Parent.Controls[5];
+            return (SimpleButton)busca().Parent.Controls[botao];
         }
 
         public static SimpleButton Botao(Control raiz, string texto) => Todos(raiz).OfType<SimpleButton>().First(b => b.Text == texto && b.Visible);
