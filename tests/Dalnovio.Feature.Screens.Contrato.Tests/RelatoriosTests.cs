@@ -85,7 +85,8 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             var browser = Abrir(new Avarias(), b => b.Count() >= 0);
             System.Data.DataTable geral = null;
             var mensagens = Modal(() => ((YodaLayoutViewBaseBrowser)browser.GetLayoutView()).sb_new_record.PerformClick(),
-                f => Campo<DevExpress.XtraEditors.SearchLookUpEdit>(f, "Ordem Serviço").Properties.DataSource != null, f =>
+                // Salvar shows once the window's Shown handler has put up the new record; its look-ups are filled before that.
+                f => Controle<DevExpress.XtraEditors.SimpleButton>(f, "Salvar").Visible && Campo<DevExpress.XtraEditors.SearchLookUpEdit>(f, "Ordem Serviço").Properties.DataSource != null, f =>
             {
                 var edicao = browser.Edicao;
                 Ate(() => { Controle<DevExpress.XtraEditors.SimpleButton>(f, "Salvar").PerformClick(); return Dica(f, "Ordem Serviço") == "A OS de retirada é obrigatória."; });
