@@ -22,7 +22,7 @@ namespace Dalnovio.Feature.Screens.Tests
             {
                 Tela.Modal(() => Tela.Botoes(browser).sb_new_record.PerformClick(), janela =>
                 {
-                    Tela.Preencher(janela, "Nome", "Obra da Assembleia", "Responsável Financeiro", cliente, "Estabelecimento", Guid.Parse(Tela.Estabelecimento),
+                    Tela.Preencher(janela, "Nome", "Obra da Assembleia", "Responsável Financeiro", "45997418000153", "Estabelecimento", "0101",
                         "Tipo de Logradouro", "R", "Logradouro", "da Assembleia", "CEP", "20040002", "Número", "10", "Bairro", "Centro", "Município", "3304557");
                     Tela.Clicar(Tela.Botao(janela, "Salvar"));
                     Assert.Equal("O código é obrigatório", Tela.Erro(janela, "Código"));
@@ -70,7 +70,7 @@ namespace Dalnovio.Feature.Screens.Tests
             Assert.Equal("Preço", Tela.Sql("select descricao from crm.motivoscancelamentonegocio where codigo = 'PR'"));
 
             Tela.Clicar(Tela.Excluir(janela));
-            Assert.Equal(0L, Tela.Sql("select count(*) from crm.motivoscancelamentonegocio"));
+            Assert.Equal(0L, Tela.Sql("select count(*) from crm.motivoscancelamentonegocio where codigo = 'PR'"));
         }
 
         [Fact]

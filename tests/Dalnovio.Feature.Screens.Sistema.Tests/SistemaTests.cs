@@ -103,8 +103,9 @@ namespace Dalnovio.Feature.Screens.Tests
             try
             {
                 // The serial-number length (campo 5) and the panel refresh time (campo 8) as saved before:
-                // the form shows no value for them until they are.
-                Tela.Sql("select ns.set_configuracao2(34::smallint, 5, '6', @p0); select ns.set_configuracao2(34::smallint, 8, '20', @p0)", Guid.Parse(Tela.Grupo));
+                // the form shows no value for them until they are. The length fits the assets already there.
+                var tamanho = Convert.ToInt32(Tela.Sql("select greatest(6, max(length(numero_serie))) from servicos.objetosservicosbase"));
+                Tela.Sql("select ns.set_configuracao2(34::smallint, 5, @p1, @p0); select ns.set_configuracao2(34::smallint, 8, '20', @p0)", Guid.Parse(Tela.Grupo), tamanho.ToString());
                 Tela.Modal(() => Tela.Rota("Sistema", "Configurações", "Configurações Gerais"), janela =>
                 {
                     Tela.Preencher(janela, "Habilitar geração de CTe", true);
@@ -113,13 +114,13 @@ namespace Dalnovio.Feature.Screens.Tests
                 Assert.Equal("True", Tela.Sql("select valor from ns.configuracoes where campo = 24 and aplicacao = 34 and grupoempresarial = @p0", Guid.Parse(Tela.Grupo)));
                 Assert.True(new Configuracoes.ConfiguracoesController().getConfigurationBool(Configuracoes.LocacoesConfig.GeraCte));
 
-                Tela.Sql("insert into servicos.objetosservicosbase (codigo, numero_serie, estabelecimento) values ('A1', '1234567890', @p0)", Guid.Parse(Tela.Estabelecimento));
+                Tela.Sql("insert into servicos.objetosservicosbase (codigo, numero_serie, estabelecimento) values ('A1', @p1, @p0)", Guid.Parse(Tela.Estabelecimento), new string('7', tamanho + 1));
                 var mensagens = Tela.Modal(() => Tela.Rota("Sistema", "Configurações", "Configurações Gerais"), janela =>
                 {
                     Tela.Preencher(janela, "Habilitar geração de CTe", false);
                     Tela.Clicar(Tela.Botao(janela, "Salvar"));
                 });
-                Assert.Contains(mensagens, m => m.Contains("Existem ativos com quantidade de caracteres maior do que a configurada. Ativo com maior quantidade: '1234567890' com 10 caracteres."));
+                Assert.Contains(mensagens, m => m.Contains("Existem ativos com quantidade de caracteres maior do que a configurada. Ativo com maior quantidade: '" + new string('7', tamanho + 1) + "' com " + (tamanho + 1) + " caracteres."));
                 Assert.Equal("True", Tela.Sql("select valor from ns.configuracoes where campo = 24 and grupoempresarial = @p0", Guid.Parse(Tela.Grupo)));
             }
             finally { Tela.Sql("delete from ns.configuracoes; delete from servicos.objetosservicosbase where codigo = 'A1'"); }
