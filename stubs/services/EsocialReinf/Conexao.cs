@@ -11,6 +11,7 @@ using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using static StandIns.Comum.Http;
 
 namespace EsocialReinf
 {
@@ -64,30 +65,6 @@ namespace EsocialReinf
             {
                 Console.Error.WriteLine("conexão encerrada: " + e.Message);
             }
-        }
-
-        // The lines of a request head up to the blank one; null once the peer has closed.
-        static List<string> LerCabecalho(Stream fluxo)
-        {
-            var linhas = new List<string>();
-            var linha = new StringBuilder();
-            for (int b; (b = fluxo.ReadByte()) >= 0; )
-            {
-                if (b == '\n')
-                {
-                    if (linha.Length == 0) return linhas;
-                    linhas.Add(linha.ToString());
-                    linha.Clear();
-                }
-                else if (b != '\r') linha.Append((char)b);
-            }
-            return null;
-        }
-
-        static void Escrever(Stream fluxo, string texto)
-        {
-            var bytes = Encoding.ASCII.GetBytes(texto);
-            fluxo.Write(bytes, 0, bytes.Length);
         }
     }
 }
