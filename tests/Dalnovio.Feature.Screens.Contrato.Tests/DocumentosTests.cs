@@ -23,9 +23,10 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
         // A new document of the contract in its edit view, as its tab's browser opens it; saved.
         static System.Collections.Generic.List<string> NovoDocumento<E>(YodaViewEdit<E> edicao, E documento, Func<E, bool> salvo, Action<Form> dentro) where E : YodaEntity, new()
         {
-            // Ready once each of its detail tabs has loaded (shows its search box; their captions show a count).
+            // Ready once each of its detail tabs has loaded (shows its search box; their captions show a count)
+            // and its Shown handler has put up the record (Salvar shows).
             return Modal(() => YodaLayoutViewDesigner.ConfigureLayoutViewEdit(edicao, YodaViewLayoutMode.Desktop, documento).ShowModal(false, 0, 0),
-                f => Controles(f).OfType<TabPage>().Any(p => p.Text.Contains("(")) && Controles(f).OfType<TabPage>().All(p => Controles(p).Any(c => c.Text == "Buscar...")), f =>
+                f => Controle<DevExpress.XtraEditors.SimpleButton>(f, "Salvar").Visible && Controles(f).OfType<TabPage>().Any(p => p.Text.Contains("(")) && Controles(f).OfType<TabPage>().All(p => Controles(p).Any(c => c.Text == "Buscar...")), f =>
             {
                 Campo<DevExpress.XtraEditors.TextEdit>(f, "Motorista").Text = "Carlos";
                 // The view finishes binding a moment after its tabs load: saved once it takes the click.
