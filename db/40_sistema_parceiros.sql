@@ -80,14 +80,18 @@ CREATE TYPE ns.tp_api_cliente AS (cliente text, codigo text, nome text, nomefant
     confirmacao_email text, tiponegocio text, nascimento timestamp);
 CREATE TYPE ns.tp_api_clienteexcluir AS (cliente text, entidadecompartilhadora ns.tp_entidadecompartilhadora[]);
 
--- Saves the client's addresses that were filled in: principal (the default one), entrega, cobranca.
+-- Saves the client's addresses that were filled in, each with its slot's type: principal (0, the
+-- default one), entrega (1), cobranca (2).
 CREATE FUNCTION ns.cliente_salva_enderecos(p ns.tp_api_cliente, p_id uuid) RETURNS void
 LANGUAGE plpgsql AS $$
 DECLARE e ns.tp_api_endereco_v2;
 BEGIN
-    FOREACH e IN ARRAY ARRAY[p.enderecoprincipal, p.enderecoentrega, p.enderecocobranca] LOOP
+    FOR i IN 0..2 LOOP
+        e := (ARRAY[p.enderecoprincipal, p.enderecoentrega, p.enderecocobranca])[i + 1];
         IF ns.endereco_informado(e) THEN
             e.idpessoa := p_id;
+            e.tipo := i;
+            e.enderecopadrao := (i = 0)::int4;
             PERFORM ns.api_endereco_v2(e);
         END IF;
     END LOOP;

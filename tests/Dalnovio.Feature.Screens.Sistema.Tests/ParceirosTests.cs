@@ -1,5 +1,5 @@
 // Parceiros page: Responsável Financeiro (ClienteViewBrowser with its modal ClienteViewEdit and
-// main address), a contact added on its Contatos tab (ContatoViewEdit, modal over it), and Pessoa Física.
+// main address, reopened and changed), a contact added on its Contatos tab (ContatoViewEdit, modal over it), and Pessoa Física.
 using System;
 using System.Collections.Generic;
 using Dalnovio.Feature.Participante;
@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.Screens.Tests
         public ParceirosTests() { Tela.Entrar(); }
 
         [Fact]
-        public void ClienteIsCreatedWithItsAddressAndRemovedAndNeedsARazaoSocial()
+        public void ClienteIsCreatedWithItsAddressChangedAndRemovedAndNeedsARazaoSocial()
         {
             var browser = Tela.Abrir<ClienteViewBrowser>();
             try
@@ -30,8 +30,19 @@ namespace Dalnovio.Feature.Screens.Tests
                 Assert.Equal("Construtora Exemplo Ltda|da Assembleia|Rio de Janeiro", Tela.Sql(
                     "select p.nome || '|' || e.logradouro || '|' || e.cidade from ns.pessoas p join ns.enderecos e on e.id_pessoa = p.id where p.cnpj = '11222333000181'"));
 
+                // Reopened, it shows its main address again, so a change is saved.
                 Tela.Clicar(Tela.Botoes(browser).sb_refresh);
                 Tela.Selecionar(browser, c => c.nome == "Construtora Exemplo Ltda");
+                Tela.Modal(() => Tela.Botoes(browser).sb_alter_record.PerformClick(), janela =>
+                {
+                    Tela.Preencher(janela, "Nome", "Construtora Exemplo S.A.");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"), 5000);
+                });
+                Assert.Equal("Construtora Exemplo S.A.|da Assembleia|0|1", Tela.Sql("select p.nome || '|' || e.logradouro || '|' || e.tipoendereco || '|' || " +
+                    "e.enderecopadrao from ns.pessoas p join ns.enderecos e on e.id_pessoa = p.id where p.cnpj = '11222333000181'"));
+
+                Tela.Clicar(Tela.Botoes(browser).sb_refresh);
+                Tela.Selecionar(browser, c => c.nome == "Construtora Exemplo S.A.");
                 Assert.Contains("Pergunta: Deseja realmente excluir este registro?", Tela.Clicar(Tela.Botoes(browser).sb_remove_record, 3000));
                 // The client leaves the session's sets and is no longer active; the pessoa stays.
                 Assert.Equal("0|0", Tela.Sql("select p.clienteativado || '|' || (select count(*) from ns.conjuntosclientes c where c.registro = p.id) from ns.pessoas p where p.cnpj = '11222333000181'"));

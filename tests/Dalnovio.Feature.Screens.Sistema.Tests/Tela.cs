@@ -178,7 +178,7 @@ namespace Dalnovio.Feature.Screens.Tests
         public static void ExcluirCliente(Guid id) =>
             Sql("delete from ns.enderecos where id_pessoa = @p0; delete from ns.conjuntosclientes where registro = @p0; delete from ns.pessoas where id = @p0", id);
 
-        /// <summary>A client (responsável financeiro) in the session's client set, with a main (delivery) address, as its edit saves it.</summary>
+        /// <summary>A client (responsável financeiro) in the session's client set, with a main address (Principal, the default one), as its edit saves it.</summary>
         public static Guid Cliente(string nome, string documento)
         {
             var id = Guid.NewGuid();
