@@ -61,7 +61,8 @@ BEGIN
     RETURN ns.api_resultado_ok(p.id::text);
 END $$;
 
--- TabelaDePrecoItem*API: an item typed on the table goes into the version in force.
+-- TabelaDePrecoItem*API: an item typed on the table goes into the version in force. The Itens tab
+-- sends only the billing item: the offer is then the catalogue offer holding it, with its catalogue.
 CREATE TYPE crm.tp_api_tabeladeprecoitem AS (id uuid, id_tabela_de_preco uuid, id_catalogo_de_oferta uuid, id_oferta uuid,
     id_oferta_item_faturamento uuid, id_item_de_faturamento uuid, valor numeric);
 CREATE TYPE crm.tp_api_tabeladeprecoitemexcluir AS (id uuid);
@@ -69,19 +70,25 @@ CREATE TYPE crm.tp_api_tabeladeprecoitemexcluir AS (id uuid);
 CREATE FUNCTION crm.api_tabeladeprecoitemnovo(p crm.tp_api_tabeladeprecoitem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
 DECLARE v_id uuid := coalesce(ns.id_informado(p.id), gen_random_uuid());
+        v_oferta uuid := coalesce(ns.id_informado(p.id_oferta),
+            (SELECT servicocatalogo FROM servicos.servicoscatalogoitens WHERE itemfaturamento = p.id_item_de_faturamento LIMIT 1));
 BEGIN
     INSERT INTO locacoes.tabelas_de_precos_itens (id, id_tabela_de_preco, id_versao, id_catalogo_de_oferta, id_oferta,
         id_item_de_faturamento, valor_locacao)
-    VALUES (v_id, p.id_tabela_de_preco, locacoes.tabela_de_preco_versao_atual(p.id_tabela_de_preco), ns.id_informado(p.id_catalogo_de_oferta),
-        ns.id_informado(p.id_oferta), ns.id_informado(p.id_item_de_faturamento), coalesce(p.valor, 0));
+    VALUES (v_id, p.id_tabela_de_preco, locacoes.tabela_de_preco_versao_atual(p.id_tabela_de_preco), coalesce(ns.id_informado(p.id_catalogo_de_oferta),
+        (SELECT catalogooferta FROM servicos.servicoscatalogo WHERE servicocatalogo = v_oferta)),
+        v_oferta, ns.id_informado(p.id_item_de_faturamento), coalesce(p.valor, 0));
     RETURN ns.api_resultado_ok(v_id::text);
 END $$;
 
 CREATE FUNCTION crm.api_tabeladeprecoitemalterar(p crm.tp_api_tabeladeprecoitem) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
+DECLARE v_oferta uuid := coalesce(ns.id_informado(p.id_oferta),
+            (SELECT servicocatalogo FROM servicos.servicoscatalogoitens WHERE itemfaturamento = p.id_item_de_faturamento LIMIT 1));
 BEGIN
-    UPDATE locacoes.tabelas_de_precos_itens SET id_catalogo_de_oferta = ns.id_informado(p.id_catalogo_de_oferta),
-        id_oferta = ns.id_informado(p.id_oferta), id_item_de_faturamento = ns.id_informado(p.id_item_de_faturamento),
+    UPDATE locacoes.tabelas_de_precos_itens SET id_catalogo_de_oferta = coalesce(ns.id_informado(p.id_catalogo_de_oferta),
+        (SELECT catalogooferta FROM servicos.servicoscatalogo WHERE servicocatalogo = v_oferta)),
+        id_oferta = v_oferta, id_item_de_faturamento = ns.id_informado(p.id_item_de_faturamento),
         valor_locacao = coalesce(p.valor, 0), lastupdate = now()
     WHERE id = p.id;
     IF NOT FOUND THEN RETURN ns.api_resultado_erro('Item da tabela de preço não encontrado'); END IF;

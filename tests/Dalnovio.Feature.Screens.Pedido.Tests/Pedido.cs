@@ -98,8 +98,9 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             return id;
         }
 
-        /// <summary>A rental product (as the Produto screens keep one) with its billing item, and its offer
-        /// in a catalogue of the group through the Oferta API. Returns (offer, billing item, catalogue).</summary>
+        /// <summary>A rental product of the group's sets (as the Produto screens keep one) with its billing item,
+        /// and its offer holding that item in a catalogue of the group through the Oferta APIs. Returns (offer,
+        /// billing item, catalogue).</summary>
         public static (Guid oferta, Guid item, Guid catalogo) Produto(string codigo)
         {
             Login();
@@ -107,10 +108,13 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Sql("INSERT INTO estoque.produtos (produto, codigo, especificacao, precovenda, locacao) VALUES (@p0, @p1, @p1, 0, true)", produto, codigo);
             Sql("INSERT INTO estoque.itens (id, produto) VALUES (@p0, @p1)", item, produto);
             Sql("INSERT INTO servicos.servicos (id, produto, servico, descricao, valor, geracobranca) VALUES (@p0, @p1, @p2, @p2, 0, 1)", servico, produto, "LOC-" + codigo);
+            Sql("INSERT INTO ns.conjuntosprodutos (conjunto, registro) SELECT conjunto, @p0 FROM ns.conjuntos WHERE cadastro = 0", produto);
+            Sql("INSERT INTO ns.conjuntosservicos (conjunto, registro) SELECT conjunto, @p0 FROM ns.conjuntos WHERE cadastro = 3", servico);
             var catalogo = new Dalnovio.Feature.Negocio.CatalogoOfertaEntity { catalogodeoferta = Guid.NewGuid(), codigo = codigo, descricao = "Catálogo " + codigo };
             Ok(new Dalnovio.Feature.Negocio.CatalogoOfertaController().Insert(catalogo));
             var oferta = new Dalnovio.Feature.Negocio.OfertaEntity { servicocatalogo = Guid.NewGuid(), codigo = codigo, descricao = codigo, catalogooferta = catalogo.catalogodeoferta, id_item = item };
             Ok(new Dalnovio.Feature.Negocio.OfertaController().Insert(oferta));
+            Ok(new Dalnovio.Feature.Negocio.OfertaItemFaturamentoController().Insert(new Dalnovio.Feature.Negocio.OfertaItemFaturamentoEntity { servicocatalogoitem = Guid.NewGuid(), servicocatalogo = oferta.servicocatalogo, itemfaturamento = servico, quantidade = 1 }));
             return (oferta.servicocatalogo, servico, catalogo.catalogodeoferta);
         }
 

@@ -15,7 +15,7 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
         [Fact]
         public void PorProdutoListsSavesItemsAdjustsCopiesAndDeletes()
         {
-            var (oferta, item, catalogo) = Pedido.Produto("TP" + Pedido.Codigo());
+            Pedido.Login();
             var controller = new TabelaDePrecoController();
             var tabela = new TabelaDePrecoEntity { id = Guid.NewGuid(), codigo = Pedido.Codigo(), descricao = "Tabela", tipo = TipoTabelaDePreco.AreaNegocio };
             Pedido.Ok(controller.Insert(tabela));
@@ -23,10 +23,21 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Pedido.Ok(controller.Update(tabela));
             Assert.Contains(Pedido.Rows(Pedido.Open<TabelaDePrecoViewBrowser>()), r => r.Contains(tabela.codigo) && r.Contains("Tabela alterada"));
 
+            // Itens tab: two products, each picked by its billing item with its price.
+            foreach (var (codigo, preco) in new[] { ("TP" + Pedido.Codigo(), 100m), ("TP" + Pedido.Codigo(), 200m) })
+            {
+                Pedido.Produto(codigo);
+                Screens.Edit(new TabelaDePrecoItemViewEdit(), new TabelaDePrecoItemEntity { id_tabela_de_preco = tabela.id }, (form, edit) =>
+                {
+                    Screens.Of<SearchLookUpEdit>(form).Single().EditValue = "LOC-" + codigo;
+                    Screens.Of<CalcEdit>(form).Single().EditValue = preco;
+                    Screens.Save(edit);
+                });
+            }
             var itens = new TabelaDePrecoItemController();
-            Pedido.Ok(itens.Insert(new TabelaDePrecoItemEntity { id = Guid.NewGuid(), id_tabela_de_preco = tabela.id, id_oferta = oferta, id_catalogo_de_oferta = catalogo, id_item_de_faturamento = item, valor_locacao = 100 }));
+            Func<Guid, decimal[]> precos = id => itens.RetriveAll(x => x.id_tabela_de_preco == id).Select(i => i.valor_locacao).OrderBy(v => v).ToArray();
 
-            // Reajustes: a version in force from today with 10% on the item.
+            // Reajustes: a version in force from today with 10% on both items.
             var versao = (YodaEntity)Activator.CreateInstance(typeof(TabelaDePrecoEntity).Assembly.GetType("Dalnovio.Feature.TabelaDePreco.TabelaDePrecoVersaoEntity"), true);
             versao.SetPropertyValue("id_tabela_de_preco", tabela.id);
             var view = (IYodaViewEdit)Activator.CreateInstance(typeof(TabelaDePrecoEntity).Assembly.GetType("Dalnovio.Feature.TabelaDePreco.TabelaDePrecoVersaoViewEdit"), true);
@@ -35,7 +46,7 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
                 Screens.Of<CalcEdit>(form).First().EditValue = 10m;
                 Screens.Save(edit);
             });
-            Assert.Equal(110m, itens.RetriveOne(x => x.id_tabela_de_preco == tabela.id).valor_locacao);
+            Assert.Equal(new[] { 110m, 220m }, precos(tabela.id));
 
             // Copiar Tabela: the dialog refuses an empty code, then copies with values.
             int passo = 0;
@@ -57,7 +68,7 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Assert.Contains(seen, s => s.Contains("Código e Descrição são obrigatórios"));
             Assert.Contains(seen, s => s.Contains("Tabela copiada com Sucesso!"));
             var copia = controller.RetriveOne(x => x.codigo == "C" + tabela.codigo);
-            Assert.Equal(110m, itens.RetriveOne(x => x.id_tabela_de_preco == copia.id).valor_locacao);
+            Assert.Equal(new[] { 110m, 220m }, precos(copia.id));
 
             Pedido.Ok(controller.Delete(copia));
             Assert.Null(Pedido.Sql("SELECT id FROM crm.tabelas_de_precos WHERE id = @p0", copia.id));
