@@ -210,7 +210,7 @@ BEGIN
                 0, v_item, p.produto)
         RETURNING servicocatalogo INTO v_oferta;
         INSERT INTO servicos.servicos (produto, servico, descricao, valor, geracobranca)
-        VALUES (p.produto, p.codigo, p.especificacao, p.precovenda, 0) RETURNING id INTO v_servico;
+        VALUES (p.produto, p.codigo, p.especificacao, p.precovenda, 1) RETURNING id INTO v_servico;
         INSERT INTO servicos.servicoscatalogoitens (servicocatalogo, itemfaturamento, quantidade, valorbase, finalidade)
         VALUES (v_oferta, v_servico, 1, coalesce(p.precovenda, 0), 0);
     END IF;

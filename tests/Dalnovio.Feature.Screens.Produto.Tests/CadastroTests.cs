@@ -149,6 +149,9 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             Assert.Contains("73084000 | Escoramento", linha);
             Assert.Equal(produto.codigo, Tela.Sql("select item from estoque.vw_itens_locacao where produto = @p0", produto.produto));
             Assert.Equal(produto.codigo, Tela.Sql("select codigo from servicos.servicoscatalogo where produto = @p0", produto.produto));
+            // The offer's billing item charges (geracobranca 1), as the price-table and order item lookups ask.
+            Assert.Equal(1L, Tela.Sql("select count(*) from servicos.servicoscatalogo c join servicos.servicoscatalogoitens i on i.servicocatalogo = c.servicocatalogo " +
+                "join servicos.servicos s on s.id = i.itemfaturamento where c.produto = @p0 and s.geracobranca = 1", produto.produto));
 
             var local = Local();
             var enderecos = new ProdutoEnderecoController();
