@@ -4,7 +4,7 @@ using Dalnovio.Framework.CoreApplication;
 namespace Dalnovio.Locacoes
 {
     /// <summary>
-    /// Registration page holding the current-entity group and the registration group.
+    /// Registration page holding the current-entity group, the registration group and its Consulta group.
     /// </summary>
     public class PageCadastro : ICoreApplicationPage
     {
@@ -19,6 +19,7 @@ namespace Dalnovio.Locacoes
             // The current-entity group goes first, as on every other page.
             Groups.Add(new PageGroupGeralEntidadeAtual());
             Groups.Add(new PageGroupCadastro());
+            Groups.Add(new PageGroupCadastroConsulta());
         }
 
         public string GetCaption() {
