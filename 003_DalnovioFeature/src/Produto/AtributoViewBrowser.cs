@@ -7,13 +7,18 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.Produto
 {
     /// <summary>
-    /// Attribute browser that keeps the base behaviour and only sets the caption.
+    /// Attribute browser that sets the caption and edits through AtributoViewEdit.
     /// </summary>
     public class AtributoViewBrowser : YodaViewBrowserEdit<AtributoEntity>
     {
         public override string GetCaption()
         {
             return "Atributo";
+        }
+
+        public override IYodaViewEdit GetViewEdit(YodaEntity a_entity)
+        {
+            return new AtributoViewEdit { EscolheProduto = true };
         }
     }
 }

@@ -41,6 +41,9 @@ namespace Dalnovio.Feature.Produto
         //Bloqueado?
         public DevExpress.XtraEditors.CheckEdit ck_bloqueado { get; set; }
 
+        //Produto escolhido na tela (fora da aba do produto)?
+        public bool EscolheProduto { get; set; }
+
 
 
         #endregion
@@ -76,9 +79,9 @@ namespace Dalnovio.Feature.Produto
 
             //Produto
             le_produto = TableLayoutControl.LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit();
-            // The product can be shown but not edited from this screen; it comes from the bound
-            // entity.
-            le_produto.Enabled = false;
+            // Under a product (its Atributo tab) the product comes from the bound entity and is
+            // only shown; the Atributo screen (AtributoViewBrowser) has it chosen here.
+            le_produto.Enabled = EscolheProduto;
 
             //Obrigatorio e Bloqueado (Implementado segundo modelo windows form)
             ck_obrigatorio = TableLayoutControl.LayoutControlComponentDesigner.CheckEdit().Create("");
@@ -184,10 +187,10 @@ namespace Dalnovio.Feature.Produto
         {
             // The casts assume the combo always holds a TipoAtributo; a null EditValue would throw
             // during the unboxing.
-            this.te_grupocomponente.UpdateUI(() => { ShowHideControl(this.te_grupocomponente, (TipoAtributo)(Sender as DevExpress.XtraEditors.ComboBoxEdit).EditValue == TipoAtributo.Componente); });
-            this.le_grupocomponente.UpdateUI(() => { ShowHideControl(this.le_grupocomponente, (TipoAtributo)(Sender as DevExpress.XtraEditors.ComboBoxEdit).EditValue == TipoAtributo.Componente); });
-            // The description is hidden only for Afirmacao, yet that is the one type whose
-            // description the validator requires.
+            this.te_grupocomponente.UpdateUI(() => { ShowHideControl(this.te_grupocomponente, (TipoAtributo)(Sender as DevExpress.XtraEditors.ComboBoxEdit).EditValue != TipoAtributo.Componente); });
+            this.le_grupocomponente.UpdateUI(() => { ShowHideControl(this.le_grupocomponente, (TipoAtributo)(Sender as DevExpress.XtraEditors.ComboBoxEdit).EditValue != TipoAtributo.Componente); });
+            // The description is shown only for Afirmacao, the one type whose description the
+            // validator requires.
             this.te_descricao.UpdateUI(() => { ShowHideControl(this.te_descricao, (TipoAtributo)(Sender as DevExpress.XtraEditors.ComboBoxEdit).EditValue == TipoAtributo.Afirmacao ? false : true); });
             
         }
