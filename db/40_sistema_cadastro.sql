@@ -1,4 +1,4 @@
--- Cadastro: Projeto (with its main address), Motivo Cancelamento and Tipo anexo contrato.
+-- Cadastro: Projeto (with its main address), Motivo Cancelamento, Tipo anexo contrato and Tipo de Serviço.
 
 -- ProjetoNovoAPI / ProjetoAlterarAPI: the address is saved first and the project points at it.
 CREATE TYPE financas.tp_api_projeto AS (projeto uuid, codigo text, nome text, estabelecimento_id uuid, cliente_id uuid,
@@ -125,4 +125,31 @@ BEGIN
     END IF;
     DELETE FROM financas.tiposanexoscontratos WHERE tipoanexocontrato = p.tipoanexocontrato;
     RETURN ns.api_resultado_ok(p.tipoanexocontrato::text);
+END $$;
+
+-- TipoServico*API (Cadastro, Consulta): code and description of a service type.
+CREATE TYPE servicos.tp_api_tiposervico AS (tiposervico uuid, codigo text, descricao text);
+CREATE TYPE servicos.tp_api_tiposervicoexcluir AS (tiposervico uuid);
+
+CREATE FUNCTION servicos.api_tiposerviconovo(p servicos.tp_api_tiposervico) RETURNS ns.api_resultado
+LANGUAGE plpgsql AS $$
+DECLARE v_id uuid := coalesce(nullif(p.tiposervico, '00000000-0000-0000-0000-000000000000'), gen_random_uuid());
+BEGIN
+    INSERT INTO servicos.tiposservicos (tiposervico, codigo, descricao) VALUES (v_id, p.codigo, p.descricao);
+    RETURN ns.api_resultado_ok(v_id::text);
+END $$;
+
+CREATE FUNCTION servicos.api_tiposervicoalterar(p servicos.tp_api_tiposervico) RETURNS ns.api_resultado
+LANGUAGE plpgsql AS $$
+BEGIN
+    UPDATE servicos.tiposservicos SET codigo = p.codigo, descricao = p.descricao WHERE tiposervico = p.tiposervico;
+    IF NOT FOUND THEN RETURN ns.api_resultado_erro('Tipo de serviço não encontrado'); END IF;
+    RETURN ns.api_resultado_ok(p.tiposervico::text);
+END $$;
+
+CREATE FUNCTION servicos.api_tiposervicoexcluir(p servicos.tp_api_tiposervicoexcluir) RETURNS ns.api_resultado
+LANGUAGE plpgsql AS $$
+BEGIN
+    DELETE FROM servicos.tiposservicos WHERE tiposervico = p.tiposervico;
+    RETURN ns.api_resultado_ok(p.tiposervico::text);
 END $$;
