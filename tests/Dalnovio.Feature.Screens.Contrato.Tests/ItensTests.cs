@@ -69,14 +69,14 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             var controller = new ItemContratoController();
             var item = controller.RetriveOne(x => x.codigo == "IT-T4" && x.contrato == Contrato);
             Assert.Contains(Contrato, controller.ContratosComItensDisponiveisParaEntrega(false, false));
-            item.data_previsao_locacao = new DateTime(2025, 7, 7);
+            item.data_previsao_locacao = new DateTime(2025, 7, 15);
             var mensagens = Mensagens(() => controller.atualizaLiberacaoItensContratosEntregaParcial(new List<ItemContratoEntity> { item }));
             Assert.Empty(mensagens);
             Assert.Equal(true, Sql("select liberada_entrega_parcial from financas.itenscontratos where itemcontrato = @i", ("i", item.itemcontrato)));
             Assert.Equal("AND-T", Sql(@"select p.codigo from financas.itenscontratos ic join estoque.ra on ra.ra = ic.expedicao_locacao
                 join estoque.ra_itens ri on ri.ra = ra.ra join estoque.itens it on it.id = ri.item join estoque.produtos p on p.produto = it.produto
                 where ic.itemcontrato = @i", ("i", item.itemcontrato)));
-            Assert.Equal(new DateTime(2025, 7, 7), Sql("select datadeentrega_retirada from crm.negocios where documento = 'c0a70000-0000-0000-0000-000000000020'"));
+            Assert.Equal(new DateTime(2025, 7, 15), Sql("select datadeentrega_retirada from crm.negocios where documento = 'c0a70000-0000-0000-0000-000000000020'"));
         }
     }
 }
