@@ -3,6 +3,7 @@
 # the stand-in's certificate for the two service hosts (servidor.pfx, password "teste"). curl trusts
 # the authority through CURL_CA_BUNDLE=$1/ca.crt.
 set -euo pipefail
+mkdir -p "$1"
 cd "$1"
 openssl req -x509 -newkey rsa:2048 -nodes -keyout ca.key -out ca.crt -days 30 -subj "/CN=Autoridade de teste CT-e" 2>/dev/null
 openssl req -newkey rsa:2048 -nodes -keyout servidor.key -out servidor.csr -subj "/CN=cte web" 2>/dev/null

@@ -3,6 +3,7 @@
 # and the stand-in's certificate for the service hosts (servidor.pfx, password "teste"), and has
 # Mono trust the authority for the current user ($HOME).
 set -euo pipefail
+mkdir -p "$1"
 cd "$1"
 openssl req -x509 -newkey rsa:2048 -nodes -keyout ca.key -out ca.crt -days 30 -subj "/CN=Autoridade de teste consultas" 2>/dev/null
 openssl req -newkey rsa:2048 -nodes -keyout servidor.key -out servidor.csr -subj "/CN=consultas cep cnpj" 2>/dev/null

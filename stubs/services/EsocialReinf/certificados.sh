@@ -4,6 +4,7 @@
 # certificate for the program (cliente.pfx), both PFX with password "teste", and has Mono trust
 # the authority for the current user ($HOME).
 set -euo pipefail
+mkdir -p "$1"
 cd "$1"
 hosts="webservices.producaorestrita.esocial.gov.br webservices.envio.esocial.gov.br webservices.consulta.esocial.gov.br"
 hosts="$hosts webservices.download.esocial.gov.br preprodefdreinf.receita.fazenda.gov.br reinf.receita.fazenda.gov.br"
