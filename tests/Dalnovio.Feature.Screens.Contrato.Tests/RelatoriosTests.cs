@@ -111,7 +111,7 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             Assert.Contains(mensagens, m => m.Contains("Geração de RPS/DPS realizada com sucesso."));
             Assert.Contains(mensagens, m => m.Contains("Geração da fatura realizada com sucesso."));
             Assert.Contains(mensagens, m => m.Contains("Não é possível desfazer o encerramento, pois existe um faturamento aberto."));
-            Assert.Equal("31.00 SN-T01", $"{geral.Rows[0]["valor_total_itens"]:F2} {geral.Rows[0]["ativo_numeroserie"]}");
+            Assert.Equal("31.00 SN-T01", FormattableString.Invariant($"{geral.Rows[0]["valor_total_itens"]:F2} {geral.Rows[0]["ativo_numeroserie"]}"));
             Assert.Equal("RPS 31 PRE 31", Sql(@"select r.modelo || ' ' || r.valor::int || ' ' || f.modelo || ' ' || f.valor::int from locacoes.gestao_avarias g
                 join ns.df_docfis r on r.id = g.id_rps join ns.df_docfis f on f.id = g.id_fatura where g.ordemservico_retirada = @o", ("o", OrdemServico)));
 
