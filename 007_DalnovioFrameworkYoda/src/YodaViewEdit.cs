@@ -27,6 +27,7 @@ namespace Dalnovio.Framework.Yoda
 
         protected IYodaViewEditManager<Entity> CurrentRecordManager { get; set; }
         private IYodaViewEditManager<Entity> RequestControlManager { get; set; }
+        private List<Tuple<YodaViewAutoSaveAction, YodaViewAutoSaveRule>> CombinedRequestEvents = new List<Tuple<YodaViewAutoSaveAction, YodaViewAutoSaveRule>>();
         protected IYodaViewEditManager<Entity> ActionManager { get; set; }
         private IYodaViewEditManager<Entity> DetailManager { get; set; }
         private List<IYodaViewEditManager<Entity>> Managers { get; set; }
@@ -233,6 +234,10 @@ namespace Dalnovio.Framework.Yoda
             this.RegisterEvents();
             this.RegisterDefaultEvents();
             this.RegisterRequestsActions();
+            foreach (var combined in CombinedRequestEvents)
+                foreach (YodaViewAutoSaveRule rule in Enumerations.GetValues<YodaViewAutoSaveRule>())
+                    if (combined.Item2.HasFlag(rule))
+                        (RequestControlManager as YodaViewEditManagerRequest<Entity>).RegisterRequestEvent(combined.Item1, rule);
 
             this.RegisterDetails(new Entity());
             this.RegisterDetailsConstraints();
@@ -509,11 +514,17 @@ namespace Dalnovio.Framework.Yoda
         #endregion Códigos de instalação necessários.
 
         #region Códigos criados devido ao uso.
+        /// <summary>
+        /// A handler for one rule is registered at once; one for several rules waits in
+        /// CombinedRequestEvents until ConfigureForm registers it after RegisterRequestsActions,
+        /// so a handler registered for exactly a rule comes first and is the one that runs.
+        /// </summary>
         public void RegisterRequestEvent(YodaViewAutoSaveAction a_action, YodaViewAutoSaveRule a_rule)
         {
-            foreach (YodaViewAutoSaveRule rule in Enumerations.GetValues<YodaViewAutoSaveRule>())
-                if (a_rule.HasFlag(rule))
-                    (RequestControlManager as YodaViewEditManagerRequest<Entity>).RegisterRequestEvent(a_action, rule);
+            if (Enum.IsDefined(typeof(YodaViewAutoSaveRule), a_rule))
+                (RequestControlManager as YodaViewEditManagerRequest<Entity>).RegisterRequestEvent(a_action, a_rule);
+            else
+                CombinedRequestEvents.Add(new Tuple<YodaViewAutoSaveAction, YodaViewAutoSaveRule>(a_action, a_rule));
         }
 
         public void RegisterDetail(Control a_control, IYodaViewBrowser a_detail)

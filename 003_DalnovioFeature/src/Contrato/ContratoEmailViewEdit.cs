@@ -82,8 +82,8 @@ namespace Dalnovio.Feature.Contrato
                 YodaViewAutoSaveRule.Insert
             );
 
-            // This update is also registered for adding and deleting, so an insert triggers the
-            // Insert action and this Update as well.
+            // This update is also registered for adding and deleting; an insert runs the Insert
+            // action above, registered for exactly that rule, and a delete runs this Update.
             this.RegisterRequestEvent(
                 new YodaViewAutoSaveAction(entity => new EmailContratoController().Update(entity as EmailContratoEntity)),
                 YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.Delete

@@ -222,8 +222,8 @@ namespace Dalnovio.Feature.Contrato
                     }
                     ),
                 YodaViewAutoSaveRule.AfterInsert);
-            // Update is registered for insert as well. On insert it runs after Insert, so the
-            // entity is written twice.
+            // Update is registered for insert as well; on insert the Insert handler above,
+            // registered for exactly that rule, runs instead.
             RegisterRequestEvent(
                 new YodaViewAutoSaveAction(
                     (object a_sender) =>

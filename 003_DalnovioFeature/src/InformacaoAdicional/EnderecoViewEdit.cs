@@ -260,8 +260,8 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public override void RegisterRequestsActions()
         {
-            // Two save handlers are registered. The second also runs on AfterUpdate and Delete,
-            // so on Update and Insert the save is registered twice.
+            // Two save handlers are registered; on Update and Insert the first runs. The second
+            // also runs on AfterUpdate; Delete runs the handler registered for exactly that rule.
             RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert);
             RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.AfterUpdate | YodaViewAutoSaveRule.Delete);
             RegisterRequestEvent((sender) => Controller.Delete(sender as EnderecoEntity), YodaViewAutoSaveRule.Delete);

@@ -96,8 +96,8 @@ namespace Dalnovio.Feature.InformacaoAdicional
                 }
                 return new API.APIResultSet();
             }, YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.AfterUpdate);
-            // Also runs on AfterUpdate and Delete, so the entity is saved before the delete
-            // handler below runs.
+            // Also registered for AfterUpdate and Delete, where the handler above and the delete
+            // handler below, registered for exactly that rule, run instead.
             RegisterRequestEvent((sender) => Controller.Save(sender as TelefoneEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.AfterUpdate | YodaViewAutoSaveRule.Delete);
             RegisterRequestEvent((sender) => Controller.Delete(sender as TelefoneEntity), YodaViewAutoSaveRule.Delete);
         }

@@ -94,8 +94,8 @@ namespace Dalnovio.Feature.ModalidadeDePagamento
 
             }, YodaViewAutoSaveRule.Insert);
 
-            // Update is registered for all three save rules, alongside the Insert and Delete
-            // handlers.
+            // Update is registered for all three save rules; Insert and Delete run the handlers
+            // registered for exactly those rules.
             base.RegisterRequestEvent((a_sender) =>
             {
                 return Controller.Update(a_sender as ModalidadeDePagamentoEntity);

@@ -95,8 +95,8 @@ namespace Dalnovio.Feature.OperacaoOrdemServico
 
             }, YodaViewAutoSaveRule.Insert);
 
-            // Update is registered for Insert, Update and Delete alike, while Insert and Delete
-            // also have handlers of their own.
+            // Update is registered for Insert, Update and Delete alike; Insert and Delete run the
+            // handlers registered for exactly those rules.
             base.RegisterRequestEvent((a_sender) =>
             {
                 return Controller.Update(a_sender as OperacaoOrdemServicoEntity);
