@@ -1,7 +1,10 @@
 // The registers of the Logística page: Serviço Técnico, Operação, Veículo (Viagem group) and the label
 // layouts of Etiquetas e Códigos de Barra > Configurações.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using Dalnovio.API;
 using Dalnovio.Feature.Configuracoes;
 using Dalnovio.Feature.OperacaoOrdemServico;
@@ -10,6 +13,10 @@ using Dalnovio.Feature.Relatorios;
 using Dalnovio.Feature.Screens.Produto.Tests;
 using Dalnovio.Feature.Veiculo;
 using Dalnovio.Framework.Yoda;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using TestSupport;
 using Xunit;
 
 namespace Dalnovio.Feature.Screens.Logistica.Tests
@@ -47,21 +54,34 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
         }
 
         [Fact]
-        public void OperacaoIsSavedWithTheNextCodeListedChangedAndDeleted()
+        public void OperacaoIsSavedWithTheNextCodeListedChangedAndDeletedOnItsScreenWhichRefusesOneWithoutDescription()
         {
             var controller = new OperacaoOrdemServicoController();
             var operacao = new OperacaoOrdemServicoEntity { operacaoordemservico = Guid.NewGuid(), descricao = "Entrega expressa" };
             var resultado = controller.Insert(operacao);
             Ok(resultado);
             Assert.Matches("^[0-9]+$", resultado.Mensagem);
-            Assert.Contains(Tela.Linhas(Tela.Abre("Logística", "Ordem de Serviço", "Operação")),
-                l => l.Contains("Entrega expressa"));
+            var tela = Tela.Abre("Logística", "Ordem de Serviço", "Operação");
+            Assert.Contains(Tela.Linhas(tela), l => l.Contains("Entrega expressa"));
             operacao = controller.RetriveByID(operacao);
             operacao.descricao = "Entrega agendada";
             Ok(controller.Update(operacao));
             Assert.Equal("Entrega agendada", controller.RetriveByID(operacao).descricao);
-            Ok(controller.Delete(operacao));
+
+            // On its screen: the listed row, picked, is deleted by the edit view's remove button (the one after Salvar) once the question is answered yes.
+            ((GridView)Tela.Todos(tela).OfType<GridControl>().First().MainView).FocusedRowHandle = Tela.Linhas(tela).FindIndex(l => l.Contains("Entrega expressa"));
+            Tela.Espera(1000);
+            var salvar = Tela.Todos(tela).OfType<SimpleButton>().First(b => b.Text == "Salvar" && b.Visible);
+            var botoes = salvar.Parent.Controls.OfType<SimpleButton>().ToList();
+            Assert.Contains(Dialogs.Run(() => { botoes[botoes.IndexOf(salvar) + 1].PerformClick(); Tela.Espera(1500); }, f => { f.DialogResult = DialogResult.Yes; return false; }),
+                t => t.EndsWith("Deseja realmente excluir este registro?"));
             Assert.Equal("Operação não encontrada", controller.Delete(operacao).Mensagem);
+
+            // A new one (the browser's header button) saved without a description is refused.
+            ((SimpleButton)Tela.Todos(tela).OfType<ButtonEdit>().First().Parent.Controls[5]).PerformClick(); Tela.Espera(1000);
+            salvar.PerformClick(); Tela.Espera(1500);
+            Assert.Contains(Tela.Todos(tela).OfType<LabelControl>(), l => l.Text.StartsWith("Inconsistências encontradas."));
+            Assert.Equal(0L, Tela.Sql("select count(*) from servicos.operacoesordensservicos where coalesce(descricao, '') = ''"));
         }
 
         [Fact]
@@ -101,6 +121,54 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Assert.Equal("O layout é a etiqueta de volume padrão e não pode ser excluído", controller.Delete(layout).Mensagem);
             Tela.Sql("delete from ns.configuracoes where aplicacao = 6 and campo = 999 and valor = @p0", layout.etiquetalayout.ToString());
             Ok(controller.Delete(layout));
+        }
+
+        [Fact]
+        public void LayoutDeCodigoDeBarrasListIsOpenedFromConfiguracoesAndASecondOneIsSavedAndListedThere()
+        {
+            var layout = new LayoutEtiquetaEntity { etiquetalayout = Guid.NewGuid(), codigo = Tela.Codigo("CB"), descricao = "Código de barras do ativo", id_relatorio = 7 };
+            Ok(new LayoutEtiquetaController().Insert(layout, FinalidadeLayoutEtiqueta.CodigoBarra));
+            string codigo = Tela.Codigo("CB");
+            List<string> antes = null, depois = null;
+            Form configuracoes = null, lista = null;
+            DateTime? listada = null;
+            Exception erro = null;
+            try
+            {
+                // Configurações' button opens the list as a modal window. Its Shown handler starts the list, pumping messages
+                // (DoEvents) on the way, so the window is worked on only a while after its caption shows the rows' count: run
+                // inside that handler, the steps would find the list not started yet.
+                Dialogs.Run(() => ProgramWindow.Open("Logística", "Etiquetas e Códigos de Barra", "Configurações"), f =>
+                {
+                    if (f is ConfiguracoesEtiqueta && configuracoes == null)
+                        (configuracoes = f).BeginInvoke(new Action(() =>
+                        {
+                            Tela.Todos(f).OfType<SimpleButton>().Single(b => b.Text == "Layouts de Código de Barras").PerformClick();
+                            f.Close();
+                        }));
+                    else if (lista == null && Regex.IsMatch(f.Text, @"^Layout Código Barra \(\d+\)$") && (listada = listada ?? DateTime.Now) < DateTime.Now.AddMilliseconds(-500))
+                        (lista = f).BeginInvoke(new Action(() =>
+                        {
+                            try
+                            {
+                                antes = Tela.Linhas(f);
+                                ((SimpleButton)Tela.Todos(f).OfType<ButtonEdit>().First().Parent.Controls[5]).PerformClick(); Tela.Espera(1000);
+                                var campos = Tela.Todos(f).OfType<TextEdit>().Where(t => !(t is ButtonEdit)).ToList();
+                                campos[0].Text = codigo; campos[1].Text = "Etiqueta de patrimônio"; Tela.Espera(1000);
+                                Tela.Todos(f).OfType<SimpleButton>().First(b => b.Text == "Salvar").PerformClick(); Tela.Espera(2000);
+                                depois = Tela.Linhas(f);
+                            }
+                            catch (Exception e) { erro = e; }
+                            finally { f.Close(); }
+                        }));
+                    return !(f is ConfiguracoesEtiqueta) && !f.Text.StartsWith("Layout Código Barra");
+                });
+                Assert.Null(erro);
+                Assert.Contains(antes, l => l.Contains(layout.codigo));
+                Assert.Contains(depois, l => l.Contains(codigo));
+                Assert.Equal("Etiqueta de patrimônio", Tela.Sql("select descricao from ns.etiquetaslayouts where codigo = @p0 and finalidade = @p1", codigo, (int)FinalidadeLayoutEtiqueta.CodigoBarra));
+            }
+            finally { Tela.Sql("delete from ns.etiquetaslayouts where codigo in (@p0, @p1)", layout.codigo, codigo); }
         }
     }
 }
