@@ -83,25 +83,27 @@ namespace Dalnovio.Feature.Screens.Tests
         public void AtributoIsCreatedChangedAndDeletedAndAComponenteNeedsItsGroup()
         {
             Guid produto = Guid.NewGuid(), grupo = Guid.NewGuid();
-            Tela.Sql("insert into estoque.produtos (produto, codigo, especificacao, precovenda, locacao) values (@p0, 'AND-1', 'Andaime', 0, true); " +
+            // Codes of their own, so the lookups' search finds only these rows among other tests' ones.
+            string codigoProduto = "AND-" + produto.ToString("N").Substring(0, 6), codigoGrupo = "RODA-" + grupo.ToString("N").Substring(0, 6);
+            Tela.Sql("insert into estoque.produtos (produto, codigo, especificacao, precovenda, locacao) values (@p0, @p3, 'Andaime', 0, true); " +
                 "insert into ns.conjuntosprodutos (conjunto, registro) select conjunto, @p0 from ns.conjuntos where cadastro = 0; " +
-                "insert into servicos.gruposdecomponentes (grupodecomponente, codigo, descricao, id_grupoempresarial) values (@p1, 'RODA', 'Rodízios', @p2)",
-                produto, grupo, Guid.Parse(Tela.Grupo));
+                "insert into servicos.gruposdecomponentes (grupodecomponente, codigo, descricao, id_grupoempresarial) values (@p1, @p4, 'Rodízios', @p2)",
+                produto, grupo, Guid.Parse(Tela.Grupo), codigoProduto, codigoGrupo);
             var tela = Abrir("Atributo");
             try
             {
                 // A Componente (the type a new one starts with) names its group.
                 Tela.Clicar(Novo(tela));
-                Escolher(tela, "Produto", "AND-1");
+                Escolher(tela, "Produto", codigoProduto);
                 Tela.Clicar(Tela.Botao(tela, "Salvar"));
                 Assert.Equal("O grupo de componete é obrigatório", Tela.Erro(tela, "Grupo Componente"));
-                Escolher(tela, "Grupo Componente", "RODA");
+                Escolher(tela, "Grupo Componente", codigoGrupo);
                 Tela.Clicar(Tela.Botao(tela, "Salvar"));
                 Assert.Equal(grupo, Tela.Sql("select id_grupocomponente from estoque.atributos where tipo = 0 and id_produto = @p0", produto));
 
                 Tela.Clicar(Novo(tela));
                 Tela.Preencher(tela, "Tipo", TipoAtributo.Afirmacao);
-                Escolher(tela, "Produto", "AND-1");
+                Escolher(tela, "Produto", codigoProduto);
                 Tela.Preencher(tela, "Descrição", "Possui travas");
                 Tela.Clicar(Tela.Botao(tela, "Salvar"));
                 Tela.Preencher(tela, "Descrição", "Possui travas de segurança");
