@@ -133,7 +133,7 @@ CREATE TYPE servicos.tp_api_tiposervicoexcluir AS (tiposervico uuid);
 
 CREATE FUNCTION servicos.api_tiposerviconovo(p servicos.tp_api_tiposervico) RETURNS ns.api_resultado
 LANGUAGE plpgsql AS $$
-DECLARE v_id uuid := coalesce(nullif(p.tiposervico, '00000000-0000-0000-0000-000000000000'), gen_random_uuid());
+DECLARE v_id uuid := coalesce(ns.id_informado(p.tiposervico), gen_random_uuid());
 BEGIN
     INSERT INTO servicos.tiposservicos (tiposervico, codigo, descricao) VALUES (v_id, p.codigo, p.descricao);
     RETURN ns.api_resultado_ok(v_id::text);
