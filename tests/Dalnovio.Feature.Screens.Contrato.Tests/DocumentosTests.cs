@@ -97,7 +97,8 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
 
             // The treatment of the useless product: its indemnity (350 each), then undone.
             var tratamento = Modal(() => YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new TratamentoPendenciaViewEdit(), YodaViewLayoutMode.Web,
-                new IndenizacaoEntity { documentoretorno_id = retorno }).ShowModal(), f => true, f =>
+                new IndenizacaoEntity { documentoretorno_id = retorno }).ShowModal(),
+                f => Controles(f).OfType<DevExpress.XtraEditors.SimpleButton>().Any(b => b.Text == "Aplicar" && b.Enabled), f =>
             {
                 Controles(f).OfType<DevExpress.XtraEditors.SimpleButton>().First(b => b.Text == "Aplicar" && b.Enabled).PerformClick();
                 Assert.Equal(false, Sql("select pendencia from locacoes.documentosretorno where documentoretorno = @r", ("r", retorno)));
