@@ -169,7 +169,8 @@ WHERE c.locacao AND NOT EXISTS (SELECT 1 FROM estoque.categoriasdeprodutos f WHE
 -- Produto (Produto*API, "_expedicao": the rental products). A product gets its stock item
 -- (estoque.itens), the sharing sets it was saved in (ns.conjuntosprodutos, which the browser filters
 -- by) and, with geraroferta, an offer in its category's catalogue with one billing item
--- (servicos.servicoscatalogo, servicos.servicos, servicos.servicoscatalogoitens).
+-- (servicos.servicoscatalogo, servicos.servicos, servicos.servicoscatalogoitens), in the service sets of
+-- the establishments of its sets (ns.conjuntosservicos, which the billing item lookups filter by).
 CREATE TYPE estoque.tp_api_produto AS (produto uuid, codigo text, especificacao text, tipi text, categoriadeproduto uuid,
     geraroferta bool, figuratributaria uuid, entidadecompartilhadora ns.tp_entidadecompartilhadora[], unidade uuid,
     precovenda float8, volume_pesobruto float8, volume_pesoliquido float8, valor_indenizacao float8, controlaativolocacao bool);
@@ -211,6 +212,8 @@ BEGIN
         RETURNING servicocatalogo INTO v_oferta;
         INSERT INTO servicos.servicos (produto, servico, descricao, valor, geracobranca)
         VALUES (p.produto, p.codigo, p.especificacao, p.precovenda, 1) RETURNING id INTO v_servico;
+        INSERT INTO ns.conjuntosservicos (conjunto, registro)
+        SELECT ns.conjuntos_correspondentes(ARRAY(SELECT conjunto FROM ns.conjuntosprodutos WHERE registro = p.produto), 3), v_servico;
         INSERT INTO servicos.servicoscatalogoitens (servicocatalogo, itemfaturamento, quantidade, valorbase, finalidade)
         VALUES (v_oferta, v_servico, 1, coalesce(p.precovenda, 0), 0);
     END IF;
@@ -258,6 +261,7 @@ BEGIN
     END IF;
     DELETE FROM servicos.servicoscatalogoitens WHERE servicocatalogo IN (SELECT servicocatalogo FROM servicos.servicoscatalogo WHERE produto = p.produto);
     DELETE FROM servicos.servicoscatalogo WHERE produto = p.produto;
+    DELETE FROM ns.conjuntosservicos WHERE registro IN (SELECT id FROM servicos.servicos WHERE produto = p.produto);
     DELETE FROM servicos.servicos WHERE produto = p.produto;
     DELETE FROM estoque.atributos WHERE id_produto = p.produto;
     DELETE FROM estoque.produtosenderecos WHERE produto = p.produto;

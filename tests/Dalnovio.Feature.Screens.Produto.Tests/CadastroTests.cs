@@ -4,8 +4,10 @@ using System;
 using System.Linq;
 using Dalnovio.API;
 using Dalnovio.Feature.Produto;
+using Dalnovio.Feature.TabelaDePreco;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
+using TestSupport;
 using Xunit;
 
 namespace Dalnovio.Feature.Screens.Produto.Tests
@@ -152,6 +154,29 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             // The offer's billing item charges (geracobranca 1), as the price-table and order item lookups ask.
             Assert.Equal(1L, Tela.Sql("select count(*) from servicos.servicoscatalogo c join servicos.servicoscatalogoitens i on i.servicocatalogo = c.servicocatalogo " +
                 "join servicos.servicos s on s.id = i.itemfaturamento where c.produto = @p0 and s.geracobranca = 1", produto.produto));
+            // A price table's Itens tab picks it by that billing item in its lookup (the session's service sets) and saves it.
+            var tabela = new TabelaDePrecoEntity { id = Guid.NewGuid(), codigo = Tela.Codigo("TP"), descricao = "Tabela", tipo = TipoTabelaDePreco.AreaNegocio };
+            Ok(new TabelaDePrecoController().Insert(tabela));
+            var item = new TabelaDePrecoItemViewEdit();
+            var janela = YodaLayoutViewDesigner.ConfigureLayoutViewEdit(item, YodaViewLayoutMode.Web, new TabelaDePrecoItemEntity { id_tabela_de_preco = tabela.id });
+            bool feito = false;
+            Dialogs.Run(() => janela.ShowModal(), f =>
+            {
+                var salvar = ((YodaLayoutViewBaseEdit)item.GetLayoutView()).sb_save;
+                if (f != janela.MainForm || feito || !salvar.Visible) return f != janela.MainForm;
+                feito = true;
+                f.BeginInvoke(new Action(() =>
+                {
+                    Tela.Espera(700);
+                    Tela.Todos(f).OfType<SearchLookUpEdit>().Single().EditValue = produto.codigo;
+                    Tela.Todos(f).OfType<CalcEdit>().Single().EditValue = 95m;
+                    salvar.PerformClick(); Tela.Espera(1500);
+                    f.Close();
+                }));
+                return false;
+            });
+            Assert.Equal(95m, new TabelaDePrecoItemController().RetriveAll(x => x.id_tabela_de_preco == tabela.id).Single().valor_locacao);
+            Ok(new TabelaDePrecoController().Delete(tabela));
 
             var local = Local();
             var enderecos = new ProdutoEnderecoController();
