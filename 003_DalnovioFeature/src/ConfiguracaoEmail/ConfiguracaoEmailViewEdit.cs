@@ -25,10 +25,11 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
         private ComboBoxEdit cb_esquemacriptografia { get; set; }
         private ComboBoxEdit cb_versaotls { get; set; }
         /// <summary>
-        /// Keeps the first non-empty encoded password seen, so later changes of the current entity
-        /// decode from it rather than from an already decoded value.
+        /// Keeps the first non-empty encoded password seen for the current entity, so later changes
+        /// of the current entity decode from it rather than from an already decoded value.
         /// </summary>
         private string senha_codificada;
+        private ConfiguracaoEmailEntity entidade_codificada;
 
         public ConfiguracaoEmailViewEdit() : base("No caption defined.")
         {
@@ -56,7 +57,19 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
                 entity.usuario = SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Id;
             }
 
-            // entity is dereferenced here even when null, so this step assumes a non-null entity.
+            // The password steps need an entity.
+            if (entity == null)
+            {
+                return;
+            }
+
+            // The cached encoded password belongs to one entity; another entity starts afresh.
+            if (!ReferenceEquals(entity, entidade_codificada))
+            {
+                entidade_codificada = entity;
+                senha_codificada = null;
+            }
+
             if (!string.IsNullOrEmpty(entity.senha) && string.IsNullOrEmpty(senha_codificada))
             {
                 senha_codificada = entity.senha;
@@ -130,8 +143,8 @@ namespace Dalnovio.Feature.ConfiguracaoEmail
         /// </summary>
         private void OnChangedEsquemaCriptografia(object sender, EventArgs e)
         {
-            // EditValue is dereferenced before Text is checked, so a null value here throws.
-            if (cb_esquemacriptografia.EditValue.ToString() == EsquemaCriptografia.nenhum.ToString() || cb_esquemacriptografia.Text == string.Empty)
+            // A null EditValue is read as an empty string before Text is checked.
+            if (Convert.ToString(cb_esquemacriptografia.EditValue) == EsquemaCriptografia.nenhum.ToString() || cb_esquemacriptografia.Text == string.Empty)
             {
                 cb_versaotls.UpdateUI(new UpdateUIAction(() =>
                 {
