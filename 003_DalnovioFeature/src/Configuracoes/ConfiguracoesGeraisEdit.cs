@@ -257,6 +257,8 @@ namespace Dalnovio.Feature.Configuracoes
             .NewItem(ce_PedidoEmailObrigatorio, 1, 12, 1, true).SetItemText("Pedido - E-mail obrigatório").BackToRow()
             .BackToLayoutControl().GetRow()
             .NewItem(ce_UtilizaNomeObra, 1, 12, 1, true).SetItemText("Habilitar Nome da Obra?").BackToRow()
+            .BackToLayoutControl().GetRow()
+            .NewItem(ce_habilitar_ibscbs, 1, 12, 1, true).SetItemText("Habilitar IBS/CBS?").BackToRow()
             .BackToLayoutControl().Build();
             
 
