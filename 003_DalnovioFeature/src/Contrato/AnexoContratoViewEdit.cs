@@ -51,7 +51,7 @@ namespace Dalnovio.Feature.Contrato
 
             te_tipo_anexo = Framework.TableLayoutControl.LayoutControlComponentDesigner.TextEdit().Create(readOnly: false);
             le_tipo_anexo = Framework.TableLayoutControl.LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(true);
-            te_arquivo = Framework.TableLayoutControl.LayoutControlComponentDesigner.TextEdit().Create(readOnly: false);
+            te_arquivo = Framework.TableLayoutControl.LayoutControlComponentDesigner.TextEdit().Create(readOnly: true);
             sb_select = Framework.TableLayoutControl.LayoutControlComponentDesigner.Button().CreateSimpleButton("Selecionar", null);
             ofd_anexo = new OpenFileDialog();
             // The filter pairs alternate name and pattern, giving two choices: PDF, and PNG/JPEG
@@ -151,6 +151,8 @@ namespace Dalnovio.Feature.Contrato
         public override void OnChangedCurrent(AnexoContratoEntity entity)
         {
             base.OnChangedCurrent(entity);
+            // A file picked for another record must not be read for this one.
+            ofd_anexo.FileName = "";
             // Zero means no type is set, so the lookup is set only for saved types.
             if (entity.tipo != 0)
             {
