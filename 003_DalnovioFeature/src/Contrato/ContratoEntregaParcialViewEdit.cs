@@ -217,6 +217,7 @@ namespace Dalnovio.Feature.Contrato
             {
                 this.tc_detalhe.TabPages.Where(x => x.Name == "ItemContrato").FirstOrDefault().PageVisible = false;
                 this.tc_detalhe.TabPages.Where(x => x.Name == "ItemContrato_NaoRecorrente").FirstOrDefault().PageVisible = false;
+                this.tc_detalhe.TabPages.Where(x => x.Name == "ItensPorCategoria").FirstOrDefault().PageVisible = true;
             }
             else
             {   this.tc_detalhe.TabPages.Where(x => x.Name == "ItemContrato_NaoRecorrente").FirstOrDefault().PageVisible = am.AreaNegocio.gerar_itens_nao_recorrentes.Value;
@@ -225,8 +226,7 @@ namespace Dalnovio.Feature.Contrato
             }
             // The control tab is visible only for business areas that use partial delivery.
             this.tc_detalhe.TabPages.Where(x => x.Name == "Controle").FirstOrDefault().PageVisible = am.AreaNegocio.usa_entrega_parcial;
-            // Patient fields are shown when utilizapaciente is false and hidden when it is true,
-            // the reverse of what the name suggests.
+            // Patient fields are shown when utilizapaciente is true and hidden when it is false.
             LayoutViewEdit.ShowHideControl(this.le_paciente, !am.AreaNegocio.utilizapaciente);
             LayoutViewEdit.ShowHideControl(this.te_paciente, !am.AreaNegocio.utilizapaciente);
         }
