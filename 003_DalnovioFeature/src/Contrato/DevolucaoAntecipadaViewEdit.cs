@@ -171,7 +171,7 @@ namespace Dalnovio.Feature.Contrato
             // These rules run for every save mode except ALWAYS_UPDATE.
             if (!(a_autoSaveAction == YodaViewAutoSaveRule.Update))
             {
-                _validator.Push(ce_valor, x => x.valor <= 0, "O valor da taxa deve ser maior que zero.");
+                _validator.Push(ce_valor, x => x.tratamento == TipoTratamentoCobranca.TaxaCobrada && x.valor <= 0, "O valor da taxa deve ser maior que zero.");
                 _validator.Push(me_comentario, x => x.tratamento == TipoTratamentoCobranca.TaxaLiberada && (x.comentario == null || x.comentario.Length == 0), 
                     "O comentário é obrigatório quando há liberação da taxa.");
                 // This rule relies on the enum ordering: TaxaCobrada and every treatment ranked
