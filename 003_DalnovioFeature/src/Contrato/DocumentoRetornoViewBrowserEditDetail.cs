@@ -41,7 +41,7 @@ namespace Dalnovio.Feature.Contrato
             this.LayoutView.ControlWrapper.SetRowCellStyleEventHandler((sender, e) =>{
                 // The row handle is checked against the data count because the grid can raise
                 // style events for handles outside the data, such as new-item or group rows.
-                if(e.RowHandle < this.DataControl.DataSource.GetDTO().DataSource.Count){
+                if(e.RowHandle >= 0 && e.RowHandle < this.DataControl.DataSource.GetDTO().DataSource.Count){
                     // Only the pendency column is coloured: red when pending, light blue
                     // otherwise.
                     if(e.Column.FieldName == "tem_pendencia"){
