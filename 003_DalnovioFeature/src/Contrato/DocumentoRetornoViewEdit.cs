@@ -94,6 +94,8 @@ namespace Dalnovio.Feature.Contrato
         public override void OnChangedCurrent(DocumentoRetornoEntity entity)
         {
             base.OnChangedCurrent(entity);
+            if (entity == null)
+                return;
             MudaEstadoRetorno(entity.efetivado);
             this.Contrato = new ContratoController().RetriveOne(x => x.contrato == entity.contrato_id);
             te_contrato.Text = this.Contrato.codigo;
