@@ -85,6 +85,8 @@ namespace Dalnovio.Feature.Contrato
             NpgsqlCommand cmd = new NpgsqlCommand();
             NpgsqlDataReader res = null;
             conn.Open();
+            try
+            {
             // t_baixas keeps the latest write-off date per title; the LEFT JOIN leaves
             // data_ultima_baixa NULL for titles never paid, and those sort last.
             string sql = $@"
@@ -197,6 +199,13 @@ namespace Dalnovio.Feature.Contrato
 
             res.Close();
             return retorno;
+            }
+            finally
+            {
+                res?.Close();
+                cmd.Dispose();
+                conn.Close();
+            }
         }
     }
 }
