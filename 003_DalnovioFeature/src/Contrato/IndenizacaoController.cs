@@ -101,7 +101,7 @@ namespace Dalnovio.Feature.Contrato
             try
             {
                 // Runs before Open on this method's connection; the helper opens the same shared
-                // connection itself and does not close it.
+                // connection itself and closes it before returning.
                 Guid unidadepedido = this.RetUnidadePeodutoEnviado(contrato, produto);
                 Guid unidadePC = new Guid();
                 unidadePC = Guid.Empty;
@@ -133,10 +133,13 @@ namespace Dalnovio.Feature.Contrato
             }
             finally
             {
+                // reader is null if the failure happened before the first ExecuteReader, so it is
+                // only closed when it was opened.
+                if (reader != null)
+                {
+                    reader.Close();
+                }
                 conn.Close();
-                // reader is null if the failure happened before the first ExecuteReader, so this
-                // Close would throw inside finally and hide the original exception.
-                reader.Close();
             }
             return num;
         }
@@ -150,13 +153,14 @@ namespace Dalnovio.Feature.Contrato
         {
             Guid empty;
             NpgsqlConnection conn = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
+            NpgsqlDataReader reader = null;
             try
             {
                 conn.Open();
                 string[] strArray1 = new string[] { "select distinct object_unidade\r\n                     from ns.documentositens doc\r\n                     join crm.negociospropostas np on np.propostaopcao = doc.id_documento_associado\r\n                     join crm.negocios neg on neg.documento = np.documento\r\n                     where neg.id_contrato = '", contrato.ToString(), "' and object_categoriaproduto = (select categoriadeproduto from estoque.produtos where produto = '", produto.ToString(), "')" };
                 string commandText = string.Concat(strArray1);
                 NpgsqlCommand command = new NpgsqlCommand(commandText, conn);
-                NpgsqlDataReader reader = command.ExecuteReader();
+                reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     empty = (Guid)reader[0];
@@ -169,6 +173,14 @@ namespace Dalnovio.Feature.Contrato
             catch (Exception exception1)
             {
                 throw exception1;
+            }
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+                conn.Close();
             }
             return empty;
         }
