@@ -71,6 +71,10 @@ namespace Dalnovio.Feature.Contrato
             {
                 throw exception1;
             }
+            finally
+            {
+                conn.Close();
+            }
         }
 
         /// <summary>
@@ -101,6 +105,10 @@ namespace Dalnovio.Feature.Contrato
             catch (Exception exception1)
             {
                 throw exception1;
+            }
+            finally
+            {
+                conn.Close();
             }
             return Guid.Empty;
         }
@@ -145,6 +153,8 @@ namespace Dalnovio.Feature.Contrato
             bool configurationBool = new ConfiguracoesController().getConfigurationBool(LocacoesConfig.VincularEquipamentoContratoNaSeparacao);
             var conn = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
             conn.Open();
+            try
+            {
             var command = new NpgsqlCommand(String.Join(" ", new string[] {
                 "SELECT DISTINCT ic.contrato",
                 "FROM " + (a_naorecorrente ? "financas.vw_itemcontrato_locacao_naorecorrente" : "financas.vw_itemcontrato_locacao") + " ic",
@@ -190,6 +200,11 @@ namespace Dalnovio.Feature.Contrato
                 list1.Add(dr.GetGuid(0));
             dr.Close();
             return list1;
+            }
+            finally
+            {
+                conn.Close();
+            }
         }
 
         /// <summary>
@@ -205,6 +220,8 @@ namespace Dalnovio.Feature.Contrato
             NpgsqlDataReader dr = null;
 
             conn.Open();
+            try
+            {
 
             string vewItemcontrato = a_naorecorrente ? "financas.vw_itemcontrato_locacao_naorecorrente" : "financas.vw_itemcontrato_locacao";
             string sqlStatement = "select distinct " +
@@ -267,6 +284,11 @@ namespace Dalnovio.Feature.Contrato
             }
 
             dr.Close();
+            }
+            finally
+            {
+                conn.Close();
+            }
         }
 
 
@@ -283,6 +305,8 @@ namespace Dalnovio.Feature.Contrato
             NpgsqlDataReader dr = null;
 
             conn.Open();
+            try
+            {
 
             string sql = "";
             string sqlComplete = "";
@@ -297,7 +321,7 @@ namespace Dalnovio.Feature.Contrato
                  g = Guid.NewGuid();
                  sql = "update financas.itenscontratos " +
                      "  set liberada_entrega_parcial = true, " +
-                     "  data_previsao_locacao =  " + item.data_previsao_locacao.ToString().ToQuotedStr() + ", " +
+                     "  data_previsao_locacao =  " + (item.data_previsao_locacao == null ? "null" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss}", item.data_previsao_locacao).ToQuotedStr()) + ", " +
                      "  expedicao_locacao =  " + g.ToQuotedStr() + 
                      " where itemcontrato = " + item.itemcontrato.ToString().ToQuotedStr() + ";";
                 sqlComplete = sqlComplete + sql;
@@ -338,6 +362,11 @@ namespace Dalnovio.Feature.Contrato
             {
                 GUI.AlertMessage(ex.Message);
                 transaction.Rollback();
+            }
+            }
+            finally
+            {
+                conn.Close();
             }
         }
 
@@ -400,7 +429,7 @@ LEFT JOIN estoque.ra_itens ra_item
 WHERE (ic.contrato = @contrato)
   AND (NOT COALESCE(ic.cancelado, FALSE))
   AND (COALESCE(ra.status, 0) IN (@aberta, @separando, @separado))
-  AND (ra_item.objetoservicobase IS NULL)
+  AND NOT EXISTS (SELECT 1 FROM estoque.ra_itens ri WHERE ri.ra = ra.ra AND ri.objetoservicobase IS NOT NULL)
   AND NOT(ic.processado)
                 ", new NpgsqlParameter("contrato", contrato),
                     new NpgsqlParameter("aberta", (object)(int)SituacaoOrdemExpedicao.Aberta),
