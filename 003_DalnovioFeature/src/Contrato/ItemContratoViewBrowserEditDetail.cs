@@ -206,7 +206,8 @@ namespace Dalnovio.Feature.Contrato
                   rec.ForEach(t => item.SetPropertyValue(t.Item1, t.Item2));
                   return item;
               })
-              .ToDictionary(item => item.itemcontrato);
+              .GroupBy(item => item.itemcontrato)
+              .ToDictionary(g => g.Key, g => g.FirstOrDefault(i => Equals(i.GetPropertyValue("possui_retirada_troca_aberta"), true)) ?? g.First());
         }
         /// <summary>
         /// True if at least one shown row can be closed. Returns false for an empty grid.
