@@ -337,7 +337,8 @@ namespace Dalnovio.Feature.Contrato
                 }
             }
 
-            this.FillInfo(entity);
+            if (this.btn_manutencao != null)
+                this.FillInfo(entity);
         }
 
         /// <summary>
