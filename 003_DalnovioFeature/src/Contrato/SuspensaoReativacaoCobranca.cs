@@ -291,16 +291,20 @@ namespace Dalnovio.Feature.Contrato
 					// tiposuspensao is not 0, but they are skipped here without any message.
 					if (ItemContrato.datasuspensao.HasValue)
 					{
-						// Any discount occurrence for this item in the same month and year as the
-						// reactivation date counts as the suspension to adjust. The match uses mes
-						// and ano only, not the observacao text.
+						// The most recent SUSPENSAOLOCACAO discount occurrence for this item in the
+						// same month and year as the reactivation date counts as the suspension to
+						// adjust.
 						var lOcorrenciaSuspensao = ExistsSuspensaoNoPeriodo(ItemContrato, data);
 						if (lOcorrenciaSuspensao == null)
 						{
 							// Matched by the exact datasuspensao value stored on the item. If no
-							// occurrence has that date this returns null, and reading
-							// ocorrenciacontrato below throws.
+							// occurrence has that date this returns null, and the item is skipped.
 							lOcorrenciaSuspensao = RetornaSuspensaoDeReferencia(ItemContrato, ItemContrato.datasuspensao.Value);
+							if (lOcorrenciaSuspensao == null)
+							{
+								GUI.ErrorMessage("Suspensão de referência não encontrada para o item " + ItemContrato.codigo);
+								continue;
+							}
 							var dataInicioPeriodo = new DateTime(data.Year, data.Month, 1);
 							// Reactivation in a later month than the suspension: discount the days
 							// from the first of the month up to the day before the chosen date.
@@ -367,8 +371,10 @@ namespace Dalnovio.Feature.Contrato
 					x.itemcontrato == a_itemcontrato.itemcontrato
 					&& x.mes == mes
 					&& x.ano == ano
+					&& x.observacao == "SUSPENSAOLOCACAO"
 					&& x.tipo == TipoOcorrenciaContrato.Desconto
 				, null)
+				.OrderByDescending(x => x.data)
 				.FirstOrDefault();
 		}
 
