@@ -64,8 +64,8 @@ namespace Dalnovio.Feature.Contrato
 
         /// <summary>
         /// One flag per tab: true once that tab's items are settled or the tab has none. It decides
-        /// whether the tab's button applies or undoes. Only the Preenche methods set these to true,
-        /// and only the undo branch of each click handler sets them back to false.
+        /// whether the tab's button applies or undoes. The Preenche methods set these from the loaded
+        /// items, and the undo branch of each click handler also sets them back to false.
         /// </summary>
         bool inut_tratrado = false;
         bool troca_tratrado = false;
@@ -234,6 +234,9 @@ namespace Dalnovio.Feature.Contrato
 
             // Columns are added by index (Columns[0], [1], ...), so each Prepara method relies on
             // starting from an empty column set.
+            view_inut.Columns.Clear();
+            view_troca.Columns.Clear();
+            view_transf.Columns.Clear();
             PreparaGridInut();
             PreparaGridTroca();
             PreparaGridTransf();
@@ -342,6 +345,7 @@ namespace Dalnovio.Feature.Contrato
             // When this returns no items, the flag is set to true and tratado stays false. The
             // button is then disabled and keeps the caption "Aplicar".
             var itens = Controller.RetriveAll(x => x.documentoretorno_id == documento_retorno && x.transformacao == true);
+            transf_tratrado = false;
             var tratado = false;
             if (itens == null)
                 transf_tratrado = true;
@@ -375,8 +379,7 @@ namespace Dalnovio.Feature.Contrato
                 }
             }
             //Se tiver tratado botão deve estar habilitado para desfazer.
-            if(!tratado)
-                sb_desc_transf.Enabled = false;
+            sb_desc_transf.Enabled = tratado;
             // "Desfazer" appears only when the tab has items and they are settled. Otherwise the
             // same button applies the settlement.
             if (transf_tratrado && tratado)
@@ -402,6 +405,7 @@ namespace Dalnovio.Feature.Contrato
         void PreencheGridTroca()
         {
             var itens = Controller.RetriveAll(x => x.documentoretorno_id == documento_retorno && x.troca_peca == true);
+            troca_tratrado = false;
             var tratado = false;
             if(itens == null)
                 troca_tratrado = true;
@@ -437,8 +441,7 @@ namespace Dalnovio.Feature.Contrato
                 }
             }
             //Se tiver tratado botão deve estar habilitado para desfazer.
-            if(!tratado)
-                sb_desc_troca.Enabled = false;
+            sb_desc_troca.Enabled = tratado;
             if(troca_tratrado && tratado)
                 sb_desc_troca.Text = "Desfazer";
             else
@@ -458,6 +461,7 @@ namespace Dalnovio.Feature.Contrato
         void PreencheGridInut()
         {
             var itens = Controller.RetriveAll(x => x.documentoretorno_id == documento_retorno && x.inutilizado == true);
+            inut_tratrado = false;
             var tratado = false;
             if(itens == null)
                 inut_tratrado = true;
@@ -489,8 +493,7 @@ namespace Dalnovio.Feature.Contrato
                 }
             }
             //Se tiver tratado botão deve estar habilitado para desfazer.
-            if(!tratado)
-                sb_desc_inut.Enabled = false;
+            sb_desc_inut.Enabled = tratado;
             if(inut_tratrado && tratado)
                 sb_desc_inut.Text = "Desfazer";
             else
