@@ -34,13 +34,11 @@ namespace Dalnovio.Common.Utils
             for (int linha = 1; linha <= list.Count; linha++)
             {
                 var item = list[linha - 1];
-                // Values are read by position from the item's runtime type. They line up with the
-                // headers only while that type lists its properties in the same order as Entity.
-                var propriedadesItem = item.GetType().GetProperties();
-
+                // Values are read through Entity's properties, so they line up with the headers
+                // whatever the item's runtime type.
                 for (int coluna = 1; coluna <= propriedades.Count(); coluna++)
                 {
-                    var valor = propriedadesItem[coluna - 1].GetValue(item, null);
+                    var valor = propriedades[coluna - 1].GetValue(item, null);
                     // A null value leaves the cell empty.
                     if (valor != null)
                     {
