@@ -44,7 +44,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         public string Documento {
             get
             {
-                if (tipoidentificacao == TipoIdenficicacao.PessoaFisica)
+                if (tipoidentificacao == TipoIdenficicacao.PessoaFisica || tipoidentificacao == TipoIdenficicacao.CEI)
                 {
                     return cpf;
                 }
