@@ -184,7 +184,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
                 // document for a legal entity must also pass IsCnpj. Any other 11- or 14-character
                 // value passes on length alone.
                 l_validator.Push(te_documento, x => (
-                    (x.Documento.Length != 14 && x.Documento.Length != 11) ||
+                    x.Documento == null || (x.Documento.Length != 14 && x.Documento.Length != 11) ||
                     (x.Documento.Length == 14 && (x.tipoidentificacao == TipoIdenficicacao.PessoaJuridica) && !MiscelaniaValida.IsCnpj(x.Documento))
                 ), "O documento é inválido");
                 // The group is compared with both null and Guid.Empty, so an unselected lookup
