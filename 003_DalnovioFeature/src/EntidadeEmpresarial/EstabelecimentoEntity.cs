@@ -75,7 +75,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
         {
             get
             {
-                if (tipoidentificacao == TipoIdenficicacao.PessoaFisica)
+                if (tipoidentificacao == TipoIdenficicacao.PessoaFisica || tipoidentificacao == TipoIdenficicacao.CEI)
                 {
                     return cpf;
                 }
