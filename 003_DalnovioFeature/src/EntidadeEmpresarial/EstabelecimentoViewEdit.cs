@@ -398,7 +398,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
                 // With a PessoaJuridica type, this rule fails only when the document is 11 or 14
                 // characters long and is not a valid CNPJ. For example, a 14-digit value that is
                 // not a valid CNPJ is rejected.
-                validator.Push(this.te_documento, x => (x.Documento.Length == 14 || x.Documento.Length == 11) && ((x.tipoidentificacao == TipoIdenficicacao.PessoaJuridica && !MiscelaniaValida.IsCnpj(x.Documento))), "O documento é inválido");
+                validator.Push(this.te_documento, x => (x.Documento.Length == 14 || x.Documento.Length == 11) && ((x.tipoidentificacao == TipoIdenficicacao.PessoaJuridica && !MiscelaniaValida.IsCnpj(x.Documento)) || (x.tipoidentificacao == TipoIdenficicacao.PessoaFisica && !MiscelaniaValida.IsCpf(x.Documento))), "O documento é inválido");
                 validator.Push(this.le_empresa, x => x.empresa == null || x.empresa == Guid.Empty, "A empresa é obrigatória");
                 // The message is shown on the municipality lookup, but the check reads the
                 // entity's ibge field. An empty or null ibge value blocks saving.
