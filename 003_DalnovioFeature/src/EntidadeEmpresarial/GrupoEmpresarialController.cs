@@ -33,6 +33,12 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
 
         public APIResultSet Delete(GrupoEmpresarialEntity a_entity)
         {
+            AcessoPerfilUsuarioController aux = new AcessoPerfilUsuarioController();
+            bool tem_permissao = aux.TemPermissao(ModuloAcessoPerfilUsuario.Sistema, OperacaoAcessoPerfilUsuario.Excluir, false);
+            if (!tem_permissao)
+            {
+                return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
+            }
 
             using (APIController apiServices = new APIController())
             {
