@@ -47,9 +47,9 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
             {
                 var entity = base.RetriveByID(a_entity);
 
-                // The decorator also runs when the base returns null, so DefaultDecorator would
-                // fail on entity access.
-                if (this.EntityDecorator != null)
+                // The decorator is skipped when the base returns null, so DefaultDecorator
+                // never sees a missing entity.
+                if (entity != null && this.EntityDecorator != null)
                     this.EntityDecorator(entity);
 
                 return entity;
