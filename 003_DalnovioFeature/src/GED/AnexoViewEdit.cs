@@ -159,15 +159,17 @@ namespace Dalnovio.Feature.GED
 
             if(this.sb_confirmar != null)
             {
+                this.sb_confirmar.Click -= this.SaveFile;
+                this.sb_confirmar.Click -= this.DownloadFile;
                 if(entity.KeyIsNull())
                 {
-                    // Handlers are added with +=, so each change of the current record adds
-                    // another handler to the same button.
-                    this.sb_confirmar.Click += (x, s) => { this.SaveFile(x, s); };
+                    // Previous handlers are removed first, so the button runs only the action for
+                    // the current record.
+                    this.sb_confirmar.Click += this.SaveFile;
                 }
                 else
                 {
-                    this.sb_confirmar.Click += (x, s) => { this.DownloadFile(x, s); };
+                    this.sb_confirmar.Click += this.DownloadFile;
                     // Suggests the user's Downloads folder plus the stored file name as the
                     // default target.
                     string userProfile = Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
