@@ -347,7 +347,7 @@ namespace Dalnovio.Feature.GestaoAvaria
                     this.cb_tratamento.Enabled = !a_entity.processado;
                     this.me_observacao.Enabled = !a_entity.processado;
                     this.le_ordemservico_retirada.Enabled = podeSelecionarOS;
-                    this.le_ativo.Enabled = podeSelecionarOS && !a_entity.ordemservico_retirada.Equals(Guid.Empty);
+                    this.le_ativo.Enabled = this.le_ativo.Enabled && podeSelecionarOS && !a_entity.ordemservico_retirada.Equals(Guid.Empty);
                 });
                 this.GestaoAvariaItemDetail.enablebuttons = !a_entity.processado;
                 this.GestaoAvariaItemDetail.EnableButtons(!a_entity.processado);
