@@ -274,7 +274,7 @@ namespace Dalnovio.Feature.ImpressaoCodigoBarra
                 entidade = tipo.GetEnumDescription()
             });
 
-            grid_resumo.UpdateUI(() => { grid_resumo.Refresh(); });
+            grid_resumo.UpdateUI(() => { view_resumo.RefreshData(); });
 
             le_generico.UpdateUI(() => le_generico.EditValue = null);
 
@@ -303,8 +303,8 @@ namespace Dalnovio.Feature.ImpressaoCodigoBarra
         }
         private void RemoverItemCodigoBarra(object sender, EventArgs e)
         {
-            // The focused row handle is used directly as the index into the bound list.
-            var itemCodigoBarra = ((List<ItemEntidadeCodigoBarraEntity>)view_resumo.DataSource)[view_resumo.FocusedRowHandle];
+            // The focused row handle is resolved to its bound item through the view.
+            var itemCodigoBarra = (ItemEntidadeCodigoBarraEntity)view_resumo.GetRow(view_resumo.FocusedRowHandle);
 
             list_ItemCodigoBarra.Remove(itemCodigoBarra);
 
