@@ -38,10 +38,12 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
 
         public TelefoneEditingBrowser(IYodaControlWrapper a_wrapper)
-            : base(a_wrapper) { }
+            : base(a_wrapper) {
+            telefone_repository = new YodaRepository<TelefoneEntity>(true);
+        }
 
         /// <summary>
-        /// RefreshGrid and Init read telefone_repository, and only this constructor creates it.
+        /// RefreshGrid and Init read telefone_repository, and each constructor creates it.
         /// </summary>
         public TelefoneEditingBrowser(GridControl grid) : base(grid) {
             telefone_repository = new YodaRepository<TelefoneEntity>(true);
