@@ -11,10 +11,18 @@ namespace Dalnovio.Feature.ModalidadeDePagamento
     {
         public AcessoPerfilUsuarioController AcessoController { get; private set; }
         /// <summary>
-        /// Unlike Update and Delete, Insert makes no permission check before calling the API.
+        /// Like Update and Delete, Insert checks a permission (Criar) before calling the API.
         /// </summary>
         public APIResultSet Insert(ModalidadeDePagamentoEntity a_entity)
         {
+              this.AcessoController = new AcessoPerfilUsuarioController();
+              bool permiteEdicao = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Criar);
+
+              if (!permiteEdicao)
+              {
+                   return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
+              }
+
               using (Dalnovio.API.APIController apiController = new Dalnovio.API.APIController())
               {
                    return apiController.ExecuteAPI(a_entity.ParserToModalidadeDePagamentoNovoAPI());
