@@ -205,6 +205,8 @@ namespace Dalnovio.Feature.Negocio
             // any focused control.
             if (e.Alt && e.KeyCode == Keys.G)
             {
+                e.Handled = true;
+                e.SuppressKeyPress = true;
                 EventProcessarOnClick(null, null);
             }
         }
@@ -593,23 +595,29 @@ WHERE(proposta.propostaopcao = @id_propostaopcao)
         }
         private void FillTreeList()
         {
-            var conn = SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection() as NpgsqlConnection;
-            conn.Open();
-            // The nullable flag from the business area picks which query is run. Null is treated
-            // like false and uses the recurring query.
-            var cmd = new NpgsqlCommand(queryItensParaEncerramento(Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn);
-            cmd.Parameters.AddWithValue("id_propostaopcao", NpgsqlDbType.Uuid, Negocio_Origem.Proposta.propostaopcao);
-            // Service orders are excluded only when their category type differs from the value
-            // bound here.
-            cmd.Parameters.AddWithValue("tipo_entrega", NpgsqlDbType.Smallint, 0);
+            using (var conn = SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection() as NpgsqlConnection)
+            {
+                conn.Open();
+                // The nullable flag from the business area picks which query is run. Null is treated
+                // like false and uses the recurring query.
+                using (var cmd = new NpgsqlCommand(queryItensParaEncerramento(Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn))
+                {
+                    cmd.Parameters.AddWithValue("id_propostaopcao", NpgsqlDbType.Uuid, Negocio_Origem.Proposta.propostaopcao);
+                    // Service orders are excluded only when their category type differs from the value
+                    // bound here.
+                    cmd.Parameters.AddWithValue("tipo_entrega", NpgsqlDbType.Smallint, 0);
 
-            var sdr = cmd.ExecuteReader();
-            // Every item starts out selected. Fields are read by position and type, so the query's
-            // columns must return in the order and types expected here.
-            while (sdr.Read())
-                tl_itens.Nodes.Add(new object[] { true, sdr.GetGuid(0), sdr.GetString(1), sdr.GetString(2), sdr.GetString(3), sdr.GetDecimal(4), sdr.GetDecimal(5) });
+                    using (var sdr = cmd.ExecuteReader())
+                    {
+                        // Every item starts out selected. Fields are read by position and type, so the query's
+                        // columns must return in the order and types expected here.
+                        while (sdr.Read())
+                            tl_itens.Nodes.Add(new object[] { true, sdr.GetGuid(0), sdr.GetString(1), sdr.GetString(2), sdr.GetString(3), sdr.GetDecimal(4), sdr.GetDecimal(5) });
 
-            sdr.Close();
+                        sdr.Close();
+                    }
+                }
+            }
         }
 
         private string queryItensParaEncerramento(bool? a_nao_recorrente)
