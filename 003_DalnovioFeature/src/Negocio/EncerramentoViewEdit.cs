@@ -172,7 +172,7 @@ namespace Dalnovio.Feature.Negocio
         {
             Boolean utlizaPaciente = Boolean.Parse(new ConfiguracoesController().getConfiguration(LocacoesConfig.UtilizaPaciente, "False", Aplicacoes.dalvanixLocacoes));
             if (utlizaPaciente) {
-                utlizaPaciente = a_entity.utilizapaciente;
+                utlizaPaciente = a_entity != null && a_entity.utilizapaciente;
             }
             this.LayoutViewEdit.ShowHideControl(te_paciente, !utlizaPaciente);
             this.LayoutViewEdit.ShowHideControl(le_paciente, !utlizaPaciente);
@@ -278,7 +278,7 @@ namespace Dalnovio.Feature.Negocio
 
                 Guid id = Guid.Empty;
 
-                ResumoPedidoEntity dataRow = ((List<ResumoPedidoEntity>)view_resumo.DataSource)[e.RowHandle];
+                ResumoPedidoEntity dataRow = (ResumoPedidoEntity)view_resumo.GetRow(e.RowHandle);
 
                 if (dataRow.registro.HasValue)
                 {
