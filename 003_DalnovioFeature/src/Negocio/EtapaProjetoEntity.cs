@@ -33,10 +33,10 @@ namespace Dalnovio.Feature.Negocio
         [YodaViewTreeParent("etapaprojeto")]
         public Guid? etapapai_id { get; set; }
 
-        // With the inner join, stages with no parent (null etapapai_id) can fall out of joined
-        // queries, which may hide the root stages.
+        // With the left join, stages with no parent (null etapapai_id) stay in joined
+        // queries, so the root stages remain visible.
         [ForeignKey("etapapai_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual EtapaProjetoEntity EtapaPai { get; set; }
 
         public EtapaProjetoNovoAPI ParserToPropostaNovoAPI()
