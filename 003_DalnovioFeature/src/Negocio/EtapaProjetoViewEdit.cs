@@ -70,7 +70,8 @@ namespace Dalnovio.Feature.Negocio
             if (a_entity.etapaprojeto == default(Guid))
                 return;
 
-            var allSistemasProjetoInTarefa = new EtapaProjetoController().RetriveAll(x => x.documento == a_entity.documento && x.etapapai_id == a_entity.etapaprojeto && x.etapaprojeto != null);
+            var currentEtapaId = this.GetCurrent().etapaprojeto;
+            var allSistemasProjetoInTarefa = new EtapaProjetoController().RetriveAll(x => x.documento == a_entity.documento && x.etapapai_id == a_entity.etapaprojeto && x.etapaprojeto != null && x.etapaprojeto != currentEtapaId);
             var valueSistemasProjetoInTarefa = new EtapaProjetoController().RetriveOne(x => x.etapaprojeto == a_entity.etapaprojeto);
             var generatedTitulo = valueSistemasProjetoInTarefa.titulo + "." + (allSistemasProjetoInTarefa.Count() + 1).ToString();
 			
