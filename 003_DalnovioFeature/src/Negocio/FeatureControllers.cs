@@ -206,7 +206,9 @@ namespace Dalnovio.Feature.Negocio
                 // Each item goes through this controller's Update, so it passes ValidarItemDoGrupo
                 // and is sent to the API one at a time. If one item is rejected, the items before
                 // it already carry their new discount.
-                this.Update(propostaItem);
+                APIResultSet t_resultado = this.Update(propostaItem);
+                if (t_resultado != null && t_resultado.Codigo == "ERRO")
+                    throw new InvalidOperationException(t_resultado.Mensagem);
             }
         }
 
