@@ -235,7 +235,7 @@ namespace Dalnovio.Feature.Negocio
                 System.Diagnostics.ProcessStartInfo p = new System.Diagnostics.ProcessStartInfo(path);
                 // The file is opened only if Windows lists an "Open" verb for its extension;
                 // otherwise an error is shown and nothing starts.
-                if (p.Verbs.Contains("Open")) p.Verb = "Open";
+                if (p.Verbs.Contains("Open", StringComparer.OrdinalIgnoreCase)) p.Verb = "Open";
                 else
                 {
                     GUI.ErrorMessage("O sistema operacional não tem associação para imprimir ou abrir o tipo do arquivo.");
@@ -259,12 +259,12 @@ namespace Dalnovio.Feature.Negocio
                 Microsoft.Reporting.WinForms.LocalReport report = new Microsoft.Reporting.WinForms.LocalReport();
                 PropostaEstub propostaEstub = new PropostaEstub();
 
-                var obj_endereco_entrega = base.GetCurrent().Proposta.EnderecoEntrega;
+                var obj_endereco_entrega = base.GetCurrent().Proposta?.EnderecoEntrega;
                 string endereco = "";
 
                 // The delivery address is only formatted when uf is set; otherwise the proposal
                 // shows an empty address.
-                if (obj_endereco_entrega.uf != null)
+                if (obj_endereco_entrega?.uf != null)
                 {
                     endereco = obj_endereco_entrega.TipoLogradouro.descricao + " " + obj_endereco_entrega.logradouro + ", " + obj_endereco_entrega.numero + " - " + obj_endereco_entrega.bairro + " " + obj_endereco_entrega.uf + " - Cep: " + MiscelaniaFormatacao.FormataCep(obj_endereco_entrega.cep);
                 }
@@ -307,7 +307,7 @@ namespace Dalnovio.Feature.Negocio
                 // Place-and-date line in Portuguese, e.g. "SP, Segunda-Feira, 5 de Maio de 2025";
                 // month and weekday names are title-cased from pt-BR culture. It uses uf from the
                 // delivery address.
-                var local_data = obj_endereco_entrega.uf + ", " + data_extenso + ", " + dia.ToString() + " de " + mes + " de " + ano.ToString();
+                var local_data = obj_endereco_entrega?.uf + ", " + data_extenso + ", " + dia.ToString() + " de " + mes + " de " + ano.ToString();
 
                 string dataValidade = "";
                 if (base.GetCurrent().data_validade.HasValue)
@@ -316,9 +316,10 @@ namespace Dalnovio.Feature.Negocio
                 }
 
                 string enderecoInstalacao = "";
-                Guid end_proj =(Guid) base.GetCurrent().Projeto.endereco_id;
+                Guid end_proj = base.GetCurrent().Projeto.endereco_id.GetValueOrDefault();
                 var endereco_instalacao = new EnderecoController().RetriveOne(x => x.endereco == end_proj);
-                enderecoInstalacao = endereco_instalacao.TipoLogradouro.descricao + " " + endereco_instalacao.logradouro + ", " + endereco_instalacao.numero + " - " + endereco_instalacao.bairro + ", " + endereco_instalacao.cidade + " - Cep: " + MiscelaniaFormatacao.FormataCep(endereco_instalacao.cep);
+                if (endereco_instalacao != null)
+                    enderecoInstalacao = endereco_instalacao.TipoLogradouro.descricao + " " + endereco_instalacao.logradouro + ", " + endereco_instalacao.numero + " - " + endereco_instalacao.bairro + ", " + endereco_instalacao.cidade + " - Cep: " + MiscelaniaFormatacao.FormataCep(endereco_instalacao.cep);
 
 
                 byte[] dados = null;
@@ -345,14 +346,14 @@ namespace Dalnovio.Feature.Negocio
                 }
 
                 propostaEstub.Proposta.AddPropostaRow(base.GetCurrent().numero, base.GetCurrent().Cliente.nome, endereco, contato, base.GetCurrent().Projeto.nome,
-                    base.GetCurrent().Estabelecimento.nomefantasia, local_data, opcoes.produto, base.GetCurrent().complemento, dataValidade, opcoes.etapas, opcoes.complemento, enderecoEmpresa, "(" +
-                    empresa.dddtel + ") " + MiscelaniaFormatacao.FormataTelefone(empresa.telefone),
-                    empresa.email, MiscelaniaFormatacao.FormataCnpj(empresa.Documento), enderecoInstalacao, dados);
+                    empresa?.nomefantasia, local_data, opcoes.produto, base.GetCurrent().complemento, dataValidade, opcoes.etapas, opcoes.complemento, enderecoEmpresa, empresa != null ? "(" +
+                    empresa.dddtel + ") " + MiscelaniaFormatacao.FormataTelefone(empresa.telefone) : "",
+                    empresa?.email, empresa != null ? MiscelaniaFormatacao.FormataCnpj(empresa.Documento) : "", enderecoInstalacao, dados);
 
                 EtapaProjetoController etapaProjetoController = new EtapaProjetoController();
                 PropostaItemOfertaController propostaItemController = new PropostaItemOfertaController();
                 var doc = base.GetCurrent().documento;
-                var proposta = base.GetCurrent().Proposta.propostaopcao;
+                var proposta = base.GetCurrent().Proposta?.propostaopcao ?? Guid.Empty;
                 List<EtapaProjetoEntity> Etapas = etapaProjetoController.RetriveAll(x => x.documento == doc);
                 // listOrd must be reset before each Ordena call, because Ordena only appends to
                 // it.
