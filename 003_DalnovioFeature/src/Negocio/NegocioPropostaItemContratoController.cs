@@ -37,6 +37,8 @@ namespace Dalnovio.Feature.Negocio
             // opened.
             if (SqlComplessivo == string.Empty)
             {
+                comm.Dispose();
+                conn.Dispose();
                 throw new Exception("Não foi possível inserir os itens na montagem.");
             }
             var transaction = conn.BeginTransaction();
@@ -52,6 +54,12 @@ namespace Dalnovio.Feature.Negocio
                 // callers see no exception.
                 GUI.AlertMessage(trans.Message);
                 transaction.Rollback();
+            }
+            finally
+            {
+                comm.Dispose();
+                transaction.Dispose();
+                conn.Dispose();
             }
         }
 
