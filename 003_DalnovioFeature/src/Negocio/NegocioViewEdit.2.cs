@@ -272,7 +272,7 @@ namespace Dalnovio.Feature.Negocio
                         // set on the order.
                         Current.AreaNegocio = controller.RetriveOne(x => x.proposta_operacao == (Guid)Current.id_operacao);
                     }
-                    if (!Current.AreaNegocio.utilizapaciente)
+                    if (Current.AreaNegocio != null && !Current.AreaNegocio.utilizapaciente)
                         this.Controller.SugereEndereco(Current, this.EnderecoEntregaViewLayout, this.EnderecoCobrancaViewLayout, TipoPersonagem.Cliente);
                 }
             }
@@ -387,7 +387,7 @@ namespace Dalnovio.Feature.Negocio
                 if (this.valida())
                 {
                     // A defaulting client blocks processing before any date or permission check.
-                    if (!new ClienteService().ValidarClienteInadimplente(this.GetCurrent().Cliente.id))
+                    if (this.GetCurrent().Cliente != null && !new ClienteService().ValidarClienteInadimplente(this.GetCurrent().Cliente.id))
                     {
                         GUI.AlertMessage("Cliente encontra-se inadimplente.");
                         return;
