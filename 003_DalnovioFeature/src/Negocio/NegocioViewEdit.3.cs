@@ -184,17 +184,14 @@ namespace Dalnovio.Feature.Negocio
             //Grid
             this.grid_resumo = Dalnovio.Framework.TableLayoutControl.LayoutControlComponentDesigner.GridControl().Create("Documentos Gerados", System.Windows.Forms.DockStyle.Fill);
             this.view_resumo = Dalnovio.Framework.TableLayoutControl.LayoutControlComponentDesigner.GridView().Create(this.grid_resumo, "");
-            // Both grid handlers index the grid's data source as a List<ResumoPedidoEntity> by
-            // e.RowHandle, so the summary grid must be bound to that exact list type and must stay
-            // unsorted, unfiltered and ungrouped. Once the view reorders rows, the row handle no
-            // longer matches the list position and the wrong document opens.
+            // Both grid handlers ask the view for the ResumoPedidoEntity behind e.RowHandle, so
+            // the summary grid must be bound to ResumoPedidoEntity rows.
             view_resumo.RowCellClick += (Sender, e) =>
             {
 
                 System.Guid id = System.Guid.Empty;
 
-                var obj = this.view_resumo.DataSource as System.Collections.Generic.List<ResumoPedidoEntity>;
-                var item = obj[e.RowHandle];
+                var item = this.view_resumo.GetRow(e.RowHandle) as ResumoPedidoEntity;
                 // Rows without a registro value have nothing to open, so any click on them is
                 // ignored before the column is even checked.
                 if (item.registro.HasValue)
@@ -404,11 +401,10 @@ namespace Dalnovio.Feature.Negocio
 
             this.view_resumo.CustomDrawCell += (Sender, e) =>
             {
-                // This uses the same row-handle-to-list-index mapping as the click handler. The
+                // This uses the same row-handle-to-row lookup as the click handler. The
                 // number is drawn as a link only on the row types that the click handler opens as
                 // receivables.
-                var obj = this.view_resumo.DataSource as System.Collections.Generic.List<ResumoPedidoEntity>;
-                var item = obj[e.RowHandle];
+                var item = this.view_resumo.GetRow(e.RowHandle) as ResumoPedidoEntity;
                 if (item.tipo == TipoLinhaResumo.NotaAtivacao
                     || item.tipo == TipoLinhaResumo.Titulo1Recorrencia)
                 {
