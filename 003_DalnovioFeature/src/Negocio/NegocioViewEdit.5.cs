@@ -263,7 +263,7 @@ namespace Dalnovio.Feature.Negocio
                     {
                         ret.Push(le_cliente, x => x.Cliente.situacaopagamento ==  SituacaoPagamento.Inadimplente,  "Cliente em situação de inadimplência.");
                     }
-                    else if (!GetCurrent().AreaNegocio.estabelecimento_responsavel_financeiro)
+                    else if (GetCurrent().AreaNegocio?.estabelecimento_responsavel_financeiro != true)
                     {
                         ret.Push(le_cliente, x => x.Cliente.KeyIsNull() && !this.GetCurrent().KeyIsNull(), "Responsável financeiro não informado.");
                         // For transfer orders the financial contact must be a branch of the
