@@ -138,15 +138,20 @@ namespace Dalnovio.Feature.Negocio
 
             EnderecoController enderecoController = new EnderecoController();
 
-            var enderecos = new EnderecoController().RetriveAll(x => x.id_proposta == proposta.propostaopcao);
-            if (enderecos.Count > 0)
+            if (proposta != null)
             {
-                negocio.Proposta.EnderecoCobranca = enderecos.Where(x => x.tipoendereco == TipoEndereco.Cobranca).FirstOrDefault<EnderecoEntity>();
-                negocio.Proposta.EnderecoEntrega = enderecos.Where(x => x.tipoendereco == TipoEndereco.Entrega).FirstOrDefault<EnderecoEntity>();
-                // Both addresses get new keys so that saving the amendment adds new address rows
-                // instead of reusing the original contract's rows.
-                negocio.Proposta.EnderecoCobranca.endereco = Guid.NewGuid();
-                negocio.Proposta.EnderecoEntrega.endereco = Guid.NewGuid();
+                var enderecos = new EnderecoController().RetriveAll(x => x.id_proposta == proposta.propostaopcao);
+                if (enderecos.Count > 0)
+                {
+                    negocio.Proposta.EnderecoCobranca = enderecos.Where(x => x.tipoendereco == TipoEndereco.Cobranca).FirstOrDefault<EnderecoEntity>();
+                    negocio.Proposta.EnderecoEntrega = enderecos.Where(x => x.tipoendereco == TipoEndereco.Entrega).FirstOrDefault<EnderecoEntity>();
+                    // Both addresses get new keys so that saving the amendment adds new address rows
+                    // instead of reusing the original contract's rows.
+                    if (negocio.Proposta.EnderecoCobranca != null)
+                        negocio.Proposta.EnderecoCobranca.endereco = Guid.NewGuid();
+                    if (negocio.Proposta.EnderecoEntrega != null)
+                        negocio.Proposta.EnderecoEntrega.endereco = Guid.NewGuid();
+                }
             }
 
             // Clears the funnel state, the document key, the total discount and the complement, so
@@ -279,10 +284,10 @@ namespace Dalnovio.Feature.Negocio
 
             // A fixed order with no reference start day takes the default from its business area.
             if (this.GetCurrent().tiponegociopedido == TipoNegocioPedido.Fixo &&
-              this.GetCurrent().diainicioreferencia == 0)
+              this.GetCurrent().diainicioreferencia == 0 && this.GetCurrent().AreaNegocio != null)
                 this.se_dia_inicio_referencia.EditValue = this.GetCurrent().AreaNegocio.diainicioreferencia;
 
-            if (a_entity.Proposta != null && a_entity.AreaNegocio.usamodelocontrato)
+            if (a_entity.Proposta != null && a_entity.AreaNegocio != null && a_entity.AreaNegocio.usamodelocontrato)
             {
                 this.le_modelocontrato.Enabled = a_entity.Proposta.Negocio.tiponegociopedido.GetValueOrDefault() != default(TipoNegocioPedido);
             }
