@@ -67,7 +67,7 @@ namespace Dalnovio.Feature.Negocio
         }
 
         public NegocioViewEdit(NegocioEntity entity)
-            : base("No caption defined.")
+            : this()
         {
 
             SetCurrent(entity);
