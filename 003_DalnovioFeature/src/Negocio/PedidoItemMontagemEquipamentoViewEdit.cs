@@ -101,18 +101,18 @@ namespace Dalnovio.Feature.Negocio
 
         /// <summary>
         /// Copies item_montagem from the incoming entity before reloading the list, because
-        /// lista_equipamento reads it from Current. The entity is dereferenced here without a null
-        /// check, so the later null-conditional reads never guard a null entity.
+        /// lista_equipamento reads it from Current. The copy is skipped when the entity is null.
         /// </summary>
         public override void OnChangedCurrent(PedidoItemMontagemEquipamentoEntity entity)
         {
-            this.Current.item_montagem = entity.item_montagem;
+            if (entity != null)
+                this.Current.item_montagem = entity.item_montagem;
+            this.le_equipamento.EditValueChanged -= new EventHandler(le_equipamento_EditValueChanged);
             this.le_equipamento.Properties.DataSource = this.lista_equipamento();
             this.le_equipamento.EditValue = entity?.objetoservicobase_id;
             this.le_equipamento.Text = entity?.BaseAtivo?.numero_serie;
-            // A new handler is attached on every change of current record without removing the
-            // earlier one. After n changes, one edit raises the handler n times. Each run writes
-            // the same values, so the result is the same, only repeated.
+            // The handler is detached while the values are set here and attached again once,
+            // so only user edits raise it, once each.
             this.le_equipamento.EditValueChanged += new EventHandler(le_equipamento_EditValueChanged);
         }
 
