@@ -90,9 +90,8 @@ namespace Dalnovio.Feature.Negocio
         /// </summary>
         private void ValorTotalChanged(object sender, EventArgs e)
         {
-            // Each EditValue is unboxed directly to decimal, so all three editors must hold
-            // decimal values when any of them changes.
-            ce_valortotal.EditValue = ((decimal)ce_quantidade.EditValue * (decimal)ce_valor.EditValue - (decimal)ce_desconto.EditValue);
+            // An EditValue that is not a decimal, such as that of a cleared editor, counts as zero.
+            ce_valortotal.EditValue = ((ce_quantidade.EditValue as decimal? ?? 0m) * (ce_valor.EditValue as decimal? ?? 0m) - (ce_desconto.EditValue as decimal? ?? 0m));
         }
 
         /// <summary>
