@@ -39,6 +39,11 @@ namespace Dalnovio.Feature.Negocio
         {
             this.ParserTo();
 
+            if (!(de_inicio.EditValue is DateTime) || !(de_final.EditValue is DateTime))
+            {
+                return;
+            }
+
             // Both bounds are inclusive. The casts need both date editors to hold a DateTime. A
             // date picked with a time of midnight as the end excludes invoices later that same
             // day.
