@@ -345,22 +345,28 @@ namespace Dalnovio.Feature.Negocio
         }
         private void FillTreeList()
         {
-            NpgsqlConnection conn = (NpgsqlConnection)DataBaseConnSingleton.GetInstance().GetConn().GetDBConnection();
-            conn.Open();
+            using (NpgsqlConnection conn = (NpgsqlConnection)DataBaseConnSingleton.GetInstance().GetConn().GetDBConnection())
+            {
+                conn.Open();
 
-            // The query is picked by the business area flag. Only an explicit true selects the
-            // non-recurring query. Both false and null select the general one.
-            var comm = new NpgsqlCommand(queryItensParaTransferenciaEndereco(Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn);
-            comm.Parameters.AddWithValue("id_propostaopcao", NpgsqlDbType.Uuid, this.Negocio_Origem.Proposta.propostaopcao);
-            // Type 0 is passed as the delivery category. Items that have an open service order
-            // (situacao 0) in any other category type are left out of the list.
-            comm.Parameters.AddWithValue("tipo_entrega", NpgsqlDbType.Smallint, 0);
-            NpgsqlDataReader dr = comm.ExecuteReader();
+                // The query is picked by the business area flag. Only an explicit true selects the
+                // non-recurring query. Both false and null select the general one.
+                using (var comm = new NpgsqlCommand(queryItensParaTransferenciaEndereco(Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn))
+                {
+                    comm.Parameters.AddWithValue("id_propostaopcao", NpgsqlDbType.Uuid, this.Negocio_Origem.Proposta.propostaopcao);
+                    // Type 0 is passed as the delivery category. Items that have an open service order
+                    // (situacao 0) in any other category type are left out of the list.
+                    comm.Parameters.AddWithValue("tipo_entrega", NpgsqlDbType.Smallint, 0);
+                    using (NpgsqlDataReader dr = comm.ExecuteReader())
+                    {
 
-            while (dr.Read())
-                tl_itens.Nodes.Add(new object[] { true, dr.GetGuid(0), dr.GetString(1), dr.GetString(2), dr.GetString(3) });
+                        while (dr.Read())
+                            tl_itens.Nodes.Add(new object[] { true, dr.GetGuid(0), dr.GetString(1), dr.GetString(2), dr.GetString(3) });
 
-            dr.Close();
+                        dr.Close();
+                    }
+                }
+            }
         }
 
 
