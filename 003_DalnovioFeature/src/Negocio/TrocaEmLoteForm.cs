@@ -320,26 +320,32 @@ namespace Dalnovio.Feature.Negocio
         }
         private void FillTreeList()
         {
-            NpgsqlConnection conn = ((NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection());
-            conn.Open();
-            // A null or false gerar_itens_nao_recorrentes selects the second query, because only
-            // an exact true picks the first.
-            NpgsqlCommand cmd = new NpgsqlCommand(this.queryItensParaTransferenciaEndereco(this.Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn);
-            cmd.Parameters.AddWithValue("id_propostaopcao", NpgsqlTypes.NpgsqlDbType.Uuid, Negocio_Origem.Proposta.propostaopcao);
-            // The query compares category types against this value in its NOT EXISTS filter on
-            // open service orders.
-            cmd.Parameters.AddWithValue("tipo_entrega", NpgsqlTypes.NpgsqlDbType.Smallint, 0);
-            NpgsqlDataReader rdr = cmd.ExecuteReader();
-            while (rdr.Read())
-                tl_itens.Nodes.Add(new object[]
+            using (NpgsqlConnection conn = ((NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection()))
+            {
+                conn.Open();
+                // A null or false gerar_itens_nao_recorrentes selects the second query, because only
+                // an exact true picks the first.
+                using (NpgsqlCommand cmd = new NpgsqlCommand(this.queryItensParaTransferenciaEndereco(this.Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn))
                 {
-                    true,
-                    rdr.GetGuid(0),
-                    rdr.GetString(1),
-                    rdr.GetString(2),
-                    rdr.GetString(3),
-                });
-            rdr.Close();
+                    cmd.Parameters.AddWithValue("id_propostaopcao", NpgsqlTypes.NpgsqlDbType.Uuid, Negocio_Origem.Proposta.propostaopcao);
+                    // The query compares category types against this value in its NOT EXISTS filter on
+                    // open service orders.
+                    cmd.Parameters.AddWithValue("tipo_entrega", NpgsqlTypes.NpgsqlDbType.Smallint, 0);
+                    using (NpgsqlDataReader rdr = cmd.ExecuteReader())
+                    {
+                        while (rdr.Read())
+                            tl_itens.Nodes.Add(new object[]
+                            {
+                                true,
+                                rdr.GetGuid(0),
+                                rdr.GetString(1),
+                                rdr.GetString(2),
+                                rdr.GetString(3),
+                            });
+                        rdr.Close();
+                    }
+                }
+            }
         }
 
         private string queryItensParaTransferenciaEndereco(bool? a_nao_recorrente){
