@@ -383,32 +383,40 @@ namespace Dalnovio.Feature.Negocio
         {
             var conn = (NpgsqlConnection)Common.Utils.SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
             conn.Open();
+            NpgsqlDataReader reader = null;
+            try
+            {
+                // The query reads columns by position, so the select list order must match the
+                // Nodes.Add call below: item id, item code, equipment code, serial number, quantity,
+                // value.
+                var query = new NpgsqlCommand(queryItensParaEncerramento(Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn);
+                query.Parameters.AddWithValue("id_propostaopcao", NpgsqlDbType.Uuid, Negocio_Origem.Proposta.propostaopcao);
+                // Parameter tipo_entrega is compared against service order category types; open orders
+                // whose category differs from this value exclude the asset from the list.
+                query.Parameters.AddWithValue("tipo_entrega", NpgsqlDbType.Smallint, 0); //tipo=0 ==> entrega 
 
-            // The query reads columns by position, so the select list order must match the
-            // Nodes.Add call below: item id, item code, equipment code, serial number, quantity,
-            // value.
-            var query = new NpgsqlCommand(queryItensParaEncerramento(Negocio_Origem.AreaNegocio.gerar_itens_nao_recorrentes), conn);
-            query.Parameters.AddWithValue("id_propostaopcao", NpgsqlDbType.Uuid, Negocio_Origem.Proposta.propostaopcao);
-            // Parameter tipo_entrega is compared against service order category types; open orders
-            // whose category differs from this value exclude the asset from the list.
-            query.Parameters.AddWithValue("tipo_entrega", NpgsqlDbType.Smallint, 0); //tipo=0 ==> entrega 
+                reader = query.ExecuteReader();
 
-            var reader = query.ExecuteReader();
-
-            // Each node is added with its checkbox already ticked, so every listed item is part of
-            // the transfer unless the user unticks it or hides it with the filter.
-            while (reader.Read())
-                tl_itens.Nodes.Add(
-                    true,
-                    reader.GetGuid(0),
-                    reader.GetString(1),
-                    reader.GetString(2),
-                    reader.GetString(3),
-                    reader.GetDecimal(4),
-                    reader.GetDecimal(5)
-                );  
-            // The reader is closed, but the connection opened above stays open after the load.
-            reader.Close();
+                // Each node is added with its checkbox already ticked, so every listed item is part of
+                // the transfer unless the user unticks it or hides it with the filter.
+                while (reader.Read())
+                    tl_itens.Nodes.Add(
+                        true,
+                        reader.GetGuid(0),
+                        reader.GetString(1),
+                        reader.GetString(2),
+                        reader.GetString(3),
+                        reader.GetDecimal(4),
+                        reader.GetDecimal(5)
+                    );  
+            }
+            finally
+            {
+                // The reader and the connection opened above are closed after the load, also on errors.
+                if (reader != null)
+                    reader.Close();
+                conn.Close();
+            }
         }
 
         private string queryItensParaEncerramento(bool? a_nao_recorrente)
