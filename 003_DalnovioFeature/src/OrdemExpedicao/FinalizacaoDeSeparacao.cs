@@ -217,8 +217,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             this.remover.ColumnEdit = repositoryItemButtonEditEx;
 
-            // The grid is bound to the list itself, not a copy; RemoverEquipamento casts the
-            // grid's data source back to this list type.
+            // The grid is bound to the list itself, not a copy; RemoverEquipamento reads the
+            // focused row object from the view.
             this.grid_resumo.DataSource = list_FinalizarSeparacao;
             this.view_resumo.RefreshData();
             this.view_resumo.GridControl.UpdateUI(() =>
@@ -249,9 +249,9 @@ namespace Dalnovio.Feature.OrdemExpedicao
         /// </summary>
         private void RemoverEquipamento(object sender, EventArgs e)
         {
-            // The focused row handle is used as an index into the list, which assumes the grid is
-            // not sorted or filtered, so handles match list positions.
-            var focusedrow = ((List<FinalizarSeparacaoEntity>)this.view_resumo.DataSource)[this.view_resumo.FocusedRowHandle];
+            // The focused row object is taken from the view, so sorting or filtering the grid
+            // does not change which row is acted on.
+            var focusedrow = (FinalizarSeparacaoEntity)this.view_resumo.GetFocusedRow();
 
             if(focusedrow.equipamento != null)
             {
