@@ -112,7 +112,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
        
         /// <summary>
         /// Returns the proposal option document for a contract item, or Guid.Empty if ExecSQL
-        /// returns null. An empty result set throws when indexing [0].
+        /// returns null or an empty result set.
         /// </summary>
         public Guid ReturnIDPropostaOpcaoByItemCotrato(Guid a_itemContrato)
         {
@@ -128,7 +128,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
                 var records = yodaSqlConstructor.ExecSQL(sql);
 
-                if (records != null)
+                if (records != null && records.Count > 0)
                     return (Guid)records[0][0].Item2;
                 else
                     return Guid.Empty;
