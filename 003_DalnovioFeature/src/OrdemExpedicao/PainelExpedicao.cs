@@ -962,8 +962,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         {
             if (view_OrdemExpedicao.FocusedRowHandle < 0) return null;
 
-            List<PainelExpedicaoEntity> result = (List<PainelExpedicaoEntity>)view_OrdemExpedicao.DataSource;
-            return result[view_OrdemExpedicao.FocusedRowHandle];
+            return view_OrdemExpedicao.GetRow(view_OrdemExpedicao.FocusedRowHandle) as PainelExpedicaoEntity;
         }
 
         private void Call_FinalizacaoDeSeparacao(object sender, EventArgs e)
@@ -975,7 +974,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             int index_topRow = view_OrdemExpedicao.TopRowIndex;
             int selectedRow = view_OrdemExpedicao.FocusedRowHandle;
 
-            PainelExpedicaoEntity item = source[view_OrdemExpedicao.FocusedRowHandle];
+            PainelExpedicaoEntity item = view_OrdemExpedicao.GetRow(view_OrdemExpedicao.FocusedRowHandle) as PainelExpedicaoEntity;
 
             if (btn_finalizarSeparacao.Text == "Embarcar")
             {
