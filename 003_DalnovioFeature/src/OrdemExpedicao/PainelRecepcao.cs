@@ -260,7 +260,6 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             repositoryItemButtonEdit1.Buttons[0].Kind = DevExpress.XtraEditors.Controls.ButtonPredefines.Glyph;
             repositoryItemButtonEdit1.Buttons[0].Caption = "Receber";            
-            repositoryItemButtonEdit1.Buttons[0].Click += AlteraStatus;
             repositoryItemButtonEdit1.ButtonClick += AlteraStatus;
 
             #endregion
