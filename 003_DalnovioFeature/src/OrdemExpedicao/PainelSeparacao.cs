@@ -54,10 +54,9 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
             try
             {
-                // The focused row handle is used as a direct index into the bound list, so it is
-                // only valid while the grid is unsorted and unfiltered; a sorted or grouped view
-                // would pick a different item than the one clicked.
-                PainelExpedicaoEntity painel = (view_resumo.DataSource as List<PainelExpedicaoEntity>)[view_resumo.FocusedRowHandle];
+                // The focused row is read through the view, so a sorted, filtered or grouped view
+                // still yields the item that was clicked.
+                PainelExpedicaoEntity painel = view_resumo.GetRow(view_resumo.FocusedRowHandle) as PainelExpedicaoEntity;
 
                 if (painel.situacaoos == "Cancelada")
                 {
@@ -241,7 +240,11 @@ namespace Dalnovio.Feature.OrdemExpedicao
                      RefreshPanel(null, null);
                  }
 
-                 PainelExpedicaoEntity row = ((List<PainelExpedicaoEntity>)grid_resumo.DataSource)[e.RowHandle];
+                 PainelExpedicaoEntity row = View.GetRow(e.RowHandle) as PainelExpedicaoEntity;
+                 if (row == null)
+                 {
+                     return;
+                 }
 
                  // The focused row is drawn bold as well as highlighted, so it stays visible when
                  // the status colours override the background.
