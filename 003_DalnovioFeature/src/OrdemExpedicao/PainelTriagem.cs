@@ -192,10 +192,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             acoes.ColumnEdit = repositoryItemButtonEdit1;
             this.repositoryItemButtonEdit1.Buttons[0].Kind = ButtonPredefines.Glyph;
             this.repositoryItemButtonEdit1.Buttons[0].Caption = "Indicar Destino";
-            this.repositoryItemButtonEdit1.Buttons[0].Click += AlteraStatus;
-            // Both the button's Click and the editor's ButtonClick point here, so a single press
-            // may run AlteraStatus twice. The second run finds the movement already linked and
-            // opens the editor again.
+            // Only the editor's ButtonClick points here, so a single press runs AlteraStatus once.
             this.repositoryItemButtonEdit1.ButtonClick += AlteraStatus;
             
 
@@ -708,6 +705,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 view_resumo.BestFitColumns();
                 grid_resumo.Refresh();
             });
+
+            AtualizaEquipamento();
 
         }
 
