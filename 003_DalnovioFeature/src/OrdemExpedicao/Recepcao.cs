@@ -354,7 +354,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
                     if (Negocio != null)
                     {
                         Dalnovio.Feature.AreaNegocio.AreaNegocioEntity AreaNegocio = new Dalnovio.Feature.AreaNegocio.AreaNegocioController().RetriveAll(x => x.proposta_operacao == Negocio.id_operacao).FirstOrDefault();
-                        if (AreaNegocio.usa_gestaoavaria)
+                        if (AreaNegocio != null && AreaNegocio.usa_gestaoavaria)
                         {
                             Dalnovio.Feature.GestaoAvaria.GestaoAvariaViewEdit Form_GestaoAvaria = new Dalnovio.Feature.GestaoAvaria.GestaoAvariaViewEdit();
                             // equipamento_id and contrato must have values here, because the casts
