@@ -48,10 +48,10 @@ namespace Dalnovio.Feature.OrdemServico
         /// </summary>
         public System.Guid? id_componente_novo { get; set; }
 
-        // This inner join also hides rows where id_componente_novo is null, since no new component
+        // This left join keeps rows where id_componente_novo is null, since no new component
         // is joined.
         [ForeignKey("id_componente_novo")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplay("Código", "codigo")]
         [YodaViewForeignKeyDisplay("Descrição", "descricao")]
         public ComponenteEntity ComponenteNovo { get; set; }
