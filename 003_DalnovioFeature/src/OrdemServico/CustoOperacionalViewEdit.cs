@@ -282,9 +282,9 @@ namespace Dalnovio.Feature.OrdemServico
         {
             
             YodaExtensionControl.UpdateUI(this.ce_valor, () => {
-                // A double cast on EditValue requires a boxed double; a null or a decimal value
-                // throws before the comparison.
-                ce_valor.EditValue = (double)ce_valor.EditValue == 0 ? a_entity.valor : (double)ce_valor.EditValue;
+                // EditValue is converted to double, so a null, a decimal or a double value is
+                // accepted before the comparison.
+                ce_valor.EditValue = Convert.ToDouble(ce_valor.EditValue) == 0 ? a_entity.valor : Convert.ToDouble(ce_valor.EditValue);
             });
         }
 
