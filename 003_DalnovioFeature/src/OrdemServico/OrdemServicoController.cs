@@ -629,6 +629,8 @@ namespace Dalnovio.Feature.OrdemServico
                     {
                         _result = _Controller.ExecuteAPI(OrdemServicoObjetoServico);
                     }
+
+                    if (_result.HasError()) break;
                 }
 
                 if (_result.HasError())
@@ -770,6 +772,12 @@ namespace Dalnovio.Feature.OrdemServico
                 foreach (ItemContratoEntity ItemContrato in itens_contratos)
                 {
                     var Ativo = new AtivoController().RetriveOne(x => x.objetoservico == ItemContrato.objetoservico_id);
+                    if (Ativo == null)
+                    {
+                        GUI.ErrorMessage("Não foi possível localizar o Ativo do item de contrato");
+                        APIResultSet _excluir = this.Delete(OS);
+                        return;
+                    }
                     Guid objetoservicobase = Ativo.objetoservicobase;
 
                     OrdemServicoObjetoServicoNovoAPI OrdemServicoObjetoServico = new OrdemServicoObjetoServicoNovoAPI();
@@ -785,6 +793,8 @@ namespace Dalnovio.Feature.OrdemServico
                     {
                         _result = _Controller.ExecuteAPI(OrdemServicoObjetoServico);
                     }
+
+                    if (_result.HasError()) break;
                 }
 
                 if (_result.HasError())
@@ -841,6 +851,8 @@ namespace Dalnovio.Feature.OrdemServico
                     {
                         _result = _Controller.ExecuteAPI(OrdemServicoObjetoServico);
                     }
+
+                    if (_result.HasError()) break;
                 }
 
                 if (_result.HasError())
@@ -1450,6 +1462,7 @@ namespace Dalnovio.Feature.OrdemServico
                 ListaVolumes.Add(Volume);
             }
             myreader.Close();
+            conn.Close();
             return ListaVolumes;
         }
 
@@ -1467,9 +1480,10 @@ namespace Dalnovio.Feature.OrdemServico
         public bool PossuiViagem(Guid ordemservico)
         {
             NpgsqlDataReader resultado = null;
+            NpgsqlConnection connection = null;
             try
             {
-                var connection = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
+                connection = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
 
                 connection.Open();
 
@@ -1499,6 +1513,8 @@ namespace Dalnovio.Feature.OrdemServico
             {
                 if (resultado != null)
                     resultado.Close();
+                if (connection != null)
+                    connection.Close();
 
             }
 
@@ -1508,9 +1524,10 @@ namespace Dalnovio.Feature.OrdemServico
         public bool PossuiViagemDeTipoEstabelecimento(Guid ordemservico)
         {
             NpgsqlDataReader resultado = null;
+            NpgsqlConnection connection = null;
             try
             {
-                var connection = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
+                connection = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
 
                 connection.Open();
 
@@ -1541,6 +1558,8 @@ namespace Dalnovio.Feature.OrdemServico
             {
                 if (resultado != null)
                     resultado.Close();
+                if (connection != null)
+                    connection.Close();
 
             }
 
@@ -1550,9 +1569,10 @@ namespace Dalnovio.Feature.OrdemServico
         public bool GerouOrdemExpedicao(Guid ordemservico)
         {
             NpgsqlDataReader resultado = null;
+            NpgsqlConnection connection = null;
             try
             {
-                var connection = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
+                connection = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
 
                 connection.Open();
 
@@ -1581,6 +1601,7 @@ namespace Dalnovio.Feature.OrdemServico
             finally
             {
                 if (resultado != null) resultado.Close();
+                if (connection != null) connection.Close();
             }
 
             return false;
@@ -1658,6 +1679,7 @@ WHERE osos.ordemservico_id = @ordemservico
                 ));
 
             myreader.Close();
+            conn.Close();
 
             return lista;
         }
