@@ -98,6 +98,7 @@ namespace Dalnovio.Feature.OrdemServico
         public virtual PessoaFisica.PessoaFisicaEntity Paciente { get; set; }
         [ForeignKey("id_operacao")]
         [YodaViewForeignKeyDisplayAttribute("Tipo de Negócio", "codigo")]
+        [YodaViewJoinType(JoinType = Framework.Yoda.YodaJoinType.Left)]
         public virtual AreaNegocio.AreaNegocioEntity AreaNegocio { get; set; }
 
         [YodaViewDisplay("Transporte")]
