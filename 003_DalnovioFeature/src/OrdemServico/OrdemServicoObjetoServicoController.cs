@@ -79,8 +79,7 @@ namespace Dalnovio.Feature.OrdemServico
 
         /// <summary>
         /// Lists the order's equipment still needing a fiscal invoice. The connection is opened
-        /// here but the reader is only closed, not disposed, and the connection is not closed in
-        /// this method.
+        /// here and, with the reader and command, released before this method returns.
         /// </summary>
         public List<OrdemServicoObjetoServicoEntity> RetornaItensParaDANFE(OrdemServicoEntity Ordemservico, bool a_invertida)
         {
@@ -88,6 +87,8 @@ namespace Dalnovio.Feature.OrdemServico
             var conn = (NpgsqlConnection)SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().GetDBConnection();
             NpgsqlCommand cmd = new NpgsqlCommand();
             NpgsqlDataReader rdr = null;
+            try
+            {
 
             conn.Open();
 
@@ -182,6 +183,13 @@ namespace Dalnovio.Feature.OrdemServico
             rdr.Close();
 
             return ordensServicoObjetosServico;
+            }
+            finally
+            {
+                if (rdr != null) rdr.Dispose();
+                cmd.Dispose();
+                conn.Dispose();
+            }
         }
 
         /// <summary>
