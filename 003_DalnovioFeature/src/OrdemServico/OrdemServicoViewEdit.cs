@@ -181,10 +181,9 @@ namespace Dalnovio.Feature.OrdemServico
                     return;
 
                 Guid id = Guid.Empty;
-                // The clicked row is indexed straight into the bound list by RowHandle. This only
-                // lines up while the grid view keeps the list's order, with no sorting or
-                // filtering of its own.
-                ResumoOSEntity linha_resumo = ((List<ResumoOSEntity>)view_resumo.DataSource)[e.RowHandle];
+                // The clicked row is read from the grid view by RowHandle, so it follows the
+                // view's own sorting and filtering.
+                ResumoOSEntity linha_resumo = (ResumoOSEntity)view_resumo.GetRow(e.RowHandle);
                 switch (linha_resumo.tipo)
                 {
                     case TipoLinhaResumo.DocumentoFiscal:
@@ -973,7 +972,12 @@ namespace Dalnovio.Feature.OrdemServico
                 else
                     ativo = lista_equipamentos_disponiveis.Where(x => x.produto == item_ososo.produto_id).FirstOrDefault();
 
-                // If no free asset matches, ativo is null here and this line throws.
+                // If no free asset matches, the item is skipped and reported.
+                if (ativo == null)
+                {
+                    message += "Não foi encontrado equipamento disponível para um dos itens.\n";
+                    continue;
+                }
                 lista_id_ativos_preenchidos.Add(ativo.objetoservicobase);
                 lista_equipamentos_disponiveis.Remove(ativo);
 
@@ -1476,12 +1480,13 @@ namespace Dalnovio.Feature.OrdemServico
         private static APIResultSet AplicaAtivoItemOS(BaseAtivoEntity ativo, OrdemServicoObjetoServicoEntity osos)
         {
             OrdemServicoObjetoServicoAlterarAPI t_Alteracao = new OrdemServicoObjetoServicoAlterarAPI();
-            // Marks the item as confirmed (Sim) with the given asset. valor_frete is cast to
-            // decimal and throws if it is null.
+            // Marks the item as confirmed (Sim) with the given asset. valor_frete is sent only
+            // when it has a value.
             t_Alteracao.objetoservicobaseARetirar_id = osos.objetoservicobasearetirar_id.ToString();
             t_Alteracao.objetoservicobase_id = ativo.objetoservicobase.ToString();
             t_Alteracao.produto_id = ativo.produto.ToString();
-            t_Alteracao.valor_frete = (decimal)osos.valor_frete;
+            if (osos.valor_frete.HasValue)
+                t_Alteracao.valor_frete = osos.valor_frete.Value;
             t_Alteracao.observacao = osos.observacao;
             t_Alteracao.ordemservicoobjetoservico = osos.ordemservicoobjetoservico.ToString();
             t_Alteracao.ordemservicoobjetoservico_origem = osos.ordemservicoobjetoservico_origem.ToString();
