@@ -599,7 +599,7 @@ namespace Dalnovio.Feature.Participante
                 // Documento must have 11 characters for PessoaFisicaGeral and 14 for every other
                 // qualification, and the matching check digit test must pass. For example, an
                 // individual with a 14-character document fails on length before IsCpf is reached.
-                validator.Push(te_documento, p => ((p.Documento.Length != 14) && (p.qualificacao != Qualificacao.PessoaFisicaGeral)) ||
+                validator.Push(te_documento, p => (p.Documento == null) || ((p.Documento.Length != 14) && (p.qualificacao != Qualificacao.PessoaFisicaGeral)) ||
                                                     ((p.Documento.Length != 11) && (p.qualificacao == Qualificacao.PessoaFisicaGeral)) ||
                                                        ((p.Documento.Length == 14) && (p.qualificacao != Qualificacao.PessoaFisicaGeral) && !Dalnovio.Common.Utils.MiscelaniaValida.IsCnpj(p.Documento)) ||
                                                        ((p.Documento.Length == 11) && (p.qualificacao == Qualificacao.PessoaFisicaGeral) && !Dalnovio.Common.Utils.MiscelaniaValida.IsCpf(p.Documento)), "O documento é inválido");
