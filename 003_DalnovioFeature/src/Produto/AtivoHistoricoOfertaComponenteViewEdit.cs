@@ -95,14 +95,13 @@ namespace Dalnovio.Feature.Produto
             {
                 ComponenteEntity _componente = new ComponenteEntity();
                 YodaRepository<ItemEntity> itemRepository = new YodaRepository<ItemEntity>(false);
-                // RetriveOne can yield no item for the product. Here item.id is read later, inside
-                // the constraint lambda, so that case surfaces when the lookup refreshes, not
-                // here.
+                // RetriveOne can yield no item for the product. In that case the constraint
+                // filters by Guid.Empty, so no component matches.
                 var item = itemRepository.RetriveOne(x => x.produto == produto);
                 // The lambda captures this item, so every refresh filters by the item found for
                 // the current entity. A new item is looked up each time the current entity
                 // changes.
-                this.ComponenteLookup.PushConstraint("id_item", () => { return item.id; }, true);
+                this.ComponenteLookup.PushConstraint("id_item", () => { return item == null ? Guid.Empty : item.id; }, true);
                 // The refresh runs through UpdateUI on le_componente, so the lookup reloads on
                 // that control's context.
                 this.le_componente.UpdateUI(() =>
