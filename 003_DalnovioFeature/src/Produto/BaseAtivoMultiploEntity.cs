@@ -71,10 +71,10 @@ namespace Dalnovio.Feature.Produto
         public virtual LocalDeEstoqueEntity LocalDeEstoque { get; set; }
 
         // Every instance, including rows loaded from the database, takes the business group of the
-        // current session, so a session must be active whenever one is created.
+        // current session, or none when no group is selected.
         public BaseAtivoMultiploEntity()
         {
-            this.grupoempresarial_id = SimpleSingleton<SessionEntidadeEmpresarialSingleton>.GetInstance().GetCurrent().id;
+            this.grupoempresarial_id = SimpleSingleton<SessionEntidadeEmpresarialSingleton>.GetInstance().GetCurrent()?.id;
             
 
         }
