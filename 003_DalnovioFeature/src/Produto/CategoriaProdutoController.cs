@@ -90,15 +90,14 @@ namespace Dalnovio.Feature.Produto
 
         /// <summary>
         /// Walks up the ancestors of a_pai and returns true if any of them has a_filho as its
-        /// parent. If a_pai is not found while a_filho exists, l_pai is null and dereferencing it
-        /// throws.
+        /// parent. If a_pai or a_filho is not found, it returns false.
         /// </summary>
         public bool VerificaExisteRelacao(Guid a_filho, Guid a_pai)
         {
             CategoriaProdutoEntity l_filho = RetriveOne(x => x.categoriadeproduto == a_filho);
             CategoriaProdutoEntity l_pai = RetriveOne(x => x.categoriadeproduto == a_pai);
 
-            if (l_filho != null)
+            if (l_filho != null && l_pai != null)
             {
                 // The loop stops at the first category that has no parent, so the root's own
                 // parent is never compared.
