@@ -95,7 +95,7 @@ namespace Dalnovio.Feature.Produto
                 .GetRow()
                         .NewItem(ck_sugerir_prefixo, 1, 4).SetItemText("Sugerir prefixo no código do produto", true)
                         .BackToRow()
-                        .NewItem(te_prefixo_codigo_produto, 1, 4).NoSpacing()
+                        .NewItem(te_prefixo_codigo_produto, 5, 8).NoSpacing()
                         .BackToRow()
                 .BackToLayoutControl()
                 .Build();
@@ -197,8 +197,8 @@ namespace Dalnovio.Feature.Produto
                 l_validacoes.Push(te_descricao, x => x.descricao == null || x.descricao == String.Empty, "A descrição é obrigatória");
                 // A category cannot be its own parent. The check is skipped when no parent is set.
                 l_validacoes.Push(le_categoriaprodutosuperior, x => x.categoriasuperior != null && x.categoriadeproduto == x.categoriasuperior, "Náo é permitido cadastrar uma categoria como pai dela mesma");
-                // With prefix suggestion on, the prefix must not be an empty string.
-                l_validacoes.Push(te_prefixo_codigo_produto, x => x.completarcodigoproduto && x.sigla == "", "Preencha o prefixo para os códigos dos produtos");
+                // With prefix suggestion on, the prefix must not be null or an empty string.
+                l_validacoes.Push(te_prefixo_codigo_produto, x => x.completarcodigoproduto && String.IsNullOrEmpty(x.sigla), "Preencha o prefixo para os códigos dos produtos");
             }
 
             return l_validacoes;
