@@ -9,12 +9,21 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.Produto
 {
     /// <summary>
-    /// CRUD for component groups. Only Update checks the Produto edit permission.
+    /// CRUD for component groups. Insert, Update and Delete check the Produto create, edit and delete
+    /// permissions.
     /// </summary>
     public class GrupoComponenteController : YodaController<GrupoComponenteEntity>
     {
         public APIResultSet Insert(GrupoComponenteEntity a_entity)
         {
+            if (!new AcessoPerfilUsuarioController().TemPermissao(
+                ModuloAcessoPerfilUsuario.Produtos,
+                OperacaoAcessoPerfilUsuario.Criar,
+                false))
+            {
+                return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
+            }
+
             using (APIController l_control = new APIController())
             {
                 return l_control.ExecuteAPI(a_entity.ParserToGrupoComponenteNovoAPI());
@@ -44,6 +53,14 @@ namespace Dalnovio.Feature.Produto
 
         public APIResultSet Delete(GrupoComponenteEntity a_entity)
         {
+            if (!new AcessoPerfilUsuarioController().TemPermissao(
+                ModuloAcessoPerfilUsuario.Produtos,
+                OperacaoAcessoPerfilUsuario.Excluir,
+                false))
+            {
+                return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
+            }
+
             using (APIController l_control = new APIController())
             {
                 return l_control.ExecuteAPI(a_entity.ParserToGrupoComponenteExcluirAPI());
