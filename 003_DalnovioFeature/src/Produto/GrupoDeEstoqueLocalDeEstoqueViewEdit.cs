@@ -142,13 +142,12 @@ namespace Dalnovio.Feature.Produto
                 // and the establishment are read from it by column name.
                 int l_idx = li_edit.Properties.View.FocusedRowHandle;
                 object l_object = li_edit.Properties.View.GetRowCellValue(l_idx, "localdeestoque");
-                // The unboxing cast requires the "localdeestoque" and "estabelecimento" columns to
-                // hold Guid values.
+                // The unboxing cast requires the "localdeestoque" column to hold Guid values.
                 localdeestoqueselecionado = (Guid)l_object;
 
 
                 object l_object2 = li_edit.Properties.View.GetRowCellValue(l_idx, "estabelecimento");
-                estabelecimentoselecionado = (Guid)l_object2;
+                estabelecimentoselecionado = l_object2 is Guid ? (Guid)l_object2 : Guid.Empty;
             }
         }
     }
