@@ -185,6 +185,8 @@ namespace Dalnovio.Feature.Produto
         /// </summary>
         private void RetornaBrowser()
         {
+            if (rd_agrupador.SelectedIndex < 0)
+                return;
 
             if (browserGenerico != null)
             {
