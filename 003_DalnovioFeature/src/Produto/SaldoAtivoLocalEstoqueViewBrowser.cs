@@ -71,8 +71,8 @@ namespace Dalnovio.Feature.Produto
 
         public override void Init()
         {
-            // The inner catch handles ArgumentException first; any other exception reaches the
-            // generic message below.
+            // The inner catch handles ArgumentException first; any other exception, or a key with
+            // no matching equipment, reaches the generic message below.
             try
             {
                 try
@@ -82,7 +82,10 @@ namespace Dalnovio.Feature.Produto
                 {
                     // A duplicate key during loading is reported with the equipment details found
                     // for that key.
-                    GUI.ErrorMessage(MsgAtivoInconsistente(GetInfoAtivo(e)));
+                    BaseAtivoController.InfoAtivo t_info = GetInfoAtivo(e);
+                    if (t_info == null)
+                        throw;
+                    GUI.ErrorMessage(MsgAtivoInconsistente(t_info));
                 }
             }
             catch (Exception ex)
