@@ -14,6 +14,7 @@ namespace Dalnovio.Feature.Relatorios
     {
         private List<LayoutEtiquetaEntity> listEtiqueta;
         private ConfiguracaoEntity Current { get; set; }
+        private bool configuracaoNova;
         protected TableLayoutControlDesigner LayoutViewEdit { get; set; }
         private DevExpress.XtraEditors.SearchLookUpEdit le_etiquetavolume { get; set; }
         private DevExpress.XtraEditors.SimpleButton btn_manutencaocodigobarra { get; set; }
@@ -35,6 +36,7 @@ namespace Dalnovio.Feature.Relatorios
                 this.Current.aplicacao = 6;
                 this.Current.campo = 999;
                 this.Current.configuracao = Guid.NewGuid();
+                this.configuracaoNova = true;
             }
             else
             {
@@ -75,7 +77,17 @@ namespace Dalnovio.Feature.Relatorios
             {
                 using (var _repository = new Dalnovio.Feature.Configuracoes.ConfiguracoesController())
                 {
-                    _repository.GetRepository().Insert(Current);
+                    if (configuracaoNova)
+                    {
+                        _repository.GetRepository().Insert(Current);
+                        configuracaoNova = false;
+                    }
+                    else
+                    {
+                        var repositorio = _repository.GetRepository();
+                        repositorio.Entry(Current).State = System.Data.Entity.EntityState.Modified;
+                        repositorio.SaveChanges();
+                    }
                 }
             }
             catch (Exception)
