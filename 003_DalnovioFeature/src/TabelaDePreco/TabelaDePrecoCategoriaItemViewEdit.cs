@@ -125,7 +125,7 @@ namespace Dalnovio.Feature.TabelaDePreco
             if (a_autoSaveAction != YodaViewAutoSaveRule.Delete)
             {
                 // Both null and Guid.Empty count as no category chosen.
-                validator.Push(le_categoria, x => x.Categoria.categoriadeproduto == null || x.Categoria.categoriadeproduto == Guid.Empty, "A categoria é obrigatória");
+                validator.Push(le_categoria, x => x.Categoria == null || x.Categoria.categoriadeproduto == null || x.Categoria.categoriadeproduto == Guid.Empty, "A categoria é obrigatória");
                 // Zero and negative values are rejected. For example, 0.00 fails and 0.01 passes.
                 validator.Push(ce_valor, x => x.valor <= 0, "O valor é obrigatório");
             }
