@@ -200,8 +200,8 @@ namespace Dalnovio.Feature.TabelaDePreco
             {
                 bool achouItemSelecionado = false;
 
-                // Every node's shown value is copied to valor_locacao_novo, including unselected
-                // rows, whose values did not follow the percentage.
+                // Selected rows copy their shown value to valor_locacao_novo; unselected rows keep
+                // their stored price.
                 foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node in this.tl_itens.Nodes)
                 {
                     if ((bool)node.GetValue(columnSelecionado))
@@ -210,7 +210,7 @@ namespace Dalnovio.Feature.TabelaDePreco
                     }
 
                     TabelaDePrecoItemEntity obj = (TabelaDePrecoItemEntity)node.Tag;
-                    obj.valor_locacao_novo = (decimal)node.GetValue(columnValor);
+                    obj.valor_locacao_novo = (bool)node.GetValue(columnSelecionado) ? (decimal)node.GetValue(columnValor) : obj.valor_locacao;
                 }
                 TabelaDePrecoVersaoEntity v = a_sender as TabelaDePrecoVersaoEntity;
                 // The version always receives the full item list; the rows' selection state is not
