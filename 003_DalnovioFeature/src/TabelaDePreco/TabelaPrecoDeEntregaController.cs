@@ -11,12 +11,16 @@ using System.Windows.Forms;
 namespace Dalnovio.Feature.TabelaDePreco
 {
     /// <summary>
-    /// Only Update checks the edit permission. Insert and Delete skip it.
+    /// Insert, Update and Delete check the create, edit and delete permissions.
     /// </summary>
     public class TabelaPrecoDeEntregaController : YodaController<TabelaPrecoDeEntregaEntity>
     {
         public APIResultSet Insert(TabelaPrecoDeEntregaEntity a_entity)
         {
+            if (!new AcessoPerfilUsuarioController().TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Criar))
+            {
+                return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
+            }
             using (APIController controller = new APIController())
             {
                 return controller.ExecuteAPI(a_entity.ParserToTabelaPrecoDeEntregaNovoAPI());
@@ -43,6 +47,10 @@ namespace Dalnovio.Feature.TabelaDePreco
 
         public APIResultSet Delete(TabelaPrecoDeEntregaEntity a_entity)
         {
+            if (!new AcessoPerfilUsuarioController().TemPermissao(ModuloAcessoPerfilUsuario.Pedidos, OperacaoAcessoPerfilUsuario.Excluir))
+            {
+                return AcessoPerfilUsuarioController.MensagemEdicaoAPI();
+            }
             using (APIController controller = new APIController())
             {
                 return controller.ExecuteAPI(a_entity.ParserToTabelaPrecoDeEntregaExcluirAPI());
