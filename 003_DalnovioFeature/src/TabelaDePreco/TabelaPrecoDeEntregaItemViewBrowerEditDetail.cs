@@ -28,7 +28,7 @@ namespace Dalnovio.Feature.TabelaDePreco
         {
             base.RegisterRequestsActions();
 
-            base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => new TabelaPrecoDeEntregaItemProdutoController().Delete((a_sender as TabelaPrecoDeEntregaItemProdutoEntity)))
+            base.RegisterRequestEvent(new YodaViewAutoSaveAction(a_sender => new TabelaPrecoDeEntregaItemController().Delete((a_sender as TabelaPrecoDeEntregaItemEntity)))
                                   , YodaViewAutoSaveRule.Delete);
         }
 
