@@ -199,8 +199,8 @@ namespace Dalnovio.Feature.Veiculo
                 
                 validator.Push(this.te_placa, x => x.placa == null || x.placa == string.Empty, "A Placa é obrigatória");
                 
-                // A null year makes x.ano <= 0 false, so a null ano does not raise this message.
-                validator.Push(this.se_ano, x => x.ano <= 0, "O ano é obrigatório");
+                // A null year makes x.ano <= 0 false, so null is checked explicitly as well.
+                validator.Push(this.se_ano, x => x.ano == null || x.ano <= 0, "O ano é obrigatório");
                 
                 validator.Push(this.te_modelo, x => x.modelo == null || x.modelo == string.Empty, "O modelo é obrigatório");
 
