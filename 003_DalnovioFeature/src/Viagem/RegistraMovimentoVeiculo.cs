@@ -100,9 +100,12 @@ namespace Dalnovio.Feature.Viagem
         {
             if (e.Alt && (e.KeyCode == Keys.R))
             {
-                // Alt+R calls RegistrarMovimento even while the register button is disabled,
-                // unlike the Enter key handler below.
-                RegistrarMovimento(null,null);
+                // Alt+R calls RegistrarMovimento only when the register button is enabled,
+                // like the Enter key handler below.
+                if (btn_registar.Enabled)
+                {
+                    RegistrarMovimento(null,null);
+                }
             }
             else if (e.Alt && (e.KeyCode == Keys.C))
             {
@@ -139,6 +142,11 @@ namespace Dalnovio.Feature.Viagem
         private void RegistrarMovimento(object sender, EventArgs e)
         {            
             var id_veiculo = ((VeiculoEntity)VeiculoViewLookup.GetCurrent()).veiculo;
+            if (!(de_dataHora.EditValue is DateTime))
+            {
+                GUI.AlertMessage("Informe a data e hora do movimento");
+                return;
+            }
             DateTime data = (DateTime)de_dataHora.EditValue;
                         
             // A vehicle can never get two exits or two entries in a row.
@@ -149,8 +157,17 @@ namespace Dalnovio.Feature.Viagem
             }
             APIResultSet resultset = new APIResultSet();
             // An exception thrown here, including the one for more than one matching trip, is
-            // outside the try block below and is not caught in this method.
-            var viagem_id = RecuperaUltimaViagemAberta(resultset, id_veiculo);
+            // shown as a message and leaves the dialog open.
+            ViagemEntity viagem_id;
+            try
+            {
+                viagem_id = RecuperaUltimaViagemAberta(resultset, id_veiculo);
+            }
+            catch (Exception error)
+            {
+                GUI.ErrorMessage(error.Message);
+                return;
+            }
 
             if(resultset.HasError())
             {
