@@ -16,8 +16,8 @@ namespace Dalnovio.Feature.Viagem
         private ViagemAtivoBaseEntity ViagemAtivo { get; set; }
         private ProdutoViewLookup ProdutoLookup { get; set; }
         /// <summary>
-        /// Keeps the last non-null value seen in OnChangedCurrent. When the current entity has
-        /// none, the previous entity's value stays here and is still used by the equipment filter.
+        /// Holds the current entity's value, set in OnChangedCurrent. When the current entity has
+        /// none, this is Guid.Empty and the equipment filter uses that.
         /// </summary>
         private Guid objetoservicobase { get; set; }
         private BaseAtivoViewLookup AtivoLookup { get; set; }
@@ -103,6 +103,10 @@ namespace Dalnovio.Feature.Viagem
             if (entity.objetoservicobase != null)
             {
                 this.objetoservicobase = entity.objetoservicobase.Value;
+            }
+            else
+            {
+                this.objetoservicobase = Guid.Empty;
             }
             EventProdutoOnChanged(produtoEntity);
         }
