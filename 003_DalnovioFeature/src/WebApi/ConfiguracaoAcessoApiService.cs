@@ -177,6 +177,8 @@ namespace Dalnovio.Feature.WebApi
             ConfiguracaoAcessoEntity acesso = null;
             NpgsqlCommand command = new NpgsqlCommand();
 
+            try
+            {
             conn.Open();
 
             Guid idusuarioguid;
@@ -200,6 +202,7 @@ namespace Dalnovio.Feature.WebApi
                                from ns.configuracaoacessoapi api
                                where api.idusuario = @idusuario and tenant > 0";
 
+                command.Dispose();
                 command = new NpgsqlCommand(sql, conn);
                 command.Parameters.AddWithValue("@idusuario", idusuarioguid);
 
@@ -231,6 +234,7 @@ namespace Dalnovio.Feature.WebApi
             // last.
             String sql2 = @"select api.username, api.password, api.tenant from ns.configuracaoacessoapi api where tenant > 0";
 
+            command.Dispose();
             command = new NpgsqlCommand(sql2, conn);
 
             using (var reader = command.ExecuteReader())
@@ -252,6 +256,12 @@ namespace Dalnovio.Feature.WebApi
 
             GUI.AlertMessage("Não foi encontrada Configuração de acesso a API");
             throw new AcessoNaoCadastratoWebApiException();
+            }
+            finally
+            {
+                command.Dispose();
+                conn.Close();
+            }
         }
     }
 
