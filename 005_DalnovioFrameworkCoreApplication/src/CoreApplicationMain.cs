@@ -42,6 +42,8 @@ namespace Dalnovio.Framework.CoreApplication
             }
 
             DisableEnableControls();
+            if (SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User != null)
+                DisableEnableControls2();
             RefreshStatusBar();
             CloseChildForms();
         }
