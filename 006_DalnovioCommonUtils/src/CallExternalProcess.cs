@@ -40,9 +40,9 @@ namespace Dalnovio.Common.Utils
             const String _accessFile = @"ImpCNPJWeb.exe";
             String _exeFile = ApplicationPath + _accessFile;
             // Quotes are removed from the argument so it stays a single quoted parameter. The
-            // output folder is passed without quotes, so a temp path with spaces splits into more
-            // arguments.
-            String _args = GetSenhaDoDia() + " \"" + (a_argument ?? String.Empty).Replace("\"", String.Empty) + "\" " + Dalnovio.Common.Utils.source.Miscelania.fileutils.FileUtils.TempPath + _dir;
+            // output folder is quoted as well, with its trailing backslash doubled so the closing
+            // quote still ends the parameter.
+            String _args = GetSenhaDoDia() + " \"" + (a_argument ?? String.Empty).Replace("\"", String.Empty) + "\" \"" + Dalnovio.Common.Utils.source.Miscelania.fileutils.FileUtils.TempPath + _dir + "\\\"";
 
             // This checks the path under the app directory, but with UseShellExecute off the bare
             // FileName below is resolved through the normal search path.
