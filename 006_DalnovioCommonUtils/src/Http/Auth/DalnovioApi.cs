@@ -11,6 +11,7 @@ namespace Dalnovio.Common.Utils.Http.Auth
     {
         protected string User;
         protected string Password;
+        private readonly object _tokenLock = new object();
 
         protected DalnovioApi(string baseUrl) : base(baseUrl)
         {
@@ -19,14 +20,17 @@ namespace Dalnovio.Common.Utils.Http.Auth
 
         public override string GetToken(string user, string password)
         {
-            // These fields are shared by the singleton, so concurrent calls with different users
-            // can mix up credentials.
-            User = user;
-            Password = password;
+            // These fields are shared by the singleton, so calls are serialized to keep each
+            // user's credentials together until the token is requested.
+            lock (_tokenLock)
+            {
+                User = user;
+                Password = password;
 
-            var response = RequestToken<RequestTokenResponse>("auth/realms/master/protocol/openid-connect/token");
+                var response = RequestToken<RequestTokenResponse>("auth/realms/master/protocol/openid-connect/token");
 
-            return response.access_token;
+                return response.access_token;
+            }
         }
 
         protected override FormUrlEncodedContent CreateEncodedContent()
