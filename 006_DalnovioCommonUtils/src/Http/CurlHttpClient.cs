@@ -113,6 +113,18 @@ namespace Dalnovio.Common.Utils.Http
             return args;
         }
 
+        // Writes the Authorization header to a temporary file that curl reads through -H @file
+        private static string AddBearerFileIfAny(string args, string token, out string headerFile)
+        {
+            headerFile = null;
+            if (string.IsNullOrWhiteSpace(token))
+                return args;
+
+            headerFile = Path.GetTempFileName();
+            File.WriteAllText(headerFile, "Authorization: Bearer " + token);
+            return args + $"-H @\"{headerFile}\" ";
+        }
+
         // Oculta o token nos argumentos exibidos
         private static string MaskToken(string args, string token)
         {
@@ -128,6 +140,7 @@ namespace Dalnovio.Common.Utils.Http
             // The body goes through a temporary file, so its size and quotes do not affect the
             // command line.
             File.WriteAllText(tempFile, jsonBody);
+            string headerFile = null;
 
             try
             {
@@ -136,9 +149,9 @@ namespace Dalnovio.Common.Utils.Http
                 // Headers
                 args = AddHeader(args, "Content-Type", "application/json");
                 args = AddHeader(args, "Accept", "application/json");
-                // The token is masked only in the printed arguments; it is still passed to the
-                // process command line.
-                args = AddBearerIfAny(args, token);
+                // The token is read by curl from a temporary header file, not from the process
+                // command line.
+                args = AddBearerFileIfAny(args, token, out headerFile);
 
                 // Body e URL
                 args += $"--data-binary @\"{tempFile}\" \"{EscapeArg(url)}\" -w \"\\n__HTTP_STATUS__:%{{http_code}}\"";
@@ -158,6 +171,7 @@ namespace Dalnovio.Common.Utils.Http
                 // Failures while deleting the temporary file are ignored so they do not replace
                 // the result or the original exception.
                 try { File.Delete(tempFile); } catch { }
+                if (headerFile != null) try { File.Delete(headerFile); } catch { }
             }
         }
 
@@ -166,6 +180,7 @@ namespace Dalnovio.Common.Utils.Http
         {
             string tempFile = Path.GetTempFileName();
             File.WriteAllText(tempFile, formData ?? string.Empty);
+            string headerFile = null;
 
             try
             {
@@ -173,7 +188,7 @@ namespace Dalnovio.Common.Utils.Http
 
                 args = AddHeader(args, "Content-Type", "application/x-www-form-urlencoded");
                 args = AddHeader(args, "Accept", "application/json");
-                args = AddBearerIfAny(args, token);
+                args = AddBearerFileIfAny(args, token, out headerFile);
 
                 args += $"--data-binary @\"{tempFile}\" \"{EscapeArg(url)}\" -w \"\\n__HTTP_STATUS__:%{{http_code}}\"";
 
@@ -190,6 +205,7 @@ namespace Dalnovio.Common.Utils.Http
             {
                 // The temporary file is removed even when curl fails.
                 try { File.Delete(tempFile); } catch { }
+                if (headerFile != null) try { File.Delete(headerFile); } catch { }
             }
         }
 
