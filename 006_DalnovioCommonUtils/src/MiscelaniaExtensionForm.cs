@@ -47,9 +47,9 @@ namespace Dalnovio.Common.Utils
 				return;
 			}
 
-			// a_maximizeBox goes into the a_maximizeBox_state position, so it maximizes the window
-			// rather than showing the maximize button.
-			CallForm<T>(_form, a_maximizeBox);
+			// a_maximizeBox goes into the a_maximizeBox position, so it shows the maximize button
+			// rather than maximizing the window.
+			CallForm<T>(_form, a_maximizeBox: a_maximizeBox);
 		}
 
 		/// <summary>
@@ -186,8 +186,8 @@ namespace Dalnovio.Common.Utils
 				this.Controls.Add(bar);
 
 				// The work starts in Shown so the window is visible first. It runs on the UI
-				// thread, so the window does not respond until the work finishes, and an exception
-				// skips EndWaitCursor and Close.
+				// thread, so the window does not respond until the work finishes; EndWaitCursor and
+				// Close run even if an exception is thrown.
 				this.Shown += new EventHandler((sender, e) =>
 				{
 					lbl.Size = new Size(this.Width - 48, 16);
@@ -196,6 +196,8 @@ namespace Dalnovio.Common.Utils
 
 					GUI.InitWaitCursor();
 
+					try
+					{
 					if (willActOnList)
 					{
 						lbl.Text = description;
@@ -222,8 +224,12 @@ namespace Dalnovio.Common.Utils
 						});
 					}
 
-					GUI.EndWaitCursor();
-					this.Close();
+					}
+					finally
+					{
+						GUI.EndWaitCursor();
+						this.Close();
+					}
 				});
 			} // End of ProgBar<T>.ProgBar()
 
