@@ -116,8 +116,8 @@ namespace Dalnovio.Common.Utils
             // Verifica o tamanho
             if (cpf.Length != 11)
             {
-                // Non-digit characters of the right length are not rejected here; Int32.Parse
-                // throws a FormatException on them instead.
+                // Non-digit characters of the right length are not rejected here; the digit
+                // loop below rejects them instead.
                 return false;
             }
 
@@ -137,6 +137,7 @@ namespace Dalnovio.Common.Utils
             for (int i = 0; i < 9; i++)
             {
                 // Multiplica cada dígito pelo seu multiplicador
+                if (cpfInicial[i] < '0' || cpfInicial[i] > '9') return false;
                 soma += Int32.Parse(cpfInicial[i].ToString()) * multiplicadores1[i];
             }
 
