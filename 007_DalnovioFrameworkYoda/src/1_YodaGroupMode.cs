@@ -41,8 +41,11 @@ namespace Dalnovio.Framework.Yoda
                 _where2 = _where2 + (_where2 == String.Empty ? String.Format(_where3, _filter.Id.ToString()) : " OR " + String.Format(_where3, _filter.Id.ToString()));
             }
 
+            if (_where2 == String.Empty)
+                return String.Empty;
+
             if (this.TipoConjunto == YodaTipoConjunto.Cliente)
-                _where2 = _where2 + " AND clienteativado = 1 ";
+                _where2 = "(" + _where2 + ") AND clienteativado = 1 ";
 
             return String.Format(_where, GetTableName(), this.Field, _where2);
         }
