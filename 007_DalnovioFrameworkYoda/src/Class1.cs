@@ -86,7 +86,8 @@ namespace Dalnovio.Framework.Yoda
             // DataSource.GetCurrent returns the selected entity; GetIndexByKeyValue gives a
             // negative index when the key is not loaded.
             var bs = Lookup.Properties.DataSource as BindingSource;
-            bs.Position = Lookup.Properties.GetIndexByKeyValue(Lookup.EditValue);
+            var index = Lookup.Properties.GetIndexByKeyValue(Lookup.EditValue);
+            if (index >= 0) bs.Position = index;
 
             UpdateTextEdit();
             // A null sender marks an internal call from SetCurrent or EventClosed, which does not
@@ -152,9 +153,8 @@ namespace Dalnovio.Framework.Yoda
     */
         private void EventValueChanging(object sender, ChangingEventArgs e)
         {
-            // EventBeforePopup sets PopupShown, and the first EditValueChanging after the popup
-            // opens is skipped once; this keeps the clearing of the find box in EventBeforePopup
-            // from starting an empty search.
+            // PopupShown is set only while EventBeforePopup runs, so a change raised by its
+            // clearing of the find box is skipped and starts no empty search.
             if (PopupShown)
             {
                 PopupShown = false;
@@ -225,8 +225,8 @@ namespace Dalnovio.Framework.Yoda
             // form plus its height.
             c.Location = new Point(p.X, p.Y + Lookup.Height);
 
-            // PopupConfigured is only ever set to false in the constructor, so this block runs,
-            // and adds another EditValueChanging handler to the find box, on every popup.
+            // PopupConfigured is set once the EditValueChanging handler is attached to the find
+            // box, so this block runs until then.
             if (!this.PopupConfigured)
             {
                 // "teFind" and "btFind" are the names looked up in the popup's controls; the find
@@ -252,6 +252,7 @@ namespace Dalnovio.Framework.Yoda
                                 (layoutControl.GetItemByControl(control).Control as TextEdit).Properties.ShowNullValuePromptWhenFocused = true;
                                 (layoutControl.GetItemByControl(control).Control as TextEdit).Properties.NullValuePromptShowForEmptyValue = true;
                                 (layoutControl.GetItemByControl(control).Control as TextEdit).EditValueChanging += (s, ev) => EventValueChanging(s, ev);
+                                this.PopupConfigured = true;
                             }
                             else
                             {
@@ -262,6 +263,8 @@ namespace Dalnovio.Framework.Yoda
                 }
 
             }
+
+            this.PopupShown = false;
         }
 
         /* YodaViewLookup<Entity>
