@@ -34,13 +34,14 @@ namespace Dalnovio.Framework.Yoda.Util
         }
 
         /// <summary>
-        /// When the current handler is removed, the current id moves to the last key before the
-        /// removal, which can be the same id.
+        /// When the current handler is removed, the current id moves to the last remaining key, or
+        /// to Guid.Empty when none remain.
         /// </summary>
         public Boolean RemoveErrorHandler(Guid id)
         {
+            Boolean removed = this.GetErrorHandlers().Remove(id);
             if (this.CurrentErrorHandler == id) this.CurrentErrorHandler = this.GetErrorHandlers().Keys.DefaultIfEmpty(Guid.Empty).Last();
-            return this.ErrorHandlers.Remove(id);
+            return removed;
         }
 
         public Boolean SetCurrentErrorHandler(Guid id)
