@@ -35,9 +35,8 @@ namespace Dalnovio.Framework.Yoda
 
         public void ChangeCurrent(Entity a_entity)
         {
-            // Cache holds only the last page or the new record, so this finds the entity only if
-            // it came in with the latest fetch; otherwise the position is -1.
-            Position = Cache.IndexOf(a_entity);
+            // The position is looked up in the bound list; an entity not loaded yet gives -1.
+            Position = ((List<Entity>)DataSource).IndexOf(a_entity);
         }
 
         public Entity Actual()
@@ -162,6 +161,7 @@ namespace Dalnovio.Framework.Yoda
         {
             ((List<Entity>)DataSource).Remove(a_entity);
             Cache.Remove(a_entity);
+            Cache = new List<Entity>();
             Update();
         }
 
