@@ -46,11 +46,11 @@ namespace Dalnovio.Framework.Yoda
 
             if (a_dataType == YodaDataType.TextFormatedHTML)
             {
-                HTML = string.Format(HTML, a_value.ToString());
+                HTML = string.Format(HTML, System.Net.WebUtility.HtmlEncode(a_value.ToString()));
             }
             else
             {
-                HTML = string.Format(HTML, a_field, a_value.ToString());
+                HTML = string.Format(HTML, a_field, System.Net.WebUtility.HtmlEncode(a_value.ToString()));
             }
 
             return HTML;

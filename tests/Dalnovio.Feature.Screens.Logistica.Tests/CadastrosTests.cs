@@ -43,7 +43,7 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             var servico = new ServicoTecnicoEntity { servicotecnico = Guid.NewGuid(), codigo = Tela.Codigo("ST"), descricao = "Troca de rodízios", valor = 80 };
             Ok(controller.Insert(servico));
             var linha = Tela.Linhas(Tela.Abre("Logística", "Ordem de Serviço", "Serviço Técnico")).Single(l => l.Contains(servico.codigo));
-            Assert.Contains("Troca de rodízios", linha);
+            Assert.Contains(System.Net.WebUtility.HtmlEncode("Troca de rodízios"), linha);
             Assert.Equal("Já existe um serviço técnico com o código " + servico.codigo,
                 controller.Insert(new ServicoTecnicoEntity { servicotecnico = Guid.NewGuid(), codigo = servico.codigo, descricao = "Outro" }).Mensagem);
             servico.valor = 95.5;
