@@ -289,12 +289,11 @@ namespace Dalnovio.Framework.Yoda
                 Type _sub_class = a_entity.GetType().GetProperty(_split[0]).PropertyType;
                 // Display text is resolved on a fresh instance of each navigation type. Attributes
                 // live on the type, so null navigation values on the real entity do not matter at
-                // the first step. The walk through deeper steps still reads _foreign_entity, which
-                // must be non-null.
+                // any step. Deeper steps take their types from _sub_class.
                 object _foreign_entity_empty = Activator.CreateInstance(_sub_class);
                 for (Int32 i = 1; i < _split.Length - 1; i++)
                 {
-                    _sub_class = _foreign_entity.GetType().GetProperty(_split[i]).PropertyType;
+                    _sub_class = _sub_class.GetProperty(_split[i]).PropertyType;
                     _foreign_entity_empty = Activator.CreateInstance(_sub_class);
                     _foreign_entity = GetPropertyValue(_foreign_entity, _split[i]) as YodaEntity;
                 }
@@ -723,11 +722,11 @@ namespace Dalnovio.Framework.Yoda
                         #region Foreign Keys
                         Int32 i = 2;
                         Boolean _find = false;
-                        // Scans aliases t2, t3, ... until one matches the column name. The loop
-                        // stops only on a match, so a column outside t1 with no matching alias
-                        // never ends. Contains also matches "t2." inside "t12.", so the lowest
-                        // matching number wins.
-                        while (!_find)
+                        // Scans aliases t2, t3, ... up to the last join alias until one matches the
+                        // column name. A column outside t1 with no matching alias is skipped.
+                        // Contains also matches "t2." inside "t12.", so the lowest matching number
+                        // wins.
+                        while (!_find && i <= a_dto.Joins.Count + 1)
                         {
                             String _alias = String.Format("t{0}.", i.ToString());
                             String AliasWihoutDotStr = String.Format("t{0}", i.ToString());
