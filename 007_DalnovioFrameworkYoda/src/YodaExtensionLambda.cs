@@ -93,15 +93,16 @@ namespace Dalnovio.Framework.Yoda
         }
 
         /// <summary>
-        /// Keyset-style paging condition built from the sort fields in key order. The first field
-        /// is Or-ed onto the False seed, and later fields are And-ed on. The result is (false ||
-        /// c1) &amp;&amp; c2 &amp;&amp; ..., which means every sort field must pass its own
-        /// comparison.
+        /// Keyset-style paging condition built from the sort fields in key order. Each field's
+        /// comparison is And-ed with equality on all earlier fields and Or-ed onto the False seed.
+        /// The result is false || c1 || (e1 &amp;&amp; c2) || ..., so a row passes when it is
+        /// equal on the leading fields and sorts after on the next one.
         /// </summary>
         public static Expression<Func<Entity, bool>> LoadFilterForPagination<Entity>(this Entity a_entity, Dictionary<int, Tuple<string, YodaViewOrderByDirection>> a_fields)
         {
             // An empty dictionary leaves the False seed, so the returned predicate matches no row.
             var predicate = PredicateBuilder.False<Entity>();
+            var equalPrefix = PredicateBuilder.True<Entity>();
 
             int i = 0;
 
@@ -113,9 +114,10 @@ namespace Dalnovio.Framework.Yoda
                 }
                 else
                 {
-                    predicate = predicate.And(a_entity.GetCondition(item.Value.Item1, item.Value.Item2 == YodaViewOrderByDirection.Asc ? 1 : -1));
+                    predicate = predicate.Or(equalPrefix.And(a_entity.GetCondition(item.Value.Item1, item.Value.Item2 == YodaViewOrderByDirection.Asc ? 1 : -1)));
                 }
 
+                equalPrefix = equalPrefix.And(a_entity.GetCondition(item.Value.Item1, 0));
                 i++;
             }
 
@@ -165,7 +167,7 @@ namespace Dalnovio.Framework.Yoda
                 } else if (item.Item2 == typeof(bool) || item.Item2 == typeof(bool?)) {
 
                     ConditionalExpression methodCompare = Expression.Condition(
-                        Expression.Equal(item.Item1, Expression.Constant(true)),
+                        Expression.Equal(item.Item1, Expression.Constant(true, item.Item2)),
                         Expression.Constant("sim"),
                         Expression.Constant("não"),
                         typeof(string)
@@ -212,11 +214,10 @@ namespace Dalnovio.Framework.Yoda
                     string aux = a_text;
                     // Converts the typed number to dot-decimal form. For example, "1.234,5"
                     // becomes "1234.5": the comma is parked as "_", thousands dots are dropped,
-                    // and then "_" becomes ".". This replaces searchConstant for this and every
-                    // later field in the loop.
+                    // and then "_" becomes ".". The reformatted text is used for this field only.
                     aux = aux.Replace(",", "_").Replace(".", "").Replace("_", ".");
 
-                    searchConstant = Expression.Constant("%" + aux + "%");
+                    ConstantExpression decimalSearchConstant = Expression.Constant("%" + aux + "%");
 
                     MethodInfo methodToChar = typeof(NpgsqlTypeFunctions).GetMethod("ToChar", new Type[] { typeof(decimal?), typeof(string) });
                     MethodInfo methodTrim = typeof(NpgsqlTypeFunctions).GetMethod("Trim", new Type[] { typeof(string) });
@@ -229,7 +230,7 @@ namespace Dalnovio.Framework.Yoda
                     // as "12.5" and matches a search for "12,5".
                     callToChar = Expression.Call(methodRTrim, callToChar,Expression.Constant("0"));
 
-                    MethodCallExpression callMethodILike = Expression.Call(null, methodILike, callToChar, searchConstant);
+                    MethodCallExpression callMethodILike = Expression.Call(null, methodILike, callToChar, decimalSearchConstant);
 
                     Expression<Func<Entity, bool>> predicateItem = Expression.Lambda<Func<Entity, bool>>(callMethodILike, pe);
 
