@@ -62,7 +62,7 @@ namespace Dalnovio.Framework.Yoda
                 }
             }
 
-            return aux.ToList();
+            return aux == null ? a_source.ToList() : aux.ToList();
         }
 
         public static IOrderedQueryable<T> ApplyOrder<T>(IQueryable<T> a_source, string a_property, string a_methodName)
