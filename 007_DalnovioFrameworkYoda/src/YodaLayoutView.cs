@@ -42,8 +42,11 @@ namespace Dalnovio.Framework.Yoda
                 MainForm.WindowState = FormWindowState.Maximized;
                 if (a_parent is Form)
                     MainForm.MdiParent = (Form)a_parent;
-                else
+                else if (a_parent != null)
+                {
+                    MainForm.TopLevel = false;
                     MainForm.Parent = a_parent;
+                }
                 MainForm.Show();
             }
         }
