@@ -206,6 +206,9 @@ namespace Dalnovio.Framework.Yoda
                 String Fields = String.Empty;
                 String Values = String.Empty;
                 YodaViewOrderByDirection Direction = YodaViewOrderByDirection.Asc;
+                String Clauses = String.Empty;
+                String Prefix = String.Empty;
+                Boolean Mixed = false;
 
                 //Percorre as colunas de ordenação para ter os valores da comparação da paginação
                 foreach (KeyValuePair<int, Tuple<String, YodaViewOrderByDirection>> _Order in a_entity.FieldsForOrderBy)
@@ -216,7 +219,11 @@ namespace Dalnovio.Framework.Yoda
                     //Caso o campo tenha um valor válido, são montadas as listas de campo e valores da comparação
                     if (_FieldValue != null)
                     {
+                        if (Fields != String.Empty && _Order.Value.Item2 != Direction) Mixed = true;
                         Direction = _Order.Value.Item2;
+                        String Value = "'" + _FieldValue.ToString().Replace("'", "''") + "'";
+                        Clauses += (Clauses == String.Empty ? "(" : " OR (") + Prefix + _Order.Value.Item1 + (Direction == YodaViewOrderByDirection.Asc ? " > " : " < ") + Value + ")";
+                        Prefix += _Order.Value.Item1 + " = " + Value + " AND ";
                         if (Fields == String.Empty)
                         {
                             Fields = Fields + "( " + _Order.Value.Item1;
@@ -230,13 +237,16 @@ namespace Dalnovio.Framework.Yoda
                     }
                 }
 
-                //Caso exista as listas válidas, é composto a ultima comparação do SQL com o operador "<" ou ">" depoendo da direção da ordenação
+                //Caso exista as listas válidas, é composta a comparação do SQL com o operador "<" ou ">" conforme a direção da ordenação; com direções mistas, a comparação é feita coluna a coluna
                 if (Fields != String.Empty)
                 {
                     Fields = Fields + ")";
                     Values = Values + ")";
 
-                    Where += Direction == YodaViewOrderByDirection.Asc ? Fields + " > " + Values : Fields + " < " + Values;
+                    if (Mixed)
+                        Where += "(" + Clauses + ")";
+                    else
+                        Where += Direction == YodaViewOrderByDirection.Asc ? Fields + " > " + Values : Fields + " < " + Values;
                 }
             }
             return Where;
@@ -310,7 +320,7 @@ namespace Dalnovio.Framework.Yoda
                         Where = Where + OperatorWhere + "(" + field.GetFieldWithAlias() + ")::VARCHAR" + String.Format(a_compareMode, CurrentValue) + ")";
                         break;
                     case YodaDataType.Date:
-                        Where = Where + OperatorWhere + "TO_CHAR((" + field.GetFieldWithAlias() + ")::VARCHAR, 'DDMMYYYY')" + String.Format(a_compareMode, CurrentValue) + ")";
+                        Where = Where + OperatorWhere + "TO_CHAR((" + field.GetFieldWithAlias() + "), 'DDMMYYYY')" + String.Format(a_compareMode, CurrentValue.Replace("/", String.Empty).Replace("-", String.Empty)) + ")";
                         break;
                     case YodaDataType.Time:
                         break;
