@@ -146,7 +146,9 @@ namespace Dalnovio.Framework.Yoda
 
         private void ShowOffAlert()
         {
-            LayoutView.gc_body_alert.Visible = false;
+            LayoutView.gc_body_alert.UpdateUI(()
+                => LayoutView.gc_body_alert.Visible = false
+            );
         }
 
         private void ChangeCaption(int a_count)
