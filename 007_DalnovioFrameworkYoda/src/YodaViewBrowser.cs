@@ -186,7 +186,7 @@ namespace Dalnovio.Framework.Yoda
                     {
                         // In a tree, double-clicking a node that has children does not open the
                         // editor.
-                        if (!treeList.FocusedNode.HasChildren)
+                        if (treeList.FocusedNode != null && !treeList.FocusedNode.HasChildren)
                         {
                             ActionControl.EventAlterRecord(sender, e);
                         }
