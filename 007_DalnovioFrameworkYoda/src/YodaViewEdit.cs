@@ -627,8 +627,8 @@ namespace Dalnovio.Framework.Yoda
         }
 
         /// <summary>
-        /// Created lazily and disabled; Free enables it. Elapsed runs on a thread pool thread, so
-        /// FreeNow can run off the UI thread.
+        /// Created lazily and disabled; Free enables it. Elapsed is marshalled to the body's UI
+        /// thread, so FreeNow runs on the UI thread.
         /// </summary>
         protected Timer GetFreeTimer()
         {
@@ -637,6 +637,7 @@ namespace Dalnovio.Framework.Yoda
                 FreeTimer = new Timer();
                 FreeTimer.Interval = 100;
                 FreeTimer.Enabled = false;
+                FreeTimer.SynchronizingObject = LayoutView.gc_body;
                 FreeTimer.Elapsed += FreeTimer_Elapsed;
             }
             return FreeTimer;
@@ -644,7 +645,7 @@ namespace Dalnovio.Framework.Yoda
 
         private void FreeTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (CanFree)
+            if (CanFree && FreeTimer.Enabled)
             {
                 FreeTimer.Enabled = false;
                 FreeNow();
