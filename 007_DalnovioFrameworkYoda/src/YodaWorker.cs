@@ -301,6 +301,7 @@ namespace Dalnovio.Framework.Yoda
             {
                 this.ExternalActionJob();
 
+                this.EndedAt = DateTime.Now;
                 this.JobState = (this.JobMode == YodaWorkerJobMode.Permanent ?
                                 (this.OldState == YodaWorkerState.WaitingInternalAction ? YodaWorkerState.WaitingInternalAction : YodaWorkerState.Waiting) :
                                 (this.OldState == YodaWorkerState.WaitingInternalAction ? YodaWorkerState.WaitingInternalAction : YodaWorkerState.Completed));
@@ -434,10 +435,22 @@ namespace Dalnovio.Framework.Yoda
 
                 await Task.Run(() =>
                 {
-                    Worker.RunJob();
+                    try
+                    {
+                        Worker.RunJob();
+                    }
+                    catch (Exception)
+                    {
+                        //o estado do worker já foi marcado como Stoped em RunJob
+                    }
                     //remove o worker que já executou com sucesso e há mais de 5 minutos para não ocupar espaço na lista
                     if (Worker.JobMode != YodaWorkerJobMode.Permanent)
-                        this.Workers.RemoveAll(x => x.JobState == YodaWorkerState.Completed && x.EndedAt < DateTime.Now.AddMinutes(-5));
+                    {
+                        lock (this.Workers)
+                        {
+                            this.Workers.RemoveAll(x => x.JobState == YodaWorkerState.Completed && x.EndedAt < DateTime.Now.AddMinutes(-5));
+                        }
+                    }
                 });
             }
         }
