@@ -63,6 +63,10 @@ namespace docEngineNet.Controller
                     if (!templateCarregado())
                     {
                         base.execute();
+                        if (m_template == null)
+                        {
+                            return;
+                        }
                         renderPagemasterTemplate();
                     }
                     concatMasterPageWithXML();
