@@ -186,7 +186,7 @@ namespace docEngineNet.Engine
                 characters.FontName = markupList.fontName;
                 // A font size that is not a number throws here; the finally block still closes the
                 // character update.
-                characters.FontSize = float.Parse(markupList.fontSize);
+                characters.FontSize = float.Parse(markupList.fontSize, System.Globalization.CultureInfo.InvariantCulture);
 
                 if( !string.IsNullOrEmpty(markupList.fontColor))
                 {
@@ -239,10 +239,10 @@ namespace docEngineNet.Engine
             paragraphProperties.FontSize = 14;
             snapControl.Document.EndUpdateCharacters(paragraphProperties);
 
-            // first paragraph of new section
-            snapControl.Document.Paragraphs[0].Alignment = ParagraphAlignment.Center;
-            snapControl.Document.Paragraphs[0].Style = snapControl.Document.ParagraphStyles["Normal"];
-            snapControl.Document.Paragraphs[0].OutlineLevel = 0;
+            // paragraph holding the inserted heading
+            snapControl.Document.Paragraphs.Get(heading.Start).Alignment = ParagraphAlignment.Center;
+            snapControl.Document.Paragraphs.Get(heading.Start).Style = snapControl.Document.ParagraphStyles["Normal"];
+            snapControl.Document.Paragraphs.Get(heading.Start).OutlineLevel = 0;
             
             return heading;
         }

@@ -10,5 +10,7 @@ namespace DevExpress.XtraRichEdit.API.Native
         internal ParagraphCollection(Document document) { this.document = document; }
 
         public Paragraph this[int index] => new Paragraph(document.Chars.Where(c => c.C == '\n').ElementAt(index));
+
+        public Paragraph Get(DocumentPosition pos) => new Paragraph(document.Chars.Skip(pos.Pos).First(c => c.C == '\n'));
     }
 }
