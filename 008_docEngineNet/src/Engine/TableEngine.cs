@@ -93,7 +93,7 @@ namespace docEngineNet.Engine
             if ( totals.Count > 0 & this.snapTable != null)
             {
                 // These column indexes assume at least two columns; with one column the left index
-                // is -1.
+                // is -1 and no label is written.
                 int leftColumn = this.snapTable.FirstRow.Cells.Count - 2;
                 int rightColumn = this.snapTable.FirstRow.Cells.Count - 1;
 
@@ -111,10 +111,13 @@ namespace docEngineNet.Engine
 
 
 
-                    this.document.InsertText(rowTotal.Cells[leftColumn].Range.Start, totals[i][0]);
-                    ParagraphProperties nameAggParag = this.document.BeginUpdateParagraphs(rowTotal.Cells[leftColumn].Range);
-                    nameAggParag.Alignment = ParagraphAlignment.Right;
-                    this.document.EndUpdateParagraphs(nameAggParag);
+                    if (leftColumn >= 0)
+                    {
+                        this.document.InsertText(rowTotal.Cells[leftColumn].Range.Start, totals[i][0]);
+                        ParagraphProperties nameAggParag = this.document.BeginUpdateParagraphs(rowTotal.Cells[leftColumn].Range);
+                        nameAggParag.Alignment = ParagraphAlignment.Right;
+                        this.document.EndUpdateParagraphs(nameAggParag);
+                    }
 
                     
 
