@@ -133,6 +133,7 @@ namespace PritaVia.ServiceSolicitaDownloadEvento {
     // built from Reference.solicitaDownloadEvento.cs, which carries the service contract attributes.
 #if false
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://sped.rfb.gov.br/", ConfigurationName="ServiceSolicitaDownloadEvento.ServicoSolicitarDownloadEventos")]
     public interface ServicoSolicitarDownloadEventos {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://sped.rfb.gov.br/SolicitarDownloadEventosPorId", ReplyAction="http://sped.rfb.gov.br/ServicoSolicitarDownloadEventos/SolicitarDownloadEventosPorIdR" +
