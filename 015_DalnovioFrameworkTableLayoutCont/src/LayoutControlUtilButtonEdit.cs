@@ -90,16 +90,18 @@ namespace Dalnovio.Framework.TableLayoutControl
             // unchanged.
             Item.Properties.Buttons[0].Click += (object sender, EventArgs e) =>
             {
-                OpenFileDialog file = new OpenFileDialog();
-                // extension is given without the dot. For example, "txt" gives the pattern
-                // "*.txt", and the default "*" gives "*.*".
-                file.Filter = "Cursor Files|*." + extension;
-                file.Title = "Selecione o arquivo";
-                if (file.ShowDialog() == DialogResult.OK)
+                using (OpenFileDialog file = new OpenFileDialog())
                 {
-                    file.OpenFile();
-                    // EditValue receives the full path of the chosen file.
-                    Item.EditValue = file.FileName;
+                    // extension is given without the dot. For example, "txt" gives the pattern
+                    // "*.txt", and the default "*" gives "*.*".
+                    file.Filter = "Cursor Files|*." + extension;
+                    file.Title = "Selecione o arquivo";
+                    if (file.ShowDialog() == DialogResult.OK)
+                    {
+                        file.OpenFile().Dispose();
+                        // EditValue receives the full path of the chosen file.
+                        Item.EditValue = file.FileName;
+                    }
                 }
             };
 
