@@ -43,6 +43,8 @@ namespace Dalnovio.Framework.TableLayoutControl
                 LayoutControlComponentDesigner.GroupControl().AddControl(_groupMaster, _groupToolBar, DockStyle.Top);
             }
 
+            LayoutControlComponentDesigner.GroupControl().AddControl(_groupGrid, a_gridControl, DockStyle.Fill);
+
             // The fill panel is added last so it takes the space the top toolbar leaves.
             LayoutControlComponentDesigner.GroupControl().AddControl(_groupMaster, _groupGrid, DockStyle.Fill);
             return _groupMaster;
