@@ -53,10 +53,9 @@ namespace Dalnovio.Framework.TableLayoutControl
             form.Properties.AutoComplete = false;
             form.Properties.ImmediatePopup = true;
 
-            // The description and its caption are passed here as empty strings, not as a_descricao
-            // and a_descricao_caption, so a grid lookup built this way only ever shows the code
-            // column.
-            EditManually(form, a_name, a_codigo, a_codigo_caption, a_datasource, "", "");
+            // The description and its caption are passed on, so a grid lookup built this way also
+            // shows the description column when a_descricao is not empty.
+            EditManually(form, a_name, a_codigo, a_codigo_caption, a_datasource, a_descricao, a_descricao_caption);
 
             return form;
         }
