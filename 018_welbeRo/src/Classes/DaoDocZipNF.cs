@@ -152,7 +152,20 @@ namespace welbeRo.Classes
         /// </summary>
         public void NotificarErro(Exception E)
         {
-            Console.WriteLine(String.Format("{{ \"tipo_mensagem\":\"nota_nao_localizada\", \"motivo\":\"{0}\", \"cnpj_empresa\":\"{1}\",\"cstat\":\"{2}\" }}", E.Message, GerenteParametro.CNPJ, -1));
+            Console.WriteLine(String.Format("{{ \"tipo_mensagem\":\"nota_nao_localizada\", \"motivo\":\"{0}\", \"cnpj_empresa\":\"{1}\",\"cstat\":\"{2}\" }}", EscapaJson(E.Message), GerenteParametro.CNPJ, -1));
+        }
+
+        private static string EscapaJson(string s)
+        {
+            if (s == null) return "";
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in s)
+            {
+                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+                else if (c < ' ') sb.AppendFormat("\\u{0:x4}", (int)c);
+                else sb.Append(c);
+            }
+            return sb.ToString();
         }
 
 
