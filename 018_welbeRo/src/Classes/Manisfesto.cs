@@ -51,7 +51,7 @@ namespace welbeRo.Classes
             <tpAmb>1</tpAmb>
             <CNPJ>" + aEstabelecimento.cnpj + @"</CNPJ>
             <chNFe>" + Documento.ChaveNF + @"</chNFe>
-            <dhEvento>" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-ddTHH:mm:ss") + @"-03:00</dhEvento>
+            <dhEvento>" + DateTime.UtcNow.AddHours(-3).ToString("yyyy-MM-ddTHH:mm:ss") + @"-03:00</dhEvento>
             <tpEvento>210210</tpEvento>
             <nSeqEvento>1</nSeqEvento>
             <verEvento>1.00</verEvento>
