@@ -50,8 +50,7 @@ namespace Dalnovio.Common.Database {
         }
 
         public DbConnection GetDBConnection() {
-            // Each call creates a new unopened connection and overwrites Config. Test reads the
-            // database name back from Config, so Test only works after this has run.
+            // Each call creates a new unopened connection and overwrites Config.
             Config = new NpgsqlConnection(string.Format("Host={0};Username={1};Password={2};Database={3};Port={4};ApplicationName={5}",Server, User, Password,DataBase, Port, "dalvanixLocacoes"));
             return Config;
         }
@@ -92,9 +91,9 @@ namespace Dalnovio.Common.Database {
 
             #region Executa SQL
             try {
-                // The returned reader is discarded, so this overload only suits statements whose
+                // The returned reader is closed unread, so this overload only suits statements whose
                 // result rows are not needed.
-                this.OpenSQL(Conn, a_sql, a_parameters, a_transaction);
+                this.OpenSQL(Conn, a_sql, a_parameters, a_transaction).Close();
             } catch (Exception ex) {
                 throw ex;
             } finally {
@@ -212,9 +211,8 @@ namespace Dalnovio.Common.Database {
 
         public void Test() {
             try {                
-                // Unlike GetDBConnection, this string omits Port and ApplicationName, so the
-                // connection uses Npgsql's default port.
-                DbConnection Conn = new NpgsqlConnection(string.Format("Host={0};Username={1};Password={2};Database={3}", Server, User, Password, Config.Database));
+                // Unlike GetDBConnection, this string omits ApplicationName.
+                DbConnection Conn = new NpgsqlConnection(string.Format("Host={0};Username={1};Password={2};Database={3};Port={4}", Server, User, Password, DataBase, Port));
                 Conn.Open();
                 Conn.Close();
             } catch (Exception ex) {
