@@ -320,6 +320,10 @@ namespace Dalnovio.API
                         parametro = parametro + ")" + a_caracterFilhoDoPai + ",";
                     }
                 }
+                else if (val == null)
+                {
+                    parametro = ",";
+                }
                 else if (InheritsFromSuperClassOfSomeKindOfSuperDataClass(val.GetType()))
                 {
                     List<object> listaObjeto = ((System.Collections.IEnumerable)val).Cast<object>().ToList();
@@ -393,6 +397,10 @@ namespace Dalnovio.API
                     else if (a_objetoDoPai == true)
                     {
                         parametro = parametro + "}\"\",";
+                    }
+                    else
+                    {
+                        parametro = parametro + "}" + a_caracterFilhoDoPaiArray.Substring(0, a_caracterFilhoDoPaiArray.Length / 2) + ",";
                     }
                 }
 
