@@ -111,6 +111,23 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             });
         }
 
+        [Fact]
+        public void ReactivationLeavesAnotherDiscountOfItsMonthAsItWas()
+        {
+            Login();
+            var item = Guid.Parse("c0a70000-0000-0000-0000-000000000051");
+            Sql("delete from financas.ocorrenciascontratos where itemcontrato = @i", ("i", item));
+            var ocorrencias = new OcorrenciaContratoController();
+            Assert.Equal("OK", ocorrencias.Insert(new OcorrenciaContratoEntity { ocorrenciacontrato = Guid.NewGuid(), itemcontrato = item,
+                tipo = TipoOcorrenciaContrato.Desconto, ndias = 21, valor = 630, observacao = "SUSPENSAOLOCACAO", data = new DateTime(2025, 7, 10) }).Codigo);
+            Assert.Equal("OK", ocorrencias.Insert(new OcorrenciaContratoEntity { ocorrenciacontrato = Guid.NewGuid(), itemcontrato = item,
+                tipo = TipoOcorrenciaContrato.Desconto, ndias = 2, valor = 60, observacao = "Desconto comercial", data = new DateTime(2025, 8, 5) }).Codigo);
+            NaEdicao((f, edicao) =>
+                Modal(() => Controle<DevExpress.XtraEditors.SimpleButton>(f, "Reativação Cob.").PerformClick(), g => true, g => Aplicar(g, new DateTime(2025, 8, 20))));
+            Assert.Equal("REATIVACAOLOCACAO 19 570.00", Sql("select observacao || ' ' || ndias || ' ' || valor::numeric(10, 2) from financas.ocorrenciascontratos where itemcontrato = @i and ocorrenciacontratoorigem is not null", ("i", item)));
+            Assert.Equal("2 60.00", Sql("select ndias || ' ' || valor::numeric(10, 2) from financas.ocorrenciascontratos where itemcontrato = @i and observacao = 'Desconto comercial'", ("i", item)));
+        }
+
         // In the suspension/reactivation form: the date on IT-T1, the other items unchecked, Aplicar.
         static void Aplicar(Form g, DateTime data)
         {
