@@ -381,7 +381,11 @@ namespace Dalnovio.Feature.OrdemExpedicao
                     return;
                 }
 
-                PainelExpedicaoEntity item = result[e.RowHandle];
+                PainelExpedicaoEntity item = Grid_v.GetRow(e.RowHandle) as PainelExpedicaoEntity;
+                if (item == null)
+                {
+                    return;
+                }
 
                 //RowHandle de Cada Linha
                 //Em uso para escolher fonte negrito na linha selecionada
