@@ -238,11 +238,9 @@ namespace Dalnovio.Feature.OrdemExpedicao
 
         private void RemoverEquipamento(object sender, EventArgs e)
         {
-            // The focused row handle is used as a list index. The two match while the view is
-            // neither sorted nor grouped.
-            var index = view_resumo.FocusedRowHandle;
-
-            FinalizarSeparacaoEntity entity = ((List<FinalizarSeparacaoEntity>)view_resumo.DataSource)[index];
+            // The focused row object is taken from the view, so sorting or filtering the grid
+            // does not change which row is acted on.
+            FinalizarSeparacaoEntity entity = (FinalizarSeparacaoEntity)view_resumo.GetFocusedRow();
             if (entity.equipamento != null)
             {
 
