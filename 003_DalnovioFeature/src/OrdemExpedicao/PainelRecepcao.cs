@@ -113,6 +113,8 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 view_resumo.BestFitColumns();
                 grid_resumo.Refresh();
             });            
+
+            AtualizaEquipamento();
         }
         #endregion
 
@@ -505,8 +507,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
             Recepcao recepcao = new Recepcao(ordemItem);
             MiscelaniaExtensionForm.CallForm(recepcao, false, false, true);
 
-            // Only the grid is reloaded here. The equipment list keeps its previous contents until
-            // the next AtualizaEquipamento.
+            // The grid and the equipment list are reloaded here.
             RefreshPanel(null, null);
             return;
         }
