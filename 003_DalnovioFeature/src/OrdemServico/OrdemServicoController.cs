@@ -839,6 +839,12 @@ namespace Dalnovio.Feature.OrdemServico
                 foreach (ItemContratoEntity ItemContrato in itens_contratos)
                 {
                     var Ativo = new AtivoController().RetriveOne(x => x.objetoservico == ItemContrato.objetoservico_id);
+                    if (Ativo == null)
+                    {
+                        GUI.ErrorMessage("Não foi possível localizar o Ativo do item de contrato");
+                        APIResultSet _excluir = this.Delete(OS);
+                        return;
+                    }
                     OrdemServicoObjetoServicoNovoAPI OrdemServicoObjetoServico = new OrdemServicoObjetoServicoNovoAPI();
                     OrdemServicoObjetoServico.objetoservicobaseARetirar_id = Ativo.objetoservicobase.ToString();
                     OrdemServicoObjetoServico.ordemservicoobjetoservico = Guid.NewGuid().ToString();
