@@ -65,6 +65,12 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Assert.Equal("Identificado", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
         }
 
+        [Fact]
+        public void PropostaOfAContractItemWithoutProposalIsEmptySoImprimirAFFallsBackToThePanelRow()
+        {
+            Assert.Equal(Guid.Empty, new OrdemExpedicaoController().ReturnIDPropostaOpcaoByItemCotrato(Guid.NewGuid()));
+        }
+
         /// <summary>Whether the panel, opened as its route opens it, lists an item of the RA.</summary>
         static bool Lista(Form painel, Guid ra)
         {
