@@ -142,6 +142,15 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         }
 
         [Fact]
+        public void CategoriaThatSuggestsAPrefixAsksForTheUntypedPrefix()
+        {
+            var categoria = new CategoriaProdutoEntity { categoriadeproduto = Guid.NewGuid(), codigo = Tela.Codigo("CAT"), descricao = "Andaimes", completarcodigoproduto = true };
+            var edit = new CategoriaProdutoViewEdit();
+            YodaLayoutViewDesigner.ConfigureLayoutViewEdit(edit, YodaViewLayoutMode.Web, categoria);
+            Assert.Contains(edit.GetValidator(YodaViewAutoSaveRule.Insert).Validate(categoria).Errors, e => e.Message == "Preencha o prefixo para os códigos dos produtos");
+        }
+
+        [Fact]
         public void ProdutoIsListedInTheSessionSetsWithItsPlacesAttributesAndOffer()
         {
             var controller = new ProdutoController();
