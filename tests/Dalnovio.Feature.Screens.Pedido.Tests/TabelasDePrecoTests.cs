@@ -5,6 +5,7 @@ using Dalnovio.Common.Utils;
 using Dalnovio.Feature.TabelaDePreco;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
 using TestSupport;
 using Xunit;
 
@@ -73,6 +74,31 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Pedido.Ok(controller.Delete(copia));
             Assert.Null(Pedido.Sql("SELECT id FROM crm.tabelas_de_precos WHERE id = @p0", copia.id));
             Assert.Contains("O código é obrigatório", Screens.Refused(new TabelaDePrecoViewEdit(), new TabelaDePrecoEntity()));
+        }
+
+        [Fact]
+        public void ReajusteKeepsThePriceOfAnItemUnmarkedAfterThePercentage()
+        {
+            Pedido.Login();
+            var tabela = new TabelaDePrecoEntity { id = Guid.NewGuid(), codigo = Pedido.Codigo(), descricao = "Reajuste", tipo = TipoTabelaDePreco.AreaNegocio };
+            Pedido.Ok(new TabelaDePrecoController().Insert(tabela));
+            var itens = new TabelaDePrecoItemController();
+            foreach (var preco in new[] { 100m, 200m })
+            {
+                var (oferta, servico, catalogo) = Pedido.Produto("TR" + Pedido.Codigo());
+                Pedido.Ok(itens.Insert(new TabelaDePrecoItemEntity { id = Guid.NewGuid(), id_tabela_de_preco = tabela.id, id_oferta = oferta, id_item_de_faturamento = servico, id_catalogo_de_oferta = catalogo, valor_locacao = preco }));
+            }
+            var versao = (YodaEntity)Activator.CreateInstance(typeof(TabelaDePrecoEntity).Assembly.GetType("Dalnovio.Feature.TabelaDePreco.TabelaDePrecoVersaoEntity"), true);
+            versao.SetPropertyValue("id_tabela_de_preco", tabela.id);
+            var view = (IYodaViewEdit)Activator.CreateInstance(typeof(TabelaDePrecoEntity).Assembly.GetType("Dalnovio.Feature.TabelaDePreco.TabelaDePrecoVersaoViewEdit"), true);
+            Screens.Edit(view, versao, (form, edit) =>
+            {
+                Screens.Of<CalcEdit>(form).First().EditValue = 10m;
+                // The 200 item is unmarked once the 10% shows on it.
+                Screens.Of<TreeList>(form).Single().Nodes.Single(n => ((TabelaDePrecoItemEntity)n.Tag).valor_locacao == 200m).SetValue("selecionado", false);
+                Screens.Save(edit);
+            });
+            Assert.Equal(new[] { 110m, 200m }, itens.RetriveAll(x => x.id_tabela_de_preco == tabela.id).Select(i => i.valor_locacao).OrderBy(v => v).ToArray());
         }
 
         [Fact]
