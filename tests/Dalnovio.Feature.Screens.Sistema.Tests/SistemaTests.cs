@@ -98,6 +98,46 @@ namespace Dalnovio.Feature.Screens.Tests
         }
 
         [Fact]
+        public void GrupoEmpresarialIsNotDeletedWithoutTheDeletePermission()
+        {
+            Tela.Sql("insert into ns.gruposempresariais (codigo, descricao) values ('98', 'Sem empresas'); update ns.acessosperfisusuarios set ativado = false where modulo = 0 and acesso = 3");
+            try
+            {
+                var controller = new GrupoEmpresarialController();
+                Assert.Equal(AcessoPerfilUsuarioController.MensagemEdicao(), controller.Delete(controller.RetriveOne(g => g.codigo == "98")).Mensagem);
+                Assert.Equal(1L, Tela.Sql("select count(*) from ns.gruposempresariais where codigo = '98'"));
+            }
+            finally { Tela.Sql("update ns.acessosperfisusuarios set ativado = true where modulo = 0 and acesso = 3; delete from ns.gruposempresariais where codigo = '98'"); }
+        }
+
+        [Fact]
+        public void EmpresaOfTypeCeiKeepsItsDocument()
+        {
+            Tela.Sql("update ns.empresas set tipoidentificacao = 2, raizcnpj = null, ordemcnpj = null where codigo = '01'");
+            try
+            {
+                var browser = Tela.Abrir<EmpresaViewBrowser>();
+                var janela = Tela.Janela(browser);
+                Tela.Selecionar(browser, e => e.codigo == "01");
+                Tela.Preencher(janela, "Documento", "12345678901");
+                Tela.Clicar(Tela.Botao(janela, "Salvar"));
+                Assert.Equal("2|12345678901", Tela.Sql("select tipoidentificacao || '|' || cpf from ns.empresas where codigo = '01'"));
+            }
+            finally { Tela.Sql("update ns.empresas set tipoidentificacao = 1, raizcnpj = '12345678', ordemcnpj = '0001', cpf = null where codigo = '01'"); }
+        }
+
+        [Fact]
+        public void EstabelecimentoOfAPersonRefusesAnInvalidCpf()
+        {
+            var browser = Tela.Abrir<EstabelecimentoViewBrowser>();
+            var janela = Tela.Janela(browser);
+            Tela.Selecionar(browser, e => e.codigo == "0101");
+            Tela.Preencher(janela, "Tipo", "1", "Documento", "12345678900");
+            Tela.Clicar(Tela.Botao(janela, "Salvar"));
+            Assert.Equal("O documento é inválido", Tela.Erro(janela, "Documento"));
+        }
+
+        [Fact]
         public void ConfiguracoesGeraisSavesASwitchAndRefusesAssetsWithLongerSerialNumbers()
         {
             try
