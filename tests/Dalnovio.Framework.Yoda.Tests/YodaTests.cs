@@ -34,6 +34,15 @@ namespace Dalnovio.Framework.Yoda.Tests
         public virtual CidadeTeste Cidade { get; set; }
     }
 
+    [Table("yoda_teste_evento", Schema = "public")]
+    [YodaViewOrderBy("Por Data", new[] { "data", "local" }, new[] { YodaViewOrderByDirection.Desc, YodaViewOrderByDirection.Asc }, Default = true)]
+    public class EventoTeste : YodaEntity
+    {
+        [Key] public Guid evento { get; set; }
+        public DateTime data { get; set; }
+        [YodaViewDisplay("Local")] public string local { get; set; }
+    }
+
     public class BrowserTests
     {
         private static YodaViewDTO<ClienteTeste> NewDto()
@@ -105,6 +114,38 @@ namespace Dalnovio.Framework.Yoda.Tests
             {
                 using (var conn = TestDatabase.Open())
                     Exec(conn, "DROP TABLE public.yoda_teste_cliente; DROP TABLE public.yoda_teste_cidade;");
+            }
+        }
+
+        [Fact]
+        public void NextPageOfAMixedDirectionOrderKeepsTheRemainingRows()
+        {
+            TestDatabase.Start();
+            SimpleSingleton<YodaSqlConstructorSingleton>.GetInstance().SetConstructor(new YodaSQLConstrutorPostgreSQLAdapter());
+            using (var conn = TestDatabase.Open())
+                Exec(conn, @"DROP TABLE IF EXISTS public.yoda_teste_evento;
+                    CREATE TABLE public.yoda_teste_evento (evento uuid PRIMARY KEY, data timestamp, local text);
+                    INSERT INTO public.yoda_teste_evento VALUES
+                      (gen_random_uuid(), '2024-05-02', 'B'), (gen_random_uuid(), '2024-05-01', 'C'),
+                      (gen_random_uuid(), '2024-05-02', 'A'), (gen_random_uuid(), '2024-05-01', 'A');");
+            try
+            {
+                var dto = new YodaViewDTO<EventoTeste>();
+                dto.Init();
+                dto.SetFirstPage(true);
+                var repository = new YodaRepository<EventoTeste>();
+                var first = repository.RetrivePage(dto, 2).ResultSet;
+                Assert.Equal(new[] { "A", "B" }, first.Select(e => e.local));
+
+                dto.SetFirstPage(false);
+                dto.ChangeContext(first.Last());
+                var next = repository.RetrivePage(dto, 2).ResultSet;
+                Assert.Equal(new[] { ("A", 1), ("C", 1) }, next.Select(e => (e.local, e.data.Day)));
+            }
+            finally
+            {
+                using (var conn = TestDatabase.Open())
+                    Exec(conn, "DROP TABLE public.yoda_teste_evento;");
             }
         }
 
