@@ -50,7 +50,7 @@ namespace docEngineNet.Engine
             documentTableTH details = this.getOriginalIndex(index);
             // Column size is a percentage of the table's preferred width; for example "25" with a
             // width of 400 gives 100.
-            float percent = this.snapTable.PreferredWidth * (float.Parse(details.columnSize) / 100.0f);
+            float percent = this.snapTable.PreferredWidth * (float.Parse(details.columnSize, System.Globalization.CultureInfo.InvariantCulture) / 100.0f);
             return percent;
         }
 
