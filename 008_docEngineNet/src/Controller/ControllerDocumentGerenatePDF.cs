@@ -16,6 +16,10 @@ namespace docEngineNet.Controller
             m_snapControl = new SnapControl();
 
             base.execute();
+            if (!templateCarregado())
+            {
+                return;
+            }
 
             DocEngine l_engine = new DocEngine(m_xml, m_snapControl, SUMMARY_VARIABLE); 
 
