@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dalnovio.API;
@@ -98,6 +99,19 @@ namespace Dalnovio.Common.Tests
             Assert.Equal("m", json.Mensagem);
             Assert.Throws<Exception>(() => adapter.OpenJsonSQL<APIResultSet>("select '{}'::text from generate_series(1, 2)"));
         }
+
+        [Fact]
+        public void StatementsOnTheCallersTransaction()
+        {
+            var adapter = TestDatabase.Start();
+            using (var conn = TestDatabase.Open())
+            using (var tx = conn.BeginTransaction())
+            {
+                adapter.OpenSQL("create temp table t (n int)", null, conn, tx);
+                adapter.OpenSQL("insert into t values (1)", null, conn, tx);
+                Assert.Equal(1L, new NpgsqlCommand("select count(*) from t", conn, tx).ExecuteScalar());
+            }
+        }
     }
 
     [API("pg_temp", "api_teste")]
@@ -107,8 +121,35 @@ namespace Dalnovio.Common.Tests
         public int quantidade { get; set; }
     }
 
+    public class TesteItem
+    {
+        public string nome { get; set; }
+    }
+
+    [API("pg_temp", "api_lista")]
+    public class ListaAPI : APIModel
+    {
+        public string nome { get; set; }
+        public List<TesteItem> itens { get; set; }
+    }
+
     public class ApiTests
     {
+        [Fact]
+        public void ExecuteApiWithoutItsList()
+        {
+            using (var conn = TestDatabase.Open())
+            {
+                new NpgsqlCommand(@"create type pg_temp.item as (nome text);
+                    create type pg_temp.lista as (nome text, itens pg_temp.item[]);
+                    create function pg_temp.api_lista(p pg_temp.lista) returns ns.api_resultado language sql as $$
+                      select row(json_build_object('Codigo', 'OK', 'Mensagem', p.nome || ' ' || coalesce(array_length(p.itens, 1), 0)))::ns.api_resultado $$;", conn).ExecuteNonQuery();
+                var ok = new APIController(conn, conn.BeginTransaction()).ExecuteAPI(new ListaAPI { nome = "Pedido" });
+                Assert.Equal("Pedido 0", ok.Mensagem);
+            }
+        }
+
+
         [Fact]
         public void ExecuteApiReadsMensagem()
         {
