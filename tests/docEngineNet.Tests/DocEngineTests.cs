@@ -57,6 +57,32 @@ public class DocEngineTests
     }
 
     [Fact]
+    public void GeneratePdf_TotalOfAOneColumnTable()
+    {
+        var template = new SnapControl();
+        template.Document.AppendText("PROPOSTA COMERCIAL\r\n");
+        var docx = new MemoryStream();
+        template.SaveDocument(docx, DocumentFormat.OpenXml);
+        Guid id = NewPageMaster(docx.ToArray());
+        string dir = Path.Combine(Path.GetTempPath(), "docengine-" + id), xml = Path.Combine(dir, "proposta.xml"), pdf = Path.Combine(dir, "proposta.pdf");
+        Directory.CreateDirectory(dir);
+        string source = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "proposta.xml"));
+        source = Regex.Replace(source, "<th columnID=\"[12]\"[^>]*/>|<td><columnID>[12]</columnID>.*?</td>", "");
+        File.WriteAllText(xml, Regex.Replace(source, "<idPagemaster>.*</idPagemaster>", "<idPagemaster>" + id + "</idPagemaster>"));
+        try
+        {
+            var run = Run(new[] { "action=3", "filepath=" + xml, "pdffilepath=" + pdf }.Concat(DbArgs).ToArray());
+            Assert.True(run.Item1 == 0, run.Item2);
+            Assert.Contains("(1.500,00) Tj", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(pdf)));
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+            Sql("DELETE FROM crm.pagemaster WHERE pagemaster = @id", id);
+        }
+    }
+
+    [Fact]
     public void PageMasterEditor_SavesTheTemplateBackToCrmPagemaster()
     {
         Guid id = NewPageMaster(null);
