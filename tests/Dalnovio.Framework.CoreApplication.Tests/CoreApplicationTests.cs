@@ -154,6 +154,29 @@ namespace Dalnovio.Framework.CoreApplication.Tests
         }
 
         [Fact]
+        public void SwitchingTheGrupoEmpresarialKeepsTheProfilesRestrictions()
+        {
+            Sql(@"insert into ns.gruposempresariais values ('7a000000-0000-0000-0000-000000000001', '02', 'Segundo Grupo');
+                  insert into ns.empresas (empresa, grupoempresarial, codigo, tipoidentificacao) values ('7a000000-0000-0000-0000-000000000002', '7a000000-0000-0000-0000-000000000001', '02', 1);
+                  insert into ns.estabelecimentos (estabelecimento, codigo, empresa) values ('7a000000-0000-0000-0000-000000000003', '0201', '7a000000-0000-0000-0000-000000000002')");
+            try
+            {
+                View();
+                Login();
+                Sql($"update ns.acessosperfisusuarios set ativado = false where perfilusuario = '{Perfil}' and sistema = 29 and modulo = 0 and acesso = 0");
+                SimpleSingleton<SessionEntidadeEmpresarialSingleton>.GetInstance().LookupEdit.EditValue = "02";
+
+                Assert.False(Item("Clientes").Enabled);
+            }
+            finally
+            {
+                Sql($@"update ns.acessosperfisusuarios set ativado = true where perfilusuario = '{Perfil}';
+                      update ns.usuarios set ultimogrupo = '{Grupo}' where usuario = '{Usuario}';
+                      delete from ns.estabelecimentos where codigo = '0201'; delete from ns.empresas where codigo = '02'; delete from ns.gruposempresariais where codigo = '02'");
+            }
+        }
+
+        [Fact]
         public void ProfilePermissionsAreSavedThroughEntityFramework()
         {
             Login();
