@@ -187,7 +187,6 @@ namespace Dalnovio.Feature.OrdemExpedicao
             this.acoes.ColumnEdit = this.repositoryItemButtonEdit1;
             this.repositoryItemButtonEdit1.Buttons[0].Kind = ButtonPredefines.Glyph;
             this.repositoryItemButtonEdit1.Buttons[0].Caption = "Retornar à Triagem";
-            this.repositoryItemButtonEdit1.Buttons[0].Click += this.AlteraStatus;
             this.repositoryItemButtonEdit1.ButtonClick += this.AlteraStatus;
 
             // Any repaint while the grid has no data source triggers a reload. If the reload still
