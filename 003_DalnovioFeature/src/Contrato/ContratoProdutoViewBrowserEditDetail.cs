@@ -120,9 +120,9 @@ namespace Dalnovio.Feature.Contrato
 
             LayoutView.ControlWrapper.SetRowCellStyleEventHandler(delegate (object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e)
             {
-                // Only the pendente column is coloured: red while shipped is below requested, blue
+                // Only the pendente column of data rows is coloured: red while shipped is below requested, blue
                 // once it reaches it.
-                if (e.Column.FieldName == "pendente")
+                if (e.Column.FieldName == "pendente" && e.RowHandle >= 0)
                 {
                     // The row handle is used directly as an index into the grid's data source.
                     var item = this.DataControl.DataSource.GetDTO().DataSource[e.RowHandle];
