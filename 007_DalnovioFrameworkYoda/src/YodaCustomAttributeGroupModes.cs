@@ -6,7 +6,7 @@ namespace Dalnovio.Framework.Yoda
     /// <summary>
     /// CLASSE QUE REPRESENTA A MÁCARA POR CONJUNTO
     /// </summary>
-    public class YodaGroupModcConjunto: IYodaCustomAttributeGroupMode
+    public class YodaGroupModeConjunto: IYodaCustomAttributeGroupMode
     {
         /// <summary>
         /// Campo usado para montar a máscara
@@ -20,7 +20,7 @@ namespace Dalnovio.Framework.Yoda
         /// <summary>
         /// Constructor
         /// </summary>
-        public YodaGroupModcConjunto(YodaTipoConjunto a_tipoConjunto, String a_field)
+        public YodaGroupModeConjunto(YodaTipoConjunto a_tipoConjunto, String a_field)
         {
             this.TipoConjunto = a_tipoConjunto;
             this.Field = a_field;

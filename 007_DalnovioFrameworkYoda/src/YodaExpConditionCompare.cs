@@ -154,9 +154,9 @@ namespace Dalnovio.Framework.Yoda
     /// Representa dois blocos: OPERADOR > "value" 
     /// </summary>
     /// <typeparam name="Entity"></typeparam>
-    public class YodaExpConditionBIggerThan<Entity> : YodaExpConditionCompare<Entity> where Entity : YodaEntity, new()
+    public class YodaExpConditionBiggerThan<Entity> : YodaExpConditionCompare<Entity> where Entity : YodaEntity, new()
     {
-        public YodaExpConditionBIggerThan(String a_field, String a_value) : base()
+        public YodaExpConditionBiggerThan(String a_field, String a_value) : base()
         {
             Field = a_field;
             Value = a_value;

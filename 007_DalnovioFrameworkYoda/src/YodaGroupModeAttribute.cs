@@ -35,7 +35,7 @@ namespace Dalnovio.Framework.Yoda
                         {
                             // Conjunto has no constructor parameter, so it has to be set as a
                             // named argument or this strategy receives its default value.
-                            _GroupModeSQLPolimorfismo = new YodaGroupModcConjunto(Conjunto, Property);
+                            _GroupModeSQLPolimorfismo = new YodaGroupModeConjunto(Conjunto, Property);
                             break;
                         }
                         case YodaGroupMode.GrupoEmpresarial:

@@ -1134,7 +1134,7 @@ namespace Dalnovio.Feature.AreaNegocio
             var codigoservico = new Dalnovio.Feature.CodigoServico.CodigoServicoEntity();
             // This is a condition, not a constraint: service codes are limited to those whose
             // "tipo" compares greater than "1000".
-            this.CodigoServicoLookup.PushCondition(new YodaExpConditionBIggerThan<Dalnovio.Feature.CodigoServico.CodigoServicoEntity>("tipo", "1000"));
+            this.CodigoServicoLookup.PushCondition(new YodaExpConditionBiggerThan<Dalnovio.Feature.CodigoServico.CodigoServicoEntity>("tipo", "1000"));
 
             // The AF lookup is constrained last, after the service code condition. It uses the
             // same contract folder id captured above.

@@ -60,7 +60,7 @@ namespace Dalnovio.Feature.Negocio
 					() => 0
 				)
 			)
-            .PushCondition(new YodaExpConditionBIggerThan<NegocioEntity>("datadonegocio", "'1999-01-01'"))
+            .PushCondition(new YodaExpConditionBiggerThan<NegocioEntity>("datadonegocio", "'1999-01-01'"))
             .PushCondition(new YodaExpConditionEquals<NegocioEntity>("aditivo", "true"))
             .PushCondition(new YodaExpConditionEquals<NegocioEntity>("historico", "false"));
         }
