@@ -37,12 +37,8 @@ namespace Dalnovio.Feature.Configuracoes
         /// </summary>
         public ConfiguracaoEntity RetornaConfigEtiquetaDeVolumePadrao() {
 
-            int campoEtiqueta = 999;
-            int aplicacao = 6;
-
-
-            return RetriveOne(x =>   x.campo        == campoEtiqueta 
-                                 &&  x.aplicacao    == aplicacao);
+            return RetriveOne(x =>   x.campo        == (int)EstoqueConfig.EtiquetaDeVolume 
+                                 &&  x.aplicacao    == (int)Aplicacoes.dalvanixEstoque);
 
         }
 

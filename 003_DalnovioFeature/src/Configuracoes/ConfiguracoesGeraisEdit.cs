@@ -286,7 +286,7 @@ namespace Dalnovio.Feature.Configuracoes
             // Find returns the first match, so this ordering makes a group-specific entry win over
             // the global one (null group) for the same campo. Only entries of aplicacao 34 are
             // loaded, and new entries created below use the same value.
-            this.Configuracoes = new ConfiguracoesController().RetriveAll(x => x.aplicacao == 34)
+            this.Configuracoes = new ConfiguracoesController().RetriveAll(x => x.aplicacao == (int)Aplicacoes.dalvanixLocacoes)
                              .Where(x => x.grupoempresarial == grupoConfig || x.grupoempresarial == null)
                              .OrderBy(x => x.grupoempresarial == null ? 1 : 0)                  //gera uma ordenação onde em primeiro vetificamos se a configuração é referente ao grupo empresarial de da empresa em questao sendo esta a mais relevante,
                              .ToList();
@@ -316,7 +316,7 @@ namespace Dalnovio.Feature.Configuracoes
 
         private void SetQuantidadeMaximaDeCaracteresNumeroSerie()
         {
-            ConfiguracaoEntity config = this.Configuracoes.Find(x => x.campo == 5);
+            ConfiguracaoEntity config = this.Configuracoes.Find(x => x.campo == (int)LocacoesConfig.QuantidadeMaximaDeCaracteresNumeroSerie);
 
             int valor;
             if (config != null && int.TryParse(config.valor, out valor))
@@ -327,7 +327,7 @@ namespace Dalnovio.Feature.Configuracoes
             {
                 // A missing or non-numeric entry falls back to the minimum, 6, in the stored value
                 // only. The editor's EditValue is not set in this branch.
-                config = new ConfiguracaoEntity() { aplicacao = 34, valor = c_tamanho_minimo.ToString(), campo = 5 };
+                config = new ConfiguracaoEntity() { aplicacao = (int)Aplicacoes.dalvanixLocacoes, valor = c_tamanho_minimo.ToString(), campo = (int)LocacoesConfig.QuantidadeMaximaDeCaracteresNumeroSerie };
                 this.Configuracoes.Add(config);
             }
 
@@ -338,7 +338,7 @@ namespace Dalnovio.Feature.Configuracoes
 
         private void SetTempoLimiteExpedicao()
         {
-            ConfiguracaoEntity config = this.Configuracoes.Find(x => x.campo == 8);
+            ConfiguracaoEntity config = this.Configuracoes.Find(x => x.campo == (int)LocacoesConfig.TempoLimiteAtualizacaoExpedicao);
 
             int valor;
             if (config != null && int.TryParse(config.valor, out valor))
@@ -349,7 +349,7 @@ namespace Dalnovio.Feature.Configuracoes
             {
                 // Same fallback as the serial-length entry: the stored value becomes 20 and the
                 // editor is not assigned.
-                config = new ConfiguracaoEntity() { aplicacao = 34, valor = c_tempoLimite_minimo.ToString(), campo = 8 };
+                config = new ConfiguracaoEntity() { aplicacao = (int)Aplicacoes.dalvanixLocacoes, valor = c_tempoLimite_minimo.ToString(), campo = (int)LocacoesConfig.TempoLimiteAtualizacaoExpedicao };
                 this.Configuracoes.Add(config);
             }
 
@@ -368,7 +368,7 @@ namespace Dalnovio.Feature.Configuracoes
             else
             {
                 edit.Checked = defaultChecked;
-                configEst = new ConfiguracaoEntity() { aplicacao = 34, valor = defaultChecked.ToString(), campo = (int)config };
+                configEst = new ConfiguracaoEntity() { aplicacao = (int)Aplicacoes.dalvanixLocacoes, valor = defaultChecked.ToString(), campo = (int)config };
                 this.Configuracoes.Add(configEst);
             }
 

@@ -118,7 +118,7 @@ namespace Dalnovio.Feature.EntidadeEmpresarial
                 // The prefix is hidden when at least one configuration entry has field 3,
                 // application 34 and value equal to true.ToString(), which is "True". Both
                 // conditions must match, and the value comparison is exact text.
-                bool preferencia_nao_gerenciar_prefixo = controllerConfiguracoes.RetriveAll(x => x.campo == 3 && x.valor == true.ToString() && x.aplicacao == 34).Count > 0;
+                bool preferencia_nao_gerenciar_prefixo = controllerConfiguracoes.RetriveAll(x => x.campo == (int)Configuracoes.LocacoesConfig.UtilizaPrefixoNumeroSerie && x.valor == true.ToString() && x.aplicacao == (int)Configuracoes.Aplicacoes.dalvanixLocacoes).Count > 0;
 
                 // Showing or hiding the field is separate from enabling it. A hidden field keeps
                 // the Enabled state set above.

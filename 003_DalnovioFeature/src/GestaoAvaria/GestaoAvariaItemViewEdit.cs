@@ -69,7 +69,7 @@ namespace Dalnovio.Feature.GestaoAvaria
                 if ( ce_quantidade.EditValue == null ) ce_quantidade.EditValue = 0;
                 // Parsing goes through ToString, so it follows the current culture's decimal
                 // separator.
-                Decimal total = Decimal.Parse(ce_valor.EditValue.ToString().ToString()) * Decimal.Parse(ce_quantidade.EditValue.ToString());
+                Decimal total = Decimal.Parse(ce_valor.EditValue.ToString()) * Decimal.Parse(ce_quantidade.EditValue.ToString());
                 ce_valor_total.EditValue = total;
             });
         }

@@ -116,7 +116,7 @@ namespace Dalnovio.Feature.Negocio
             {
                 NegocioEntity negocio = GetCurrent();
 
-                bool isUtilizaMultiSegmento = ConfigController().RetriveAll(x => (x.campo == 2) && (x.valor == true.ToString()) && (x.aplicacao == 34)).Count > 0;
+                bool isUtilizaMultiSegmento = ConfigController().RetriveAll(x => (x.campo == (int)LocacoesConfig.FiltraResposavelFinanceiroPorTipoDeNegocio) && (x.valor == true.ToString()) && (x.aplicacao == (int)Aplicacoes.dalvanixLocacoes)).Count > 0;
 
                 if (isUtilizaMultiSegmento)
                 {

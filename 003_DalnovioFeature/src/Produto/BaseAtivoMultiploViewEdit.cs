@@ -72,7 +72,7 @@ namespace Dalnovio.Feature.Produto
                 // The prefix field is hidden when a configuration row with campo 3, aplicacao 34
                 // and the value "True" exists; true.ToString() gives "True", so the stored text
                 // has to match that capitalisation exactly.
-                bool config_numero_serie = new ConfiguracoesController().RetriveAll(x => x.campo == 3 && x.valor == true.ToString() && x.aplicacao == 34).Count > 0;
+                bool config_numero_serie = new ConfiguracoesController().RetriveAll(x => x.campo == (int)LocacoesConfig.UtilizaPrefixoNumeroSerie && x.valor == true.ToString() && x.aplicacao == (int)Aplicacoes.dalvanixLocacoes).Count > 0;
                 te_prefixo_numeroserie.UpdateUI(() => ShowHideControl(te_prefixo_numeroserie, !config_numero_serie));
 
                 // Shows the branch's own serial-number prefix when one is set; an empty prefix

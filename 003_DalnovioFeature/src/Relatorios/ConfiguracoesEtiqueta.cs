@@ -33,8 +33,8 @@ namespace Dalnovio.Feature.Relatorios
             if (this.Current == null)
             {
                 this.Current = new ConfiguracaoEntity();
-                this.Current.aplicacao = 6;
-                this.Current.campo = 999;
+                this.Current.aplicacao = (int)Aplicacoes.dalvanixEstoque;
+                this.Current.campo = (int)EstoqueConfig.EtiquetaDeVolume;
                 this.Current.configuracao = Guid.NewGuid();
                 this.configuracaoNova = true;
             }
