@@ -1,4 +1,4 @@
--- Tables of part 003's entities that the other schema files lack, and the api_* functions their *API models call.
+-- Tables of Dalnovio.Feature's entities that the other schema files lack, and the api_* functions their *API models call.
 
 CREATE TABLE servicos.tiposordensservicos (
     tipoordemservico uuid PRIMARY KEY DEFAULT gen_random_uuid(),

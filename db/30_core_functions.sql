@@ -1,4 +1,4 @@
--- Core (part 005): the session the login loads, the audit session of a connection, favourites and
+-- Core (Dalnovio.Framework.CoreApplication): the session the login loads, the audit session of a connection, favourites and
 -- recents, and the pending-addendum view the shell reads after login.
 
 -- Sets of registers (cadastro = YodaTipoConjunto) an establishment works with; the session lists
@@ -10,7 +10,7 @@ CREATE TABLE ns.conjuntos (
     cadastro int4 NOT NULL
 );
 
--- The answer of an api_* function, as 020 reads it: Codigo OK or ERRO and its Mensagem.
+-- The answer of an api_* function, as Dalnovio.API reads it: Codigo OK or ERRO and its Mensagem.
 CREATE FUNCTION ns.api_resultado_ok(p_mensagem text) RETURNS ns.api_resultado
 LANGUAGE sql IMMUTABLE AS $$ SELECT ROW(json_build_object('Codigo', 'OK', 'Mensagem', p_mensagem))::ns.api_resultado $$;
 CREATE FUNCTION ns.api_resultado_erro(p_mensagem text) RETURNS ns.api_resultado

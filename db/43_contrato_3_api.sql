@@ -1,5 +1,5 @@
 -- Pedido, contract side: the api_* functions the contract screens' *API models call. Each takes
--- one row whose fields follow the model's properties in order (020 APIModel.MakeParameters) and
+-- one row whose fields follow the model's properties in order (Dalnovio.API APIModel.MakeParameters) and
 -- answers ns.api_resultado_ok / api_resultado_erro. An id sent empty (all zeros) is a new one.
 
 -- Contract items created from effective shipments point at the shipped product.

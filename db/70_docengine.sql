@@ -1,4 +1,4 @@
--- Page masters of the document engine (008 docEngineNet): the template a document is rendered on.
+-- Page masters of the document engine (docEngineNet): the template a document is rendered on.
 -- stream holds the template as the page-master editor saves it (OpenXml, .docx); NULL is an
 -- empty template.
 CREATE TABLE crm.pagemaster (

@@ -1,4 +1,4 @@
--- NF-e DF-e monitor (018 welbeRo): the documents it uploads and the answers of each query.
+-- NF-e DF-e monitor (welbeRo): the documents it uploads and the answers of each query.
 CREATE TABLE ns.notas_monitor_multinotas (
     id uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     chavene varchar(44),

@@ -1,4 +1,4 @@
-// Example host of 021's TestExecutor: builds the runner's options for the Notes application and
+// Example host of DevExpress.EasyTest.Framework's TestExecutor: builds the runner's options for the Notes application and
 // runs one script (RunTest) or several (RunBatch). Exit code 0 when every result passed.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Test start of the shell (part 005); the program's own start comes with part 009. Shows the
+// Test start of the shell (Dalnovio.Framework.CoreApplication); the program's own start comes with Dalnovio.Locacoes. Shows the
 // ribbon window of CoreApplicationMain for TestApplication, which asks for the login (the login
 // form, or the ERP command line: args[2] user, args[4] encoded password, args[6] index of the
 // connection in dalnovio.ini). Prints "janela: <title>: <texts>" for each modal window that opens;

@@ -1,4 +1,4 @@
-// Test double of the application the shell (part 005) runs; the program's own (Locacoes, part 009)
+// Test double of the application the shell (Dalnovio.Framework.CoreApplication) runs; the program's own (Locacoes, in Dalnovio.Locacoes)
 // builds its menu the same way: pages of groups of routes made with the route builders.
 using System.Collections.Generic;
 using System.Drawing;

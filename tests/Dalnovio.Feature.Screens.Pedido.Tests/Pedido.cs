@@ -118,7 +118,7 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             return (oferta.servicocatalogo, servico, catalogo.catalogodeoferta);
         }
 
-        /// <summary>Calls a method of a controller that 003 keeps internal.</summary>
+        /// <summary>Calls a method of a controller that Dalnovio.Feature keeps internal.</summary>
         public static Dalnovio.API.APIResultSet Call(string controller, string method, object entity)
         {
             var type = typeof(Dalnovio.Feature.Negocio.NegocioEntity).Assembly.GetType(controller);

@@ -1,4 +1,4 @@
-// The shell (part 005): login by form and by the ERP command line, the licence check with no
+// The shell (Dalnovio.Framework.CoreApplication): login by form and by the ERP command line, the licence check with no
 // licence, the window with the login form, and behind the login (through
 // CoreApplicationAuthenticationController, as the licence blocks the rest): logout, switching the
 // grupo empresarial, profile permissions saved through EF, favourites and recents, the session

@@ -1,4 +1,4 @@
-// The program (part 009): the window Init.Start builds for Locacoes holds its menu, and behind the
+// The program (Dalnovio.Locacoes): the window Init.Start builds for Locacoes holds its menu, and behind the
 // licence (login through CoreApplicationAuthenticationController) a route opens its screen in it.
 using System.Linq;
 using Dalnovio.Feature.Usuario;

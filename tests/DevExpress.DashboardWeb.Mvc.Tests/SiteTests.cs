@@ -11,7 +11,7 @@ using Xunit;
 
 namespace DevExpress.DashboardWeb.Mvc.Tests {
 	/// <summary>
-	/// The site of 012 (site/) served on a free loopback port, as the README starts it.
+	/// The site of DevExpress.DashboardWeb.Mvc (site/) served on a free loopback port, as the README starts it.
 	/// </summary>
 	public sealed class Site : IDisposable {
 		readonly Process server;

@@ -1,4 +1,4 @@
-// TestExecutor (021) running scripts as a runner loads it, against the example host's Notes
+// TestExecutor (DevExpress.EasyTest.Framework) running scripts as a runner loads it, against the example host's Notes
 // adapter: a passing script, commands that fail (check, unexpected error, time limit), a batch.
 using System;
 using System.Collections.Generic;

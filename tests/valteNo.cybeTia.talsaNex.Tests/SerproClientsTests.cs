@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SerproClients.Tests
 {
-    /// <summary>002 valteNo, 014 cybeTia and 016 talsaNex run through their Main against the SERPRO stand-in.</summary>
+    /// <summary>valteNo, cybeTia and talsaNex run through their Main against the SERPRO stand-in.</summary>
     [Collection("Serpro")]
     public class SerproClientsTests
     {

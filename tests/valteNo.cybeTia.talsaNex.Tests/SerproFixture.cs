@@ -12,7 +12,7 @@ namespace SerproClients.Tests
 {
     /// <summary>
     /// Certificates made with openssl (a test CA, the stand-in's server certificate for the SERPRO
-    /// host names, a client PFX, also put in CurrentUser\My with certmgr for 014), the CA trusted
+    /// host names, a client PFX, also put in CurrentUser\My with certmgr for cybeTia), the CA trusted
     /// through Mono's cert-sync in a HOME of the run's own,
     /// the SERPRO stand-in on port 443 of a free loopback address and the two host names mapped to
     /// it in /etc/hosts (the programs name them in code).
@@ -44,7 +44,7 @@ namespace SerproClients.Tests
                 } while (name == "cliente" && !TestSupport.MonoStore.KeepsKey(ClientPfx, Password));
             }
             Assert.Equal(0, Run("cert-sync", "--user", Path.Combine(Dir, "ca.crt")).ExitCode);
-            // 014 takes the client certificate from CurrentUser\My by its serial, imported as a user does.
+            // cybeTia takes the client certificate from CurrentUser\My by its serial, imported as a user does.
             Assert.Equal(0, Run("certmgr", "-importKey", "-c", "-p", Password, "My", ClientPfx).ExitCode);
             Assert.Equal(0, Run("certmgr", "-add", "-c", "My", Path.Combine(Dir, "cliente.crt")).ExitCode);
             ClientSerial = new X509Certificate2(Path.Combine(Dir, "cliente.crt")).SerialNumber;

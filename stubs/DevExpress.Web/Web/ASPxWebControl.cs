@@ -1,4 +1,4 @@
-// Stand-in for DevExpress (not served): the base of the web controls that 012's extensions create.
+// Stand-in for DevExpress (not served): the base of the web controls that DevExpress.DashboardWeb.Mvc's extensions create.
 using System.Web.UI.WebControls;
 
 namespace DevExpress.Web {

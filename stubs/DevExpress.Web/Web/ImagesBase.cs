@@ -1,4 +1,4 @@
-// Stand-in for DevExpress (not served): the image set a control's settings create (012 creates none).
+// Stand-in for DevExpress (not served): the image set a control's settings create (DevExpress.DashboardWeb.Mvc creates none).
 namespace DevExpress.Web {
 	public class ImagesBase {
 	}

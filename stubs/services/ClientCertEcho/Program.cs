@@ -1,4 +1,4 @@
-// Stand-in for the remote HTTPS service that obmeVo (011) calls with a client certificate
+// Stand-in for the remote HTTPS service that obmeVo calls with a client certificate
 // (the real one is not reachable from here). Own code, written from obmeVo's calls.
 // Usage: ClientCertEcho <port> <server.pfx> <password>
 // Listens on 127.0.0.1:<port> over TLS, asks each caller for a client certificate and answers

@@ -1,4 +1,4 @@
-// Part of the stand-ins for the SEFAZ services of 018 (welbeRo): reads the SOAP request (1.1 or
+// Part of the stand-ins for the SEFAZ services of welbeRo: reads the SOAP request (1.1 or
 // 1.2), hands the body to the distribution or the event service by the address path and wraps the
 // answer in a SOAP envelope of the same version.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part of the stand-ins for the remote services of 018 (welbeRo): a small HTTPS server on a
+// Part of the stand-ins for the remote services of welbeRo: a small HTTPS server on a
 // loopback port (0 = a free one) that hands each request (one per connection) to a handler.
 // With exigirCertificadoCliente the TLS handshake asks for a client certificate and refuses
 // connections that present none, as the SEFAZ services do.

@@ -1,4 +1,4 @@
-// Stand-in for the SERPRO API platform that 002 valteNo, 014 cybeTia and 016 talsaNex call over
+// Stand-in for the SERPRO API platform that valteNo, cybeTia and talsaNex call over
 // HTTPS: the token endpoint (POST /authenticate: client certificate, Basic consumer key:secret,
 // Role-Type TERCEIROS, grant_type=client_credentials) and the Integra Contador gateway
 // (/integra-contador/v1/{Consultar|Emitir|Declarar|Apoiar}, Bearer + jwt_token, or the client

@@ -1,5 +1,5 @@
 // Stand-in for DevExpress (not served): what views extend with the DevExpress helpers
-// (012 adds DashboardDesigner and DashboardViewer to it).
+// (DevExpress.DashboardWeb.Mvc adds DashboardDesigner and DashboardViewer to it).
 namespace DevExpress.Web.Mvc.UI {
 	public class ExtensionsFactory {
 	}
