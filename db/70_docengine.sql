@@ -10,6 +10,6 @@ CREATE TABLE crm.pagemaster (
     id_grupoempresarial uuid
 );
 
--- The page master that the README's example (008_docEngineNet/example/proposta.xml) names.
+-- The page master that the README's example (docEngineNet/example/proposta.xml) names.
 INSERT INTO crm.pagemaster (pagemaster, codigo, descricao)
 VALUES ('5b1f0c2e-7d4a-4e8b-9c61-2f3a8d9e0b14', 'PADRAO', 'Página mestre padrão');
