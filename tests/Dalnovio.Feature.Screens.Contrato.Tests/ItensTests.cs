@@ -63,6 +63,25 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
         }
 
         [Fact]
+        public void TransferAndAssetSaleChecksReadTheirOwnProfile()
+        {
+            Login();
+            var servico = new ContratoService();
+            Sql("update financas.contratos set perfilcontrato = 'T' where contrato = @c", ("c", Contrato));
+            try
+            {
+                Assert.True(servico.ContratoDeTransferencia(Contrato));
+                Assert.False(servico.ContratoDeVendaDeAtivos(Contrato));
+                Assert.True(servico.ContratoDeVendaDeAtivos(new ContratoEntity { perfilcontrato = 'V' }));
+                Assert.False(servico.ContratoDeTransferencia(new ContratoEntity { perfilcontrato = 'V' }));
+            }
+            finally
+            {
+                Sql("update financas.contratos set perfilcontrato = 'N' where contrato = @c", ("c", Contrato));
+            }
+        }
+
+        [Fact]
         public void PartialDeliveryReleaseCreatesTheExpeditionOrder()
         {
             Login();

@@ -17,7 +17,7 @@ namespace Dalnovio.Feature.Contrato
             if(Contrato == null)
                 return false;
 
-            return Contrato.DeVendaDeAtivos();
+            return Contrato.DeTransferenciaEntreFiliais();
         }
 
         public Boolean ContratoDeVendaDeAtivos(ContratoEntity Contrato)
@@ -25,7 +25,7 @@ namespace Dalnovio.Feature.Contrato
             if(Contrato == null)
                 return false;
             
-            return Contrato.DeTransferenciaEntreFiliais();
+            return Contrato.DeVendaDeAtivos();
         }
         
         /// <summary>
