@@ -43,6 +43,18 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             return tabela;
         }
 
+        // The shipped products listed as a browser lists them, by their default ordering (newest first).
+        class ProdutosEnviados : YodaViewBrowserReadOnly<ProdutosEnviadosEntity> { }
+
+        [Fact]
+        public void ShippedProductsListInTheirDefaultOrder()
+        {
+            Login();
+            ProdutosEnviados enviados = null;
+            Mensagens(() => enviados = Abrir(new ProdutosEnviados(), b => b.Count() > 0));
+            Assert.Equal("AND-T 12", enviados.DataControl.DataSource.GetCurrent().codigo + " " + enviados.DataControl.DataSource.GetCurrent().quantidade);
+        }
+
         [Fact]
         public void ShippingIsEffectiveOnlyWithAReleasingAttachmentAndCreatesTheContractItems()
         {

@@ -5,11 +5,10 @@ using Dalnovio.Framework.Yoda;
 namespace Dalnovio.Feature.Contrato
 {
     /// <summary>
-    /// View of shipped products, newest first by default. Note that the default ordering uses
-    /// "dataenvio" while the property is data_envio.
+    /// View of shipped products, newest first by default.
     /// </summary>
     [Table("vw_produtos_enviados", Schema = "locacoes")]
-    [YodaViewOrderBy("Por Data", new[] { "dataenvio" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
+    [YodaViewOrderBy("Por Data", new[] { "data_envio" }, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default = true)]
 
     public class ProdutosEnviadosEntity : YodaEntity
     {
