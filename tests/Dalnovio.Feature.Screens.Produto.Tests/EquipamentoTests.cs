@@ -82,6 +82,14 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         }
 
         [Fact]
+        public void AtivoChangeKeepsItsAddressLink()
+        {
+            var endereco = Guid.NewGuid();
+            var ativo = new AtivoEntity { objetoservico = Guid.NewGuid(), objetoservicobase = Guid.NewGuid(), endereco_id = endereco };
+            Assert.Equal(endereco, ativo.ParserToAtivoAlterarAPI().endereco_id);
+        }
+
+        [Fact]
         public void InserirAtributosPicksAComponentOfTheAttributesGroupForTheEquipment()
         {
             var produto = CadastroTests.Produto(true);

@@ -116,8 +116,8 @@ namespace Dalnovio.Feature.Produto
             api.precocompra = precocompra == null ? Decimal.Zero : precocompra;
             api.observacao = observacao;
             api.objetoservicobase = objetoservicobase.ToString();
-            // The payloads carry only these fields. Endereco, pessoafisica_id, id_contrato and
-            // data_cadastro are not sent.
+            // The payloads carry only these fields (the change payload also endereco_id). Endereco,
+            // pessoafisica_id, id_contrato and data_cadastro are not sent.
             api.detentor_id = detentor_id.ToString();
             api.situacao = situacao;
             return api;
@@ -137,6 +137,7 @@ namespace Dalnovio.Feature.Produto
             api.objetoservicobase = objetoservicobase.ToString();
             api.detentor_id = detentor_id.ToString();          
             api.situacao = situacao;  
+            api.endereco_id = endereco_id;
             return api;
         }
 
