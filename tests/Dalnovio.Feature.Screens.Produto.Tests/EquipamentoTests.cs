@@ -207,5 +207,31 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             Ok(controller.Delete(custo));
             Assert.Equal(0L, Tela.Sql("select count(*) from servicos.custosoperacionais where custooperacional = @p0", custo.custooperacional));
         }
+
+        [Fact]
+        public void CustoOperacionalValorIsMultipliedByTheQuantityOnceHoweverOftenTheQuantityIsLeft()
+        {
+            var servico = Guid.NewGuid();
+            Tela.Sql("insert into servicos.servicostecnicos (servicotecnico, codigo, descricao, valor, padrao_proposta) values (@p0, @p1, 'Troca de roda', 12.5, false)", servico, Tela.Codigo("ST"));
+            var custo = new CustoOperacionalEntity { custooperacional = Guid.NewGuid(), estabelecimento = Tela.Estabelecimento, descricao = "Roda trocada",
+                                                     objetoservicobase = Equipamento().objetoservicobase, servicotecnico = servico, quantidade = 1, valor = 12.5 };
+            var controller = new CustoOperacionalController();
+            Ok(controller.Insert(custo));
+            custo = controller.RetriveByID(custo);
+            // The quantity left twice at 4, then changed to 2 and left, then saved.
+            Tela.Edita(new CustoOperacionalViewEdit(), custo, (f, tela) =>
+            {
+                var quantidade = (DevExpress.XtraEditors.CalcEdit)Tela.Campo(f, "Quantidade");
+                foreach (var q in new[] { 4m, 4m, 2m })
+                {
+                    quantidade.Focus(); Tela.Espera(200);
+                    quantidade.EditValue = q;
+                    Tela.Campo(f, "Descrição").Focus(); Tela.Espera(200);
+                }
+                tela.sb_save.PerformClick(); Tela.Espera(1500);
+            });
+            Assert.Equal(25.0, Tela.Sql("select valor from servicos.custosoperacionais where custooperacional = @p0", custo.custooperacional));
+            Assert.Equal(2m, Tela.Sql("select quantidade from servicos.custosoperacionais where custooperacional = @p0", custo.custooperacional));
+        }
     }
 }

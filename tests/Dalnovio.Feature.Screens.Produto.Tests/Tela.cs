@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
 using Dalnovio.Framework.CoreApplication;
+using Dalnovio.Framework.Yoda;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
@@ -85,6 +86,30 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         }
 
         public static IEnumerable<Control> Todos(Control raiz) => raiz.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Todos(c)));
+
+        /// <summary>Shows the edit view on the entity, modal, as a browser's Alterar opens it, runs the
+        /// steps on its window once it shows the record, and closes it.</summary>
+        public static void Edita(IYodaViewEdit edicao, YodaEntity entidade, Action<Form, YodaLayoutViewBaseEdit> passos)
+        {
+            Login();
+            var janela = YodaLayoutViewDesigner.ConfigureLayoutViewEdit(edicao, YodaViewLayoutMode.Desktop, entidade);
+            var tela = (YodaLayoutViewBaseEdit)edicao.GetLayoutView();
+            bool feito = false;
+            Exception erro = null;
+            Dialogs.Run(() => janela.ShowModal(false, 0, 0), f =>
+            {
+                if (f != janela.MainForm) return true;
+                if (feito || !tela.sb_save.Visible) return false;
+                feito = true;
+                f.BeginInvoke((Action)(() => { try { Espera(1000); passos(f, tela); } catch (Exception x) { erro = x; } finally { f.Close(); } }));
+                return false;
+            });
+            if (erro != null) throw erro;
+        }
+
+        /// <summary>The editor a layout shows under a caption.</summary>
+        public static Control Campo(Control tela, string rotulo) =>
+            Todos(tela).OfType<DevExpress.XtraLayout.LayoutControl>().SelectMany(l => l.Items.OfType<DevExpress.XtraLayout.LayoutControlItem>()).First(i => i.Text == rotulo).Control;
 
         /// <summary>The rows of the first list (grid or tree) of a window: its visible columns' texts.</summary>
         public static List<string> Linhas(Control tela)

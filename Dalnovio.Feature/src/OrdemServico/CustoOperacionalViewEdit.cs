@@ -259,9 +259,10 @@ namespace Dalnovio.Feature.OrdemServico
         }
 
         /// <summary>
-        /// When the quantity field loses focus, valor is multiplied by the quantity, so the field
-        /// then holds a total rather than a unit price. Example: valor 12.50 and quantity 4 gives
-        /// 50.00. Leaving the field again multiplies once more, giving 200.00.
+        /// When the quantity field loses focus, valor is scaled from the quantity it was last
+        /// worked out for (the record's, kept up to date here) to the new one, so the field holds
+        /// the total. Example: valor 12.50 for quantity 1 and quantity 4 gives 50.00; leaving the
+        /// field again keeps 50.00, and quantity 2 then gives 25.00.
         /// </summary>
         private void OnLostFocusQuantidade(object sender, System.EventArgs e)
         {
@@ -270,7 +271,9 @@ namespace Dalnovio.Feature.OrdemServico
                 // A direct cast, unlike Convert above, so EditValue must already hold a boxed
                 // decimal; a null or another numeric type throws.
                 var qtd = (decimal)ce_quantidade.EditValue;
-                ce_valor.EditValue = val * qtd;
+                var l_entity = GetCurrent();
+                ce_valor.EditValue = l_entity.quantidade == 0 ? val : val * qtd / l_entity.quantidade;
+                l_entity.quantidade = qtd;
             });
         }
 
