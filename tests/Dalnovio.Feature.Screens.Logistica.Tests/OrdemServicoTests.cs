@@ -59,6 +59,19 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
         }
 
         [Fact]
+        public void AtributoManutencaoEditShowsTheActionAndDescriptionOnItsFields()
+        {
+            string acao = null, descricao = null;
+            Tela.Edita(new AtributoManutencaoViewEdit(), new AtributoManutencaoEntity { acao = AcaoManutencao.Reparado, descricao = "Correia frouxa" }, (f, tela) =>
+            {
+                acao = Tela.Campo(f, "Ação").Text;
+                descricao = Tela.Campo(f, "Descrição").Text;
+            });
+            Assert.Equal("Reparado", acao);
+            Assert.Equal("Correia frouxa", descricao);
+        }
+
+        [Fact]
         public void ConcluirNeedsTheItemsConfirmedAndIsUndoneAndReagendarNeedsATrip()
         {
             var controller = new OrdemServicoController();

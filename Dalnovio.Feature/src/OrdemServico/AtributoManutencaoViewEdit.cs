@@ -127,8 +127,6 @@ namespace Dalnovio.Feature.OrdemServico
             this.le_componente.Enabled = false;
             this.te_componente = LayoutControlComponentDesigner.TextEdit().Create(false);
             this.le_componente_novo = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(true);
-            this.cb_acao = LayoutControlComponentDesigner.ComboBox().Create<AcaoManutencao>(false, true);
-            this.me_descricao = LayoutControlComponentDesigner.MemoEdit().Create();
             // Binding goes through the lookup wrappers, so the entity property receives the
             // selected record rather than the raw editor value.
             this.BindTo(this.AtributoLookup, "Atributo");
