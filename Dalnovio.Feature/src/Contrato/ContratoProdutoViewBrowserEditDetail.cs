@@ -84,7 +84,7 @@ namespace Dalnovio.Feature.Contrato
 
                 viewEdit.SetCurrent(obj);
 
-                // The edit form opens in INSERT mode even though it holds an existing item.
+                // The loaded item carries its key, so saving the edit form updates it in place.
                 YodaLayoutViewDesigner.ConfigureLayoutViewEdit(viewEdit, YodaViewLayoutMode.Web, obj).ShowModal();
 
                 this.Refresh();
