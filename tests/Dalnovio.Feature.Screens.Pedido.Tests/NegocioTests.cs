@@ -1,9 +1,11 @@
 // Pedido -> NegocioViewBrowser / NegocioViewEdit: the order with its proposal, items and detail
 // grids; processing into a contract, unprocessing, cancelling; copy, new version, discount,
-// freight by CEP, image and file, print and e-mail through the CRM program.
+// freight by CEP, image and file, print and e-mail through the CRM program; a product row removed
+// in the proposal editors.
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Dalnovio.Feature.InformacaoAdicional;
 using Dalnovio.Feature.Negocio;
 using Dalnovio.Common.Utils;
@@ -70,6 +72,23 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Assert.Equal("Cancelado", Estado(negocio));
             Assert.Equal("O pedido já está processado ou cancelado", new NegocioController().Process(negocio).Mensagem);
             Pedido.Ok(new NegocioController().Delete(negocio));
+        }
+        [Theory]
+        [InlineData(typeof(PropostaSimplificadoViewEdit))]
+        [InlineData(typeof(PropostaViewEdit))]
+        public void PropostaRemovesAProductRowOnItsProdutoTab(Type view)
+        {
+            var negocio = NovoPedido(out _);
+            Func<Form, DevExpress.XtraTab.XtraTabPage> produto = form => Screens.Of<DevExpress.XtraTab.XtraTabPage>(form).FirstOrDefault(p => p.Text == "Produto (1)");
+            Screens.Edit((Dalnovio.Framework.Yoda.IYodaViewEdit)Activator.CreateInstance(view), negocio.Proposta, (form, edit) =>
+            {
+                var aba = produto(form);
+                ((DevExpress.XtraTab.XtraTabControl)aba.Parent).SelectedTabPage = aba;
+                Pedido.Pump(500);
+                // The remove button of the grid's header (the one its search box is in).
+                ((SimpleButton)Pedido.All(aba).OfType<ButtonEdit>().First().Parent.Controls[3]).PerformClick();
+            }, yes: true, until: form => produto(form) != null);
+            Assert.Equal(0L, Pedido.Sql("SELECT count(*) FROM locacoes.vw_documentositens WHERE id_documento_associado = @p0", negocio.Proposta.propostaopcao));
         }
         [Fact]
         public void PedidoCopiesVersionsDiscountsTakesFreightByCepAndKeepsItsDetails()

@@ -13,29 +13,34 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
     public static class Screens
     {
         /// <summary>Shows the edit view on the entity; act runs once on its window when the view is
-        /// ready (then the window is closed). Returns the message boxes seen.</summary>
-        public static List<string> Edit(IYodaViewEdit view, YodaEntity entity, Action<Form, YodaLayoutViewBaseEdit> act)
+        /// ready, and until holds on it (then the window is closed). Returns the message boxes seen;
+        /// with yes, a question is answered yes instead of closed.</summary>
+        public static List<string> Edit(IYodaViewEdit view, YodaEntity entity, Action<Form, YodaLayoutViewBaseEdit> act, bool yes = false, Func<Form, bool> until = null)
         {
             Pedido.Login();
             var layout = YodaLayoutViewDesigner.ConfigureLayoutViewEdit(view, YodaViewLayoutMode.Web, entity);
             bool done = false;
             int ticks = 0;
-            return Dialogs.Run(() => layout.ShowModal(), form =>
+            Exception error = null;
+            var seen = Dialogs.Run(() => layout.ShowModal(), form =>
             {
+                if (form != layout.MainForm && yes) { form.DialogResult = DialogResult.Yes; return false; }
                 if (form != layout.MainForm) return true;
                 var edit = (YodaLayoutViewBaseEdit)view.GetLayoutView();
                 // The view is ready once it showed its current record (the save button with it).
-                if (done || (!edit.sb_save.Visible && ++ticks < 100)) return false;
+                if (done || ((!edit.sb_save.Visible || (until != null && !until(form))) && ++ticks < 100)) return false;
                 done = true;
                 Later(form, () =>
                 {
-                    Pedido.Pump(700);
-                    act(form, edit);
-                    Pedido.Pump(500);
+                    // What act throws is thrown once the window is closed.
+                    try { Pedido.Pump(700); act(form, edit); Pedido.Pump(500); }
+                    catch (Exception e) { error = e; }
                     if (!form.IsDisposed) form.Close();
                 });
                 return false;
             });
+            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+            return seen;
         }
 
         /// <summary>The messages the edit view's validator gives for the entity (the view built as its

@@ -110,6 +110,9 @@ namespace Dalnovio.Feature.Negocio
                                     .PushConstraint("catalogodeoferta", () => GetCurrent().catalogodeoferta, true)
                                     .PushConstraint("id_documento_associado", () => GetCurrent().id_documento_associado, true)
                                     .PushConstraint("linha_tipo", () => 2, false);
+            // The item grid's handlers call this after item changes; this screen has no totals to
+            // recalculate, so it only reports success.
+            this.ItemOFertaViewDetail.atualizadetails = () => new API.APIResultSet() { Codigo = "OK" };
         }
 
         public override void RegisterRequestsActions()

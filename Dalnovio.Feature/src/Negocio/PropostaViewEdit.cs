@@ -189,6 +189,9 @@ namespace Dalnovio.Feature.Negocio
 
             PropostaItemEntity pipListener = new PropostaItemEntity();
             this.ItemViewDetail.PushConstraint("id_documento_associado", () => base.GetCurrent().propostaopcao, true);
+            // The item grid's handlers call this after item changes; this screen has no totals to
+            // recalculate, so it only reports success.
+            this.ItemViewDetail.atualizadetails = () => new API.APIResultSet() { Codigo = "OK" };
         }
         public override YodaValidator<PropostaEntity> GetValidator(YodaViewAutoSaveRule a_autoSaveAction)
         {

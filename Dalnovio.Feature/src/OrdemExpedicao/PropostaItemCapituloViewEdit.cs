@@ -111,6 +111,9 @@ namespace Dalnovio.Feature.OrdemExpedicao
                 .PushConstraint(nameof(entity.catalogodeoferta), delegate () { return this.GetCurrent().catalogodeoferta; }, true)
                 .PushConstraint(nameof(entity.linha_tipo), delegate () { return 2; }, false)
                 ;
+            // The item grid's handlers call this after item changes; this screen has no totals to
+            // recalculate, so it only reports success.
+            this.ItemOFertaViewDetail.atualizadetails = () => new API.APIResultSet() { Codigo = "OK" };
         }
 
         public override void RegisterRequestsActions()
