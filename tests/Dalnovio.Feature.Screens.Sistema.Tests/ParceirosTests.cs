@@ -1,5 +1,6 @@
 // Parceiros page: Responsável Financeiro (ClienteViewBrowser with its modal ClienteViewEdit and
-// main address, reopened and changed), a contact added on its Contatos tab (ContatoViewEdit, modal over it), and Pessoa Física.
+// main address, reopened and changed), a contact added on its Contatos tab (ContatoViewEdit, modal over it), and Pessoa Física
+// (with a phone, and its address changed in the address edit, EnderecoViewEdit).
 using System;
 using System.Collections.Generic;
 using Dalnovio.Feature.Participante;
@@ -243,6 +244,32 @@ namespace Dalnovio.Feature.Screens.Tests
             finally
             {
                 Tela.Sql("delete from ns.telefones; delete from ns.conjuntospessoasfisicas; delete from ns.enderecos where id_pessoafisica is not null; delete from ns.pessoasfisicas; delete from ns.categoriaspessoasfisicas");
+            }
+        }
+
+        [Fact]
+        public void EnderecoOfAPessoaFisicaIsChangedInItsEditWithOneWrite()
+        {
+            var pessoa = Tela.PessoaFisica("Maria da Silva", "52998224725", Tela.Categoria());
+            var endereco = new Dalnovio.Framework.Yoda.YodaRepository<Dalnovio.Feature.InformacaoAdicional.EnderecoEntity>(false).RetriveOne(x => x.id_pessoafisica == pessoa);
+            // Each write of an address is counted.
+            Tela.Sql("create table ns.gravacoes (endereco uuid); " +
+                     "create function ns.gravacao() returns trigger language plpgsql as $$ begin insert into ns.gravacoes values (new.endereco); return null; end $$; " +
+                     "create trigger gravacao after update on ns.enderecos for each row execute function ns.gravacao()");
+            try
+            {
+                // Opened as its browser (EnderecoViewBrowserEditDetail) opens it.
+                Tela.Modal(() => Dalnovio.Framework.Yoda.YodaLayoutViewDesigner.ConfigureLayoutViewEdit(new Dalnovio.Feature.InformacaoAdicional.EnderecoViewEdit(),
+                    Dalnovio.Framework.Yoda.YodaViewLayoutMode.Web, endereco).ShowModal(), janela =>
+                {
+                    Tela.Preencher(janela, "Número", "20");
+                    Tela.Clicar(Tela.Botao(janela, "Salvar"), 3000);
+                });
+                Assert.Equal("20|1", Tela.Sql("select e.numero || '|' || count(*) from ns.enderecos e join ns.gravacoes g using (endereco) where e.endereco = @p0 group by e.numero", endereco.endereco));
+            }
+            finally
+            {
+                Tela.Sql("drop function ns.gravacao() cascade; drop table ns.gravacoes; delete from ns.conjuntospessoasfisicas; delete from ns.enderecos where id_pessoafisica is not null; delete from ns.pessoasfisicas; delete from ns.categoriaspessoasfisicas");
             }
         }
     }

@@ -260,10 +260,10 @@ namespace Dalnovio.Feature.InformacaoAdicional
 
         public override void RegisterRequestsActions()
         {
-            // Two save handlers are registered; on Update and Insert the first runs. The second
-            // also runs on AfterUpdate; Delete runs the handler registered for exactly that rule.
+            // Two save handlers are registered; on Update and Insert the first runs, and Delete runs
+            // the handler registered for exactly that rule, so a save writes the address once.
             RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert);
-            RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.AfterUpdate | YodaViewAutoSaveRule.Delete);
+            RegisterRequestEvent((sender) => Controller.Save(sender as EnderecoEntity), YodaViewAutoSaveRule.Update | YodaViewAutoSaveRule.Insert | YodaViewAutoSaveRule.Delete);
             RegisterRequestEvent((sender) => Controller.Delete(sender as EnderecoEntity), YodaViewAutoSaveRule.Delete);
         }
 
