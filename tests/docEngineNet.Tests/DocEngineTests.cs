@@ -119,6 +119,19 @@ public class DocEngineTests
         }
     }
 
+    [Fact]
+    public void Table_PutsEachCellInItsColumnAndKeepsTheLastRow()
+    {
+        var table = new documentTable();
+        foreach (string id in new[] { "1", "2", "3" }) table.header.Add(new documentTableTH { columnID = id, label = "C" + id, columnSize = "30" });
+        foreach (string cell in new[] { "2 b1", "1 a1", "3 c1", "1 a2", "3 c2", "1 a3", "2 b3", "3 c3", "1 a4" })
+            table.tr.Add(new documentTableTRTD { columnID = cell.Split(' ')[0], value = cell.Split(' ')[1] });
+        var snap = new SnapControl();
+        new docEngineNet.Engine.TableEngine(table, snap.Document).RenderInSnap();
+        Assert.NotEqual(IntPtr.Zero, snap.Handle);   // the editor shows the document once it has a window
+        Assert.StartsWith("C1\tC2\tC3\r\na1\tb1\tc1\r\na2\t\tc2\r\na3\tb3\tc3\r\na4\t\t\r\n", snap.Text);
+    }
+
     [Theory]
     [InlineData("Action n", "action=9")]
     [InlineData("filepath n", "action=3", "filepath=a=b.xml", "pdffilepath=out.pdf")]

@@ -289,15 +289,22 @@ namespace docEngineNet.Engine
             object[] row = new object[totalSelectedColumns];
 
             // Cells arrive as a flat list. Each cell whose columnID matches a selected header
-            // fills the next slot in order, and a row is added every time the number of selected
-            // columns is reached. A group of cells left over at the end is dropped, and cells are
-            // placed by arrival order, not by which column they belong to.
+            // fills that header's slot, and a row is added every time the number of selected
+            // columns is reached or a cell comes for a slot the row already holds. A group of
+            // cells left over at the end is the last row.
             foreach (var trdatColumn in this.documentTable.tr)
             {
                 documentTableTH th = (from v in this.mapIdxColumns.Values where v.columnID == trdatColumn.columnID select v).FirstOrDefault();
                 if (th != null)
                 {
-                     row[containerIdx] =  trdatColumn.value;
+                     int slot = this.mapIdxColumns.Values.ToList().IndexOf(th);
+                     if (row[slot] != null)
+                     {
+                         this.dataTable.Rows.Add(row);
+                         row = new object[totalSelectedColumns];
+                         containerIdx = 0;
+                     }
+                     row[slot] =  trdatColumn.value ?? "";
                      containerIdx++;
 
                 }
@@ -310,6 +317,7 @@ namespace docEngineNet.Engine
                 }
 
             }
+            if (containerIdx > 0) this.dataTable.Rows.Add(row);
 
         }
 
