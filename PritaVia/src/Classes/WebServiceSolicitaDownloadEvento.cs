@@ -25,12 +25,12 @@ namespace PritaVia.Classes
 
             eventos.ClientCredentials.ClientCertificate.Certificate = certificado;
 
-            // Aumenta o timeout de resposta de 1 minuto para 5 minutos
-            eventos.InnerChannel.OperationTimeout = new TimeSpan(0, 5, 0);
-
             Binding binding = eventos.Endpoint.Binding;
 
             ((BasicHttpBinding)binding).MaxReceivedMessageSize = 1000000000;
+
+            // Aumenta o timeout de resposta de 1 minuto para 5 minutos
+            eventos.InnerChannel.OperationTimeout = new TimeSpan(0, 5, 0);
 
             return eventos;
         }
