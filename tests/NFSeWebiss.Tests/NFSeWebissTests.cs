@@ -16,7 +16,7 @@ namespace NFSeWebiss.Tests
     const string Cnpj = "12345678000199", Inscricao = "123456";
 
     // One RPS in the library's pipe layout: A batch, D RPS, E its number, G service, G01 values
-    // (rate in percent), I01/I02a taker, J taker's address.
+    // (rate in percent), I01/I02a taker, J taker's address, L/L01a intermediary.
     const string LoteTxt =
       "A||1|12345678000199|123456|1|\n" +
       "D||2024-05-10T10:00:00|1||2|2|1|\n" +
@@ -25,7 +25,9 @@ namespace NFSeWebiss.Tests
       "G01|1000.00|||||||2|20.00|||1000.00|2|1000.00|||\n" +
       "I01|Construtora Exemplo Ltda|\n" +
       "I02a|98765432000155|\n" +
-      "J|Rua A|10|Sala 1|Centro|3305802|RJ|25950000|\n";
+      "J|Rua A|10|Sala 1|Centro|3305802|RJ|25950000|\n" +
+      "L|Imobiliaria Exemplo Ltda|654321|\n" +
+      "L01a|11222333000181|\n";
 
     [Fact]
     public void LoteDoTextoEnviadoConsultadoECancelado()
@@ -53,6 +55,7 @@ namespace NFSeWebiss.Tests
         string nota = Nfse.ConsultarNfsePorRps(Cnpj, Inscricao, "1", "A", "1", pfx, "senha");
         Assert.Contains("<Aliquota>0.02</Aliquota>", nota);
         Assert.Contains("<CodigoTributacaoMunicipio>0702</CodigoTributacaoMunicipio>", nota);
+        Assert.Contains("<Cnpj>11222333000181</Cnpj></CpfCnpj><InscricaoMunicipal>654321</InscricaoMunicipal></IntermediarioServico>", nota);
         string numero = Regex.Match(nota, "<InfNfse Id=\"[^\"]*\"><Numero>(\\d+)</Numero>").Groups[1].Value;
 
         string cancelamento = Nfse.CancelarNfse(Cnpj, Inscricao, numero, "1", pfx, "senha");

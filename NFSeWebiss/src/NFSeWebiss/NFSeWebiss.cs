@@ -473,6 +473,7 @@ namespace NFSeWebiss
               inf.IntermediarioServico.CpfCnpj = new tcCpfCnpj();
                 inf.IntermediarioServico.CpfCnpj.Item = (string)ht["CNPJI"];
                 inf.IntermediarioServico.CpfCnpj.ItemElementName = BELDATEC.WCF.wsNFSe.ItemChoiceTypeCpfCnpj.Cnpj;
+              if (!string.IsNullOrEmpty((string)ht["INSCRICAOI"])) inf.IntermediarioServico.InscricaoMunicipal = (string)ht["INSCRICAOI"];
             }
             else
             {
@@ -484,6 +485,7 @@ namespace NFSeWebiss
                 inf.IntermediarioServico.CpfCnpj = new BELDATEC.WCF.wsNFSe.tcCpfCnpj();
                 inf.IntermediarioServico.CpfCnpj.Item = (string)ht["CPFI"];
                 inf.IntermediarioServico.CpfCnpj.ItemElementName = BELDATEC.WCF.wsNFSe.ItemChoiceTypeCpfCnpj.Cpf;
+                if (!string.IsNullOrEmpty((string)ht["INSCRICAOI"])) inf.IntermediarioServico.InscricaoMunicipal = (string)ht["INSCRICAOI"];
               }
             }
           }
