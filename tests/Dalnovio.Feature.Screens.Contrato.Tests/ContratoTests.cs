@@ -221,7 +221,19 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
                 var removido = Mensagens(() => Controle<DevExpress.XtraEditors.SimpleButton>(f, "Remover").PerformClick());
                 Assert.Contains(removido, m => m.Contains("Contrato personalizado removido."));
                 Assert.Contains(Mensagens(() => Controle<DevExpress.XtraEditors.SimpleButton>(f, "Remover").PerformClick()), m => m.Contains("O contrato não possui contrato personalizado."));
+
+                // The attachments tab's open button, with no attachment and on one whose stored document is gone.
+                var abas = Controles(f).OfType<TabControl>().First();
+                abas.SelectedTab = abas.TabPages.Cast<TabPage>().First(p => p.Text.StartsWith("Anexos"));
+                var detalhe = (AnexoContratoViewEditBrowserDetail)typeof(ContratoViewEdit).GetProperty("AnexoViewDetail", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(edicao);
+                var abrir = ((YodaLayoutViewBaseBrowser)detalhe.GetLayoutView()).sb_extra;
+                Assert.Contains(Mensagens(() => abrir.PerformClick()), m => m.Contains("Selecione um registro!"));
+                Sql("insert into ns.anexosmodulos (arquivo, modulodoanexo, id_modulodoanexo, documentoged, lastupdate) values ('perdido.pdf', 1, @c, gen_random_uuid(), now())", ("c", contrato));
+                detalhe.Refresh();
+                Ate(() => detalhe.DataControl.DataSource.GetCurrent() != null);
+                Assert.Contains(Mensagens(() => abrir.PerformClick()), m => m.Contains("Documento do anexo não encontrado."));
             });
+            Sql("delete from ns.anexosmodulos where id_modulodoanexo = @c", ("c", contrato));
         }
 
         [Fact]

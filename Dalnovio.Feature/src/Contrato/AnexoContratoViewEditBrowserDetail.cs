@@ -49,11 +49,19 @@ namespace Dalnovio.Feature.Contrato
             LayoutView.sb_extra.Click += (a, b) => {
 
                 // Works on the row under the cursor; with no current row or no stored document the
-                // lookup below has nothing to read.
+                // user is told so and nothing is opened.
                 AnexoContratoEntity anexo = DataControl.DataSource.GetCurrent();
+                if (anexo == null) {
+                    GUI.AlertMessage("Selecione um registro!");
+                    return;
+                }
                 //Aqui eu procuro pelo documento no GED
                 //e carrego um campo BLOB que contém o arquivo em si
                 DocumentoGedEntity result = new YodaRepository<DocumentoGedEntity>(a_view: false).RetriveOne(x => x.documentoged == anexo.documentoged);
+                if (result == null) {
+                    GUI.AlertMessage("Documento do anexo não encontrado.");
+                    return;
+                }
 
                 byte[] documento = result.documento;
                 // Only the file name part is kept, so a stored path cannot place the file outside
