@@ -49,8 +49,10 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             Ate(() => browser.DataControl.GetCurrent()?.numero_os == "OST-1");
 
             string semComentario = null;
-            Tratar(browser, TipoTratamentoCobranca.TaxaLiberada, null, f => semComentario = Dica(f, "Comentário"));
+            bool aberta = false;
+            Tratar(browser, TipoTratamentoCobranca.TaxaLiberada, null, f => { semComentario = Dica(f, "Comentário"); aberta = f.Visible && f.DialogResult == DialogResult.None; });
             Assert.Equal("O comentário é obrigatório quando há liberação da taxa.", semComentario);
+            Assert.True(aberta); // the form stays open with the user's edits
             Assert.Equal(0L, Sql("select count(*) from locacoes.devolucoes_antecipadas where id_ordemservico_retirada = @o", ("o", OrdemServico)));
 
             Tratar(browser, TipoTratamentoCobranca.TaxaCobrada, 150m, f => { });

@@ -82,7 +82,7 @@ namespace Dalnovio.Feature.Contrato
 
             SetCloseAfterInsert();
             // This handler runs in addition to the framework's own save action. It copies the
-            // values into the current entity and closes the form.
+            // values into the current entity and closes the form once the record has a key.
             LayoutView.sb_save.Click += Sb_save_Click;
         }
 
@@ -98,8 +98,10 @@ namespace Dalnovio.Feature.Contrato
             else
                 GetCurrent().valor = 0d;
             GetCurrent().comentario = me_comentario.Text;
-            // The main form is closed directly, whatever else the save button triggers.
-            LayoutView.MainForm.Close();
+            // The main form is closed only when the record has a key, so a new record the
+            // framework's save refused (validation or persistence error) stays open for correction.
+            if (!GetCurrent().KeyIsNull())
+                LayoutView.MainForm.Close();
         }
 
         public override TableLayoutControlDesigner GetLayout()
