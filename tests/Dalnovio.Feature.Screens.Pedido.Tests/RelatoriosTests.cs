@@ -1,8 +1,14 @@
-// Relatórios: Montagem (assembly items of the orders, their RPS/DPS) and the change of a title of
-// an order (Financeiro TituloViewEdit).
+// Relatórios: Montagem (assembly items of the orders, their RPS/DPS), the change of a title of
+// an order (Financeiro TituloViewEdit) and the export of the invoice report (Relatório de Faturamento).
 using System;
+using System.IO;
+using System.Linq;
+using ClosedXML.Excel;
+using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Financeiro;
 using Dalnovio.Feature.Negocio;
+using DevExpress.XtraEditors;
+using TestSupport;
 using Xunit;
 
 namespace Dalnovio.Feature.Screens.Pedido.Tests
@@ -44,6 +50,21 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Assert.Equal(forma, Pedido.Sql("SELECT id_formapagamento FROM financas.titulos WHERE id = @p0 AND vencimento = @p1", titulo, DateTime.Today.AddDays(10)));
             Pedido.Sql("UPDATE financas.titulos SET situacao = 1 WHERE id = @p0", titulo);
             Assert.Equal("Somente títulos em aberto podem ser alterados", controller.Update(entity).Mensagem);
+        }
+
+        [Fact]
+        public void FaturamentoExportsTheInvoicesToTheFileChosen()
+        {
+            var arquivo = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+            var fatura = new RelatorioDeFaturaEntity { numero = 7, emissao = DateTime.Today, valor = 150, nomecliente = "Cliente Fatura" };
+            Dialogs.Run(() => MiscelaniaExportador.ToCell(new System.Collections.Generic.List<RelatorioDeFaturaEntity> { fatura }), form =>
+            {
+                Screens.Of<ButtonEdit>(form).First().EditValue = arquivo;
+                Screens.Of<SimpleButton>(form).First(b => b.Text == "Confirmar").PerformClick();
+                return false;
+            });
+            using (var planilha = new XLWorkbook(arquivo))
+                Assert.Equal("Cliente Fatura", planilha.Worksheet(1).Cell(2, 5).GetString());
         }
     }
 }

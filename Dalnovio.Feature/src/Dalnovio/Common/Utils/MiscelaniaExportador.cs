@@ -9,8 +9,8 @@ namespace Dalnovio.Common.Utils
     public static class MiscelaniaExportador
     {
         /// <summary>
-        /// Writes the list to one sheet. Row 1 holds the header captions and each item takes the
-        /// next row, so item 0 lands on row 2.
+        /// Writes the list to one sheet of the file the user chooses. Row 1 holds the header
+        /// captions and each item takes the next row, so item 0 lands on row 2.
         /// </summary>
         public static void ToCell<Entity>(List<Entity> list) where Entity : class
         {
@@ -57,7 +57,9 @@ namespace Dalnovio.Common.Utils
                 }
             }
 
-            workbook.SaveAs("C:\\teste\\relatoriodefatura.xlsx");
+            string caminho;
+            if (YodaUtilExportacao.ConfirmaExportacao("Faturamento", out caminho) && !string.IsNullOrEmpty(caminho))
+                workbook.SaveAs(caminho);
         }
     }
 }
