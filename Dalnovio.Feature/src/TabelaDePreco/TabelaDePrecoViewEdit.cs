@@ -185,7 +185,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
         private void EventTipoOnChanged(object sender, EventArgs e)
         {
-            // The customer editor is enabled only for Normal; for any other type it is disabled
+            // The customer editor is enabled only for Cliente; for any other type it is disabled
             // and its value cleared.
             this.le_cliente.Enabled = (TipoTabelaDePreco)this.cb_tipotabela.EditValue == TipoTabelaDePreco.Cliente;
             if (!this.le_cliente.Enabled)

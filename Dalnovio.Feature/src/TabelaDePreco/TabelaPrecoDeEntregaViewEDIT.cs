@@ -159,7 +159,7 @@ namespace Dalnovio.Feature.TabelaDePreco
 
         private void EventTipoOnChanged(object sender, EventArgs e)
         {
-            // Only Normal leaves the customer editable; other types clear it.
+            // Only Cliente leaves the customer editable; other types clear it.
             this.le_cliente.Enabled = (TipoTabelaDePreco)this.cb_tipotabela.EditValue == TipoTabelaDePreco.Cliente;
             if (!this.le_cliente.Enabled)
             {
