@@ -72,5 +72,19 @@ namespace Dalnovio.Feature.Screens.Pedido.Tests
             Assert.Equal(new[] { "RELATORIOS", "ADMIN", "admin", TestDatabase.Name, cliente + "=Casa_Azul" }, start.Take(5));
             Assert.Equal(DateTime.Today.Month + "_" + DateTime.Today.Year, start[6]);
         }
+
+        [Fact]
+        public void BarcodeLayoutEditorStartsTheLayoutProgramUnderTheBarcodePurpose()
+        {
+            Pedido.Login();
+            var layout = new Relatorios.LayoutEtiquetaEntity { etiquetalayout = Guid.NewGuid(), codigo = Pedido.Codigo(), descricao = "Código de barras do ativo", id_relatorio = 7 };
+            Pedido.Ok(new Relatorios.LayoutEtiquetaController().Insert(layout, Relatorios.FinalidadeLayoutEtiqueta.CodigoBarra));
+            File.Delete(Path.Combine(Folder, "nsjEstoque.args"));
+
+            Start("etiqueta", layout.etiquetalayout.ToString());
+
+            var start = Starts("nsjEstoque").Single();
+            Assert.Equal(new[] { ((int)Relatorios.FinalidadeLayoutEtiqueta.CodigoBarra).ToString(), layout.etiquetalayout.ToString() }, start.Skip(start.Length - 2));
+        }
     }
 }

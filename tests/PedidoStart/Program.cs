@@ -4,6 +4,7 @@
 // and their texts) and prints "END".
 //   PedidoStart.exe proposta <order id>      the order's "Imprimir proposta" and "Enviar email de Proposta"
 //   PedidoStart.exe faturamento <category code> <folder>   Relatórios de Faturamento
+//   PedidoStart.exe etiqueta <layout id>     the barcode label layout editor's "Layout" button
 using System;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ using System.Windows.Forms;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
 using Dalnovio.Feature.Negocio;
+using Dalnovio.Feature.Relatorios;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
@@ -27,7 +29,7 @@ namespace PedidoStart
             var ini = new DataBaseIniFileManager();
             ini.Init();
             if (CoreApplicationAuthenticationController.Validate("ADMIN", "admin", ini.GetModel(0), true) == null) return 1;
-            var seen = args[0] == "proposta" ? Proposta(new Guid(args[1])) : Faturamento(args[1], args[2]);
+            var seen = args[0] == "proposta" ? Proposta(new Guid(args[1])) : args[0] == "etiqueta" ? Etiqueta(new Guid(args[1])) : Faturamento(args[1], args[2]);
             seen.ForEach(s => Console.WriteLine("DIALOG: " + s));
             Console.WriteLine("END");
             return 0;
@@ -78,6 +80,25 @@ namespace PedidoStart
                 campos.OfType<ButtonEdit>().First(b => b.GetType() == typeof(ButtonEdit)).EditValue = pasta;
                 campos.OfType<SearchLookUpEdit>().First(l => l.Name == "categoriaareanegocio").EditValue = categoria;
                 form.BeginInvoke((Action)campos.OfType<SimpleButton>().First(b => b.Text == "Confirmar").PerformClick);
+                return false;
+            });
+        }
+
+        /// <summary>The barcode label layout editor on a layout: its "Layout" button, then the editor closed.</summary>
+        static System.Collections.Generic.List<string> Etiqueta(Guid etiquetalayout)
+        {
+            var view = new LayoutEtiquetaCodigoBarraViewEdit();
+            var layout = YodaLayoutViewDesigner.ConfigureLayoutViewEdit(view, YodaViewLayoutMode.Web, new LayoutEtiquetaController().RetriveByID(new LayoutEtiquetaEntity { etiquetalayout = etiquetalayout }));
+            var edit = (YodaLayoutViewBaseEdit)view.GetLayoutView();
+            bool clicou = false;
+            return Dialogs.Run(() => layout.ShowModal(), form =>
+            {
+                if (form != layout.MainForm) return true;
+                if (!clicou && edit.sb_save.Visible)
+                {
+                    clicou = true;
+                    form.BeginInvoke((Action)(() => { form.Controls.Cast<Control>().SelectMany(All).OfType<SimpleButton>().First(b => b.Text == "Layout").PerformClick(); form.Close(); }));
+                }
                 return false;
             });
         }

@@ -55,7 +55,7 @@ namespace Dalnovio.Feature.Relatorios
 
         private string GetParametro()
         {
-            return Enumerations.GetEnumDescription(ModulosIntegracao.CodigoBarra) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo + " " + MiscelaniaCriprografia.Descodificar(SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().Password) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + "  1 0 " + ((int)FinalidadeLayoutEtiqueta.Volume).ToString() + " " + base.GetCurrent().etiquetalayout.ToString();
+            return Enumerations.GetEnumDescription(ModulosIntegracao.CodigoBarra) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().User.Codigo + " " + MiscelaniaCriprografia.Descodificar(SimpleSingleton<DataBaseConnSingleton>.GetInstance().GetConn().Password) + " " + SimpleSingleton<DataBaseSessionSingleton>.GetInstance().GetSession().DadosConexao.DataBase + "  1 0 " + ((int)FinalidadeLayoutEtiqueta.CodigoBarra).ToString() + " " + base.GetCurrent().etiquetalayout.ToString();
 
         }
 
