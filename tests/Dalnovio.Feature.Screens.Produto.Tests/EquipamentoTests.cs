@@ -78,6 +78,15 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             var rastro = new YodaRepository<RastreabilidadeEntity>(false).RetriveAll(r => r.objetoservicobase == equipamento.objetoservicobase).Select(r => r.local).ToList();
             Assert.Contains("Locação: Construtora Exemplo", rastro);
             Assert.Contains(rastro, r => r.StartsWith("Cadastro: Almoxarifado"));
+            // The rental has no patient: the equipment's Locações tab lists it all the same.
+            List<string> locacoes = null;
+            Tela.Edita(new BaseAtivoViewEdit(), controller.RetriveByID(equipamento), (f, tela) =>
+            {
+                var aba = Tela.Todos(f).OfType<DevExpress.XtraTab.XtraTabPage>().Single(p => p.Text.StartsWith("Locações"));
+                tela.sb_refresh.PerformClick(); Tela.Espera(1500);
+                locacoes = Tela.Linhas(aba);
+            });
+            Assert.Contains(locacoes, l => l.Contains("Construtora Exemplo"));
             Assert.Equal("O equipamento possui locações e não pode ser excluído", controller.Delete(equipamento).Mensagem);
         }
 

@@ -43,10 +43,9 @@ namespace Dalnovio.Feature.Produto
         [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
         [YodaViewForeignKeyDisplay("Cliente", "nome")]
         public virtual ClienteEntity Cliente { get; set; }
-        // The inner join on a nullable patient key means listings built from these attributes
-        // would hide rentals that have no patient.
+        // A left join keeps rentals that have no patient (the key is nullable) in listings.
         [ForeignKey("pessoafisica_id")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplay("Paciente", "nome")]
         public virtual PessoaFisicaEntity Paciente { get; set; }
 
