@@ -218,6 +218,25 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         }
 
         [Fact]
+        public void CustoOperacionalListedPorDataFollowsTheReferenceDate()
+        {
+            var controller = new CustoOperacionalController();
+            var equipamento = Equipamento();
+            var servico = Guid.NewGuid();
+            Tela.Sql("insert into servicos.servicostecnicos (servicotecnico, codigo, descricao, valor, padrao_proposta) values (@p0, @p1, 'Revisão', 10, false)", servico, Tela.Codigo("ST"));
+            // Entered in this order, each dated before the one entered ahead of it.
+            foreach (var (descricao, data) in new[] { ("Revisão tardia", new DateTime(2099, 2, 1)), ("Revisão cedo", new DateTime(2099, 1, 1)) })
+                Ok(controller.Insert(new CustoOperacionalEntity { custooperacional = Guid.NewGuid(), estabelecimento = Tela.Estabelecimento, descricao = descricao,
+                                                                  datareferencia = data, objetoservicobase = equipamento.objetoservicobase, servicotecnico = servico, quantidade = 1, valor = 10 }));
+            var tela = Tela.Abre("Produto", "Consulta", "Custo Operacional ");
+            var ordens = (DevExpress.XtraBars.PopupMenu)Tela.Todos(tela).OfType<DevExpress.XtraEditors.DropDownButton>().First(b => b.DropDownControl is DevExpress.XtraBars.PopupMenu m && m.ItemLinks.Any(l => l.Item.Caption == "Por Data")).DropDownControl;
+            ordens.ItemLinks.First(l => l.Item.Caption == "Por Data").Item.PerformClick(); Tela.Espera(1500);
+            var linhas = Tela.Linhas(tela).Where(l => l.Contains(equipamento.numero_serie)).ToList();
+            Assert.Equal(2, linhas.Count);
+            Assert.Contains("Revisão tardia", linhas[0]);
+        }
+
+        [Fact]
         public void CustoOperacionalValorIsMultipliedByTheQuantityOnceHoweverOftenTheQuantityIsLeft()
         {
             var servico = Guid.NewGuid();

@@ -12,7 +12,7 @@ namespace Dalnovio.Feature.OrdemServico
     /// </summary>
     [Table("custosoperacionais", Schema="servicos")]
     [YodaViewOrderBy("Por Número", new string[] {"numero"}, YodaViewOrderByDirection.Desc, YodaDataType.Text, Default=true)]
-    [YodaViewOrderBy("Por Data", new string[] {"data"}, YodaViewOrderByDirection.Desc, YodaDataType.Text)]
+    [YodaViewOrderBy("Por Data", new string[] {"datareferencia"}, YodaViewOrderByDirection.Desc, YodaDataType.Date)]
     public class CustoOperacionalEntity: YodaEntity
     {
         /// <summary>
