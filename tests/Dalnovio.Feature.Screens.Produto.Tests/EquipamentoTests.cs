@@ -218,16 +218,16 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
         }
 
         [Fact]
-        public void CustoOperacionalListedPorDataFollowsTheReferenceDate()
+        public void CustoOperacionalListsCostsWithOrWithoutServicePorDataByTheReferenceDate()
         {
             var controller = new CustoOperacionalController();
             var equipamento = Equipamento();
             var servico = Guid.NewGuid();
             Tela.Sql("insert into servicos.servicostecnicos (servicotecnico, codigo, descricao, valor, padrao_proposta) values (@p0, @p1, 'Revisão', 10, false)", servico, Tela.Codigo("ST"));
-            // Entered in this order, each dated before the one entered ahead of it.
-            foreach (var (descricao, data) in new[] { ("Revisão tardia", new DateTime(2099, 2, 1)), ("Revisão cedo", new DateTime(2099, 1, 1)) })
+            // Entered in this order, each dated before the one entered ahead of it; the second names no technical service.
+            foreach (var (descricao, data, tecnico) in new[] { ("Revisão tardia", new DateTime(2099, 2, 1), (Guid?)servico), ("Revisão cedo", new DateTime(2099, 1, 1), null) })
                 Ok(controller.Insert(new CustoOperacionalEntity { custooperacional = Guid.NewGuid(), estabelecimento = Tela.Estabelecimento, descricao = descricao,
-                                                                  datareferencia = data, objetoservicobase = equipamento.objetoservicobase, servicotecnico = servico, quantidade = 1, valor = 10 }));
+                                                                  datareferencia = data, objetoservicobase = equipamento.objetoservicobase, servicotecnico = tecnico, quantidade = 1, valor = 10 }));
             var tela = Tela.Abre("Produto", "Consulta", "Custo Operacional ");
             var ordens = (DevExpress.XtraBars.PopupMenu)Tela.Todos(tela).OfType<DevExpress.XtraEditors.DropDownButton>().First(b => b.DropDownControl is DevExpress.XtraBars.PopupMenu m && m.ItemLinks.Any(l => l.Item.Caption == "Por Data")).DropDownControl;
             ordens.ItemLinks.First(l => l.Item.Caption == "Por Data").Item.PerformClick(); Tela.Espera(1500);

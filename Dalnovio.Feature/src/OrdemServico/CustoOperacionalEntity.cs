@@ -79,10 +79,9 @@ namespace Dalnovio.Feature.OrdemServico
         /// </summary>
         public System.Guid? servicotecnico { get; set; }
 
-        // Optional in the data, but the inner join hides costs without a technical service from
-        // views.
+        // Optional in the data; the left join keeps costs without a technical service in views.
         [ForeignKey("servicotecnico")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         [YodaViewForeignKeyDisplay("Serviço Técnico", "descricao")]
         public virtual ServicoTecnicoEntity ServicoTecnico { get; set; }
 
