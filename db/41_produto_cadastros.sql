@@ -386,6 +386,15 @@ BEGIN
     END LOOP;
 END $$;
 
+CREATE TYPE estoque.tp_api_ativoatributoexcluir AS (ativoatributo uuid);
+
+CREATE FUNCTION estoque.api_ativoatributoexcluir(p estoque.tp_api_ativoatributoexcluir) RETURNS ns.api_resultado
+LANGUAGE plpgsql AS $$
+BEGIN
+    DELETE FROM estoque.ativos_atributos WHERE ativoatributo = p.ativoatributo;
+    RETURN ns.api_resultado_ok(p.ativoatributo::text);
+END $$;
+
 -- ---------------------------------------------------------------------------------------------
 -- Grupo de componente and componente (servicos.api_grupodecomponente*, api_componente*).
 CREATE TYPE servicos.tp_api_grupodecomponente AS (grupodecomponente uuid, codigo text, descricao text, id_grupoempresarial uuid);

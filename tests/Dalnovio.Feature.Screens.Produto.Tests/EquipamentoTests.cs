@@ -48,6 +48,9 @@ namespace Dalnovio.Feature.Screens.Produto.Tests
             Ok(controller.Insert(novo));
             var equipamento = controller.RetriveByID(novo);
             Assert.Equal(true, Tela.Sql("select afirmacao from estoque.ativos_atributos where objetoservico = @p0 and id_atributo = @p1", equipamento.objetoservicobase, atributo.atributo));
+            using (var api = new APIController())
+                Ok(api.ExecuteAPI(new AtributoAtributoExcluirAPI { ativoatributo = novo.Atributos[0].ativoatributo.ToString() }));
+            Assert.Equal(0L, Tela.Sql("select count(*) from estoque.ativos_atributos where objetoservico = @p0", equipamento.objetoservicobase));
             Assert.Matches("^[0-9]+$", equipamento.codigo);
             var linha = Tela.Linhas(Tela.Abre("Produto", "Produto", "Equipamento")).Single(l => l.Contains(equipamento.numero_serie));
             Assert.Contains("Disponível", linha);

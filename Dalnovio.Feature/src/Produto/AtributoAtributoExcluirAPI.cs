@@ -3,10 +3,10 @@ using Dalnovio.API;
 namespace Dalnovio.Feature.Produto
 {
     /// <summary>
-    /// Deletes an asset attribute. It calls api_atributoexcluir, the same routine that
-    /// AtributoExcluirAPI uses.
+    /// Deletes an asset attribute by its key, through api_ativoatributoexcluir like the other
+    /// AtivoAtributo routines.
     /// </summary>
-    [API("estoque", "api_atributoexcluir")]
+    [API("estoque", "api_ativoatributoexcluir")]
     public class AtributoAtributoExcluirAPI : APIModel
     {
         public string ativoatributo { get; set; }
