@@ -189,8 +189,8 @@ namespace Dalnovio.Feature.Produto
             // may already depend on the current mode.
             ce_controlaativo.Enabled = !Controller.TemPedido(a_entity);
 
-            // The permission check runs only for saved products; a new product keeps the category
-            // lookup in whatever enabled state it had.
+            // The permission check runs only for saved products; a new product, whose category is
+            // required, gets the category lookup enabled.
             if (!a_entity.KeyIsNull())
             {
                 using (AcessoPerfilUsuarioController AcessoController = new AcessoPerfilUsuarioController())
@@ -202,6 +202,10 @@ namespace Dalnovio.Feature.Produto
                         this.le_categoria.Enabled = AcessoController.TemPermissao(ModuloAcessoPerfilUsuario.Produtos, OperacaoAcessoPerfilUsuario.AlterarCategoriaProduto, false);
                     });
                 }
+            }
+            else
+            {
+                this.le_categoria.UpdateUI(() => { this.le_categoria.Enabled = true; });
             }
         }
 
