@@ -44,8 +44,11 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Assert.Equal("Já existe ordem de expedição para esta ordem de serviço", GerarRa(item.ordemservico_id).Mensagem);
             Assert.Equal("A ordem de serviço já gerou ordem de expedição", new OrdemServicoController().Delete(new OrdemServicoEntity { ordemservico = item.ordemservico_id }).Mensagem);
             var numero = new OrdemExpedicaoController().RetriveOne(r => r.ra == ra).numero.ToString();
-            Assert.Contains(Tela.Linhas(Tela.Abre("Logística", "Expedição", "Ordem de Expedição")),
-                l => l.Contains("<b>Número</b>: " + numero + "<br>"));
+            // An order of a sales order (no service order behind it) is listed too.
+            var venda = Tela.Sql("insert into estoque.ra (estabelecimento, origem) values (@p0, 2) returning numero", Tela.Estabelecimento).ToString();
+            var linhas = Tela.Linhas(Tela.Abre("Logística", "Expedição", "Ordem de Expedição"));
+            Assert.Contains(linhas, l => l.Contains("<b>Número</b>: " + numero + "<br>"));
+            Assert.Contains(linhas, l => l.Contains("<b>Número</b>: " + venda + "<br>"));
             Assert.Equal("Aberta", new PainelExpedicaoController().RetriveAll(p => p.ra == ra).Single().situacao);
 
             var separacao = new FinalizarSeparacaoController();

@@ -118,7 +118,7 @@ namespace Dalnovio.Feature.OrdemExpedicao
         /// </summary>
         [System.ComponentModel.DataAnnotations.Schema.ForeignKey("documento")]
         [YodaViewForeignKeyDisplay("Número - OS", "numero")]
-        [YodaViewJoinType(JoinType = YodaJoinType.Inner)]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
         public virtual OrdemServicoEntity OrdemServico
         {
             get;
