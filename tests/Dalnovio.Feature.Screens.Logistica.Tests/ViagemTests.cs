@@ -3,13 +3,18 @@
 // vehicle's exit and entry starting and ending the trip, and the route panel showing the trip.
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Dalnovio.API;
 using Dalnovio.Common.Database;
 using Dalnovio.Common.Utils;
+using Dalnovio.Feature.OrdemExpedicao;
 using Dalnovio.Feature.OrdemServico;
 using Dalnovio.Feature.Screens.Produto.Tests;
 using Dalnovio.Feature.Viagem;
 using Dalnovio.Framework.Yoda;
+using DevExpress.XtraEditors;
+using TestSupport;
 using Xunit;
 
 namespace Dalnovio.Feature.Screens.Logistica.Tests
@@ -92,6 +97,42 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             Assert.Equal("Só é possível excluir o último movimento do veículo", new MovimentoVeiculoController().Delete(movimentos.First()).Mensagem);
             CadastrosTests.Ok(new MovimentoVeiculoController().Delete(movimentos.Last()));
             Assert.Equal(SituacaoViagem.EmAndamento, new ViagemController().RetriveByID(viagem).situacao);
+        }
+
+        /// <summary>Types the value into the Romaneio's lookup of that name and presses Enter, as the scanner does.</summary>
+        static void Bipa(Form romaneio, string nome, object valor)
+        {
+            var campo = Tela.Todos(romaneio).OfType<GridLookUpEdit>().Single(c => c.Name == nome);
+            campo.EditValue = valor;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(campo, new object[] { new KeyEventArgs(Keys.Enter) });
+        }
+
+        [Fact]
+        public void RomaneioLabelOfAnEquipmentAlreadyLoadedIsRefusedAndLeavesTheOtherSlotFree()
+        {
+            var item = Dados.Ordem(comEquipamento: false);
+            CadastrosTests.Ok(new OrdemServicoObjetoServicoController().Insert(new OrdemServicoObjetoServicoEntity { ordemservicoobjetoservico = Guid.NewGuid(), ordemservico_id = item.ordemservico_id, produto_id = item.produto_id }));
+            var viagem = Viagem(CadastrosTests.Veiculo().veiculo, item);
+            var ra = Guid.Parse(ExpedicaoTests.GerarRa(item.ordemservico_id).Mensagem);
+            var equipamento = Dados.Equipamento(item.produto_id.Value);
+            Assert.NotNull(new FinalizarSeparacaoController().SeparaAtivo(new Dalnovio.Feature.Produto.BaseAtivoController().RetriveByID(new Dalnovio.Feature.Produto.BaseAtivoEntity { objetoservicobase = equipamento }),
+                new FinalizarSeparacaoController().RetriveAll(x => x.ra == ra), true));
+            // The equipment is loaded on the first slot.
+            var slot = new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().RetriveAll(s => s.viagem == viagem.viagem).First();
+            slot.objetoservicobase = equipamento;
+            CadastrosTests.Ok(new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().Update(slot));
+
+            // Then its label is scanned: the back-end refuses it for the other slot, which stays free.
+            var romaneio = new Romaneio(viagem);
+            var vistas = Dialogs.Run(() =>
+            {
+                Bipa(romaneio, "usuario", "ADMIN");
+                Bipa(romaneio, "volume", Tela.Sql("select volume from estoque.ra_itens where objetoservicobase = @p0", equipamento).ToString());
+            });
+            Assert.Contains(vistas, v => v.EndsWith("Este item já foi embarcado!"));
+            var codigo = (string)Tela.Sql("select codigo from servicos.objetosservicosbase where objetoservicobase = @p0", equipamento);
+            Assert.Single(Tela.Linhas(romaneio), l => l.Contains(codigo));
+            romaneio.Dispose();
         }
     }
 }

@@ -476,11 +476,6 @@ namespace Dalnovio.Feature.Viagem
                 if (item_viagemativo == null)
                     return;
                 
-                // Unlike the equipment path, the row is filled before the API call, so a failed
-                // call still leaves the row showing the equipment in the grid.
-                item_viagemativo.equipamento = Query_itemBase.codigo;
-                item_viagemativo.serie = Query_itemBase.numero_serie;
-
                 var data = new ViagemAtivoBaseAlterarAPI();
                 data.objetoservicobase = Query_itemBase.objetoservicobase.ToString();
                 data.produto = Query_itemBase.produto.ToString();
@@ -504,6 +499,11 @@ namespace Dalnovio.Feature.Viagem
                 }
 
                 valorPreenchido = true;
+
+                // As in the equipment path, the row is filled only after the API succeeds, so a
+                // failed call leaves it free for a later scan.
+                item_viagemativo.equipamento = Query_itemBase.codigo;
+                item_viagemativo.serie = Query_itemBase.numero_serie;
 
                 grid_resumo.Refresh();
                 view_resumo.BestFitColumns();        
