@@ -14,6 +14,8 @@ using Dalnovio.Feature.Screens.Produto.Tests;
 using Dalnovio.Feature.Viagem;
 using Dalnovio.Framework.Yoda;
 using DevExpress.XtraEditors;
+using DevExpress.XtraLayout;
+using DevExpress.XtraLayout.Utils;
 using TestSupport;
 using Xunit;
 
@@ -133,6 +135,20 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             var codigo = (string)Tela.Sql("select codigo from servicos.objetosservicosbase where objetoservicobase = @p0", equipamento);
             Assert.Single(Tela.Linhas(romaneio), l => l.Contains(codigo));
             romaneio.Dispose();
+        }
+
+        [Fact]
+        public void ViagemEditShowsTheCompanyVehicleForEstabelecimentoAndKeepsItWhenTheTypeIsCleared()
+        {
+            var vistos = new System.Collections.Generic.List<LayoutVisibility>();
+            Tela.Edita(new ViagemViewEdit(), new ViagemEntity { viagem = Guid.NewGuid() }, (f, tela) =>
+            {
+                Func<LayoutVisibility> veiculo = () => Tela.Todos(f).OfType<LayoutControl>().SelectMany(l => l.Items.OfType<LayoutControlItem>()).First(i => i.Text == "Veículo").Visibility;
+                vistos.Add(veiculo());
+                ((BaseEdit)Tela.Campo(f, "Forma de Viagem")).EditValue = null;
+                vistos.Add(veiculo());
+            });
+            Assert.Equal(new[] { LayoutVisibility.Always, LayoutVisibility.Always }, vistos.ToArray());
         }
     }
 }

@@ -342,11 +342,13 @@ namespace Dalnovio.Feature.Viagem
         }
 
         /// <summary>
-        /// Estabelecimento shows the customer date, plate and model. Any other type shows the
-        /// company vehicle, plate, start and end dates, and mileage.
+        /// Estabelecimento shows the company vehicle, plate, start and end dates, and mileage. Any
+        /// other type shows the customer date, plate and model. A cleared type leaves them as they are.
         /// </summary>
         private void EventTipoViagemOnChanged(object Sender, EventArgs e)
         {
+            if (this.cb_tipoviagem.EditValue == null)
+                return;
             this.te_cliente_placa.UpdateUI(() => { base.ShowHideControl(this.te_cliente_placa, ((TipoViagem)this.cb_tipoviagem.EditValue) == TipoViagem.Estabelecimento); });
             this.te_cliente_modelo.UpdateUI(() => { base.ShowHideControl(this.te_cliente_modelo, ((TipoViagem)this.cb_tipoviagem.EditValue) == TipoViagem.Estabelecimento); });
             this.te_cliente_data_inicial.UpdateUI(() => { base.ShowHideControl(this.te_cliente_data_inicial, ((TipoViagem)this.cb_tipoviagem.EditValue) == TipoViagem.Estabelecimento); });
