@@ -119,10 +119,11 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
             var equipamento = Dados.Equipamento(item.produto_id.Value);
             Assert.NotNull(new FinalizarSeparacaoController().SeparaAtivo(new Dalnovio.Feature.Produto.BaseAtivoController().RetriveByID(new Dalnovio.Feature.Produto.BaseAtivoEntity { objetoservicobase = equipamento }),
                 new FinalizarSeparacaoController().RetriveAll(x => x.ra == ra), true));
-            // The equipment is loaded on the first slot.
+            // The equipment is loaded on the first slot; its user is written to the RA's history.
             var slot = new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().RetriveAll(s => s.viagem == viagem.viagem).First();
             slot.objetoservicobase = equipamento;
             CadastrosTests.Ok(new Dalnovio.Feature.Viagem.ViagemAtivoBaseController().Update(slot));
+            Assert.Equal(1L, Tela.Sql("select count(*) from estoque.ra_historicos where ra = @p0 and historico = 'Equipamento embarcado na viagem'", ra));
 
             // Then its label is scanned: the back-end refuses it for the other slot, which stays free.
             var romaneio = new Romaneio(viagem);

@@ -63,7 +63,7 @@ namespace Dalnovio.Feature.Viagem
             };
         }
         // Builds the update request with the same field mapping as the create request, so a change
-        // to one usually belongs in both.
+        // to one usually belongs in both; the update also sends the logged-in user.
         public ViagemAtivoBaseAlterarAPI ParserToViagemAtivoBaseAlterarAPI()
         {
             return new ViagemAtivoBaseAlterarAPI
@@ -73,7 +73,8 @@ namespace Dalnovio.Feature.Viagem
                 produto = this.produto.ToString(),
                 objetoservicobase = this.objetoservicobase.ToString(),
                 viagem_retirada = this.viagem_retirada,
-                observacao = this.observacao
+                observacao = this.observacao,
+                usuario = Dalnovio.Common.Utils.SimpleSingleton<Dalnovio.Common.Database.DataBaseSessionSingleton>.GetInstance().GetSession().User.Id.ToString()
             };
         }
         // The delete request only needs the key.
