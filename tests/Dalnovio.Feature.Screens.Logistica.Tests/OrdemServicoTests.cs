@@ -59,16 +59,19 @@ namespace Dalnovio.Feature.Screens.Logistica.Tests
         }
 
         [Fact]
-        public void AtributoManutencaoEditShowsTheActionAndDescriptionOnItsFields()
+        public void AtributoManutencaoEditShowsTheActionAndDescriptionOnItsFieldsAndTheCurrentComponentReadOnly()
         {
             string acao = null, descricao = null;
+            bool componente = true;
             Tela.Edita(new AtributoManutencaoViewEdit(), new AtributoManutencaoEntity { acao = AcaoManutencao.Reparado, descricao = "Correia frouxa" }, (f, tela) =>
             {
                 acao = Tela.Campo(f, "Ação").Text;
                 descricao = Tela.Campo(f, "Descrição").Text;
+                componente = Tela.Campo(f, "Componente").Enabled;
             });
             Assert.Equal("Reparado", acao);
             Assert.Equal("Correia frouxa", descricao);
+            Assert.False(componente);
         }
 
         [Fact]

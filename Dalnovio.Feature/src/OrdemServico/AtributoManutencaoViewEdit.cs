@@ -122,9 +122,10 @@ namespace Dalnovio.Feature.OrdemServico
             // These lines assign new controls to the same properties, so the lookups built in
             // ConfigureLookups still hold the controls created earlier, not these.
             this.le_atributo = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(true);
-            this.le_componente = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(true);
-            // The current component is shown for reference and cannot be changed from this screen.
+            // The current component is shown for reference and cannot be changed from this screen:
+            // the lookup on screen is disabled before its property takes a new control.
             this.le_componente.Enabled = false;
+            this.le_componente = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(true);
             this.te_componente = LayoutControlComponentDesigner.TextEdit().Create(false);
             this.le_componente_novo = LayoutControlComponentDesigner.LookUpEdit().CreateSearchLookUpEdit(true);
             // Binding goes through the lookup wrappers, so the entity property receives the
