@@ -24,6 +24,21 @@ namespace Dalnovio.Feature.Screens.Contrato.Tests
             var entregas = Abrir(new ContratoEntregaParcialViewBrowser(), b => b.DataControl.DataSource.Objects().Any(c => c.codigo == "CT-T1"));
             Assert.Equal("Locação de andaimes (teste)", entregas.DataControl.DataSource.Objects().First(c => c.codigo == "CT-T1").tiponegocio);
 
+            // A contract of a business type that uses patients opens with its patient shown.
+            var paciente = Guid.Parse("c0a70000-0000-0000-0000-000000000091");
+            Sql("insert into ns.pessoasfisicas (pessoafisica, codigo, nome, categoriapessoafisica, bloqueado) values (@p, 'PCT', 'Paciente do Teste', @p, false) on conflict do nothing; " +
+                "update financas.contratos set pessoafisica = @p where contrato = @c; update crm.negociosoperacoes set utilizapaciente = true where codigo = 'LOCT'", ("p", paciente), ("c", Contrato));
+            entregas.DataControl.Search("CT-T1");
+            Ate(() => entregas.DataControl.GetCurrent()?.codigo == "CT-T1");
+            string[] textos = null;
+            try
+            {
+                Modal(() => ((YodaLayoutViewBaseBrowser)entregas.GetLayoutView()).sb_alter_record.PerformClick(), f => Campo<Control>(f, "Número").Text == "CT-T1",
+                    f => textos = Controles(f).Where(c => c.Visible).Select(c => c.Text).ToArray());
+            }
+            finally { Sql("update crm.negociosoperacoes set utilizapaciente = false where codigo = 'LOCT'"); }
+            Assert.Contains("Paciente do Teste", textos);
+
             var item = Guid.Parse("c0a70000-0000-0000-0000-000000000054");
             Sql("delete from financas.ocorrenciascontratos where itemcontrato = @i", ("i", item));
             Assert.Equal("OK", new OcorrenciaContratoController().Insert(new OcorrenciaContratoEntity { ocorrenciacontrato = Guid.NewGuid(), itemcontrato = item,

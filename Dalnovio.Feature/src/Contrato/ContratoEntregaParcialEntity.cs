@@ -1,5 +1,6 @@
 using Dalnovio.Feature.EntidadeEmpresarial;
 using Dalnovio.Feature.Participante;
+using Dalnovio.Feature.PessoaFisica;
 using Dalnovio.Framework.CoreApplication;
 using Dalnovio.Framework.Yoda;
 using System;
@@ -74,6 +75,11 @@ namespace Dalnovio.Feature.Contrato
         [ForeignKey("participante")]
         [YodaViewForeignKeyDisplay("Cliente", "nome")]
         public virtual ClienteSimpleEntity Cliente { get; set; }
+
+        // LEFT join because pessoafisica is nullable; the patient lookup shows its name.
+        [ForeignKey("pessoafisica")]
+        [YodaViewJoinType(JoinType = YodaJoinType.Left)]
+        public virtual PessoaFisicaSimpleEntity Paciente { get; set; }
 
         public Boolean usa_aditivo { get; set; }
 

@@ -220,8 +220,8 @@ namespace Dalnovio.Feature.Contrato
                 this.tc_detalhe.TabPages.Where(x => x.Name == "ItensPorCategoria").FirstOrDefault().PageVisible = true;
             }
             else
-            {   this.tc_detalhe.TabPages.Where(x => x.Name == "ItemContrato_NaoRecorrente").FirstOrDefault().PageVisible = am.AreaNegocio.gerar_itens_nao_recorrentes.Value;
-                this.tc_detalhe.TabPages.Where(x => x.Name == "ItemContrato").FirstOrDefault().PageVisible = !am.AreaNegocio.gerar_itens_nao_recorrentes.Value;
+            {   this.tc_detalhe.TabPages.Where(x => x.Name == "ItemContrato_NaoRecorrente").FirstOrDefault().PageVisible = am.AreaNegocio.gerar_itens_nao_recorrentes.GetValueOrDefault();
+                this.tc_detalhe.TabPages.Where(x => x.Name == "ItemContrato").FirstOrDefault().PageVisible = !am.AreaNegocio.gerar_itens_nao_recorrentes.GetValueOrDefault();
                 this.tc_detalhe.TabPages.Where(x => x.Name == "ItensPorCategoria").FirstOrDefault().PageVisible = false;
             }
             // The control tab is visible only for business areas that use partial delivery.
@@ -243,9 +243,9 @@ namespace Dalnovio.Feature.Contrato
 
             this.BindTo(this.de_data, "datainicial");
 
-            // The patient lookup is created but never bound, so it shows no value from the entity.
             this.BindTo(this.ClienteLookup,"Cliente");
             this.BindTo(this.EstabelecimentoLookup,"Estabelecimento");
+            this.BindTo(this.PacienteLookup,"Paciente");
         }
         /// <summary>
         /// Função que ira configurar as lookup e seus cammpos que irão buscar outras entidades.

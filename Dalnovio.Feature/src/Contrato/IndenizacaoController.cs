@@ -66,6 +66,8 @@ namespace Dalnovio.Feature.Contrato
                 document.documentoretorno_id = documento_retorno;
                 document.tipo = tipo.ToString();
                 APIResultSet set = controller2.ExecuteAPI(document);
+                if (set.HasError())
+                    throw new Exception(set.Mensagem);
             }
         }
         public APIResultSet DeletCompensacao(CompensacaoEntity Comp)
